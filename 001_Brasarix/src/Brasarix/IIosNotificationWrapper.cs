@@ -1,0 +1,95 @@
+using System;
+
+namespace Brasarix {
+    public interface IDDNANotificationWrapper {
+        
+
+        event System.Action<string> OnDidLaunchWithPushNotification;
+
+        event System.Action<string> OnDidReceivePushNotification;
+
+        event System.Action<string> OnDidRegisterForPushNotifications;
+
+        event System.Action<string> OnDidFailToRegisterForPushNotifications;
+
+        void RegisterForPushNotifications();
+        void UnregisterForPushNotifications();
+    }
+
+    /// <summary>
+    /// Adapts the analytics SDK's iOS notification object to the wrapper interface.
+    /// </summary>
+    public class IosNotificationsWrapper : IDDNANotificationWrapper {
+        DeltaDNA.IosNotifications iosNotifications;
+
+        /// <summary>
+        /// The parameter holds the iOS notifications object despite its name.
+        /// </summary>
+        public IosNotificationsWrapper(DeltaDNA.IosNotifications androidNotifications) {
+            this.iosNotifications = androidNotifications;
+        }
+
+        /// <summary>
+        /// Every accessor forwards directly to the SDK object, so handlers are stored there, not in
+        /// this wrapper.
+        /// </summary>
+        public event Action<string> OnDidLaunchWithPushNotification
+        {
+            add
+            {
+                iosNotifications.OnDidLaunchWithPushNotification += value;
+            }
+
+            remove
+            {
+                iosNotifications.OnDidLaunchWithPushNotification -= value;
+            }
+        }
+
+        public event Action<string> OnDidReceivePushNotification
+        {
+            add
+            {
+                iosNotifications.OnDidReceivePushNotification += value;
+            }
+
+            remove
+            {
+                iosNotifications.OnDidReceivePushNotification -= value;
+            }
+        }
+
+        public event Action<string> OnDidRegisterForPushNotifications
+        {
+            add
+            {
+                iosNotifications.OnDidRegisterForPushNotifications += value;
+            }
+
+            remove
+            {
+                iosNotifications.OnDidRegisterForPushNotifications -= value;
+            }
+        }
+
+        public event Action<string> OnDidFailToRegisterForPushNotifications
+        {
+            add
+            {
+                iosNotifications.OnDidFailToRegisterForPushNotifications += value;
+            }
+
+            remove
+            {
+                iosNotifications.OnDidFailToRegisterForPushNotifications -= value;
+            }
+        }
+
+        public void RegisterForPushNotifications() {
+            iosNotifications.RegisterForPushNotifications();
+        }
+        public void UnregisterForPushNotifications() {
+            iosNotifications.UnregisterForPushNotifications();
+        }
+    }
+}

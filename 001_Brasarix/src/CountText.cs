@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder behaviour with empty Unity callbacks.
+/// </summary>
+public class CountText : MonoBehaviour {
+
+	public CountText()
+	{
+	}
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+	}

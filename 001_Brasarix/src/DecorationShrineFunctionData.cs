@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker asset with no fields.
+/// </summary>
+public class DecorationShrineFunctionData : ScriptableObject {
+}

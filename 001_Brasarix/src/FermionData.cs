@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Asset that stores a fermion definition index.
+/// </summary>
+public class FermionData : ScriptableObject {
+	public int fermionDefinitionIndex;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GrowthData : ScriptableObject {
+	[TimeString]
+	public float maxTime;
+	public int StardustPerPercent;
+	public float RushStep;
+}

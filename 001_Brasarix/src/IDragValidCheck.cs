@@ -1,0 +1,7 @@
+/// <summary>
+/// Internal, so implementers and callers stay within this assembly.
+/// </summary>
+internal interface IDragValidCheck
+{
+	bool IsValidDragTarget(PocoFermion fermion);
+}

@@ -1,0 +1,7 @@
+public interface IScopedSingleton
+{
+	/// <summary>
+	/// VarTable releases its scoped instance here by calling Destroy.
+	/// </summary>
+	void OnDestroy();
+}

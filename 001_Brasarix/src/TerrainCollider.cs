@@ -1,0 +1,7 @@
+using UnityEngine;
+using ch.sycoforge.Decal;
+
+/// <summary>
+/// Empty component with no fields or callbacks; it does nothing by itself.
+/// </summary>
+public class TerrainCollider : MonoBehaviour {}

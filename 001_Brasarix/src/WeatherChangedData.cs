@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// It has no members, so it carries no data yet.
+/// </summary>
+public class WeatherChangedData
+{
+}
