@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameSparks.Api.Responses;
 
 public class ASLEEP : Fermion.FermionState
 {

@@ -47,6 +47,7 @@ public enum BrasarixEvent
     CompleteQuarkJob = 41,
     Check = 42,
     AutoSkip = 43,
+    EngagementsChanged = 44,
 }
 
 public static class BrasarixLangConstants

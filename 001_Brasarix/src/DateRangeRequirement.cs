@@ -22,6 +22,10 @@ public class DateRangeRequirement : RequirementSO {
 	public DateTime2 start;
 	public DateTime2 end;
 
+	protected override string NiceNameInternal {
+		get { return "Date Range"; }
+	}
+
 	protected override bool IsMetInternal() {
 		int now = (int)CoreController.Instance().CurrentSeconds();
 

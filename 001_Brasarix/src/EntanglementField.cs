@@ -2,26 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Diagnostics;
-using Edulinq;
+using System.Linq;
 
 public interface IEntanglementChangeListener {
 	void OnChange(IEntanglementGenerator generator);
-}
-
-public interface IEntanglementGenerator : ICircle {
-	Vector3 Position{ get; }
-	float Radius {get; }
-	IEntanglementGenerator GetBaseGenerator();
-}
-
-public interface IUpdatableEntanglementGenerator : ICircle, IEntanglementGenerator {
-	void Update(float dt);
-	bool IsDone();
-}
-
-public interface IShrinkingGenerator : ICircle, IEntanglementGenerator{
-	void Ruptured();
-	float TimeLeft();
 }
 
 /// <summary>

@@ -3,6 +3,7 @@ public enum LootTypes
     SEED = 0,
     FLOWER = 1,
     DECORATION = 2,
+    TREE = 3,
 }
 
 public enum MeteorTypes
@@ -39,4 +40,5 @@ public enum ShopCategoryType
     Bombs = 10,
     Options = 11,
     PlayerXP = 12,
+    Messages = 13,
 }

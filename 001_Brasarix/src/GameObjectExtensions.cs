@@ -60,7 +60,7 @@ public static class GameObjectExtensions
 	/// Copies the object, then destroys every component on the copy except renderers, animators,
 	/// mesh filters, transforms, projectors and decals.
 	/// </summary>
-	public static GameObject InstantiateWithRenderableComponents(GameObject original)
+	public static GameObject InstantiateWithRenderableComponents(this GameObject original)
 	{
 		GameObject instance = GameObject.Instantiate(original) as GameObject;
 		instance.ForEachComponent<Component>((component) =>
@@ -111,7 +111,7 @@ public static class GameObjectExtensions
 	public static TComponent GetComponentWhere<TComponent>(this GameObject go, Func<TComponent, bool> predicate, bool includeInactive = false) where TComponent : Component
 	{
 		TComponent[] components = GetComponentsInSelfOrChildren<TComponent>(go, includeInactive);
-		return Edulinq.Enumerable.FirstOrDefault<TComponent>(ArrayUtil.Where<TComponent>(components, predicate));
+		return System.Linq.Enumerable.FirstOrDefault<TComponent>(ArrayUtil.Where<TComponent>(components, predicate));
 	}
 
 	public static TComponent GetComponentInSelfOrChildren<TComponent>(this GameObject go, bool includeInactive = false) where TComponent : Component
@@ -194,6 +194,20 @@ public static class GameObjectExtensions
 		}
 
 		return null;
+	}
+
+	/// <summary>
+	/// As Search, with a warning when nothing is found and logIfMissing is set.
+	/// </summary>
+	public static GameObject Search(this GameObject target, string name, bool logIfMissing)
+	{
+		GameObject found = target.Search(name);
+		if (found == null && logIfMissing)
+		{
+			Debug.LogWarning("Search: no " + name + " under " + target.name);
+		}
+
+		return found;
 	}
 
 	public static TComponent Search<TComponent>(this GameObject target, string name) where TComponent : Component

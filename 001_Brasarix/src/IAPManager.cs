@@ -3,7 +3,6 @@ using UnityEngine.Purchasing;
 using System.Collections.Generic;
 using System;
 using LitJson;
-using ArabicSupport;
 
 
 public class IAPManager : IStoreListener

@@ -7,7 +7,7 @@ public class LevelUpDatum {
     /// One row of the upgrade table: requirements, cost, time in seconds and reward.
     /// </summary>
     public string label;
-	public List<Requirement> UpgradeRequirements;
+	public List<PowerBuildingManager.Requirement> UpgradeRequirements;
 	public List<CurrencyCost> UpgradeCost;
 	[TimeString]
 	public float upgradeTimeSecs;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProceduralToolkit;
 /// <summary>
 /// Start and Update are both empty, so attaching this component adds no behaviour.
 /// </summary>

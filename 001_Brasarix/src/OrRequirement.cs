@@ -1,5 +1,5 @@
 using UnityEngine;
-using Edulinq;
+using System.Linq;
 
 public class OrRequirement : RequirementSO
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
-using SimpleJSON;
 /// <summary>
 /// A network node; adjacency is kept symmetric, and treeLevel is the hop count from the nearest
 /// data source, or -1 when no source is reachable.

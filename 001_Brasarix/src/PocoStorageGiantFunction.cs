@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game;
 using LitJson;
 
 internal class PocoStorageGiantFunction : PocoShrineFunction

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Game;
 
 /// <summary>
 /// Shrine function that links a shrine to another player's weather, fetches their harvest once per

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Game;
 
 /// <summary>
 /// Drives the shrine's pillar fill, glyph pulse, glow objects and materialise shader on one

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Game;
 
 /// <summary>
 /// Plays the level-up smoke and sound; the smoke stops on the ShrineDone animation event, or after

@@ -16,7 +16,7 @@ public class StorageGiantFunctionData: ScriptableObject
     [TextArea]
     public string description;
 
-    public List <Requirement> Requirements;
+    public List <PowerBuildingManager.Requirement> Requirements;
 
     public List <CurrencyCost> UpgradeCost;
 

@@ -41,7 +41,7 @@ internal static class StringUtil
     }
 
     [PureAttribute]
-    public static string MakeJsonPretty(string jsonData)
+    public static string MakeJsonPretty(this string jsonData)
     {
         StringBuilder stringBuilder = new StringBuilder();
 
@@ -54,6 +54,28 @@ internal static class StringUtil
 
         jsonData = stringBuilder.ToString();
         return jsonData;
+    }
+
+    [PureAttribute]
+    public static bool HasValue(this string s)
+    {
+        return !string.IsNullOrEmpty(s);
+    }
+
+    [PureAttribute]
+    public static bool IsNullOrWhitespace(this string s)
+    {
+        return string.IsNullOrWhiteSpace(s);
+    }
+
+    /// <summary>
+    /// The term's translation, with {0}, {1}, ... filled from args; an unknown term comes back as itself.
+    /// </summary>
+    public static string GetLocalizedString(this string term, params string[] args)
+    {
+        string translation;
+        I2.Loc.LocalizationManager.TryGetTermTranslation(term, out translation);
+        return args.Length == 0 ? translation : string.Format(translation, args);
     }
 
     [PureAttribute]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ch.sycoforge.Decal;
 
 /// <summary>
 /// Empty component with no fields or callbacks; it does nothing by itself.

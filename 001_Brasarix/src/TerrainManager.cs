@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Rendering;
-using LorlaTra.Utilities;
-using UnityStandardAssets.ImageEffects;
 
 /// <Summary>
 /// This manages chunks of terrain that are placed around the player

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using ArrayExtensions;
 
 /// <summary>
 /// Keeps GUID-keyed comparable values so a caller can sort them and read back each id's rank as a

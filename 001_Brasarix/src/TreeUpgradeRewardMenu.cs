@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using Prime31;
-using ArrayExtensions;
 
 public static class TreeUpgradeRewardMenu
 {

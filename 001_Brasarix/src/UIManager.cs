@@ -6,8 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dragging;
-using MaterialUI;
-using LoadAssets;
 
 public class UIManager : MonoBehaviour {
 

@@ -1,4 +1,3 @@
-using Drawing;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 using Brasarix.DDNA;
 using DeltaDNA;
-using Edulinq;
+using System.Linq;
 
 namespace Brasarix {
     /// <summary>

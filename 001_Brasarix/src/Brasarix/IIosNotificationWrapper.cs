@@ -1,21 +1,6 @@
 using System;
 
 namespace Brasarix {
-    public interface IDDNANotificationWrapper {
-        
-
-        event System.Action<string> OnDidLaunchWithPushNotification;
-
-        event System.Action<string> OnDidReceivePushNotification;
-
-        event System.Action<string> OnDidRegisterForPushNotifications;
-
-        event System.Action<string> OnDidFailToRegisterForPushNotifications;
-
-        void RegisterForPushNotifications();
-        void UnregisterForPushNotifications();
-    }
-
     /// <summary>
     /// Adapts the analytics SDK's iOS notification object to the wrapper interface.
     /// </summary>

@@ -1,8 +1,0 @@
-using System;
-
-/// <summary>
-/// A marker with no members; only code that checks for it gives it meaning.
-/// </summary>
-public class DebugFunctionAttribute : Attribute
-{
-}

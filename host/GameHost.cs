@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// What the engine and the main scene do for the game: the objects the scene holds, the frame
+	/// loop, the player's touches and keys, and what the screen shows.
+	/// </summary>
+	public class GameHost
+	{
+		public const float FrameTime = 1f / 30f;
+		readonly TextWriter output;
+
+		public GameHost(TextWriter output)
+		{
+			this.output = output;
+			UnityEngine.Debug.Output = (type, text) => output.WriteLine(type == LogType.Log ? text : type + ": " + text);
+		}
+
+		/// <summary>Builds the main scene: the camera and the CoreController, then runs the first frame.</summary>
+		public void Start()
+		{
+			Engine.Reset();
+			var camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.transform.position = new Vector3(0f, 20f, -20f);
+			camera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+			camera.AddComponent<Camera>();
+			new GameObject("CoreController").AddComponent<CoreController>();
+			Step();
+		}
+
+		public void Step() { Engine.Step(FrameTime); }
+
+		public void Wait(float seconds)
+		{
+			for (float t = 0f; t < seconds - 0.0001f; t += FrameTime) Step();
+		}
+
+		/// <summary>Runs commands until the input ends or says quit.</summary>
+		public void Run(TextReader input)
+		{
+			string line;
+			while ((line = input.ReadLine()) != null)
+				if (!Command(line)) break;
+		}
+
+		public void Run(string commands) { Run(new StringReader(commands)); }
+
+		/// <summary>Carries out one command; false on quit.</summary>
+		public bool Command(string line)
+		{
+			var parts = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0 || parts[0].StartsWith("#")) return true;
+			Func<int, float> num = i => float.Parse(parts[i], CultureInfo.InvariantCulture);
+			try
+			{
+				switch (parts[0].ToLowerInvariant())
+				{
+					case "wait": Wait(num(1)); break;
+					case "tap": Press(new Vector2(num(1), num(2)), 0f); break;
+					case "hold": Press(new Vector2(num(1), num(2)), num(3)); break;
+					case "drag": Drag(new Vector2(num(1), num(2)), new Vector2(num(3), num(4)), num(5)); break;
+					case "pinch": TwoFingers(new Vector2(num(1), num(2)), num(3), 0f); break;
+					case "rotate": TwoFingers(new Vector2(num(1), num(2)), 1f, num(3)); break;
+					case "key": Key(parts[1]); break;
+					case "click": Click(string.Join(" ", parts.Skip(1))); break;
+					case "show": Show(); break;
+					case "quit": return false;
+					default: output.WriteLine("unknown command: " + line); break;
+				}
+			}
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+			{
+				output.WriteLine("bad command: " + line);
+			}
+			return true;
+		}
+
+		void Press(Vector2 at, float seconds)
+		{
+			Input.SetFinger(0, at);
+			Step();
+			Wait(seconds);
+			Input.ReleaseFinger(0);
+			Step();
+		}
+
+		void Drag(Vector2 from, Vector2 to, float seconds)
+		{
+			Input.SetFinger(0, from);
+			Step();
+			int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
+			for (int i = 1; i <= frames; i++)
+			{
+				Input.SetFinger(0, Vector2.Lerp(from, to, (float)i / frames));
+				Step();
+			}
+			Input.ReleaseFinger(0);
+			Step();
+		}
+
+		/// <summary>Two fingers about a centre, spread by scale and turned by degrees over half a second.</summary>
+		void TwoFingers(Vector2 centre, float scale, float degrees)
+		{
+			const float radius = 100f;
+			const int frames = 15;
+			for (int i = 0; i <= frames; i++)
+			{
+				float k = (float)i / frames;
+				float r = radius * Mathf.Lerp(1f, scale, k), a = degrees * k * Mathf.Deg2Rad;
+				var offset = new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * r;
+				Input.SetFinger(0, centre - offset);
+				Input.SetFinger(1, centre + offset);
+				Step();
+			}
+			Input.ReleaseFinger(0);
+			Input.ReleaseFinger(1);
+			Step();
+		}
+
+		void Key(string name)
+		{
+			var key = Input.KeyFromName(name);
+			if (key == KeyCode.None) { output.WriteLine("unknown key: " + name); return; }
+			Input.SetKey(key, true);
+			Step();
+			Input.SetKey(key, false);
+			Step();
+		}
+
+		/// <summary>The event system's part: the active, interactable Button on the object of that name is clicked.</summary>
+		void Click(string name)
+		{
+			var button = Engine.SceneObjects().Where(g => g.name == name && g.activeInHierarchy)
+				.Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.isActiveAndEnabled && b.interactable);
+			if (button == null) { output.WriteLine("nothing to click: " + name); return; }
+			button.onClick.Invoke();
+			Step();
+		}
+
+		/// <summary>Prints each active canvas's active texts as path: text, then the world objects by type with their positions.</summary>
+		public void Show()
+		{
+			foreach (var canvas in Engine.SceneObjects().Where(g => g.activeInHierarchy && g.GetComponent<Canvas>() != null && g.transform.parent == null))
+			{
+				output.WriteLine("[" + canvas.name + "]");
+				foreach (var text in canvas.GetComponentsInChildren<Text>())
+					if (text.enabled) output.WriteLine(PathOf(text.transform) + ": " + text.text);
+			}
+			output.WriteLine("[world]");
+			foreach (var go in Engine.SceneObjects().Where(g => g.activeInHierarchy && g.GetComponentInParent<Canvas>() == null))
+			{
+				var scripts = go.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly != typeof(MonoBehaviour).Assembly).Select(c => c.GetType().Name).ToArray();
+				if (scripts.Length == 0) continue;
+				output.WriteLine(string.Join(",", scripts) + " " + go.name + " " + go.transform.position);
+			}
+		}
+
+		static string PathOf(Transform t)
+		{
+			var names = new List<string>();
+			for (; t != null; t = t.parent) names.Insert(0, t.name);
+			return string.Join("/", names);
+		}
+	}
+}

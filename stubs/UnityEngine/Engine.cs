@@ -1,0 +1,320 @@
+// Stand-in for the engine's player loop: the host steps it a frame at a time. It keeps the scene,
+// sends Awake, OnEnable, Start, Update, LateUpdate, OnDisable and OnDestroy in the engine's order,
+// runs Invoke and coroutines, and destroys objects at the end of the frame.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Engine
+	{
+		class Invocation { public MonoBehaviour owner; public string method; public float due; public float repeat; }
+		class Routine
+		{
+			public MonoBehaviour owner; public Coroutine handle; public IEnumerator root;
+			public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+			public float resumeAt; public int frame; public bool endOfFrame; public Coroutine waitFor;
+		}
+
+		static readonly List<GameObject> roots = new List<GameObject>();
+		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		static readonly List<Invocation> invokes = new List<Invocation>();
+		static readonly List<Routine> routines = new List<Routine>();
+		static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
+		static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
+		[ThreadStatic] static int buildingAsset;
+
+		internal static bool BuildingAsset { get { return buildingAsset > 0; } }
+		internal static IDisposable AssetScope() { buildingAsset++; return new Scope(() => buildingAsset--); }
+		class Scope : IDisposable { readonly Action end; public Scope(Action end) { this.end = end; } public void Dispose() { end(); } }
+
+		/// <summary>Called for an exception thrown by a script; by default it is logged as the engine does.</summary>
+		public static Action<Exception> OnScriptException = e => Debug.LogException(e);
+
+		internal static void AddRoot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
+		internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
+
+		/// <summary>Every live GameObject of the scene, depth first, inactive ones included.</summary>
+		public static IEnumerable<GameObject> SceneObjects()
+		{
+			foreach (var r in roots.ToArray())
+				foreach (var g in r.Descendants(true)) if (!g.destroyed) yield return g;
+		}
+
+		/// <summary>Destroys the whole scene and resets the clock and input: a new start.</summary>
+		public static void Reset()
+		{
+			foreach (var r in roots.ToArray()) DestroyNow(r);
+			roots.Clear(); behaviours.Clear(); invokes.Clear(); routines.Clear(); pendingDestroy.Clear();
+			Time.Reset();
+			Input.Reset();
+			Resources.ClearCache();
+		}
+
+		// ---- lifecycle ----
+		internal static void ComponentAdded(Component c)
+		{
+			if (!(c is MonoBehaviour mb) || c.go.isAsset) return;
+			behaviours.Add(mb);
+			if (c.go.activeInHierarchy) Activate(mb);
+		}
+
+		static void Activate(MonoBehaviour mb)
+		{
+			if (!mb.awoken)
+			{
+				mb.awoken = true;
+				SendLifecycle(mb, "Awake");
+			}
+			if (mb.enabled && !mb.onEnabled && mb.go.activeInHierarchy && !mb.destroyed)
+			{
+				mb.onEnabled = true;
+				SendLifecycle(mb, "OnEnable");
+			}
+		}
+
+		static void Deactivate(MonoBehaviour mb)
+		{
+			if (!mb.onEnabled) return;
+			mb.onEnabled = false;
+			SendLifecycle(mb, "OnDisable");
+		}
+
+		internal static void EnabledChanged(Behaviour b)
+		{
+			if (!(b is MonoBehaviour mb) || !mb.go.activeInHierarchy) return;
+			if (mb.enabled) Activate(mb); else Deactivate(mb);
+		}
+
+		internal static void HierarchyActiveChanged(GameObject go, bool nowActive)
+		{
+			foreach (var g in go.Descendants(true).ToArray())
+			{
+				if (g != go && !g.activeSelf) continue;
+				foreach (var mb in g.components.OfType<MonoBehaviour>().ToArray())
+				{
+					if (mb.destroyed) continue;
+					if (nowActive) Activate(mb);
+					else
+					{
+						Deactivate(mb);
+						routines.RemoveAll(r => r.owner == (object)mb);
+					}
+				}
+			}
+		}
+
+		/// <summary>Sends Awake and OnEnable through a freshly built hierarchy, as the engine does after Instantiate.</summary>
+		internal static void ActivateTree(GameObject root)
+		{
+			var all = root.Descendants(false).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
+			foreach (var mb in all) if (!behaviours.Contains(mb)) behaviours.Add(mb);
+			foreach (var mb in all) if (!mb.destroyed && mb.go.activeInHierarchy) Activate(mb);
+			foreach (var mb in root.Descendants(true).SelectMany(g => g.components.OfType<MonoBehaviour>()))
+				if (!behaviours.Contains(mb)) behaviours.Add(mb);
+		}
+
+		public static void SendLifecycle(Object target, string message)
+		{
+			var m = FindMessage(target.GetType(), message, null);
+			if (m != null) Call(target, m, null);
+		}
+
+		internal static void Call(object target, MethodInfo m, object[] args)
+		{
+			try
+			{
+				var result = m.Invoke(target, args);
+				if (result is IEnumerator routine && target is MonoBehaviour mb && (m.Name == "Start" || m.Name.StartsWith("On"))) StartCoroutine(mb, routine);
+			}
+			catch (TargetInvocationException e) { OnScriptException(e.InnerException); }
+		}
+
+		internal static MethodInfo FindMessage(Type type, string name, object arg)
+		{
+			string key = type.FullName + "." + name + "/" + (arg == null ? "" : arg.GetType().FullName);
+			if (messageCache.TryGetValue(key, out var cached)) return cached;
+			MethodInfo found = null;
+			for (var t = type; t != null && found == null; t = t.BaseType)
+			{
+				var candidates = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.Where(m => m.Name == name && !m.IsGenericMethodDefinition).ToArray();
+				found = candidates.FirstOrDefault(m => m.GetParameters().Length == 1 && arg != null && m.GetParameters()[0].ParameterType.IsInstanceOfType(arg))
+					?? candidates.FirstOrDefault(m => m.GetParameters().Length == 0)
+					?? candidates.FirstOrDefault(m => m.GetParameters().Length == 1 && arg == null && !m.GetParameters()[0].ParameterType.IsValueType);
+			}
+			messageCache[key] = found;
+			return found;
+		}
+
+		public static Type FindType(string name)
+		{
+			if (typeCache.TryGetValue(name, out var t)) return t;
+			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] types;
+				try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+				t = types.FirstOrDefault(x => x.FullName == name) ?? types.FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x));
+				if (t != null) break;
+			}
+			return typeCache[name] = t;
+		}
+
+		// ---- the frame ----
+		/// <summary>Runs one frame of dt seconds: Start, Invoke, Update, coroutines, LateUpdate, end of frame.</summary>
+		public static void Step(float dt)
+		{
+			Time.Advance(dt);
+			Input.BeginFrame();
+			RunStarts();
+			foreach (var inv in invokes.Where(i => i.due <= Time.time).ToArray())
+			{
+				if (!Object.IsAlive(inv.owner)) { invokes.Remove(inv); continue; }
+				if (inv.repeat >= 0f) inv.due += Mathf.Max(inv.repeat, 0.0001f); else invokes.Remove(inv);
+				var m = FindMessage(inv.owner.GetType(), inv.method, null);
+				if (m != null) Call(inv.owner, m, null);
+			}
+			Broadcast("Update");
+			foreach (var r in routines.ToArray())
+				if (!r.endOfFrame && r.frame < Time.frameCount && r.resumeAt <= Time.time && (r.waitFor == null || r.waitFor.done)) Resume(r);
+			RunStarts();
+			Broadcast("LateUpdate");
+			foreach (var r in routines.Where(r => r.endOfFrame).ToArray()) { r.endOfFrame = false; Resume(r); }
+			foreach (var d in pendingDestroy.Where(p => p.Value <= Time.time).ToArray())
+			{
+				pendingDestroy.Remove(d);
+				if (Object.IsAlive(d.Key)) DestroyNow(d.Key);
+			}
+			Input.EndFrame();
+		}
+
+		static void RunStarts()
+		{
+			for (bool any = true; any;)
+			{
+				any = false;
+				foreach (var mb in behaviours.ToArray())
+				{
+					if (mb.started || mb.destroyed || !mb.isActiveAndEnabled) continue;
+					mb.started = any = true;
+					SendLifecycle(mb, "Start");
+				}
+			}
+		}
+
+		static void Broadcast(string message)
+		{
+			foreach (var mb in behaviours.ToArray())
+			{
+				if (mb.destroyed || !mb.started || !mb.isActiveAndEnabled) continue;
+				SendLifecycle(mb, message);
+			}
+		}
+
+		// ---- destroy ----
+		internal static void ScheduleDestroy(Object obj, float at)
+		{
+			if (obj is ScriptableObject || (obj is GameObject g && g.isAsset)) { obj.destroyed = true; return; }
+			pendingDestroy.Add(new KeyValuePair<Object, float>(obj, at));
+		}
+
+		internal static void DestroyNow(Object obj)
+		{
+			if (obj is GameObject go)
+			{
+				if (go.destroyed) return;
+				var all = go.Descendants(true).ToArray();
+				foreach (var mb in all.SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray()) Deactivate(mb);
+				foreach (var mb in all.SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray()) Remove(mb);
+				if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+				else roots.Remove(go);
+				foreach (var g in all) { foreach (var c in g.components) c.destroyed = true; g.destroyed = true; }
+			}
+			else if (obj is Component c)
+			{
+				if (c is MonoBehaviour mb) { Deactivate(mb); Remove(mb); }
+				c.destroyed = true;
+				c.go?.components.Remove(c);
+			}
+			else obj.destroyed = true;
+		}
+
+		static void Remove(MonoBehaviour mb)
+		{
+			if (mb.awoken && !mb.destroyed) SendLifecycle(mb, "OnDestroy");
+			behaviours.Remove(mb);
+			invokes.RemoveAll(i => i.owner == (object)mb);
+			routines.RemoveAll(r => r.owner == (object)mb);
+		}
+
+		// ---- Invoke ----
+		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+		{
+			invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + delay, repeat = repeat });
+		}
+		internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method)); }
+		internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method)); }
+
+		// ---- coroutines ----
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			var r = new Routine { owner = owner, handle = new Coroutine(), root = routine };
+			if (routine == null) { r.handle.done = true; return r.handle; }
+			r.stack.Push(routine);
+			routines.Add(r);
+			Resume(r);
+			return r.handle;
+		}
+
+		internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle, IEnumerator routine, string method = null)
+		{
+			foreach (var r in routines.Where(r => r.owner == (object)owner && (r.handle == handle || r.root == routine
+				|| (method != null && r.root.GetType().Name.Contains("<" + method + ">")))).ToArray())
+			{
+				routines.Remove(r);
+				r.handle.done = true;
+			}
+		}
+		internal static void StopAllCoroutines(MonoBehaviour owner)
+		{
+			foreach (var r in routines.Where(r => r.owner == (object)owner).ToArray()) { routines.Remove(r); r.handle.done = true; }
+		}
+
+		static void Resume(Routine r)
+		{
+			r.waitFor = null;
+			r.frame = Time.frameCount;
+			while (r.stack.Count > 0)
+			{
+				if (!routines.Contains(r)) return;
+				var top = r.stack.Peek();
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e) { routines.Remove(r); r.handle.done = true; OnScriptException(e); return; }
+				if (!more) { r.stack.Pop(); continue; }
+				var y = top.Current;
+				if (y is WaitForSeconds w) { r.resumeAt = Time.time + w.seconds; return; }
+				if (y is WaitForEndOfFrame) { r.endOfFrame = true; return; }
+				if (y is Coroutine c) { if (!c.done) { r.waitFor = c; r.resumeAt = 0f; return; } continue; }
+				if (y is CustomYieldInstruction cy) { if (cy.keepWaiting) { r.stack.Push(cy); r.resumeAt = 0f; return; } continue; }
+				if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
+				if (y is AsyncOperation) continue;
+				r.resumeAt = 0f;
+				return;
+			}
+			routines.Remove(r);
+			r.handle.done = true;
+		}
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get { return true; } }
+		public float progress { get { return 1f; } }
+		public bool allowSceneActivation { get; set; } = true;
+	}
+}

@@ -1,0 +1,181 @@
+// Stand-in for UnityEngine.GameObject: a named node of the scene holding components, with its
+// active state, tag and layer, and the messages sent to its components.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool isAsset;
+		bool active = true;
+		Transform tr;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, new Type[0]) { }
+		public GameObject(string name, params Type[] componentTypes) : this(name, typeof(Transform), componentTypes) { }
+
+		internal GameObject(string name, Type transformType, Type[] componentTypes)
+		{
+			this.name = name;
+			isAsset = Engine.BuildingAsset;
+			tr = (Transform)Activator.CreateInstance(transformType, true);
+			Attach(tr);
+			if (!isAsset) Engine.AddRoot(this);
+			foreach (var t in componentTypes) AddComponent(t);
+		}
+
+		public Transform transform { get { return tr; } }
+		public GameObject gameObject { get { return this; } }
+		public string tag { get; set; } = "Untagged";
+		public int layer { get; set; }
+		public bool activeSelf { get { return active; } }
+		public bool activeInHierarchy { get { return active && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
+		public bool isStatic { get; set; }
+		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
+
+		public bool CompareTag(string t) { return tag == t; }
+
+		public void SetActive(bool value)
+		{
+			if (active == value) return;
+			bool before = activeInHierarchy;
+			active = value;
+			if (!isAsset && before != activeInHierarchy) Engine.HierarchyActiveChanged(this, !before);
+		}
+
+		internal void Attach(Component c)
+		{
+			c.go = this;
+			components.Add(c);
+		}
+
+		internal void ReplaceTransform(Transform t)
+		{
+			components[components.IndexOf(tr)] = t;
+			t.go = this;
+			tr = t;
+		}
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type type)
+		{
+			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+					if (r != null && GetComponent(r) == null) AddComponent(r);
+			if (typeof(Transform).IsAssignableFrom(type))
+			{
+				if (type == tr.GetType()) return tr;
+				var nt = (Transform)Activator.CreateInstance(type, true);
+				nt.CopyFrom(tr);
+				ReplaceTransform(nt);
+				return nt;
+			}
+			var c = (Component)Activator.CreateInstance(type, true);
+			c.name = name;
+			Attach(c);
+			Engine.ComponentAdded(c);
+			return c;
+		}
+
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && Object.IsAlive(c)); }
+		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && Object.IsAlive(c)); }
+		public T[] GetComponents<T>() { return components.Where(c => c is T && Object.IsAlive(c)).Cast<T>().ToArray(); }
+		public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && Object.IsAlive(c)).ToArray(); }
+		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
+
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
+		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+		public Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			return Descendants(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
+		}
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Descendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray(); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Descendants(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray(); }
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
+		public Component GetComponentInParent(Type type) { return Ancestors().Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null); }
+		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return Ancestors().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray(); }
+
+		internal IEnumerable<GameObject> Descendants(bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) yield break;
+			yield return this;
+			foreach (var child in tr.children.ToArray())
+				foreach (var d in child.gameObject.Descendants(includeInactive)) yield return d;
+		}
+		internal IEnumerable<GameObject> Ancestors()
+		{
+			for (var t = tr; t != null; t = t.parent) yield return t.gameObject;
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			if (!Deliver(new[] { this }, methodName, value) && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			if (!Deliver(Descendants(false).ToArray(), methodName, parameter) && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			if (!Deliver(Ancestors().ToArray(), methodName, value) && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
+		}
+
+		static bool Deliver(GameObject[] targets, string methodName, object value)
+		{
+			bool received = false;
+			foreach (var go in targets)
+			{
+				if (!go.activeInHierarchy) continue;
+				foreach (var c in go.components.OfType<MonoBehaviour>().ToArray())
+				{
+					if (!Object.IsAlive(c)) continue;
+					var m = Engine.FindMessage(c.GetType(), methodName, value);
+					if (m == null) continue;
+					received = true;
+					Engine.Call(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
+				}
+			}
+			return received;
+		}
+
+		public static GameObject Find(string name)
+		{
+			if (name.Contains("/")) return Engine.SceneObjects().Where(g => g.transform.parent == null)
+				.Select(g => g.transform.Find(name.Substring(name.IndexOf('/') + 1)) != null && g.name == name.Substring(0, name.IndexOf('/')) ? g.transform.Find(name.Substring(name.IndexOf('/') + 1)).gameObject : null)
+				.FirstOrDefault(g => g != null);
+			return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		}
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+
+		public static GameObject CreatePrimitive(PrimitiveType type)
+		{
+			var go = new GameObject(type.ToString());
+			go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = type.ToString() };
+			go.AddComponent<MeshRenderer>();
+			if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
+			else go.AddComponent<BoxCollider>();
+			return go;
+		}
+	}
+
+	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+}

@@ -1,0 +1,252 @@
+// Stand-in for UnityEngine.Camera and GeometryUtility: a real perspective (or orthographic)
+// projection over the camera's transform, with the engine's conventions (the camera looks down +Z
+// of its transform; view space is right-handed with -Z forward; screen z is the distance along the
+// view direction), so the screen/viewport/world conversions invert each other. It renders nothing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	[Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
+	public enum TransparencySortMode { Default = 0, Perspective = 1, Orthographic = 2, CustomAxis = 3 }
+
+	public class Camera : Behaviour
+	{
+		public delegate void CameraCallback(Camera cam);
+		public static CameraCallback onPreCull, onPreRender, onPostRender;
+
+		float m_FieldOfView = 60f, m_NearClipPlane = 0.3f, m_FarClipPlane = 1000f, m_OrthographicSize = 5f, m_Depth, m_Aspect = -1f;
+		bool m_Orthographic, m_AllowHDR = true, m_AllowMSAA = true, m_UseOcclusionCulling = true, m_LayerCullSpherical;
+		Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+		int m_CullingMask = -1, m_EventMask = -1;
+		CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
+		Color m_BackgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
+		DepthTextureMode m_DepthTextureMode;
+		RenderingPath m_RenderingPath = RenderingPath.UsePlayerSettings;
+		TransparencySortMode m_TransparencySortMode;
+		RenderTexture m_TargetTexture;
+		float[] m_LayerCullDistances = new float[32];
+		bool m_CustomProjection, m_CustomWorldToCamera;
+		Matrix4x4 m_ProjectionMatrix = Matrix4x4.identity, m_WorldToCameraMatrix = Matrix4x4.identity;
+
+		// ---- the cameras of the scene ----
+		static IEnumerable<Camera> Enabled()
+		{
+			foreach (var go in Engine.SceneObjects())
+			{
+				if (!go.activeInHierarchy) continue;
+				foreach (var c in go.GetComponents<Camera>()) if (c.enabled) yield return c;
+			}
+		}
+		// The first enabled camera tagged MainCamera, else the first enabled camera.
+		public static Camera main
+		{
+			get
+			{
+				Camera first = null;
+				foreach (var c in Enabled())
+				{
+					if (c.gameObject.CompareTag("MainCamera")) return c;
+					if (first == null) first = c;
+				}
+				return first;
+			}
+		}
+		public static Camera current { get { return main; } }
+		public static Camera[] allCameras { get { return Enabled().ToArray(); } }
+		public static int allCamerasCount { get { return Enabled().Count(); } }
+		public static int GetAllCameras(Camera[] cameras)
+		{
+			var all = allCameras; int n = Math.Min(all.Length, cameras.Length);
+			Array.Copy(all, cameras, n);
+			return n;
+		}
+
+		// ---- settings ----
+		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
+		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
+		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
+		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
+		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
+		public float depth { get { return m_Depth; } set { m_Depth = value; } }
+		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
+		public int eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
+		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
+		public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
+		public DepthTextureMode depthTextureMode { get { return m_DepthTextureMode; } set { m_DepthTextureMode = value; } }
+		public RenderingPath renderingPath { get { return m_RenderingPath; } set { m_RenderingPath = value; } }
+		public RenderingPath actualRenderingPath { get { return m_RenderingPath == RenderingPath.UsePlayerSettings ? RenderingPath.Forward : m_RenderingPath; } }
+		public TransparencySortMode transparencySortMode { get { return m_TransparencySortMode; } set { m_TransparencySortMode = value; } }
+		public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
+		public bool allowHDR { get { return m_AllowHDR; } set { m_AllowHDR = value; } }
+		public bool hdr { get { return m_AllowHDR; } set { m_AllowHDR = value; } }
+		public bool allowMSAA { get { return m_AllowMSAA; } set { m_AllowMSAA = value; } }
+		public bool useOcclusionCulling { get { return m_UseOcclusionCulling; } set { m_UseOcclusionCulling = value; } }
+		public float[] layerCullDistances { get { return (float[])m_LayerCullDistances.Clone(); } set { m_LayerCullDistances = value == null ? new float[32] : (float[])value.Clone(); } }
+		public bool layerCullSpherical { get { return m_LayerCullSpherical; } set { m_LayerCullSpherical = value; } }
+		public bool stereoEnabled { get { return false; } }
+		public Vector3 velocity { get { return Vector3.zero; } }
+
+		// ---- viewport ----
+		public Rect rect
+		{
+			get { return m_Rect; }
+			set { m_Rect = Rect.MinMaxRect(Mathf.Clamp01(value.xMin), Mathf.Clamp01(value.yMin), Mathf.Clamp01(value.xMax), Mathf.Clamp01(value.yMax)); }
+		}
+		int TargetWidth { get { return m_TargetTexture != null ? m_TargetTexture.width : Screen.width; } }
+		int TargetHeight { get { return m_TargetTexture != null ? m_TargetTexture.height : Screen.height; } }
+		public Rect pixelRect
+		{
+			get { return new Rect(m_Rect.x * TargetWidth, m_Rect.y * TargetHeight, m_Rect.width * TargetWidth, m_Rect.height * TargetHeight); }
+			set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
+		}
+		public int pixelWidth { get { return (int)pixelRect.width; } }
+		public int pixelHeight { get { return (int)pixelRect.height; } }
+		public float aspect
+		{
+			get { if (m_Aspect > 0f) return m_Aspect; var r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; }
+			set { m_Aspect = value; }
+		}
+		public void ResetAspect() { m_Aspect = -1f; }
+
+		// ---- matrices ----
+		public Matrix4x4 projectionMatrix
+		{
+			get
+			{
+				if (m_CustomProjection) return m_ProjectionMatrix;
+				if (!m_Orthographic) return Matrix4x4.Perspective(m_FieldOfView, aspect, m_NearClipPlane, m_FarClipPlane);
+				float h = m_OrthographicSize, w = h * aspect;
+				return Matrix4x4.Ortho(-w, w, -h, h, m_NearClipPlane, m_FarClipPlane);
+			}
+			set { m_ProjectionMatrix = value; m_CustomProjection = true; }
+		}
+		public void ResetProjectionMatrix() { m_CustomProjection = false; }
+		public Matrix4x4 nonJitteredProjectionMatrix { get { return projectionMatrix; } set { projectionMatrix = value; } }
+		// World to view space: the inverse of the camera's position and rotation (its scale plays no part), Z flipped.
+		public Matrix4x4 worldToCameraMatrix
+		{
+			get
+			{
+				if (m_CustomWorldToCamera) return m_WorldToCameraMatrix;
+				return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
+			}
+			set { m_WorldToCameraMatrix = value; m_CustomWorldToCamera = true; }
+		}
+		public void ResetWorldToCameraMatrix() { m_CustomWorldToCamera = false; }
+		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
+
+		// ---- conversions ----
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			var v = worldToCameraMatrix.MultiplyPoint3x4(position);
+			var clip = projectionMatrix * new Vector4(v.x, v.y, v.z, 1f);
+			float w = clip.w == 0f ? 1e-7f : clip.w;
+			return new Vector3((clip.x / w + 1f) * 0.5f, (clip.y / w + 1f) * 0.5f, -v.z);
+		}
+		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
+		public Vector3 ViewportToScreenPoint(Vector3 position)
+		{
+			var r = pixelRect;
+			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
+		}
+		public Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			var r = pixelRect;
+			return new Vector3(r.width == 0f ? 0f : (position.x - r.x) / r.width, r.height == 0f ? 0f : (position.y - r.y) / r.height, position.z);
+		}
+		// The view-space points of a viewport point on the near and far planes.
+		void Unproject(Vector3 viewport, out Vector3 near, out Vector3 far)
+		{
+			var inv = projectionMatrix.inverse;
+			float x = viewport.x * 2f - 1f, y = viewport.y * 2f - 1f;
+			var n = inv * new Vector4(x, y, -1f, 1f);
+			var f = inv * new Vector4(x, y, 1f, 1f);
+			near = new Vector3(n.x, n.y, n.z) / (n.w == 0f ? 1e-7f : n.w);
+			far = new Vector3(f.x, f.y, f.z) / (f.w == 0f ? 1e-7f : f.w);
+		}
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			Unproject(position, out var near, out var far);
+			float dn = -near.z, df = -far.z;
+			float t = df == dn ? 0f : (position.z - dn) / (df - dn);
+			return cameraToWorldMatrix.MultiplyPoint3x4(Vector3.LerpUnclamped(near, far, t));
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
+		// A ray from the near plane through the point, as the engine gives it.
+		public Ray ViewportPointToRay(Vector3 position)
+		{
+			Unproject(position, out var near, out var far);
+			var m = cameraToWorldMatrix;
+			var a = m.MultiplyPoint3x4(near);
+			return new Ray(a, m.MultiplyPoint3x4(far) - a);
+		}
+		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
+
+		// ---- rendering: nothing is drawn ----
+		public void Render() { }
+		public void RenderWithShader(Shader shader, string replacementTag) { }
+		public void SetReplacementShader(Shader shader, string replacementTag) { }
+		public void ResetReplacementShader() { }
+		public bool RenderToCubemap(RenderTexture cubemap) { return false; }
+		public void CopyFrom(Camera other)
+		{
+			if (other == null) return;
+			m_FieldOfView = other.m_FieldOfView; m_NearClipPlane = other.m_NearClipPlane; m_FarClipPlane = other.m_FarClipPlane;
+			m_Orthographic = other.m_Orthographic; m_OrthographicSize = other.m_OrthographicSize; m_Depth = other.m_Depth; m_Aspect = other.m_Aspect;
+			m_Rect = other.m_Rect; m_CullingMask = other.m_CullingMask; m_EventMask = other.m_EventMask; m_ClearFlags = other.m_ClearFlags;
+			m_BackgroundColor = other.m_BackgroundColor; m_DepthTextureMode = other.m_DepthTextureMode; m_RenderingPath = other.m_RenderingPath;
+			m_TargetTexture = other.m_TargetTexture; m_AllowHDR = other.m_AllowHDR; m_AllowMSAA = other.m_AllowMSAA;
+			m_CustomProjection = other.m_CustomProjection; m_ProjectionMatrix = other.m_ProjectionMatrix;
+			transform.position = other.transform.position; transform.rotation = other.transform.rotation;
+		}
+	}
+
+	public static class GeometryUtility
+	{
+		// The six planes (left, right, bottom, top, near, far) of a view-projection matrix, normals pointing inwards.
+		public static Plane[] CalculateFrustumPlanes(Camera camera) { return CalculateFrustumPlanes(camera.projectionMatrix * camera.worldToCameraMatrix); }
+		public static void CalculateFrustumPlanes(Camera camera, Plane[] planes) { CalculateFrustumPlanes(camera.projectionMatrix * camera.worldToCameraMatrix, planes); }
+		public static Plane[] CalculateFrustumPlanes(Matrix4x4 worldToProjectionMatrix)
+		{
+			var planes = new Plane[6];
+			CalculateFrustumPlanes(worldToProjectionMatrix, planes);
+			return planes;
+		}
+		public static void CalculateFrustumPlanes(Matrix4x4 m, Plane[] planes)
+		{
+			if (planes == null || planes.Length != 6) throw new ArgumentException("Planes array must be of length 6.", "planes");
+			Vector4 r0 = m.GetRow(0), r1 = m.GetRow(1), r2 = m.GetRow(2), r3 = m.GetRow(3);
+			var rows = new[] { r3 + r0, r3 - r0, r3 + r1, r3 - r1, r3 + r2, r3 - r2 };
+			for (int i = 0; i < 6; i++)
+			{
+				var n = new Vector3(rows[i].x, rows[i].y, rows[i].z);
+				float len = n.magnitude;
+				if (len == 0f) len = 1f;
+				planes[i] = new Plane(n / len, rows[i].w / len);
+			}
+		}
+		// False only when the box lies wholly behind one of the planes.
+		public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
+		{
+			Vector3 c = bounds.center, e = bounds.extents;
+			foreach (var p in planes)
+			{
+				var n = p.normal;
+				float r = e.x * Mathf.Abs(n.x) + e.y * Mathf.Abs(n.y) + e.z * Mathf.Abs(n.z);
+				if (Vector3.Dot(n, c) + p.distance + r < 0f) return false;
+			}
+			return true;
+		}
+		public static Bounds CalculateBounds(Vector3[] positions, Matrix4x4 transform)
+		{
+			if (positions == null || positions.Length == 0) return new Bounds();
+			var b = new Bounds(transform.MultiplyPoint3x4(positions[0]), Vector3.zero);
+			foreach (var p in positions) b.Encapsulate(transform.MultiplyPoint3x4(p));
+			return b;
+		}
+	}
+}

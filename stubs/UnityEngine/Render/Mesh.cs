@@ -1,0 +1,197 @@
+// Stand-in for UnityEngine.Mesh and CombineInstance: mesh data that holds what is set on it, with
+// the engine's bounds, face-normal and combine formulas; nothing is uploaded or drawn.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
+
+	public struct CombineInstance
+	{
+		public Mesh mesh { get; set; }
+		public int subMeshIndex { get; set; }
+		public Matrix4x4 transform { get; set; }
+		public Vector4 lightmapScaleOffset { get; set; }
+		public Vector4 realtimeLightmapScaleOffset { get; set; }
+	}
+
+	public sealed class Mesh : Object
+	{
+		Vector3[] m_Vertices = new Vector3[0];
+		Vector3[] m_Normals = new Vector3[0];
+		Vector4[] m_Tangents = new Vector4[0];
+		Vector2[] m_UV = new Vector2[0], m_UV2 = new Vector2[0], m_UV3 = new Vector2[0], m_UV4 = new Vector2[0];
+		Color[] m_Colors = new Color[0];
+		List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
+		Bounds m_Bounds;
+		bool m_Dynamic, m_Readable = true;
+
+		public Mesh() { }
+
+		static T[] Copy<T>(T[] a) { return a == null ? new T[0] : (T[])a.Clone(); }
+
+		public Vector3[] vertices { get { return Copy(m_Vertices); } set { m_Vertices = Copy(value); } }
+		public Vector3[] normals { get { return Copy(m_Normals); } set { m_Normals = Copy(value); } }
+		public Vector4[] tangents { get { return Copy(m_Tangents); } set { m_Tangents = Copy(value); } }
+		public Vector2[] uv { get { return Copy(m_UV); } set { m_UV = Copy(value); } }
+		public Vector2[] uv2 { get { return Copy(m_UV2); } set { m_UV2 = Copy(value); } }
+		public Vector2[] uv3 { get { return Copy(m_UV3); } set { m_UV3 = Copy(value); } }
+		public Vector2[] uv4 { get { return Copy(m_UV4); } set { m_UV4 = Copy(value); } }
+		public Color[] colors { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
+		public Color32[] colors32 { get { return m_Colors.Select(c => (Color32)c).ToArray(); } set { m_Colors = value == null ? new Color[0] : value.Select(c => (Color)c).ToArray(); } }
+		public int vertexCount { get { return m_Vertices.Length; } }
+		public bool isReadable { get { return m_Readable; } }
+		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+
+		public int[] triangles
+		{
+			get { return m_SubMeshes.SelectMany(s => s).ToArray(); }
+			set { m_SubMeshes = new List<int[]> { Copy(value) }; RecalculateBounds(); }
+		}
+		public int subMeshCount
+		{
+			get { return m_SubMeshes.Count; }
+			set
+			{
+				while (m_SubMeshes.Count > Math.Max(value, 0)) m_SubMeshes.RemoveAt(m_SubMeshes.Count - 1);
+				while (m_SubMeshes.Count < value) m_SubMeshes.Add(new int[0]);
+			}
+		}
+		public int[] GetTriangles(int submesh) { return Copy(m_SubMeshes[submesh]); }
+		public int[] GetIndices(int submesh) { return GetTriangles(submesh); }
+		public void SetTriangles(int[] triangles, int submesh) { SetTriangles(triangles, submesh, true); }
+		public void SetTriangles(int[] triangles, int submesh, bool calculateBounds)
+		{
+			if (submesh >= m_SubMeshes.Count) subMeshCount = submesh + 1;
+			m_SubMeshes[submesh] = Copy(triangles);
+			if (calculateBounds) RecalculateBounds();
+		}
+		public void SetTriangles(List<int> triangles, int submesh) { SetTriangles(triangles.ToArray(), submesh, true); }
+		public void SetIndices(int[] indices, MeshTopology topology, int submesh) { SetTriangles(indices, submesh, true); }
+
+		public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
+		public void GetVertices(List<Vector3> result) { result.Clear(); result.AddRange(m_Vertices); }
+		public void SetNormals(List<Vector3> inNormals) { normals = inNormals.ToArray(); }
+		public void GetNormals(List<Vector3> result) { result.Clear(); result.AddRange(m_Normals); }
+		public void SetTangents(List<Vector4> inTangents) { tangents = inTangents.ToArray(); }
+		public void SetColors(List<Color> inColors) { colors = inColors.ToArray(); }
+		public void SetColors(List<Color32> inColors) { colors32 = inColors.ToArray(); }
+		public void GetColors(List<Color> result) { result.Clear(); result.AddRange(m_Colors); }
+		public void SetUVs(int channel, List<Vector2> uvs)
+		{
+			var a = uvs.ToArray();
+			if (channel == 0) m_UV = a; else if (channel == 1) m_UV2 = a; else if (channel == 2) m_UV3 = a; else m_UV4 = a;
+		}
+		public void GetUVs(int channel, List<Vector2> result)
+		{
+			result.Clear();
+			result.AddRange(channel == 0 ? m_UV : channel == 1 ? m_UV2 : channel == 2 ? m_UV3 : m_UV4);
+		}
+
+		public void Clear() { Clear(true); }
+		public void Clear(bool keepVertexLayout)
+		{
+			m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Tangents = new Vector4[0];
+			m_UV = new Vector2[0]; m_UV2 = new Vector2[0]; m_UV3 = new Vector2[0]; m_UV4 = new Vector2[0];
+			m_Colors = new Color[0];
+			m_SubMeshes = new List<int[]> { new int[0] };
+			m_Bounds = new Bounds();
+		}
+
+		public void RecalculateBounds()
+		{
+			if (m_Vertices.Length == 0) { m_Bounds = new Bounds(); return; }
+			Vector3 lo = m_Vertices[0], hi = m_Vertices[0];
+			foreach (var v in m_Vertices) { lo = Vector3.Min(lo, v); hi = Vector3.Max(hi, v); }
+			var b = new Bounds(); b.SetMinMax(lo, hi);
+			m_Bounds = b;
+		}
+
+		// Each vertex gets the normalised sum of the (area-weighted) normals of the faces using it.
+		public void RecalculateNormals()
+		{
+			var n = new Vector3[m_Vertices.Length];
+			foreach (var tris in m_SubMeshes)
+				for (int i = 0; i + 2 < tris.Length; i += 3)
+				{
+					int a = tris[i], b = tris[i + 1], c = tris[i + 2];
+					if (a >= n.Length || b >= n.Length || c >= n.Length) continue;
+					var f = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
+					n[a] += f; n[b] += f; n[c] += f;
+				}
+			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
+			m_Normals = n;
+		}
+		public void RecalculateTangents() { m_Tangents = new Vector4[m_Vertices.Length]; }
+
+		public void Optimize() { }
+		public void MarkDynamic() { m_Dynamic = true; }
+		public void UploadMeshData(bool markNoLongerReadable) { if (markNoLongerReadable) m_Readable = false; }
+
+		public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true, false); }
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine, mergeSubMeshes, true, false); }
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices) { CombineMeshes(combine, mergeSubMeshes, useMatrices, false); }
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices, bool hasLightmapData)
+		{
+			var verts = new List<Vector3>(); var norms = new List<Vector3>(); var tans = new List<Vector4>();
+			var uv = new List<Vector2>(); var uv2 = new List<Vector2>(); var cols = new List<Color>();
+			var subs = new List<int[]>();
+			var parts = combine.Where(c => c.mesh != null).ToArray();
+			bool hasN = parts.Any(c => c.mesh.m_Normals.Length > 0), hasT = parts.Any(c => c.mesh.m_Tangents.Length > 0);
+			bool hasUV = parts.Any(c => c.mesh.m_UV.Length > 0), hasUV2 = parts.Any(c => c.mesh.m_UV2.Length > 0), hasC = parts.Any(c => c.mesh.m_Colors.Length > 0);
+			foreach (var ci in parts)
+			{
+				var m = ci.mesh;
+				var mat = useMatrices ? ci.transform : Matrix4x4.identity;
+				var nmat = mat.inverse.transpose;
+				int baseIndex = verts.Count, count = m.m_Vertices.Length;
+				for (int i = 0; i < count; i++)
+				{
+					verts.Add(mat.MultiplyPoint3x4(m.m_Vertices[i]));
+					if (hasN) norms.Add(i < m.m_Normals.Length ? nmat.MultiplyVector(m.m_Normals[i]).normalized : Vector3.zero);
+					if (hasT)
+					{
+						var t = i < m.m_Tangents.Length ? m.m_Tangents[i] : new Vector4();
+						var d = mat.MultiplyVector(new Vector3(t.x, t.y, t.z)).normalized;
+						tans.Add(new Vector4(d.x, d.y, d.z, t.w));
+					}
+					if (hasUV) uv.Add(i < m.m_UV.Length ? m.m_UV[i] : Vector2.zero);
+					if (hasUV2) uv2.Add(i < m.m_UV2.Length ? m.m_UV2[i] : Vector2.zero);
+					if (hasC) cols.Add(i < m.m_Colors.Length ? m.m_Colors[i] : Color.white);
+				}
+				int sub = Mathf.Clamp(ci.subMeshIndex, 0, m.m_SubMeshes.Count - 1);
+				subs.Add(m.m_SubMeshes[sub].Select(x => x + baseIndex).ToArray());
+			}
+			m_Vertices = verts.ToArray(); m_Normals = norms.ToArray(); m_Tangents = tans.ToArray();
+			m_UV = uv.ToArray(); m_UV2 = uv2.ToArray(); m_UV3 = new Vector2[0]; m_UV4 = new Vector2[0]; m_Colors = cols.ToArray();
+			m_SubMeshes = mergeSubMeshes || subs.Count == 0 ? new List<int[]> { subs.SelectMany(s => s).ToArray() } : subs;
+			RecalculateBounds();
+		}
+
+		internal Mesh Duplicate()
+		{
+			return new Mesh
+			{
+				name = name + " Instance", m_Vertices = Copy(m_Vertices), m_Normals = Copy(m_Normals), m_Tangents = Copy(m_Tangents),
+				m_UV = Copy(m_UV), m_UV2 = Copy(m_UV2), m_UV3 = Copy(m_UV3), m_UV4 = Copy(m_UV4), m_Colors = Copy(m_Colors),
+				m_SubMeshes = m_SubMeshes.Select(s => Copy(s)).ToList(), m_Bounds = m_Bounds, m_Dynamic = m_Dynamic
+			};
+		}
+	}
+
+	internal static class RenderMath
+	{
+		// The world-space box around a local box carried by a matrix: the engine's renderer/collider bounds.
+		internal static Bounds TransformBounds(Bounds local, Matrix4x4 m)
+		{
+			Vector3 c = m.MultiplyPoint3x4(local.center), e = local.extents;
+			Vector3 ext = new Vector3(
+				Mathf.Abs(m.m00) * e.x + Mathf.Abs(m.m01) * e.y + Mathf.Abs(m.m02) * e.z,
+				Mathf.Abs(m.m10) * e.x + Mathf.Abs(m.m11) * e.y + Mathf.Abs(m.m12) * e.z,
+				Mathf.Abs(m.m20) * e.x + Mathf.Abs(m.m21) * e.y + Mathf.Abs(m.m22) * e.z);
+			return new Bounds(c, ext * 2f);
+		}
+	}
+}

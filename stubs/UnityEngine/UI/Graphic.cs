@@ -1,0 +1,146 @@
+// Stand-in for UnityEngine.UI.Graphic, MaskableGraphic, Image, RawImage and Text: UI elements
+// that hold their look (colour, material, sprite, fill, text and font settings) and draw nothing.
+// Graphic.Raycast applies the ICanvasRaycastFilters above it (CanvasGroup, Mask, RectMask2D) as
+// the engine does; GraphicRaycaster uses it.
+using System;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	[RequireComponent(typeof(CanvasRenderer))]
+	[RequireComponent(typeof(RectTransform))]
+	[DisallowMultipleComponent]
+	public abstract class Graphic : UIBehaviour
+	{
+		static Material s_DefaultUI;
+
+		[SerializeField] protected Material m_Material;
+		[SerializeField] Color m_Color = Color.white;
+		[SerializeField] bool m_RaycastTarget = true;
+
+		public static Material defaultGraphicMaterial
+		{
+			get
+			{
+				if (s_DefaultUI == null) s_DefaultUI = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" };
+				return s_DefaultUI;
+			}
+		}
+
+		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+		public virtual Material defaultMaterial { get { return defaultGraphicMaterial; } }
+		public virtual Material material { get { return m_Material != null ? m_Material : defaultMaterial; } set { m_Material = value; } }
+		public virtual Texture mainTexture { get { return null; } }
+		public RectTransform rectTransform { get { return transform as RectTransform; } }
+		public Canvas canvas { get { return Canvas.Nearest(transform); } }
+		public CanvasRenderer canvasRenderer
+		{
+			get { var cr = GetComponent<CanvasRenderer>(); return cr != null ? cr : gameObject.AddComponent<CanvasRenderer>(); }
+		}
+
+		public virtual bool Raycast(Vector2 sp, Camera eventCamera)
+		{
+			if (!isActiveAndEnabled) return false;
+			bool ignoreParentGroups = false, continueTraversal = true;
+			for (var t = transform; t != null; t = continueTraversal ? t.parent : null)
+			{
+				foreach (var component in t.GetComponents<Component>())
+				{
+					if (component is Canvas c && c.overrideSorting) continueTraversal = false;
+					if (!(component is ICanvasRaycastFilter filter)) continue;
+					if (component is Behaviour b && !b.enabled) continue;
+					bool valid = true;
+					if (component is CanvasGroup group)
+					{
+						if (!ignoreParentGroups && group.ignoreParentGroups) { ignoreParentGroups = true; valid = filter.IsRaycastLocationValid(sp, eventCamera); }
+						else if (!ignoreParentGroups) valid = filter.IsRaycastLocationValid(sp, eventCamera);
+					}
+					else valid = filter.IsRaycastLocationValid(sp, eventCamera);
+					if (!valid) return false;
+				}
+			}
+			return true;
+		}
+	}
+
+	public abstract class MaskableGraphic : Graphic
+	{
+		[SerializeField] bool m_Maskable = true;
+		public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+		public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
+
+		[SerializeField] Sprite m_Sprite;
+		[NonSerialized] Sprite m_OverrideSprite;
+		[SerializeField] Type m_Type = Type.Simple;
+		[SerializeField] bool m_PreserveAspect;
+		[SerializeField] bool m_FillCenter = true;
+		[SerializeField] FillMethod m_FillMethod = FillMethod.Radial360;
+		[SerializeField] float m_FillAmount = 1f;
+		[SerializeField] bool m_FillClockwise = true;
+		[SerializeField] int m_FillOrigin;
+		[SerializeField] bool m_UseSpriteMesh;
+		float m_AlphaHitTestMinimumThreshold;
+
+		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+		public Sprite overrideSprite { get { return activeSprite; } set { m_OverrideSprite = value; } }
+		public Sprite activeSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } }
+		public Type type { get { return m_Type; } set { m_Type = value; } }
+		public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; } }
+		public bool fillCenter { get { return m_FillCenter; } set { m_FillCenter = value; } }
+		public FillMethod fillMethod { get { return m_FillMethod; } set { if (m_FillMethod != value) { m_FillMethod = value; m_FillOrigin = 0; } } }
+		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+		public bool fillClockwise { get { return m_FillClockwise; } set { m_FillClockwise = value; } }
+		public int fillOrigin { get { return m_FillOrigin; } set { m_FillOrigin = value; } }
+		public bool useSpriteMesh { get { return m_UseSpriteMesh; } set { m_UseSpriteMesh = value; } }
+		public float alphaHitTestMinimumThreshold { get { return m_AlphaHitTestMinimumThreshold; } set { m_AlphaHitTestMinimumThreshold = value; } }
+		public override Texture mainTexture { get { var s = activeSprite; return s != null ? s.texture : null; } }
+	}
+
+	public class RawImage : MaskableGraphic
+	{
+		[SerializeField] Texture m_Texture;
+		[SerializeField] Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
+
+		public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
+		public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; } }
+		public override Texture mainTexture { get { return m_Texture; } }
+	}
+
+	public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
+	public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
+
+	public class Text : MaskableGraphic
+	{
+		[SerializeField] protected string m_Text = "";
+		[SerializeField] Font m_Font;
+		[SerializeField] int m_FontSize = 14;
+		[SerializeField] bool m_RichText = true;
+		[SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
+		[SerializeField] bool m_AlignByGeometry;
+		[SerializeField] bool m_BestFit;
+		[SerializeField] int m_MinSize = 10;
+		[SerializeField] int m_MaxSize = 40;
+		[SerializeField] HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
+		[SerializeField] VerticalWrapMode m_VerticalOverflow = VerticalWrapMode.Truncate;
+		[SerializeField] float m_LineSpacing = 1f;
+
+		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+		public Font font { get { return m_Font; } set { m_Font = value; } }
+		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
+		public bool supportRichText { get { return m_RichText; } set { m_RichText = value; } }
+		public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
+		public bool alignByGeometry { get { return m_AlignByGeometry; } set { m_AlignByGeometry = value; } }
+		public bool resizeTextForBestFit { get { return m_BestFit; } set { m_BestFit = value; } }
+		public int resizeTextMinSize { get { return m_MinSize; } set { m_MinSize = value; } }
+		public int resizeTextMaxSize { get { return m_MaxSize; } set { m_MaxSize = value; } }
+		public HorizontalWrapMode horizontalOverflow { get { return m_HorizontalOverflow; } set { m_HorizontalOverflow = value; } }
+		public VerticalWrapMode verticalOverflow { get { return m_VerticalOverflow; } set { m_VerticalOverflow = value; } }
+		public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
+	}
+}

@@ -1,0 +1,254 @@
+// Stand-in for UnityEngine.UI.Selectable, ColorBlock, Button, Toggle and ToggleGroup: interactive
+// UI elements holding their state; nothing is drawn, so colour transitions are not played.
+// IsInteractable() also honours the CanvasGroups above. Button.onClick runs on a pointer click
+// (from the input module) when active and interactable; Toggle.isOn invokes onValueChanged when
+// the value changes and keeps its ToggleGroup consistent, with the engine's rules; the toggle's
+// graphic (the check mark) gets canvasRenderer alpha 1 when on and 0 when off.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	[Serializable]
+	public struct ColorBlock
+	{
+		[SerializeField] Color m_NormalColor, m_HighlightedColor, m_PressedColor, m_SelectedColor, m_DisabledColor;
+		[SerializeField] float m_ColorMultiplier, m_FadeDuration;
+
+		public Color normalColor { get { return m_NormalColor; } set { m_NormalColor = value; } }
+		public Color highlightedColor { get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
+		public Color pressedColor { get { return m_PressedColor; } set { m_PressedColor = value; } }
+		public Color selectedColor { get { return m_SelectedColor; } set { m_SelectedColor = value; } }
+		public Color disabledColor { get { return m_DisabledColor; } set { m_DisabledColor = value; } }
+		public float colorMultiplier { get { return m_ColorMultiplier; } set { m_ColorMultiplier = value; } }
+		public float fadeDuration { get { return m_FadeDuration; } set { m_FadeDuration = value; } }
+
+		public static ColorBlock defaultColorBlock
+		{
+			get
+			{
+				return new ColorBlock
+				{
+					m_NormalColor = new Color(1f, 1f, 1f, 1f),
+					m_HighlightedColor = new Color(245f / 255f, 245f / 255f, 245f / 255f, 1f),
+					m_PressedColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 1f),
+					m_SelectedColor = new Color(245f / 255f, 245f / 255f, 245f / 255f, 1f),
+					m_DisabledColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 128f / 255f),
+					m_ColorMultiplier = 1f,
+					m_FadeDuration = 0.1f,
+				};
+			}
+		}
+	}
+
+	[RequireComponent(typeof(RectTransform))]
+	[DisallowMultipleComponent]
+	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+	{
+		public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
+
+		[SerializeField] Transition m_Transition = Transition.ColorTint;
+		[SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
+		[SerializeField] bool m_Interactable = true;
+		[SerializeField] Graphic m_TargetGraphic;
+		[NonSerialized] bool isPointerInside, isPointerDown, hasSelection;
+
+		public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
+		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
+		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
+		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
+		public bool interactable
+		{
+			get { return m_Interactable; }
+			set
+			{
+				if (m_Interactable == value) return;
+				m_Interactable = value;
+				var es = EventSystem.current;
+				if (!value && es != null && es.currentSelectedGameObject == gameObject) es.SetSelectedGameObject(null);
+			}
+		}
+
+		// The CanvasGroups above, up to one that ignores its parents, must all be interactable.
+		bool GroupsAllowInteraction()
+		{
+			for (var t = transform; t != null; t = t.parent)
+			{
+				bool stop = false;
+				foreach (var g in t.GetComponents<CanvasGroup>())
+				{
+					if (g.enabled && !g.interactable) return false;
+					stop |= g.ignoreParentGroups;
+				}
+				if (stop) break;
+			}
+			return true;
+		}
+
+		public virtual bool IsInteractable() { return m_Interactable && GroupsAllowInteraction(); }
+		protected bool IsPressed() { return IsActive() && isPointerInside && isPointerDown; }
+
+		public virtual void Select()
+		{
+			var es = EventSystem.current;
+			if (es == null || es.alreadySelecting) return;
+			es.SetSelectedGameObject(gameObject);
+		}
+
+		protected override void OnDisable() { isPointerInside = isPointerDown = hasSelection = false; base.OnDisable(); }
+
+		public virtual void OnPointerDown(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left) return;
+			if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
+			isPointerDown = true;
+		}
+		public virtual void OnPointerUp(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) isPointerDown = false; }
+		public virtual void OnPointerEnter(PointerEventData eventData) { isPointerInside = true; }
+		public virtual void OnPointerExit(PointerEventData eventData) { isPointerInside = false; }
+		public virtual void OnSelect(BaseEventData eventData) { hasSelection = true; }
+		public virtual void OnDeselect(BaseEventData eventData) { hasSelection = false; }
+	}
+
+	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+	{
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+		[SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+
+		void Press()
+		{
+			if (!IsActive() || !IsInteractable()) return;
+			m_OnClick.Invoke();
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left) return;
+			Press();
+		}
+		public virtual void OnSubmit(BaseEventData eventData) { Press(); }
+	}
+
+	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+	{
+		public enum ToggleTransition { None = 0, Fade = 1 }
+		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
+
+		public ToggleTransition toggleTransition = ToggleTransition.Fade;
+		public Graphic graphic;
+		[SerializeField] ToggleGroup m_Group;
+		public ToggleEvent onValueChanged = new ToggleEvent();
+		[SerializeField] bool m_IsOn;
+
+		public ToggleGroup group { get { return m_Group; } set { SetToggleGroup(value, true); PlayEffect(); } }
+		public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
+		public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
+
+		protected override void OnEnable() { base.OnEnable(); SetToggleGroup(m_Group, false); PlayEffect(); }
+		protected override void OnDisable() { SetToggleGroup(null, false); base.OnDisable(); }
+
+		void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+		{
+			if (m_Group != null) m_Group.UnregisterToggle(this);
+			if (setMemberValue) m_Group = newGroup;
+			if (newGroup != null && IsActive()) newGroup.RegisterToggle(this);
+			if (newGroup != null && m_IsOn && IsActive()) newGroup.NotifyToggleOn(this);
+		}
+
+		void Set(bool value, bool sendCallback)
+		{
+			if (m_IsOn == value) return;
+			m_IsOn = value;
+			if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
+			{
+				if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+				{
+					m_IsOn = true;
+					m_Group.NotifyToggleOn(this, sendCallback);
+				}
+			}
+			PlayEffect();
+			if (sendCallback) onValueChanged.Invoke(m_IsOn);
+		}
+
+		void PlayEffect() { if (graphic != null) graphic.canvasRenderer.SetAlpha(m_IsOn ? 1f : 0f); }
+
+		void InternalToggle()
+		{
+			if (!IsActive() || !IsInteractable()) return;
+			isOn = !isOn;
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left) return;
+			InternalToggle();
+		}
+		public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
+	}
+
+	[DisallowMultipleComponent]
+	public class ToggleGroup : UIBehaviour
+	{
+		[SerializeField] bool m_AllowSwitchOff;
+		[NonSerialized] List<Toggle> m_Toggles;
+
+		List<Toggle> toggles { get { return m_Toggles ?? (m_Toggles = new List<Toggle>()); } }
+		public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
+
+		protected override void Start() { EnsureValidState(); base.Start(); }
+		protected override void OnEnable() { EnsureValidState(); base.OnEnable(); }
+
+		void ValidateToggleIsInGroup(Toggle toggle)
+		{
+			if (toggle == null || !toggles.Contains(toggle))
+				throw new ArgumentException(string.Format("Toggle {0} is not part of ToggleGroup {1}", new object[] { toggle, this }));
+		}
+
+		public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+		{
+			ValidateToggleIsInGroup(toggle);
+			foreach (var t in toggles.ToArray())
+			{
+				if (t == toggle) continue;
+				if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
+			}
+		}
+
+		public void UnregisterToggle(Toggle toggle) { toggles.Remove(toggle); }
+		public void RegisterToggle(Toggle toggle) { if (!toggles.Contains(toggle)) toggles.Add(toggle); }
+
+		public void EnsureValidState()
+		{
+			if (!m_AllowSwitchOff && !AnyTogglesOn() && toggles.Count != 0)
+			{
+				toggles[0].isOn = true;
+				NotifyToggleOn(toggles[0]);
+			}
+			var active = ActiveToggles().ToArray();
+			if (active.Length > 1)
+			{
+				var first = GetFirstActiveToggle();
+				foreach (var t in active) if (t != first) t.isOn = false;
+			}
+		}
+
+		public bool AnyTogglesOn() { return toggles.Find(x => x.isOn) != null; }
+		public IEnumerable<Toggle> ActiveToggles() { return toggles.Where(x => x.isOn); }
+		public Toggle GetFirstActiveToggle() { return ActiveToggles().FirstOrDefault(); }
+
+		public void SetAllTogglesOff(bool sendCallback = true)
+		{
+			bool old = m_AllowSwitchOff;
+			m_AllowSwitchOff = true;
+			foreach (var t in toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
+			m_AllowSwitchOff = old;
+		}
+	}
+}
