@@ -23,7 +23,7 @@ namespace Host
 			UnityEngine.Debug.Output = (type, text) => output.WriteLine(type == LogType.Log ? text : type + ": " + text);
 		}
 
-		/// <summary>Builds the main scene: the camera and the CoreController, then runs the first frame.</summary>
+		/// <summary>Builds the main scene: the camera, the CoreController and the AnalyticsManager, then runs the first frame.</summary>
 		public void Start()
 		{
 			Engine.Reset();
@@ -33,6 +33,7 @@ namespace Host
 			camera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
 			camera.AddComponent<Camera>();
 			new GameObject("CoreController").AddComponent<CoreController>();
+			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
 			Step();
 		}
 
