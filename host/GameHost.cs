@@ -23,7 +23,7 @@ namespace Host
 			UnityEngine.Debug.Output = (type, text) => output.WriteLine(type == LogType.Log ? text : type + ": " + text);
 		}
 
-		/// <summary>Builds the main scene: the camera, the CoreController and the inventory setup, then runs the first frame.</summary>
+		/// <summary>Builds the main scene: the camera, the CoreController, the inventory setup and the AnalyticsManager, then runs the first frame.</summary>
 		public void Start()
 		{
 			Engine.Reset();
@@ -34,6 +34,7 @@ namespace Host
 			camera.AddComponent<Camera>();
 			new GameObject("CoreController").AddComponent<CoreController>();
 			new GameObject("InventorySetup").AddComponent<InventorySetup>().inventoryData = Resources.Load<InventoryDefinitionData>("InventoryData");
+			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
 			Step();
 		}
 
