@@ -47,6 +47,10 @@ public class CoreController : MonoBehaviour
 	{
 		// Offline the local clock stands in for the server's.
 		gameTime.SetTimeFromServer((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+		if (!string.IsNullOrEmpty(coreControllerData.QuestManagerPrefab))
+		{
+			coreControllerData.InstantiateQuestManagerPrefab();
+		}
 		if (!string.IsNullOrEmpty(coreControllerData.MainCanvasPrefab))
 		{
 			coreControllerData.InstantiateMainCanvasPrefab();
