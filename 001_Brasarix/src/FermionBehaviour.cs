@@ -468,7 +468,7 @@ public class FermionBehaviour : MonoBehaviour, IInputHandler, IDragInputHandler,
   /// </summary>
   public void PlaceObjOnGroundFromTouchPosition(Vector2 touchLocation) {
     Vector3 groundPos = new Vector3();
-    if (LandUtil.GetGroundPosFromTouchFast(touchLocation, out groundPos)) {
+    if (LandUtil.GetGroundPosFromTouchFast(touchLocation, ref groundPos)) {
       PlaceObjOnGround(groundPos);
     }
     else {
