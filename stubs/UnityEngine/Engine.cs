@@ -111,11 +111,9 @@ namespace UnityEngine
 		/// <summary>Sends Awake and OnEnable through a freshly built hierarchy, as the engine does after Instantiate.</summary>
 		internal static void ActivateTree(GameObject root)
 		{
-			var all = root.Descendants(false).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
+			var all = root.Descendants(true).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
 			foreach (var mb in all) if (!behaviours.Contains(mb)) behaviours.Add(mb);
 			foreach (var mb in all) if (!mb.destroyed && mb.go.activeInHierarchy) Activate(mb);
-			foreach (var mb in root.Descendants(true).SelectMany(g => g.components.OfType<MonoBehaviour>()))
-				if (!behaviours.Contains(mb)) behaviours.Add(mb);
 		}
 
 		public static void SendLifecycle(Object target, string message)

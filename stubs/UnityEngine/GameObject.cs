@@ -157,9 +157,9 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			if (name.Contains("/")) return Engine.SceneObjects().Where(g => g.transform.parent == null)
-				.Select(g => g.transform.Find(name.Substring(name.IndexOf('/') + 1)) != null && g.name == name.Substring(0, name.IndexOf('/')) ? g.transform.Find(name.Substring(name.IndexOf('/') + 1)).gameObject : null)
-				.FirstOrDefault(g => g != null);
+			int slash = name.IndexOf('/');
+			if (slash >= 0) return Engine.SceneObjects().Where(g => g.transform.parent == null && g.name == name.Substring(0, slash))
+				.Select(g => g.transform.Find(name.Substring(slash + 1))).Where(t => t != null).Select(t => t.gameObject).FirstOrDefault();
 			return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
