@@ -12,6 +12,13 @@ internal class ConnectionDrawer
     // holds the GameObject visuals that will display for the active edges in movement mode that don't have finally established connections yet
     private Dictionary<PocoDataNode, GameObject> movementVisual = new Dictionary<PocoDataNode, GameObject>();
 
+    /// <summary>
+    /// For a totem not yet placed, which has no node of its own.
+    /// </summary>
+    public ConnectionDrawer() : this(null)
+    {
+    }
+
     public ConnectionDrawer(PocoDataNode draggedNode)
     {
         this.draggedNode = draggedNode;

@@ -505,7 +505,7 @@ public class EntanglementField : ITimeSimable
 	{
 		foreach(var gen in generators)
 		{
-			Drawing.DrawCircle (gen.Position, gen.Radius, Color.magenta, 0, false, true);
+			Drawing.DrawCircle.ForDebug (gen.Position, gen.Radius, Color.magenta, 0, false, true);
 		}
 	}
 

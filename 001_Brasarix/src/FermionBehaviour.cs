@@ -607,10 +607,10 @@ public class FermionBehaviour : MonoBehaviour, IInputHandler, IDragInputHandler,
       // do a job in the shrine
       if (PocoFermion.StartJobIfAble()) {
         var mixer = AudioManager.Instance().fermionsMixerGrp;
-        AudioManager.Instance().PlayAudioOnPoco(PocoFermion, FermionDef.denyAudioId, -1, mixer);
+        AudioManager.Instance().PlayAudioOnPoco(PocoFermion, FermionDef.confirmAudioId, -1, mixer);
       } else {
         var mixer = AudioManager.Instance().fermionsMixerGrp;
-        AudioManager.Instance().PlayAudioOnPoco(PocoFermion, FermionDef.confirmAudioId, -1, mixer);
+        AudioManager.Instance().PlayAudioOnPoco(PocoFermion, FermionDef.denyAudioId, -1, mixer);
       }
     } else {
       // Invalid drops snap back to the pre-drag position before leaving PICKED.

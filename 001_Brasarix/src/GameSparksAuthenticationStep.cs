@@ -2,7 +2,6 @@ using UnityEngine;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using System;
-using GameSparks.Core;
 
 /// <summary>
 /// Authentication step that signs the device in to GameSparks and reports the outcome through the

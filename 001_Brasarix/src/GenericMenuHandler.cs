@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameSparks.Core;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -125,6 +124,23 @@ public class GenericMenuHandler
         // Adapts a parameterless action to the menu-taking signature. null stays null, so the
         // button is still hidden and the exit callback is still skipped.
         return action != null ? menu => action() : (Action<GameObject>) null;
+    }
+
+    // -----TWO BUTTON MENU------
+    public static void ShowTwoButtonMenu(string title, string bodyTxt, string yesButtonText, Action<GameObject> yesButtonFn,
+        string noButtonText, Action<GameObject> noButtonFn, bool showBlackBG = false)
+    {
+        GenericMenuHandler menu = new GenericMenuHandler();
+        // The single button says yes; the exit button only closes, as no does.
+        menu.CreateGenericMenu(title, bodyTxt, yesButtonText, yesButtonFn, null, showBlackBG);
+        menu.AddButton(noButtonText, noButtonFn);
+    }
+
+    private void AddButton(string buttonTxt, Action<GameObject> buttonFn)
+    {
+        Button button = rootMenu.AddMenu("PFB_ResizableButtonAnchored").GetComponentInSelfOrChildren<Button>();
+        button.onClick.AddListener(() => buttonFn(rootMenu));
+        button.GetComponentInChildren<Text>().text = buttonTxt;
     }
 
     public static GameObject ShowErrorMenu(string title, string bodyTxt, Action exitButtonFn = null, bool showBlackBG = false, bool allowLocks = true)

@@ -1,9 +1,5 @@
 using UnityEngine;
 using System;
-using GameSparks.Api.Messages;
-using GameSparks.Core;
-using GameSparks.Api.Requests;
-using GameSparks.Api.Responses;
 using UnityEngine.UI;
 
 public class HaikuManager : MonoBehaviour

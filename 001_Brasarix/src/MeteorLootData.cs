@@ -13,6 +13,8 @@ public class MeteorLootData : ScriptableObject {
     public MeteorTypes meteorType;
     public LootTypes lootType;
 
+    public MeteorLootData() { }
+
     public MeteorLootData(StorageObject norrozo) {
         meteorRarity = norrozo.meteorRarity;
         meteorType = norrozo.meteorType;

@@ -46,6 +46,15 @@ public partial class PocoDataFlowManager
         }
     }
 
+    /// <summary>
+    /// How far a flow moves this frame: the frame time scaled by the receiving node's harvest
+    /// timer multiplier.
+    /// </summary>
+    float CalculateHarvestingIntensity(PocoDataPacketFlow flow)
+    {
+        return Time.deltaTime * flow.destNode.GetHarvestTimerMultiplier();
+    }
+
     void DebugDrawDataFlowBlueLines()
     {
         foreach (var df in dataFlows)

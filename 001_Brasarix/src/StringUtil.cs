@@ -63,6 +63,12 @@ internal static class StringUtil
     }
 
     [PureAttribute]
+    public static bool IsNullOrEmpty(this string s)
+    {
+        return string.IsNullOrEmpty(s);
+    }
+
+    [PureAttribute]
     public static bool IsNullOrWhitespace(this string s)
     {
         return string.IsNullOrWhiteSpace(s);

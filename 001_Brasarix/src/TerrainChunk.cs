@@ -467,9 +467,9 @@ public class TerrainChunk : MonoBehaviour
 	{
 		if (!hasCollider)
 		{
-			TerrainCollider terrainCollider = GetComponentInChildren<TerrainCollider>();
+			TerrainCollider terrainCollider = GetComponentInChildren<TerrainCollider>(true);
 			MeshFilter meshFilter = terrainCollider.GetComponent<MeshFilter>();
-			MeshCollider meshCollider = GetComponentInChildren<MeshCollider>();
+			MeshCollider meshCollider = GetComponentInChildren<MeshCollider>(true);
 			SelvavikUtil.StartTrace();
 
 			// The render mesh becomes the collision mesh, and then the TerrainCollider component

@@ -766,7 +766,7 @@ public partial class TerrainManager : MonoBehaviour
           continue;
         }
         TerrainChunk nChunk = neighborGOs[i].GetComponent<TerrainChunk>();
-        var neighborEdges = ((Component)nChunk).GetComponentInChildren<TerrainEdgeVerts>();
+        var neighborEdges = ((Component)nChunk).GetComponentInChildren<TerrainEdgeVerts>(true);
         var edges = ((Component)thisChunkComp).GetComponentInChildren<TerrainEdgeVerts>();
         List<TerrainEdgeVerts.VertData> nChunkVerts = null;
         List<TerrainEdgeVerts.VertData> verts = null;
@@ -813,7 +813,7 @@ public partial class TerrainManager : MonoBehaviour
         var mesh = ((Component)thisChunkComp).GetComponentInChildren<MeshFilter>().mesh;
         var normals = mesh.normals;
 
-        var nMesh = ((Component)nChunk).GetComponentInChildren<MeshFilter>().mesh;
+        var nMesh = ((Component)nChunk).GetComponentInChildren<MeshFilter>(true).mesh;
         var nNormals = nMesh.normals;
 
         for(int vertIdx = 0; vertIdx < verts.Count; ++vertIdx) {

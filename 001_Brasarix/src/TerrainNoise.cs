@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TerrainNoise : MonoBehaviour
 {
-	public enum Style { Ground, Mountain, Erosion, TestNoise2D, TestNoise3D }
+	public enum Style { Ground, Height = Ground, Mountain, Erosion, TestNoise2D, TestNoise3D }
 
 	public bool useDistanceFromCenterOfWorld;
 

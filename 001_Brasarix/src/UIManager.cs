@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Assertions;
 using UnityEngine.Events;
 using System;
 using System.Collections.Generic;

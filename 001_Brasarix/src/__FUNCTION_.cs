@@ -13,6 +13,17 @@ static class __FUNCTION_
         }
     }
 
+    /// <summary>
+    /// The calling method's name behind a circled A, the mark of a log line that flags a fault.
+    /// </summary>
+    public static string circle_A
+    {
+        get
+        {
+            return "\u24B6 " + GetMethodName(2);
+        }
+    }
+
     public static string GetMethodName(int skipFrames)
     {
         StackFrame stackFrame = new StackFrame(skipFrames); //Get calling method name

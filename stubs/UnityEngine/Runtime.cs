@@ -70,6 +70,18 @@ namespace UnityEngine
 	/// <summary>The device's location: the host sets what the device reports.</summary>
 	public class LocationService
 	{
+		/// <summary>The setting UNITY_LOCATION="lat,lon" gives the device a fix and switches the service on; without it there is none.</summary>
+		public LocationService()
+		{
+			var fix = (Environment.GetEnvironmentVariable("UNITY_LOCATION") ?? "").Split(',');
+			float lat, lon;
+			var inv = System.Globalization.CultureInfo.InvariantCulture;
+			if (fix.Length == 2 && float.TryParse(fix[0], System.Globalization.NumberStyles.Float, inv, out lat) && float.TryParse(fix[1], System.Globalization.NumberStyles.Float, inv, out lon))
+			{
+				isEnabledByUser = true;
+				lastData = new LocationInfo { latitude = lat, longitude = lon };
+			}
+		}
 		public bool isEnabledByUser { get; set; }
 		public LocationServiceStatus status { get; set; } = LocationServiceStatus.Stopped;
 		public LocationInfo lastData { get; set; }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Dragging
 {
@@ -32,8 +33,8 @@ namespace Dragging
             // dragPos must be set before GhostPosition is read. If the ground raycast fails here,
             // it stays at the origin.
             SetDragPos(touchpos);
-            Destroy(material);
-            material = Instantiate(DragManager.GhostMaterial);
+            Object.Destroy(material);
+            material = Object.Instantiate(DragManager.GhostMaterial);
             // This must run after draggedObject is assigned because it reads AnimateGhost.
             // GhostPosition and GhostScale need bounceAnim to exist.
             StartBounceAnim(draggedObject.GameObject);
@@ -109,7 +110,7 @@ namespace Dragging
 
         private void StartBounceAnim(GameObject gameObject)
         {
-            bounceAnim = Instantiate(DragManager.dragBounceAnim);
+            bounceAnim = Object.Instantiate(DragManager.dragBounceAnim);
             bounceAnim.transform.parent = gameObject.transform;
             bounceAnim.transform.localPosition = Vector3.zero;
 
@@ -220,13 +221,13 @@ namespace Dragging
             // All collision highlights are removed before the marker and bounce object are
             // destroyed.
             ClearCollidedGameObjects(true);
-            Destroy(ghostGroundMarker); 
+            Object.Destroy(ghostGroundMarker); 
             if (connectionDrawer != null)
             {
                 connectionDrawer.Clear();
             }
 
-            Destroy(bounceAnim);
+            Object.Destroy(bounceAnim);
         }
 
         public override void OnDrag()
@@ -707,7 +708,7 @@ namespace Dragging
                     ghostGroundMarker = new GameObject("dragmarker");
 
                     GameObject ghost;
-                    ghost = Instantiate(DragManager.ghostGroundMarkerPrefab);
+                    ghost = Object.Instantiate(DragManager.ghostGroundMarkerPrefab);
                     // The prefab sits under an empty parent, and only that parent is moved each
                     // frame.
                     ghost.transform.parent = ghostGroundMarker.transform; // * hack *

@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using LitJson;
+using RSG;
+using UnityEngine;
+
+/// <summary>
+/// The game's backend (BaaS) client: it signs the device in at start and answers the social queries
+/// of the tree portal, the other active players and the weather they harvested. This build has no
+/// game server: the other players are the records of players.json in the save folder (none when the
+/// file is missing), each {userID, playername, loc, level, weather, gems: [{gem, num}]}, with gems
+/// counted per day.
+/// </summary>
+public class BaaSManager : MonoBehaviour
+{
+	public const string PlayersFile = "players.json";
+	const double MillisecondsPerDay = 24 * 60 * 60 * 1000.0;
+
+	static BaaSManager instance;
+
+	public static BaaSManager Instance()
+	{
+		if (instance == null)
+		{
+			instance = FindObjectOfType<BaaSManager>();
+		}
+		return instance;
+	}
+
+	/// <summary>
+	/// Set when the server wiped this player's game; the world is then rebuilt with the original noise.
+	/// </summary>
+	public bool gameWasWiped;
+
+	public string StatusText { get; private set; }
+	public string UserId { get; private set; }
+	public bool IsSignedIn { get; private set; }
+
+	void Awake()
+	{
+		instance = this;
+		StatusText = "Connecting";
+	}
+
+	void Start()
+	{
+		StatusText = "Signing in";
+		new GameSparksAuthenticationStep(null).Run(this, () =>
+		{
+			UserId = SystemInfo.deviceUniqueIdentifier;
+			IsSignedIn = true;
+			StatusText = "Signed in";
+		}, failure =>
+		{
+			StatusText = "Sign-in failed";
+			DialogFactory.ShowAuthenicationFailureDialog();
+		});
+	}
+
+	/// <summary>
+	/// Up to count active players: {"playersInfo": [{userID, loc}, ...]}.
+	/// </summary>
+	public IPromise<JsonData> GetListOfActivePlayers(int count)
+	{
+		return new Promise<JsonData>((resolve, reject) =>
+		{
+			var info = new JsonData();
+			info.SetJsonType(JsonType.Array);
+			foreach (JsonData player in SignedInPlayers())
+			{
+				if (info.Count >= count)
+				{
+					break;
+				}
+				var entry = new JsonData();
+				entry["userID"] = player["userID"];
+				entry["loc"] = player["loc"];
+				info.Add(entry);
+			}
+			var result = new JsonData();
+			result["playersInfo"] = info;
+			resolve(result);
+		});
+	}
+
+	/// <summary>
+	/// The id of an active player other than this one, picked at random; rejected when there is none.
+	/// </summary>
+	public IPromise<string> GetActivePlayerId()
+	{
+		return new Promise<string>((resolve, reject) =>
+		{
+			var others = new List<string>();
+			foreach (JsonData player in SignedInPlayers())
+			{
+				if ((string)player["userID"] != UserId)
+				{
+					others.Add((string)player["userID"]);
+				}
+			}
+			if (others.Count == 0)
+			{
+				throw new InvalidOperationException("BaaS: no other active player");
+			}
+			resolve(others[UnityEngine.Random.Range(0, others.Count)]);
+		});
+	}
+
+	/// <summary>
+	/// What the player harvested in the last milliseconds: {level, loc, weather, playername, gems}.
+	/// Each gem's daily count is scaled to that time; gems that come to none are left out.
+	/// </summary>
+	public IPromise<JsonData> GetHarvestDataForPlayer(string id, double milliseconds)
+	{
+		return new Promise<JsonData>((resolve, reject) =>
+		{
+			foreach (JsonData player in SignedInPlayers())
+			{
+				if ((string)player["userID"] != id)
+				{
+					continue;
+				}
+				var result = new JsonData();
+				foreach (var key in new[] { "level", "loc", "weather", "playername" })
+				{
+					result[key] = player[key];
+				}
+				var gems = new JsonData();
+				gems.SetJsonType(JsonType.Array);
+				foreach (JsonData gem in player["gems"])
+				{
+					int num = (int)Math.Floor((int)gem["num"] * milliseconds / MillisecondsPerDay);
+					if (num > 0)
+					{
+						var entry = new JsonData();
+						entry["gem"] = gem["gem"];
+						entry["num"] = num;
+						gems.Add(entry);
+					}
+				}
+				result["gems"] = gems;
+				resolve(result);
+				return;
+			}
+			throw new InvalidOperationException("BaaS: no active player " + id);
+		});
+	}
+
+	/// <summary>
+	/// Puts the avatar at url on the Image named childName under root. Avatars are not downloaded in
+	/// this build: the image shows a blank picture named after the url.
+	/// </summary>
+	public void SetImageToSocialAvatar(string url, GameObject root, string childName)
+	{
+		var avatar = Sprite.Create(new Texture2D(1, 1) { name = url }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
+		avatar.name = url;
+		root.SetImageOnComponent(childName, avatar);
+	}
+
+	/// <summary>
+	/// The active players' records; the queries need a signed-in device.
+	/// </summary>
+	JsonData SignedInPlayers()
+	{
+		if (!IsSignedIn)
+		{
+			throw new InvalidOperationException("BaaS: not signed in");
+		}
+		var players = new JsonData();
+		players.SetJsonType(JsonType.Array);
+		string file = Path.Combine(Application.persistentDataPath, PlayersFile);
+		if (File.Exists(file))
+		{
+			players = JsonMapper.ToObject(File.ReadAllText(file));
+		}
+		return players;
+	}
+}

@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Brasarix;
+using LitJson;
+using UnityEngine;
+
+/// <summary>
+/// The world's save, on the Persistence prefab. A save is a list of stash entries, one document per
+/// path: the player's record (CheevoNorrozo), the shrines and the fermions as their storage objects,
+/// the player's progress and the user's settings. SaveWorld writes them all through the world
+/// storage (files in the save folder); LoadWorld reads them back, and a missing or broken save makes
+/// a new world.
+/// </summary>
+public class BrasarixWorldPersistence : MonoBehaviour
+{
+	public class StashEntry
+	{
+		public string path;
+		public string saveData;
+	}
+
+	/// <summary>
+	/// The player's progress that no other record holds, and when it was saved.
+	/// </summary>
+	public class ProgressNorrozo
+	{
+		public long saveSeconds;
+		public int xpScore;
+	}
+
+	public const string CheevosPath = "cheevos";
+	public const string ShrinesPath = "shrines";
+	public const string FermionsPath = "fermions";
+	public const string ProgressPath = "progress";
+	public const string UserInfoPath = "userinfo";
+	static readonly string[] WorldPaths = { CheevosPath, ShrinesPath, FermionsPath, ProgressPath };
+
+	[Tooltip("Folder of the save, inside the save folder")]
+	public string saveFolder = "world";
+	public bool disableSave;
+
+	IGameWorldStorage storage;
+
+	/// <summary>
+	/// The player's record: times played, events, level, the world's seed and noise. A new world has
+	/// a fresh one, with no seed yet.
+	/// </summary>
+	public InternalCheevos CheevoNorrozo { get; private set; }
+	public List<PocoShrine.StorageObject> ShrineNorrozos { get; private set; }
+	public List<PocoFermion.StorageObject> FermionNorrozos { get; private set; }
+	public ProgressNorrozo Progress { get; private set; }
+	public UserInfoStorageObject UserInfo { get; private set; }
+	public bool WorldWasLoaded { get; private set; }
+
+	IGameWorldStorage Storage
+	{
+		get
+		{
+			if (storage == null)
+			{
+				storage = new FileGameWorldStorage(Path.Combine(Application.persistentDataPath, saveFolder), disableSave);
+			}
+			return storage;
+		}
+	}
+
+	/// <summary>
+	/// Reads the saved world, then calls onLoaded: true with a save read, false when there was none
+	/// or it was broken and a new world begins.
+	/// </summary>
+	public void LoadWorld(Action<bool> onLoaded)
+	{
+		FetchNext(0, new Dictionary<string, string>(), onLoaded);
+	}
+
+	void FetchNext(int index, Dictionary<string, string> documents, Action<bool> onLoaded)
+	{
+		if (index == WorldPaths.Length)
+		{
+			FetchUserInfo(documents, onLoaded);
+			return;
+		}
+		string path = WorldPaths[index];
+		bool fetched = false;
+		Storage.FetchDocumentAtPath(path).Then(json =>
+		{
+			fetched = true;
+			documents[path] = json;
+			FetchNext(index + 1, documents, onLoaded);
+		}).Catch(ex =>
+		{
+			if (fetched)
+			{
+				Debug.LogException(ex);
+				return;
+			}
+			Debug.Log("#save#no saved " + path + ": a new world begins");
+			NewWorld();
+			onLoaded(false);
+		}).Done();
+	}
+
+	/// <summary>
+	/// The user's settings are read when they were saved; the world loads without them.
+	/// </summary>
+	void FetchUserInfo(Dictionary<string, string> documents, Action<bool> onLoaded)
+	{
+		bool answered = false;
+		Storage.FetchDocumentAtPath(UserInfoPath).Then(json =>
+		{
+			documents[UserInfoPath] = json;
+			answered = true;
+			onLoaded(ReadWorld(documents));
+		}).Catch(ex =>
+		{
+			if (answered)
+			{
+				Debug.LogException(ex);
+				return;
+			}
+			answered = true;
+			onLoaded(ReadWorld(documents));
+		}).Done();
+	}
+
+	bool ReadWorld(Dictionary<string, string> documents)
+	{
+		try
+		{
+			var cheevos = JsonMapper.ToObject<InternalCheevos>(documents[CheevosPath]);
+			var shrines = JsonMapper.ToObject<PocoManager.PocoShrineStorageListWrapper>(documents[ShrinesPath]).shrineList;
+			var fermions = JsonMapper.ToObject<PocoManager.FermionStorageListWrapper>(documents[FermionsPath]).fermionList;
+			var progress = JsonMapper.ToObject<ProgressNorrozo>(documents[ProgressPath]);
+			CheevoNorrozo = cheevos;
+			ShrineNorrozos = shrines ?? new List<PocoShrine.StorageObject>();
+			FermionNorrozos = fermions ?? new List<PocoFermion.StorageObject>();
+			Progress = progress;
+			WorldWasLoaded = true;
+			UserInfo = ReadUserInfo(documents);
+			Debug.Log("#save#world loaded: " + ShrineNorrozos.Count + " shrines, " + FermionNorrozos.Count + " fermions");
+			return true;
+		}
+		catch (Exception ex)
+		{
+			Debug.LogWarning("#save#the saved world is broken (" + ex.Message + "): a new world begins");
+			NewWorld();
+			return false;
+		}
+	}
+
+	/// <summary>
+	/// The saved user settings, or null when there are none or they are broken.
+	/// </summary>
+	static UserInfoStorageObject ReadUserInfo(Dictionary<string, string> documents)
+	{
+		string json;
+		if (!documents.TryGetValue(UserInfoPath, out json))
+		{
+			return null;
+		}
+		try
+		{
+			return JsonMapper.ToObject<UserInfoStorageObject>(json);
+		}
+		catch (Exception ex)
+		{
+			Debug.LogWarning("#save#the saved user settings are broken: " + ex.Message);
+			return null;
+		}
+	}
+
+	void NewWorld()
+	{
+		CheevoNorrozo = new InternalCheevos();
+		ShrineNorrozos = new List<PocoShrine.StorageObject>();
+		FermionNorrozos = new List<PocoFermion.StorageObject>();
+		Progress = new ProgressNorrozo();
+		UserInfo = null;
+		WorldWasLoaded = false;
+	}
+
+	/// <summary>
+	/// Writes the world as it is now: every shrine and fermion of the PocoManager, the player's record
+	/// and progress, and the user's settings when the services that hold them are there.
+	/// </summary>
+	public void SaveWorld(int playerLevel, int xpScore, long nowSeconds)
+	{
+		if (CheevoNorrozo == null)
+		{
+			NewWorld();
+		}
+		CheevoNorrozo.playerLevel = playerLevel;
+
+		var entries = new List<StashEntry>
+		{
+			new StashEntry { path = CheevosPath, saveData = CheevoNorrozo.ToStorageString() },
+			new StashEntry { path = ShrinesPath, saveData = PocoManager.Instance().SerialiseShrinesAsJson() },
+			new StashEntry { path = FermionsPath, saveData = PocoManager.Instance().SerialiseFermionsAsJson() },
+			new StashEntry { path = ProgressPath, saveData = JsonMapper.ToJson(new ProgressNorrozo { saveSeconds = nowSeconds, xpScore = xpScore }) }
+		};
+		if (LocationServicesBehaviour.Instance && AudioManager.Instance() && EngagementManager.Instance)
+		{
+			var userInfo = new UserInfoStorageObject();
+			userInfo.FillData();
+			entries.Add(new StashEntry { path = UserInfoPath, saveData = userInfo.ToStorageString() });
+		}
+
+		Storage.PushDataList(JsonMapper.ToJson(entries)).Then(saved =>
+		{
+			Debug.Log("#save#world saved: " + entries.Count + " documents");
+		}).WithDefaultErrorHandling().Done();
+	}
+}

@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using Dragging;
+using UnityEngine;
+
+/// <summary>
+/// On the ground. Inventory items dragged from the hub over open ground are carried by the drag
+/// manager, and one dropped at a valid spot is paid for and created in the world there. Touches on
+/// the ground weigh less than touches on the objects standing on it (TouchHandler).
+/// UIManager messages the root of the object under the finger, so this belongs on a root object.
+/// </summary>
+public class GroundPlaneTouchHandler : MonoBehaviour, IInputHandler
+{
+	void Awake()
+	{
+		// UIManager only messages roots that carry a drop target.
+		gameObject.EnsureComponent<InventoryItemDropTarget>();
+	}
+
+	/// <summary>
+	/// Creates the world object of an item at the ground point of position: the shrine (tree,
+	/// flower, shelter, mill, decoration, totem, bomb) its data names. Unless free (meteor loot),
+	/// the item's cost is paid, and nothing is created when it cannot be. Returns the new object,
+	/// or null.
+	/// </summary>
+	public static IPoco CreateItemInWorld(ItemBaseInfo item, Vector3 position, bool free)
+	{
+		ShrineData shrineData = GetShrineData(item);
+		if (shrineData == null)
+		{
+			Debug.LogWarning("CreateItemInWorld: " + item.name + " has nothing to place in the world");
+			return null;
+		}
+
+		List<CurrencyCost> cost = free || ShopMenu.everythingFree ? new List<CurrencyCost>() : item.GetCost();
+		if (!CurrencyCost.CanAfford(cost))
+		{
+			Debug.Log("CreateItemInWorld: cannot afford " + item.name);
+			return null;
+		}
+
+		Vector3 groundPos = LandUtil.GetGroundPos(position);
+		IPoco poco = Poco.Factory.CreateFromData(shrineData, groundPos, 0f);
+		CurrencyCost.RemoveFromUser(cost);
+		Debug.Log("Placed " + item.name + " at " + groundPos);
+
+		SeedDefinitionData seed = item as SeedDefinitionData;
+		if (seed != null && seed.seedPlacementAudioId.HasValue() && AudioManager.Instance())
+		{
+			AudioManager.Instance().PlayAudioAtLocation(groundPos, seed.seedPlacementAudioId, -1);
+		}
+
+		if (QuestManager.Instance() != null)
+		{
+			QuestManager.Instance().SomethingHappened(seed != null ? BrasarixEvent.Plant : BrasarixEvent.BuildShrine,
+				poco != null ? poco.Descriptor : item.name, string.Empty, 1);
+		}
+
+		if (UIManager.Instance())
+		{
+			UIManager.Instance().UpdatePremiumCurrencyDisplay();
+		}
+
+		return poco;
+	}
+
+	/// <summary>
+	/// The shrine an item becomes when placed; null for items that stay in storage (gems,
+	/// currencies).
+	/// </summary>
+	static ShrineData GetShrineData(ItemBaseInfo item)
+	{
+		if (item is ShrineDefinitionData) return ((ShrineDefinitionData)item).shrineData;
+		if (item is SeedDefinitionData) return ((SeedDefinitionData)item).treeShrineData;
+		if (item is FlowerDefinitionData) return ((FlowerDefinitionData)item).shrineData;
+		if (item is DecorationDefinitionData) return ((DecorationDefinitionData)item).shrineData;
+		if (item is MillDefinitionData) return ((MillDefinitionData)item).shrineData;
+		if (item is ShelterDefinitionData) return ((ShelterDefinitionData)item).shrineData;
+		if (item is SludgeBombDefinitionData) return ((SludgeBombDefinitionData)item).shrineData;
+		if (item is TotemWeatherEventDefinitionData) return ((TotemWeatherEventDefinitionData)item).shrineData;
+		return null;
+	}
+
+	#region IInputHandler
+
+	/// <summary>
+	/// Open ground is no special drop target: the item's own GroundPlacable decides.
+	/// </summary>
+	public void InventoryObjectDraggingOnYou(UIManager.InventoryItemOnYou item)
+	{
+		DragManager.Instance.ValidSpecialDropLocation = false;
+		DragManager.Instance.OnDrag(item);
+	}
+
+	/// <summary>
+	/// The drag ends where the ghost is; if that spot is valid, the item is created there once
+	/// its ghost has settled.
+	/// </summary>
+	public void InventoryObjectDroppedOnYou(UIManager.InventoryItemOnYou itemDrop)
+	{
+		ItemBaseInfo item = itemDrop.item;
+		DragManager.Instance.ValidSpecialDropLocation = false;
+		DragManager.Instance.OnDragDone(itemDrop, () => CreateItemInWorld(item, DragManager.Instance.GhostPosition, false));
+	}
+
+	// The ground itself does nothing when tapped, held or panned over.
+	public void HandleTouchTapOnRoot(GameObject whatWasActuallyTapped = null) { }
+	public void HandleTapnHoldPlaceOnScreen(Vector2 touchpos) { }
+	public void HandlePanRecognizedGameObj(Vector2 touchpos) { }
+	public void HandlePanCompleteGameObj(Vector2 touchLocation) { }
+
+	#endregion
+}
