@@ -7,7 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -21,7 +20,6 @@ namespace UnityEngine
 			get { return this is Component c && c.go != null ? c.go.name : objectName; }
 			set { if (this is Component c && c.go != null) c.go.name = value; else objectName = value ?? ""; }
 		}
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return instanceId; }
 

@@ -16,9 +16,7 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
@@ -47,32 +45,21 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Mouse0 = 323, Mouse1, Mouse2
-	}
+		None = 0, Return = 13, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha8,
+		A = 97, B, C, H, I, L, N, O, P, R, T, W, X, Y, Z,
+		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End,
+		F1 = 282, F2, F3, F5,
+		Mouse0 = 323}
 
-	public enum LocationServiceStatus { Stopped = 0, Initializing = 1, Running = 2, Failed = 3 }
+	public enum LocationServiceStatus { Stopped = 0, Running = 2, Failed = 3 }
 
-	public struct LocationInfo
-	{
-		public float latitude { get; set; }
-		public float longitude { get; set; }
-		public float altitude { get; set; }
-		public float horizontalAccuracy { get; set; }
-		public double timestamp { get; set; }
-	}
 
 	/// <summary>The device's location: the host sets what the device reports.</summary>
 	public class LocationService
 	{
 		public bool isEnabledByUser { get; set; }
 		public LocationServiceStatus status { get; set; } = LocationServiceStatus.Stopped;
-		public LocationInfo lastData { get; set; }
 		public void Start() { Start(10f, 10f); }
 		public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { status = isEnabledByUser ? LocationServiceStatus.Running : LocationServiceStatus.Failed; }
 		public void Stop() { status = LocationServiceStatus.Stopped; }
@@ -90,14 +77,10 @@ namespace UnityEngine
 
 		public static LocationService location { get; } = new LocationService();
 		public static bool mousePresent { get; set; }
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported { get { return true; } }
 		public static Vector3 mousePosition { get; private set; }
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
-		public static bool anyKey { get { return held.Count > 0 || touchList.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -107,11 +90,7 @@ namespace UnityEngine
 		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-		public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0f; }
-		public static bool GetButtonDown(string buttonName) { return GetAxis(buttonName) != 0f; }
 
 		public static KeyCode KeyFromName(string name)
 		{
@@ -135,7 +114,6 @@ namespace UnityEngine
 		public static void ReleaseFinger(int id) { nextFingers.Remove(id); }
 		/// <summary>Presses (true) or releases (false) a key before the next frame.</summary>
 		public static void SetKey(KeyCode key, bool pressed) { if (pressed) nextDown.Add(key); else nextUp.Add(key); }
-		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
 		internal static void BeginFrame()
 		{
@@ -180,13 +158,10 @@ namespace UnityEngine
 
 		public static void Log(object message) { Output(LogType.Log, message == null ? "Null" : message.ToString()); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Output(LogType.Warning, message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Output(LogType.Error, message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Output(LogType.Exception, exception.ToString()); }
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		public static void Assert(bool condition) { if (!condition) Output(LogType.Assert, "Assertion failed"); }
@@ -195,12 +170,9 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
-		public static void Break() { }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-	public enum SystemLanguage { English = 10 }
+	public enum RuntimePlatform { Android = 11}
 
 	public static class Application
 	{
@@ -217,40 +189,25 @@ namespace UnityEngine
 			}
 			set { savePath = value; }
 		}
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string version { get; set; } = "1.0";
-		public static string identifier { get; set; } = "com.game";
-		public static string productName { get; set; } = "Game";
-		public static string unityVersion { get { return "5.6.0"; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = 30;
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
 		public static event Action<string, string, LogType> logMessageReceived;
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
 		internal static void RaiseLog(string text, LogType type) { logMessageReceived?.Invoke(text, "", type); }
 	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+	public enum ScreenOrientation { Unknown = 0, Portrait = 1}
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 1080;
 		public static int height { get; set; } = 1920;
-		public static float dpi { get; set; } = 400f;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static int sleepTimeout { get; set; }
-		public static bool fullScreen { get; set; } = true;
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	/// <summary>Player preferences, kept in a file in the save folder.</summary>
 	public static class PlayerPrefs
@@ -280,11 +237,8 @@ namespace UnityEngine
 		public static void Reload() { values = null; }
 		public static void Save() { File.WriteAllLines(FilePath, Values.Select(kv => Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value))); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
 		public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); Save(); }
-		public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }

@@ -9,9 +9,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get { return SceneManager.activeName; } }
-		public bool isLoaded { get { return true; } }
-		public int buildIndex { get { return 0; } }
-		public GameObject[] GetRootGameObjects() { return new System.Collections.Generic.List<GameObject>(System.Linq.Enumerable.Where(Engine.SceneObjects(), g => g.transform.parent == null)).ToArray(); }
 	}
 
 	public static class SceneManager
@@ -26,7 +23,6 @@ namespace UnityEngine.SceneManagement
 			activeName = sceneName;
 			sceneLoaded?.Invoke(new Scene(), mode);
 		}
-		public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return new AsyncOperation(); }
 		public static void MoveGameObjectToScene(GameObject go, Scene scene) { }
 	}
 }

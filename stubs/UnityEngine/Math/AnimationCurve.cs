@@ -53,18 +53,6 @@ namespace UnityEngine
 			m_Keys = list.ToArray();
 			return Array.FindIndex(m_Keys, k => k.time == key.time);
 		}
-		public int MoveKey(int index, Keyframe key)
-		{
-			RemoveKey(index);
-			int i = AddKey(key);
-			return i;
-		}
-		public void RemoveKey(int index)
-		{
-			var list = new List<Keyframe>(m_Keys);
-			list.RemoveAt(index);
-			m_Keys = list.ToArray();
-		}
 
 		public float Evaluate(float time)
 		{

@@ -58,12 +58,6 @@ namespace UnityEngine
 			return a + delta * Clamp01(t);
 		}
 		public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
-		}
 
 		public static bool Approximately(float a, float b)
 		{
@@ -74,12 +68,6 @@ namespace UnityEngine
 		{
 			if (Abs(target - current) <= maxDelta) return target;
 			return current + Sign(target - current) * maxDelta;
-		}
-		public static float MoveTowardsAngle(float current, float target, float maxDelta)
-		{
-			float deltaAngle = DeltaAngle(current, target);
-			if (-maxDelta < deltaAngle && deltaAngle < maxDelta) return target;
-			return MoveTowards(current, current + deltaAngle, maxDelta);
 		}
 
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
@@ -128,13 +116,6 @@ namespace UnityEngine
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
 		}
 
-		public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
-		public static int NextPowerOfTwo(int value)
-		{
-			if (value <= 0) return 0;
-			value--; value |= value >> 1; value |= value >> 2; value |= value >> 4; value |= value >> 8; value |= value >> 16;
-			return value + 1;
-		}
 
 		// Ken Perlin's improved noise in 2D, mapped from [-1, 1] to [0, 1].
 		public static float PerlinNoise(float x, float y)

@@ -40,8 +40,6 @@ namespace UnityEngine
 
 		public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
 		public Vector4 GetRow(int index) { return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]); }
-		public void SetColumn(int index, Vector4 column) { this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w; }
-		public void SetRow(int index, Vector4 row) { this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w; }
 		public Vector3 GetPosition() { return new Vector3(m03, m13, m23); }
 
 		public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
@@ -114,7 +112,6 @@ namespace UnityEngine
 			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
 			return m;
 		}
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
 
 		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
 		{
@@ -149,17 +146,7 @@ namespace UnityEngine
 				return t;
 			}
 		}
-		public static Matrix4x4 Transpose(Matrix4x4 m) { return m.transpose; }
 
-		public float determinant
-		{
-			get
-			{
-				Cofactors(out float c0, out float c1, out float c2, out float c3);
-				return m00 * c0 + m01 * c1 + m02 * c2 + m03 * c3;
-			}
-		}
-		public static float Determinant(Matrix4x4 m) { return m.determinant; }
 		// Cofactors of the first row.
 		void Cofactors(out float c0, out float c1, out float c2, out float c3)
 		{
@@ -208,7 +195,6 @@ namespace UnityEngine
 		}
 		public static Matrix4x4 Inverse(Matrix4x4 m) { return m.inverse; }
 
-		public bool isIdentity { get { return this == identity; } }
 
 		public Quaternion rotation
 		{

@@ -24,23 +24,6 @@ namespace UnityEngine
 			return minInclusive;
 		}
 
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float r = MathF.Sqrt(value), angle = value * 2f * MathF.PI;
-				return new Vector2(r * MathF.Cos(angle), r * MathF.Sin(angle));
-			}
-		}
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float z = Range(-1f, 1f), angle = value * 2f * MathF.PI, r = MathF.Sqrt(MathF.Max(0f, 1f - z * z));
-				return new Vector3(r * MathF.Cos(angle), r * MathF.Sin(angle), z);
-			}
-		}
-		public static Vector3 insideUnitSphere { get { return onUnitSphere * MathF.Cbrt(value); } }
 
 		// Uniformly distributed rotation (Shoemake's method).
 		public static Quaternion rotation
@@ -52,6 +35,5 @@ namespace UnityEngine
 				return new Quaternion(s1 * MathF.Sin(u2), s1 * MathF.Cos(u2), s2 * MathF.Sin(u3), s2 * MathF.Cos(u3));
 			}
 		}
-		public static Quaternion rotationUniform { get { return rotation; } }
 	}
 }

@@ -32,8 +32,6 @@ namespace UnityEngine
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
-		public static Vector3 positiveInfinity { get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
-		public static Vector3 negativeInfinity { get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
 
 		public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 
@@ -47,7 +45,6 @@ namespace UnityEngine
 			return mag > kEpsilon ? value / mag : zero;
 		}
 		public static float Magnitude(Vector3 vector) { return vector.magnitude; }
-		public static float SqrMagnitude(Vector3 vector) { return vector.sqrMagnitude; }
 
 		public static float Dot(Vector3 lhs, Vector3 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z; }
 		public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
@@ -70,13 +67,6 @@ namespace UnityEngine
 			if (sqr > maxLength * maxLength) return vector / MathF.Sqrt(sqr) * maxLength;
 			return vector;
 		}
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float sqrMag = Dot(onNormal, onNormal);
-			if (sqrMag < Mathf.Epsilon) return zero;
-			return onNormal * (Dot(vector, onNormal) / sqrMag);
-		}
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal) { return vector - Project(vector, planeNormal); }
 		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) { return -2f * Dot(inNormal, inDirection) * inNormal + inDirection; }
 
 		public static float Angle(Vector3 from, Vector3 to)

@@ -6,7 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public delegate void AndroidJavaRunnable();
 
 	public class AndroidJavaObject : IDisposable
 	{
@@ -32,8 +31,6 @@ namespace UnityEngine
 		public void Set<T>(string fieldName, T val) { Log("Set", fieldName, new object[] { val }); }
 		public T GetStatic<T>(string fieldName) { Log("GetStatic", fieldName, null); return default(T); }
 		public void SetStatic<T>(string fieldName, T val) { Log("SetStatic", fieldName, new object[] { val }); }
-		public IntPtr GetRawObject() { return IntPtr.Zero; }
-		public IntPtr GetRawClass() { return IntPtr.Zero; }
 		public void Dispose() { }
 		public override string ToString() { return className; }
 	}

@@ -10,11 +10,9 @@ using UnityEngine.Audio;
 
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-	public enum AudioVelocityUpdateMode { Auto = 0, Fixed = 1, Dynamic = 2 }
-	public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
-	public enum AudioClipLoadType { DecompressOnLoad = 0, CompressedInMemory = 1, Streaming = 2 }
-	public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
+	public enum AudioRolloffMode { Linear = 1, Custom = 2 }
+	public enum AudioVelocityUpdateMode { Auto = 0, Fixed = 1}
+	public enum AudioClipLoadType { DecompressOnLoad = 0}
 
 	public sealed class AudioClip : Object
 	{
@@ -31,26 +29,12 @@ namespace UnityEngine
 		}
 
 		public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
-		public int samples { get { return m_Samples; } }
 		public int channels { get { return m_Channels; } }
 		public int frequency { get { return m_Frequency; } }
-		public bool preloadAudioData { get { return m_PreloadAudioData; } }
-		public AudioClipLoadType loadType { get { return m_LoadType; } }
-		public AudioDataLoadState loadState { get { return AudioDataLoadState.Loaded; } }
-		public bool loadInBackground { get { return false; } }
-		public bool ambisonic { get { return false; } }
-		public bool LoadAudioData() { return true; }
-		public bool UnloadAudioData() { return true; }
 		public bool GetData(float[] data, int offsetSamples)
 		{
 			if (m_Data == null) { Array.Clear(data, 0, data.Length); return true; }
 			for (int i = 0; i < data.Length; i++) { int j = offsetSamples * m_Channels + i; data[i] = j < m_Data.Length ? m_Data[j] : 0f; }
-			return true;
-		}
-		public bool SetData(float[] data, int offsetSamples)
-		{
-			if (m_Data == null) m_Data = new float[m_Samples * m_Channels];
-			for (int i = 0; i < data.Length; i++) { int j = offsetSamples * m_Channels + i; if (j < m_Data.Length) m_Data[j] = data[i]; }
 			return true;
 		}
 	}
@@ -74,24 +58,11 @@ namespace UnityEngine
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 		public float pitch { get { return m_Pitch; } set { m_Pitch = Mathf.Clamp(value, -3f, 3f); } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
 		public float spatialBlend { get { return m_SpatialBlend; } set { m_SpatialBlend = Mathf.Clamp01(value); } }
-		public bool spatialize { get { return m_Spatialize; } set { m_Spatialize = value; } }
 		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 		public int priority { get { return m_Priority; } set { m_Priority = Mathf.Clamp(value, 0, 256); } }
-		public float minDistance { get { return m_MinDistance; } set { m_MinDistance = Mathf.Max(value, 0f); } }
 		public float maxDistance { get { return m_MaxDistance; } set { m_MaxDistance = Mathf.Max(value, m_MinDistance); } }
-		public AudioRolloffMode rolloffMode { get { return m_RolloffMode; } set { m_RolloffMode = value; } }
-		public float panStereo { get { return m_PanStereo; } set { m_PanStereo = Mathf.Clamp(value, -1f, 1f); } }
-		public float dopplerLevel { get { return m_DopplerLevel; } set { m_DopplerLevel = value; } }
 		public float spread { get { return m_Spread; } set { m_Spread = value; } }
-		public float reverbZoneMix { get { return m_ReverbZoneMix; } set { m_ReverbZoneMix = value; } }
-		public bool bypassEffects { get { return m_BypassEffects; } set { m_BypassEffects = value; } }
-		public bool bypassListenerEffects { get { return m_BypassListenerEffects; } set { m_BypassListenerEffects = value; } }
-		public bool bypassReverbZones { get { return m_BypassReverbZones; } set { m_BypassReverbZones = value; } }
-		public bool ignoreListenerVolume { get { return m_IgnoreListenerVolume; } set { m_IgnoreListenerVolume = value; } }
-		public bool ignoreListenerPause { get { return m_IgnoreListenerPause; } set { m_IgnoreListenerPause = value; } }
-		public AudioVelocityUpdateMode velocityUpdateMode { get { return m_VelocityUpdateMode; } set { m_VelocityUpdateMode = value; } }
 
 		float Now { get { return m_Paused ? m_PauseTime : Time.time; } }
 		float Rate { get { return Mathf.Max(Mathf.Abs(m_Pitch), 0.0001f); } }
@@ -99,7 +70,6 @@ namespace UnityEngine
 		bool MainPlaying { get { return m_Playing && m_Clip != null && (m_Loop || Now < m_Start + ClipLength / Rate); } }
 
 		public bool isPlaying { get { return !m_Paused && (MainPlaying || Time.time < m_OneShotUntil); } }
-		public bool isVirtual { get { return false; } }
 		public float time
 		{
 			get
@@ -110,16 +80,10 @@ namespace UnityEngine
 			}
 			set { m_Start = Now - value / Rate; }
 		}
-		public int timeSamples
-		{
-			get { return m_Clip == null ? 0 : (int)(time * m_Clip.frequency); }
-			set { time = m_Clip == null || m_Clip.frequency == 0 ? 0f : (float)value / m_Clip.frequency; }
-		}
 
 		public void Play() { PlayDelayed(0f); }
 		public void Play(ulong delay) { PlayDelayed(delay / 44100f); }
 		public void PlayDelayed(float delay) { m_Playing = true; m_Paused = false; m_Start = Time.time + Mathf.Max(delay, 0f); }
-		public void PlayScheduled(double time) { PlayDelayed((float)(time - AudioSettings.dspTime)); }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
@@ -128,14 +92,6 @@ namespace UnityEngine
 		}
 		public void Stop() { m_Playing = false; m_Paused = false; m_OneShotUntil = float.NegativeInfinity; }
 		public void Pause() { if (!m_Paused) { m_Paused = true; m_PauseTime = Time.time; } }
-		public void UnPause()
-		{
-			if (!m_Paused) return;
-			float d = Time.time - m_PauseTime;
-			m_Start += d;
-			if (!float.IsNegativeInfinity(m_OneShotUntil)) m_OneShotUntil += d;
-			m_Paused = false;
-		}
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
@@ -147,29 +103,10 @@ namespace UnityEngine
 			s.Play();
 			Object.Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
 		}
-		public void GetOutputData(float[] samples, int channel) { Array.Clear(samples, 0, samples.Length); }
-		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) { Array.Clear(samples, 0, samples.Length); }
 	}
 
-	public enum FFTWindow { Rectangular = 0, Triangle = 1, Hamming = 2, Hanning = 3, Blackman = 4, BlackmanHarris = 5 }
 
-	public static class AudioSettings
-	{
-		public static double dspTime { get { return Time.unscaledTime; } }
-		public static int outputSampleRate { get; set; } = 48000;
-		public static AudioSpeakerMode speakerMode { get; set; } = AudioSpeakerMode.Stereo;
-	}
-	public enum AudioSpeakerMode { Raw = 0, Mono = 1, Stereo = 2, Quad = 3, Surround = 4, Mode5point1 = 5, Mode7point1 = 6, Prologic = 7 }
 
-	public sealed class AudioListener : Behaviour
-	{
-		AudioVelocityUpdateMode m_VelocityUpdateMode;
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
-		public AudioVelocityUpdateMode velocityUpdateMode { get { return m_VelocityUpdateMode; } set { m_VelocityUpdateMode = value; } }
-		public static void GetOutputData(float[] samples, int channel) { Array.Clear(samples, 0, samples.Length); }
-		public static void GetSpectrumData(float[] samples, int channel, FFTWindow window) { Array.Clear(samples, 0, samples.Length); }
-	}
 }
 
 namespace UnityEngine.Audio
@@ -190,11 +127,9 @@ namespace UnityEngine.Audio
 		public AudioMixerGroup outputAudioMixerGroup { get { return m_Output; } set { m_Output = value; } }
 		public AudioMixerUpdateMode updateMode { get { return m_UpdateMode; } set { m_UpdateMode = value; } }
 		// The snapshot last transitioned to (the stand-in's record of the mix; the engine has no such getter).
-		public AudioMixerSnapshot currentSnapshot { get { return m_Current; } }
 
 		public bool SetFloat(string name, float value) { m_Params.Set(name, value); return true; }
 		public bool GetFloat(string name, out float value) { return m_Params.TryGet(name, out value); }
-		public bool ClearFloat(string name) { bool had = m_Params.Has(name); m_Params.Remove(name); return had; }
 
 		// Groups and snapshots come from the mixer asset in the engine; here the names asked for make them.
 		public AudioMixerGroup[] FindMatchingGroups(string subPath)
@@ -212,26 +147,18 @@ namespace UnityEngine.Audio
 			if (s == null) m_Snapshots.Add(s = new AudioMixerSnapshot { name = name, m_Mixer = this });
 			return s;
 		}
-		public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
-		{
-			int best = -1;
-			for (int i = 0; i < snapshots.Length && i < weights.Length; i++) if (snapshots[i] != null && (best < 0 || weights[i] > weights[best])) best = i;
-			if (best >= 0) m_Current = snapshots[best];
-		}
 	}
 
 	public class AudioMixerGroup : Object
 	{
 		internal AudioMixer m_Mixer;
 		internal AudioMixerGroup() { }
-		public AudioMixer audioMixer { get { return m_Mixer; } }
 	}
 
 	public class AudioMixerSnapshot : Object
 	{
 		internal AudioMixer m_Mixer;
 		internal AudioMixerSnapshot() { }
-		public AudioMixer audioMixer { get { return m_Mixer; } }
 		public void TransitionTo(float timeToReach) { if (m_Mixer != null) m_Mixer.m_Current = this; }
 	}
 }

@@ -8,15 +8,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-	[Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
-	public enum TransparencySortMode { Default = 0, Perspective = 1, Orthographic = 2, CustomAxis = 3 }
+	public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
+	[Flags] public enum DepthTextureMode { None = 0, Depth = 1}
+	public enum RenderingPath { UsePlayerSettings = -1}
+	public enum TransparencySortMode { Default = 0, Perspective = 1}
 
 	public class Camera : Behaviour
 	{
-		public delegate void CameraCallback(Camera cam);
-		public static CameraCallback onPreCull, onPreRender, onPostRender;
 
 		float m_FieldOfView = 60f, m_NearClipPlane = 0.3f, m_FarClipPlane = 1000f, m_OrthographicSize = 5f, m_Depth, m_Aspect = -1f;
 		bool m_Orthographic, m_AllowHDR = true, m_AllowMSAA = true, m_UseOcclusionCulling = true, m_LayerCullSpherical;
@@ -56,14 +54,6 @@ namespace UnityEngine
 			}
 		}
 		public static Camera current { get { return main; } }
-		public static Camera[] allCameras { get { return Enabled().ToArray(); } }
-		public static int allCamerasCount { get { return Enabled().Count(); } }
-		public static int GetAllCameras(Camera[] cameras)
-		{
-			var all = allCameras; int n = Math.Min(all.Length, cameras.Length);
-			Array.Copy(all, cameras, n);
-			return n;
-		}
 
 		// ---- settings ----
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
@@ -72,22 +62,9 @@ namespace UnityEngine
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 		public float depth { get { return m_Depth; } set { m_Depth = value; } }
-		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
 		public int eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
-		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
 		public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
 		public DepthTextureMode depthTextureMode { get { return m_DepthTextureMode; } set { m_DepthTextureMode = value; } }
-		public RenderingPath renderingPath { get { return m_RenderingPath; } set { m_RenderingPath = value; } }
-		public RenderingPath actualRenderingPath { get { return m_RenderingPath == RenderingPath.UsePlayerSettings ? RenderingPath.Forward : m_RenderingPath; } }
-		public TransparencySortMode transparencySortMode { get { return m_TransparencySortMode; } set { m_TransparencySortMode = value; } }
-		public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
-		public bool allowHDR { get { return m_AllowHDR; } set { m_AllowHDR = value; } }
-		public bool hdr { get { return m_AllowHDR; } set { m_AllowHDR = value; } }
-		public bool allowMSAA { get { return m_AllowMSAA; } set { m_AllowMSAA = value; } }
-		public bool useOcclusionCulling { get { return m_UseOcclusionCulling; } set { m_UseOcclusionCulling = value; } }
-		public float[] layerCullDistances { get { return (float[])m_LayerCullDistances.Clone(); } set { m_LayerCullDistances = value == null ? new float[32] : (float[])value.Clone(); } }
-		public bool layerCullSpherical { get { return m_LayerCullSpherical; } set { m_LayerCullSpherical = value; } }
-		public bool stereoEnabled { get { return false; } }
 		public Vector3 velocity { get { return Vector3.zero; } }
 
 		// ---- viewport ----
@@ -103,14 +80,11 @@ namespace UnityEngine
 			get { return new Rect(m_Rect.x * TargetWidth, m_Rect.y * TargetHeight, m_Rect.width * TargetWidth, m_Rect.height * TargetHeight); }
 			set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
 		}
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect
 		{
 			get { if (m_Aspect > 0f) return m_Aspect; var r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; }
 			set { m_Aspect = value; }
 		}
-		public void ResetAspect() { m_Aspect = -1f; }
 
 		// ---- matrices ----
 		public Matrix4x4 projectionMatrix
@@ -124,8 +98,6 @@ namespace UnityEngine
 			}
 			set { m_ProjectionMatrix = value; m_CustomProjection = true; }
 		}
-		public void ResetProjectionMatrix() { m_CustomProjection = false; }
-		public Matrix4x4 nonJitteredProjectionMatrix { get { return projectionMatrix; } set { projectionMatrix = value; } }
 		// World to view space: the inverse of the camera's position and rotation (its scale plays no part), Z flipped.
 		public Matrix4x4 worldToCameraMatrix
 		{
@@ -136,7 +108,6 @@ namespace UnityEngine
 			}
 			set { m_WorldToCameraMatrix = value; m_CustomWorldToCamera = true; }
 		}
-		public void ResetWorldToCameraMatrix() { m_CustomWorldToCamera = false; }
 		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
 
 		// ---- conversions ----
@@ -168,14 +139,6 @@ namespace UnityEngine
 			near = new Vector3(n.x, n.y, n.z) / (n.w == 0f ? 1e-7f : n.w);
 			far = new Vector3(f.x, f.y, f.z) / (f.w == 0f ? 1e-7f : f.w);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			Unproject(position, out var near, out var far);
-			float dn = -near.z, df = -far.z;
-			float t = df == dn ? 0f : (position.z - dn) / (df - dn);
-			return cameraToWorldMatrix.MultiplyPoint3x4(Vector3.LerpUnclamped(near, far, t));
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 		// A ray from the near plane through the point, as the engine gives it.
 		public Ray ViewportPointToRay(Vector3 position)
 		{
@@ -188,10 +151,6 @@ namespace UnityEngine
 
 		// ---- rendering: nothing is drawn ----
 		public void Render() { }
-		public void RenderWithShader(Shader shader, string replacementTag) { }
-		public void SetReplacementShader(Shader shader, string replacementTag) { }
-		public void ResetReplacementShader() { }
-		public bool RenderToCubemap(RenderTexture cubemap) { return false; }
 		public void CopyFrom(Camera other)
 		{
 			if (other == null) return;
@@ -240,13 +199,6 @@ namespace UnityEngine
 				if (Vector3.Dot(n, c) + p.distance + r < 0f) return false;
 			}
 			return true;
-		}
-		public static Bounds CalculateBounds(Vector3[] positions, Matrix4x4 transform)
-		{
-			if (positions == null || positions.Length == 0) return new Bounds();
-			var b = new Bounds(transform.MultiplyPoint3x4(positions[0]), Vector3.zero);
-			foreach (var p in positions) b.Encapsulate(transform.MultiplyPoint3x4(p));
-			return b;
 		}
 	}
 }

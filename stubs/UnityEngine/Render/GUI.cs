@@ -5,14 +5,13 @@ using System;
 
 namespace UnityEngine
 {
-	public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, DragUpdated = 9, DragPerform = 10, Ignore = 11, Used = 12, ValidateCommand = 13, ExecuteCommand = 14, DragExited = 15, ContextClick = 16 }
-	public enum EventModifiers { None = 0, Shift = 1, Control = 2, Alt = 4, Command = 8, Numeric = 16, CapsLock = 32, FunctionKey = 64 }
+	public enum EventType { ScrollWheel = 6, Repaint = 7, Layout = 8, Ignore = 11, Used = 12}
+	public enum EventModifiers { None = 0, Shift = 1, Control = 2, Command = 8}
 
 	public sealed class Event
 	{
 		public static Event current { get; set; } = new Event { type = EventType.Repaint };
 		public EventType type { get; set; } = EventType.Layout;
-		public EventType rawType { get { return type; } }
 		public Vector2 mousePosition { get; set; }
 		public Vector2 delta { get; set; }
 		public int button { get; set; }
@@ -20,12 +19,8 @@ namespace UnityEngine
 		public KeyCode keyCode { get; set; }
 		public char character { get; set; }
 		public EventModifiers modifiers { get; set; }
-		public string commandName { get; set; } = "";
 		public bool shift { get { return (modifiers & EventModifiers.Shift) != 0; } }
 		public bool control { get { return (modifiers & EventModifiers.Control) != 0; } }
-		public bool alt { get { return (modifiers & EventModifiers.Alt) != 0; } }
-		public bool isMouse { get { return type <= EventType.MouseDrag; } }
-		public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
 		public void Use() { type = EventType.Used; }
 	}
 
@@ -46,7 +41,6 @@ namespace UnityEngine
 
 	public class GUIStyleState
 	{
-		public Color textColor { get; set; } = Color.black;
 		public Texture2D background { get; set; }
 	}
 
@@ -61,8 +55,6 @@ namespace UnityEngine
 		public int fontSize { get; set; }
 		public bool wordWrap { get; set; }
 		public bool richText { get; set; } = true;
-		public bool stretchWidth { get; set; } = true;
-		public bool stretchHeight { get; set; }
 		public float fixedWidth { get; set; }
 		public float fixedHeight { get; set; }
 		public float lineHeight { get { return fontSize > 0 ? fontSize * 1.15f : 16f; } }
@@ -75,8 +67,6 @@ namespace UnityEngine
 			wordWrap = other.wordWrap; richText = other.richText; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
 		}
 		public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
-		public Vector2 CalcSize(GUIContent content) { float h = lineHeight; return new Vector2((content.text ?? "").Length * h * 0.5f, h); }
-		public float CalcHeight(GUIContent content, float width) { return lineHeight; }
 	}
 
 	public sealed class GUISkin : ScriptableObject
@@ -86,9 +76,6 @@ namespace UnityEngine
 		public GUIStyle textField = new GUIStyle { name = "textfield" }, textArea = new GUIStyle { name = "textarea" }, toggle = new GUIStyle { name = "toggle" };
 		public GUIStyle window = new GUIStyle { name = "window" }, horizontalSlider = new GUIStyle { name = "horizontalslider" }, verticalSlider = new GUIStyle { name = "verticalslider" };
 		public GUIStyle horizontalSliderThumb = new GUIStyle(), verticalSliderThumb = new GUIStyle(), horizontalScrollbar = new GUIStyle(), verticalScrollbar = new GUIStyle();
-		public GUIStyle scrollView = new GUIStyle { name = "scrollview" };
-		public GUIStyle GetStyle(string styleName) { return new GUIStyle { name = styleName }; }
-		public GUIStyle FindStyle(string styleName) { return GetStyle(styleName); }
 	}
 
 	public sealed class GUILayoutOption
@@ -97,19 +84,7 @@ namespace UnityEngine
 		internal GUILayoutOption(string kind, object value) { this.kind = kind; this.value = value; }
 	}
 
-	public static class GUIUtility
-	{
-		public static int hotControl { get; set; }
-		public static int keyboardControl { get; set; }
-		public static string systemCopyBuffer { get; set; } = "";
-		public static int GetControlID(FocusType focus) { return 0; }
-		public static Vector2 GUIToScreenPoint(Vector2 guiPoint) { return guiPoint; }
-		public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) { return screenPoint; }
-		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) { }
-		public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
-	}
-	public enum FocusType { Passive = 2, Keyboard = 1 }
-	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
+	public enum ScaleMode {}
 
 	public static class GUI
 	{
@@ -118,7 +93,6 @@ namespace UnityEngine
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static Color color { get; set; } = Color.white;
 		public static Color backgroundColor { get; set; } = Color.white;
-		public static Color contentColor { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
 		public static bool changed { get; set; }
 		public static int depth { get; set; }
@@ -138,42 +112,26 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { }
 		public static bool Button(Rect position, string text) { return false; }
 		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
 		public static bool Button(Rect position, GUIContent content) { return false; }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return false; }
 		public static bool Button(Rect position, Texture image) { return false; }
-		public static bool RepeatButton(Rect position, string text) { return false; }
 		public static string TextField(Rect position, string text) { return text; }
 		public static string TextField(Rect position, string text, int maxLength) { return text; }
 		public static string TextField(Rect position, string text, GUIStyle style) { return text; }
 		public static string TextArea(Rect position, string text) { return text; }
-		public static string PasswordField(Rect position, string password, char maskChar) { return password; }
 		public static bool Toggle(Rect position, bool value, string text) { return value; }
 		public static bool Toggle(Rect position, bool value, GUIContent content) { return value; }
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return value; }
-		public static int Toolbar(Rect position, int selected, string[] texts) { return selected; }
-		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return selected; }
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
-		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { return value; }
-		public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue) { return value; }
-		public static float VerticalScrollbar(Rect position, float value, float size, float topValue, float bottomValue) { return value; }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
 		public static void EndScrollView() { }
-		public static void BeginGroup(Rect position) { }
-		public static void EndGroup() { }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { func?.Invoke(id); return clientRect; }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { func?.Invoke(id); return clientRect; }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content) { func?.Invoke(id); return clientRect; }
-		public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, string text) { func?.Invoke(id); return clientRect; }
 		public static void DragWindow() { }
 		public static void DragWindow(Rect position) { }
-		public static void BringWindowToFront(int windowID) { }
-		public static void FocusWindow(int windowID) { }
-		public static void FocusControl(string name) { }
-		public static void SetNextControlName(string name) { }
-		public static string GetNameOfFocusedControl() { return ""; }
 	}
 
 	public static class GUILayout
@@ -199,23 +157,16 @@ namespace UnityEngine
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
 		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }
 		public static bool Button(Texture image, params GUILayoutOption[] options) { return false; }
-		public static bool RepeatButton(string text, params GUILayoutOption[] options) { return false; }
 		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
 		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return text; }
 		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
 		public static string TextArea(string text, params GUILayoutOption[] options) { return text; }
 		public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
-		public static string PasswordField(string password, char maskChar, params GUILayoutOption[] options) { return password; }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
 		public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options) { return value; }
 		public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return value; }
-		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) { return selected; }
-		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return selected; }
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
-		public static float VerticalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
-		public static float HorizontalScrollbar(float value, float size, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
 		public static void Space(float pixels) { }
-		public static void FlexibleSpace() { }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void BeginHorizontal(string text, GUIStyle style, params GUILayoutOption[] options) { }
@@ -224,10 +175,6 @@ namespace UnityEngine
 		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void BeginVertical(string text, GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
-		public static void BeginArea(Rect screenRect) { }
-		public static void BeginArea(Rect screenRect, string text) { }
-		public static void BeginArea(Rect screenRect, GUIStyle style) { }
-		public static void EndArea() { }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return scrollPosition; }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) { return scrollPosition; }

@@ -37,9 +37,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 		static readonly List<string> idNames = new List<string>();
 
-		public int maximumLOD = -1;
-		public static int globalMaximumLOD { get; set; } = int.MaxValue;
-		public bool isSupported { get { return true; } }
 		public int renderQueue { get { return 2000; } }
 
 		Shader() { }
@@ -50,19 +47,8 @@ namespace UnityEngine
 			if (!shaders.TryGetValue(name, out var s) || !IsAlive(s)) shaders[name] = s = new Shader { name = name };
 			return s;
 		}
-		public static int PropertyToID(string name)
-		{
-			if (!ids.TryGetValue(name, out var id)) { id = idNames.Count; ids[name] = id; idNames.Add(name); }
-			return id;
-		}
 		internal static string IDToName(int id) { return id >= 0 && id < idNames.Count ? idNames[id] : "#" + id; }
 
-		public static void EnableKeyword(string keyword) { }
-		public static void DisableKeyword(string keyword) { }
-		public static void SetGlobalFloat(string name, float value) { }
-		public static void SetGlobalColor(string name, Color value) { }
-		public static void SetGlobalVector(string name, Vector4 value) { }
-		public static void SetGlobalTexture(string name, Texture value) { }
 	}
 
 	public class Material : Object
@@ -91,10 +77,6 @@ namespace UnityEngine
 		public int renderQueue { get { return m_RenderQueue < 0 ? (m_Shader != null ? m_Shader.renderQueue : 2000) : m_RenderQueue; } set { m_RenderQueue = value; } }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-		public string[] shaderKeywords { get { return m_Keywords.ToArray(); } set { m_Keywords = value == null ? new List<string>() : value.ToList(); } }
-		public int passCount { get { return 1; } }
 
 		public void SetFloat(string name, float value) { m_Floats.Set(name, value); }
 		public void SetFloat(int nameID, float value) { SetFloat(Shader.IDToName(nameID), value); }
@@ -116,18 +98,10 @@ namespace UnityEngine
 		public void SetTexture(int nameID, Texture value) { SetTexture(Shader.IDToName(nameID), value); }
 		public Texture GetTexture(string name) { return m_Textures.Get(name); }
 		public Texture GetTexture(int nameID) { return GetTexture(Shader.IDToName(nameID)); }
-		public void SetTextureOffset(string name, Vector2 value) { var st = TextureST(name); m_Vectors.Set(name + "_ST", new Vector4(st.x, st.y, value.x, value.y)); }
-		public Vector2 GetTextureOffset(string name) { var st = TextureST(name); return new Vector2(st.z, st.w); }
-		public void SetTextureScale(string name, Vector2 value) { var st = TextureST(name); m_Vectors.Set(name + "_ST", new Vector4(value.x, value.y, st.z, st.w)); }
-		public Vector2 GetTextureScale(string name) { var st = TextureST(name); return new Vector2(st.x, st.y); }
 		Vector4 TextureST(string name) { return m_Vectors.Get(name + "_ST", new Vector4(1f, 1f, 0f, 0f)); }
 
 		public bool HasProperty(string name) { return m_Floats.Has(name) || m_Colors.Has(name) || m_Vectors.Has(name) || m_Textures.Has(name); }
 		public bool HasProperty(int nameID) { return HasProperty(Shader.IDToName(nameID)); }
-		public void EnableKeyword(string keyword) { if (!m_Keywords.Contains(keyword)) m_Keywords.Add(keyword); }
-		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
-		public void SetPass(int pass) { }
 
 		public void CopyPropertiesFromMaterial(Material mat)
 		{
@@ -141,10 +115,10 @@ namespace UnityEngine
 		}
 	}
 
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RGBAFloat = 20, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, Default = 7, RHalf = 15, RFloat = 14 }
+	public enum FilterMode { Bilinear = 1}
+	public enum TextureWrapMode { Repeat = 0, Clamp = 1}
+	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGBA32 = 4, ARGB32 = 5, RGB565 = 7}
+	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, RGB565 = 4, ARGB4444 = 5, Default = 7}
 
 	public class Texture : Object
 	{
@@ -157,12 +131,7 @@ namespace UnityEngine
 		protected Texture() { }
 		public int width { get { return m_Width; } set { m_Width = value; } }
 		public int height { get { return m_Height; } set { m_Height = value; } }
-		public FilterMode filterMode { get { return m_FilterMode; } set { m_FilterMode = value; } }
 		public TextureWrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
-		public int anisoLevel { get { return m_AnisoLevel; } set { m_AnisoLevel = value; } }
-		public float mipMapBias { get { return m_MipMapBias; } set { m_MipMapBias = value; } }
-		public Vector2 texelSize { get { return new Vector2(m_Width == 0 ? 0f : 1f / m_Width, m_Height == 0 ? 0f : 1f / m_Height); } }
-		public IntPtr GetNativeTexturePtr() { return IntPtr.Zero; }
 	}
 
 	public sealed class Texture2D : Texture
@@ -181,9 +150,6 @@ namespace UnityEngine
 		}
 
 		public TextureFormat format { get { return m_Format; } }
-		public int mipmapCount { get { return m_MipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(Math.Max(m_Width, m_Height), 1), 2)) : 1; } }
-		public static Texture2D whiteTexture { get { return new Texture2D(4, 4) { name = "White" }; } }
-		public static Texture2D blackTexture { get { var t = new Texture2D(4, 4) { name = "Black" }; t.SetPixels(Enumerable.Repeat(new Color(0f, 0f, 0f, 0f), 16).ToArray()); return t; } }
 
 		int Index(int x, int y)
 		{
@@ -191,30 +157,12 @@ namespace UnityEngine
 			else { x = Mathf.Clamp(x, 0, m_Width - 1); y = Mathf.Clamp(y, 0, m_Height - 1); }
 			return y * m_Width + x;
 		}
-		public Color GetPixel(int x, int y) { return m_Width == 0 || m_Height == 0 ? Color.clear : m_Pixels[Index(x, y)]; }
-		public Color GetPixelBilinear(float u, float v)
-		{
-			if (m_Width == 0 || m_Height == 0) return Color.clear;
-			float fx = u * m_Width - 0.5f, fy = v * m_Height - 0.5f;
-			int x0 = Mathf.FloorToInt(fx), y0 = Mathf.FloorToInt(fy);
-			float tx = fx - x0, ty = fy - y0;
-			return Color.Lerp(Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx), Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx), ty);
-		}
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) m_Pixels[y * m_Width + x] = color; }
-		public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			var r = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = GetPixel(x + i, y + j);
-			return r;
-		}
-		public Color32[] GetPixels32() { return m_Pixels.Select(c => (Color32)c).ToArray(); }
 		public void SetPixels(Color[] colors) { SetPixels(0, 0, m_Width, m_Height, colors); }
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
 		{
 			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
 		}
-		public void SetPixels32(Color32[] colors) { SetPixels(colors.Select(c => (Color)c).ToArray()); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
@@ -225,8 +173,6 @@ namespace UnityEngine
 			return true;
 		}
 		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { m_Format = format; m_MipChain = hasMipMap; return Resize(width, height); }
-		public void ReadPixels(Rect source, int destX, int destY) { }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 	}
 
 	public sealed class RenderTexture : Texture
@@ -243,13 +189,9 @@ namespace UnityEngine
 		public RenderTextureFormat format { get { return m_Format; } set { m_Format = value; } }
 		public static RenderTexture active { get; set; }
 		public bool Create() { m_Created = true; return true; }
-		public bool IsCreated() { return m_Created; }
-		public void Release() { m_Created = false; }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 
-	public enum SpriteMeshType { FullRect = 0, Tight = 1 }
+	public enum SpriteMeshType { Tight = 1 }
 
 	public sealed class Sprite : Object
 	{
@@ -271,14 +213,10 @@ namespace UnityEngine
 		}
 
 		public Texture2D texture { get { return m_Texture; } }
-		public Texture2D associatedAlphaSplitTexture { get { return null; } }
 		public Rect rect { get { return m_Rect; } }
-		public Rect textureRect { get { return m_Rect; } }
-		public Vector2 textureRectOffset { get { return Vector2.zero; } }
 		public Vector2 pivot { get { return m_Pivot; } }
 		public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
 		public Vector4 border { get { return m_Border; } }
-		public bool packed { get { return false; } }
 		public Bounds bounds
 		{
 			get
@@ -301,15 +239,7 @@ namespace UnityEngine
 		public Font(string name) { this.name = name; m_FontNames = new[] { name }; }
 
 		public Material material { get { return m_Material; } set { m_Material = value; } }
-		public string[] fontNames { get { return m_FontNames; } set { m_FontNames = value; } }
 		public int fontSize { get { return m_FontSize; } }
-		public bool dynamic { get { return m_Dynamic; } }
 		public int lineHeight { get { return Mathf.RoundToInt(m_FontSize * 1.15f); } }
-		public bool HasCharacter(char c) { return true; }
-		public void RequestCharactersInTexture(string characters) { }
-		public void RequestCharactersInTexture(string characters, int size) { }
-		public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname) { m_FontSize = size }; }
-		public static string[] GetOSInstalledFontNames() { return new[] { "Arial" }; }
-		public static event Action<Font> textureRebuilt;
 	}
 }

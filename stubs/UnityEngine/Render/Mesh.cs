@@ -6,7 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
 
 	public struct CombineInstance
 	{
@@ -14,7 +13,6 @@ namespace UnityEngine
 		public int subMeshIndex { get; set; }
 		public Matrix4x4 transform { get; set; }
 		public Vector4 lightmapScaleOffset { get; set; }
-		public Vector4 realtimeLightmapScaleOffset { get; set; }
 	}
 
 	public sealed class Mesh : Object
@@ -34,15 +32,10 @@ namespace UnityEngine
 
 		public Vector3[] vertices { get { return Copy(m_Vertices); } set { m_Vertices = Copy(value); } }
 		public Vector3[] normals { get { return Copy(m_Normals); } set { m_Normals = Copy(value); } }
-		public Vector4[] tangents { get { return Copy(m_Tangents); } set { m_Tangents = Copy(value); } }
 		public Vector2[] uv { get { return Copy(m_UV); } set { m_UV = Copy(value); } }
 		public Vector2[] uv2 { get { return Copy(m_UV2); } set { m_UV2 = Copy(value); } }
-		public Vector2[] uv3 { get { return Copy(m_UV3); } set { m_UV3 = Copy(value); } }
-		public Vector2[] uv4 { get { return Copy(m_UV4); } set { m_UV4 = Copy(value); } }
 		public Color[] colors { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
 		public Color32[] colors32 { get { return m_Colors.Select(c => (Color32)c).ToArray(); } set { m_Colors = value == null ? new Color[0] : value.Select(c => (Color)c).ToArray(); } }
-		public int vertexCount { get { return m_Vertices.Length; } }
-		public bool isReadable { get { return m_Readable; } }
 		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
 
 		public int[] triangles
@@ -59,8 +52,6 @@ namespace UnityEngine
 				while (m_SubMeshes.Count < value) m_SubMeshes.Add(new int[0]);
 			}
 		}
-		public int[] GetTriangles(int submesh) { return Copy(m_SubMeshes[submesh]); }
-		public int[] GetIndices(int submesh) { return GetTriangles(submesh); }
 		public void SetTriangles(int[] triangles, int submesh) { SetTriangles(triangles, submesh, true); }
 		public void SetTriangles(int[] triangles, int submesh, bool calculateBounds)
 		{
@@ -69,26 +60,9 @@ namespace UnityEngine
 			if (calculateBounds) RecalculateBounds();
 		}
 		public void SetTriangles(List<int> triangles, int submesh) { SetTriangles(triangles.ToArray(), submesh, true); }
-		public void SetIndices(int[] indices, MeshTopology topology, int submesh) { SetTriangles(indices, submesh, true); }
 
-		public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
-		public void GetVertices(List<Vector3> result) { result.Clear(); result.AddRange(m_Vertices); }
-		public void SetNormals(List<Vector3> inNormals) { normals = inNormals.ToArray(); }
-		public void GetNormals(List<Vector3> result) { result.Clear(); result.AddRange(m_Normals); }
-		public void SetTangents(List<Vector4> inTangents) { tangents = inTangents.ToArray(); }
 		public void SetColors(List<Color> inColors) { colors = inColors.ToArray(); }
 		public void SetColors(List<Color32> inColors) { colors32 = inColors.ToArray(); }
-		public void GetColors(List<Color> result) { result.Clear(); result.AddRange(m_Colors); }
-		public void SetUVs(int channel, List<Vector2> uvs)
-		{
-			var a = uvs.ToArray();
-			if (channel == 0) m_UV = a; else if (channel == 1) m_UV2 = a; else if (channel == 2) m_UV3 = a; else m_UV4 = a;
-		}
-		public void GetUVs(int channel, List<Vector2> result)
-		{
-			result.Clear();
-			result.AddRange(channel == 0 ? m_UV : channel == 1 ? m_UV2 : channel == 2 ? m_UV3 : m_UV4);
-		}
 
 		public void Clear() { Clear(true); }
 		public void Clear(bool keepVertexLayout)
@@ -124,11 +98,8 @@ namespace UnityEngine
 			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
 			m_Normals = n;
 		}
-		public void RecalculateTangents() { m_Tangents = new Vector4[m_Vertices.Length]; }
 
 		public void Optimize() { }
-		public void MarkDynamic() { m_Dynamic = true; }
-		public void UploadMeshData(bool markNoLongerReadable) { if (markNoLongerReadable) m_Readable = false; }
 
 		public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true, false); }
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine, mergeSubMeshes, true, false); }

@@ -12,12 +12,10 @@ namespace UnityEngine
 {
 	public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
 	public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-	public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
+	public enum ParticleSystemScalingMode { Local = 1}
 	public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
-	public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
-	public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, ConeVolume = 8, Circle = 10, SingleSidedEdge = 12, MeshRenderer = 13, SkinnedMeshRenderer = 14 }
-	public enum ParticleSystemRenderMode { Billboard = 0, Stretch = 1, HorizontalBillboard = 2, VerticalBillboard = 3, Mesh = 4, None = 5 }
-	public enum ParticleSystemRenderSpace { View = 0, World = 1, Local = 2, Facing = 3 }
+	public enum ParticleSystemGradientMode { Color = 0, TwoColors = 2}
+	public enum ParticleSystemShapeType { Cone = 4, Box = 5, Mesh = 6, Circle = 10, MeshRenderer = 13, SkinnedMeshRenderer = 14 }
 
 	public sealed class ParticleSystem : Component
 	{
@@ -35,12 +33,7 @@ namespace UnityEngine
 
 			public ParticleSystemCurveMode mode { get { return m_Mode; } set { m_Mode = value; } }
 			public float constant { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-			public float constantMin { get { return m_ConstantMin; } set { m_ConstantMin = value; } }
-			public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-			public float curveMultiplier { get { return m_Multiplier; } set { m_Multiplier = value; } }
 			public AnimationCurve curve { get { return m_CurveMax; } set { m_CurveMax = value; } }
-			public AnimationCurve curveMin { get { return m_CurveMin; } set { m_CurveMin = value; } }
-			public AnimationCurve curveMax { get { return m_CurveMax; } set { m_CurveMax = value; } }
 
 			public float Evaluate(float time) { return Evaluate(time, 1f); }
 			public float Evaluate(float time, float lerpFactor)
@@ -81,8 +74,6 @@ namespace UnityEngine
 
 			public ParticleSystemGradientMode mode { get { return m_Mode; } set { m_Mode = value; } }
 			public Color color { get { return m_ColorMax; } set { m_ColorMax = value; } }
-			public Color colorMin { get { return m_ColorMin; } set { m_ColorMin = value; } }
-			public Color colorMax { get { return m_ColorMax; } set { m_ColorMax = value; } }
 			public Color Evaluate(float time) { return Evaluate(time, 1f); }
 			public Color Evaluate(float time, float lerpFactor) { return m_Mode == ParticleSystemGradientMode.TwoColors ? Color.Lerp(m_ColorMin, m_ColorMax, lerpFactor) : m_ColorMax; }
 			public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
@@ -103,25 +94,9 @@ namespace UnityEngine
 			internal MainModule(ParticleSystem ps) { this.ps = ps; }
 			public float duration { get { return ps.m_Duration; } set { ps.m_Duration = value; } }
 			public bool loop { get { return ps.m_Loop; } set { ps.m_Loop = value; } }
-			public bool prewarm { get { return ps.m_Prewarm; } set { ps.m_Prewarm = value; } }
 			public bool playOnAwake { get { return ps.m_PlayOnAwake; } set { ps.m_PlayOnAwake = value; } }
-			public MinMaxCurve startDelay { get { return ps.m_StartDelay; } set { ps.m_StartDelay = value; } }
-			public float startDelayMultiplier { get { return ps.m_StartDelay.constant; } set { ps.m_StartDelay.constant = value; } }
-			public MinMaxCurve startLifetime { get { return ps.m_StartLifetime; } set { ps.m_StartLifetime = value; } }
-			public float startLifetimeMultiplier { get { return ps.m_StartLifetime.constant; } set { ps.m_StartLifetime.constant = value; } }
 			public MinMaxCurve startSpeed { get { return ps.m_StartSpeed; } set { ps.m_StartSpeed = value; } }
-			public float startSpeedMultiplier { get { return ps.m_StartSpeed.constant; } set { ps.m_StartSpeed.constant = value; } }
-			public MinMaxCurve startSize { get { return ps.m_StartSize; } set { ps.m_StartSize = value; } }
-			public float startSizeMultiplier { get { return ps.m_StartSize.constant; } set { ps.m_StartSize.constant = value; } }
-			public MinMaxCurve startRotation { get { return ps.m_StartRotation; } set { ps.m_StartRotation = value; } }
 			public MinMaxGradient startColor { get { return ps.m_StartColor; } set { ps.m_StartColor = value; } }
-			public MinMaxCurve gravityModifier { get { return ps.m_GravityModifier; } set { ps.m_GravityModifier = value; } }
-			public float gravityModifierMultiplier { get { return ps.m_GravityModifier.constant; } set { ps.m_GravityModifier.constant = value; } }
-			public ParticleSystemSimulationSpace simulationSpace { get { return ps.m_SimulationSpace; } set { ps.m_SimulationSpace = value; } }
-			public Transform customSimulationSpace { get { return ps.m_CustomSpace; } set { ps.m_CustomSpace = value; } }
-			public float simulationSpeed { get { return ps.m_SimulationSpeed; } set { ps.m_SimulationSpeed = value; } }
-			public ParticleSystemScalingMode scalingMode { get { return ps.m_ScalingMode; } set { ps.m_ScalingMode = value; } }
-			public int maxParticles { get { return ps.m_MaxParticles; } set { ps.m_MaxParticles = value; } }
 		}
 
 		public struct EmissionModule
@@ -129,15 +104,7 @@ namespace UnityEngine
 			readonly ParticleSystem ps;
 			internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
 			public bool enabled { get { return ps.m_EmissionEnabled; } set { ps.m_EmissionEnabled = value; } }
-			public MinMaxCurve rateOverTime { get { return ps.m_RateOverTime; } set { ps.m_RateOverTime = value; } }
-			public float rateOverTimeMultiplier { get { return ps.m_RateOverTime.constant; } set { ps.m_RateOverTime.constant = value; } }
-			public MinMaxCurve rateOverDistance { get { return ps.m_RateOverDistance; } set { ps.m_RateOverDistance = value; } }
-			public float rateOverDistanceMultiplier { get { return ps.m_RateOverDistance.constant; } set { ps.m_RateOverDistance.constant = value; } }
 			public MinMaxCurve rate { get { return ps.m_RateOverTime; } set { ps.m_RateOverTime = value; } }
-			public int burstCount { get { return ps.m_Bursts.Length; } }
-			public void SetBursts(Burst[] bursts) { ps.m_Bursts = (Burst[])bursts.Clone(); }
-			public void SetBursts(Burst[] bursts, int size) { ps.m_Bursts = bursts.Take(size).ToArray(); }
-			public int GetBursts(Burst[] bursts) { int n = Math.Min(bursts.Length, ps.m_Bursts.Length); Array.Copy(ps.m_Bursts, bursts, n); return n; }
 		}
 
 		public struct ShapeModule
@@ -145,14 +112,11 @@ namespace UnityEngine
 			readonly ParticleSystem ps;
 			internal ShapeModule(ParticleSystem ps) { this.ps = ps; }
 			public bool enabled { get { return ps.m_ShapeEnabled; } set { ps.m_ShapeEnabled = value; } }
-			public ParticleSystemShapeType shapeType { get { return ps.m_ShapeType; } set { ps.m_ShapeType = value; } }
 			public float radius { get { return ps.m_ShapeRadius; } set { ps.m_ShapeRadius = value; } }
 			public float angle { get { return ps.m_ShapeAngle; } set { ps.m_ShapeAngle = value; } }
-			public float arc { get { return ps.m_ShapeArc; } set { ps.m_ShapeArc = value; } }
 			public float length { get { return ps.m_ShapeLength; } set { ps.m_ShapeLength = value; } }
 			public Vector3 box { get { return ps.m_ShapeBox; } set { ps.m_ShapeBox = value; } }
 			public Mesh mesh { get { return ps.m_ShapeMesh; } set { ps.m_ShapeMesh = value; } }
-			public float randomDirectionAmount { get { return ps.m_ShapeRandomDirection; } set { ps.m_ShapeRandomDirection = value; } }
 		}
 
 		// settings (copied by Instantiate)
@@ -177,27 +141,14 @@ namespace UnityEngine
 		[NonSerialized] float m_PlayStart, m_PauseTime, m_StopTime = float.PositiveInfinity, m_ParticlesUntil = float.NegativeInfinity;
 
 		public MainModule main { get { return new MainModule(this); } }
-		public EmissionModule emission { get { return new EmissionModule(this); } }
-		public ShapeModule shape { get { return new ShapeModule(this); } }
 
 		// the engine's older properties
 		public Color startColor { get { return m_StartColor.color; } set { m_StartColor = value; } }
-		public float startSize { get { return m_StartSize.constant; } set { m_StartSize = value; } }
-		public float startLifetime { get { return m_StartLifetime.constant; } set { m_StartLifetime = value; } }
 		public float startSpeed { get { return m_StartSpeed.constant; } set { m_StartSpeed = value; } }
-		public float startRotation { get { return m_StartRotation.constant; } set { m_StartRotation = value; } }
-		public float startDelay { get { return m_StartDelay.constant; } set { m_StartDelay = value; } }
 		public float duration { get { return m_Duration; } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-		public float emissionRate { get { return m_RateOverTime.constant; } set { m_RateOverTime = value; } }
-		public bool enableEmission { get { return m_EmissionEnabled; } set { m_EmissionEnabled = value; } }
-		public float gravityModifier { get { return m_GravityModifier.constant; } set { m_GravityModifier = value; } }
-		public int maxParticles { get { return m_MaxParticles; } set { m_MaxParticles = value; } }
-		public ParticleSystemSimulationSpace simulationSpace { get { return m_SimulationSpace; } set { m_SimulationSpace = value; } }
-		public float playbackSpeed { get { return m_SimulationSpeed; } set { m_SimulationSpeed = value; } }
 		public uint randomSeed { get { return m_RandomSeed; } set { m_RandomSeed = value; } }
-		public bool useAutoRandomSeed { get { return m_UseAutoRandomSeed; } set { m_UseAutoRandomSeed = value; } }
 
 		void Sync()
 		{
@@ -218,27 +169,12 @@ namespace UnityEngine
 		}
 		float ParticlesEnd { get { float e = EmitEnd; return Mathf.Max(m_ParticlesUntil, float.IsNegativeInfinity(e) ? e : e + Lifetime); } }
 
-		public bool isEmitting { get { Sync(); return Now < EmitEnd; } }
 		// Stop ends playing at once (its particles stay alive); a finished one-shot plays until its last particle dies.
 		public bool isPlaying { get { Sync(); return m_Playing && !m_Paused && float.IsPositiveInfinity(m_StopTime) && Now < ParticlesEnd; } }
-		public bool isPaused { get { Sync(); return m_Paused; } }
-		public bool isStopped { get { return !isPaused && !isPlaying; } }
 		public float time
 		{
 			get { Sync(); if (!m_Playing) return 0f; float t = (Now - m_PlayStart) * m_SimulationSpeed; return m_Loop && m_Duration > 0f ? t % m_Duration : Mathf.Min(t, m_Duration); }
 			set { Sync(); m_PlayStart = Now - value / Mathf.Max(m_SimulationSpeed, 0.0001f); }
-		}
-		public int particleCount
-		{
-			get
-			{
-				Sync();
-				float now = Now;
-				if (!(now < ParticlesEnd)) return 0;
-				float emitting = Mathf.Min(now, EmitEnd) - Mathf.Max(m_PlayStart, now - Lifetime);
-				int n = m_Playing && m_EmissionEnabled ? Mathf.CeilToInt(Mathf.Max(emitting, 0f) * m_RateOverTime.constant * m_SimulationSpeed) : 0;
-				return Mathf.Clamp(Math.Max(n, now < m_ParticlesUntil ? 1 : 0), 0, m_MaxParticles);
-			}
 		}
 
 		ParticleSystem[] Family(bool withChildren) { return withChildren && gameObject != null ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
@@ -282,11 +218,6 @@ namespace UnityEngine
 				if (ps.m_Playing && !(ps.Now < ps.EmitEnd)) ps.m_Playing = false;
 			}
 		}
-		public void Emit(int count)
-		{
-			Sync();
-			if (count > 0) m_ParticlesUntil = Mathf.Max(m_ParticlesUntil, Now + Lifetime);
-		}
 		public void Simulate(float t) { Simulate(t, true, true); }
 		public void Simulate(float t, bool withChildren) { Simulate(t, withChildren, true); }
 		public void Simulate(float t, bool withChildren, bool restart)
@@ -303,26 +234,4 @@ namespace UnityEngine
 		public bool IsAlive(bool withChildren) { return Family(withChildren).Any(ps => { ps.Sync(); return ps.Now < ps.ParticlesEnd; }); }
 	}
 
-	public sealed class ParticleSystemRenderer : Renderer
-	{
-		ParticleSystemRenderMode m_RenderMode;
-		ParticleSystemRenderSpace m_Alignment;
-		Material m_TrailMaterial;
-		Mesh m_Mesh;
-		float m_LengthScale = 2f, m_VelocityScale, m_CameraVelocityScale, m_SortingFudge, m_MinParticleSize, m_MaxParticleSize = 0.5f, m_NormalDirection = 1f;
-		Vector3 m_Pivot;
-
-		public ParticleSystemRenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
-		public ParticleSystemRenderSpace alignment { get { return m_Alignment; } set { m_Alignment = value; } }
-		public Material trailMaterial { get { return m_TrailMaterial; } set { m_TrailMaterial = value; } }
-		public Mesh mesh { get { return m_Mesh; } set { m_Mesh = value; } }
-		public float lengthScale { get { return m_LengthScale; } set { m_LengthScale = value; } }
-		public float velocityScale { get { return m_VelocityScale; } set { m_VelocityScale = value; } }
-		public float cameraVelocityScale { get { return m_CameraVelocityScale; } set { m_CameraVelocityScale = value; } }
-		public float sortingFudge { get { return m_SortingFudge; } set { m_SortingFudge = value; } }
-		public float minParticleSize { get { return m_MinParticleSize; } set { m_MinParticleSize = value; } }
-		public float maxParticleSize { get { return m_MaxParticleSize; } set { m_MaxParticleSize = value; } }
-		public float normalDirection { get { return m_NormalDirection; } set { m_NormalDirection = value; } }
-		public Vector3 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
-	}
 }

@@ -11,12 +11,12 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126 }
-	public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-	public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
-	public enum PhysicMaterialCombine { Average = 0, Minimum = 2, Multiply = 1, Maximum = 3 }
+	public enum RigidbodyConstraints { None = 0}
+	public enum RigidbodyInterpolation { None = 0}
+	public enum CollisionDetectionMode {}
+	public enum PhysicMaterialCombine { Minimum = 2, Maximum = 3 }
 
 	public class PhysicMaterial : Object
 	{
@@ -42,13 +42,7 @@ namespace UnityEngine
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-		public Rigidbody rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
 		public GameObject gameObject { get { return m_Collider == null ? null : m_Collider.gameObject; } }
-		public int triangleIndex { get { return -1; } }
-		public Vector3 barycentricCoordinate { get; set; }
-		public Vector2 textureCoord { get { return Vector2.zero; } }
-		public Vector2 textureCoord2 { get { return Vector2.zero; } }
-		public Vector2 lightmapCoord { get { return Vector2.zero; } }
 	}
 
 	public class Collider : Component
@@ -60,7 +54,6 @@ namespace UnityEngine
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-		public float contactOffset { get { return m_ContactOffset; } set { m_ContactOffset = value; } }
 		public PhysicMaterial sharedMaterial { get { return m_Material; } set { m_Material = value; } }
 		public PhysicMaterial material
 		{
@@ -72,7 +65,6 @@ namespace UnityEngine
 			}
 			set { m_Material = value; }
 		}
-		public Rigidbody attachedRigidbody { get { return gameObject == null ? null : gameObject.GetComponentInParent<Rigidbody>(); } }
 
 		// The collider's box in world space.
 		public Bounds bounds { get { return WorldBounds(); } }
@@ -100,19 +92,6 @@ namespace UnityEngine
 		internal override Bounds WorldBounds() { return RenderMath.TransformBounds(new Bounds(m_Center, m_Size), transform.localToWorldMatrix); }
 	}
 
-	public class SphereCollider : Collider
-	{
-		Vector3 m_Center;
-		float m_Radius = 0.5f;
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public float radius { get { return m_Radius; } set { m_Radius = value; } }
-		internal override Bounds WorldBounds()
-		{
-			var s = transform.lossyScale;
-			float r = m_Radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-			return new Bounds(transform.TransformPoint(m_Center), Vector3.one * (2f * r));
-		}
-	}
 
 	public class CapsuleCollider : Collider
 	{
@@ -137,9 +116,6 @@ namespace UnityEngine
 		bool m_Convex, m_InflateMesh;
 		float m_SkinWidth = 0.01f;
 		public Mesh sharedMesh { get { return m_SharedMesh; } set { m_SharedMesh = value; } }
-		public bool convex { get { return m_Convex; } set { m_Convex = value; } }
-		public bool inflateMesh { get { return m_InflateMesh; } set { m_InflateMesh = value; } }
-		public float skinWidth { get { return m_SkinWidth; } set { m_SkinWidth = value; } }
 		internal override Bounds WorldBounds() { return m_SharedMesh == null ? base.WorldBounds() : RenderMath.TransformBounds(m_SharedMesh.bounds, transform.localToWorldMatrix); }
 	}
 
@@ -153,23 +129,11 @@ namespace UnityEngine
 		CollisionDetectionMode m_CollisionDetectionMode;
 
 		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-		public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
 		public float mass { get { return m_Mass; } set { m_Mass = Mathf.Max(value, 1e-7f); } }
 		public float drag { get { return m_Drag; } set { m_Drag = value; } }
-		public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
-		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
-		public bool detectCollisions { get { return m_DetectCollisions; } set { m_DetectCollisions = value; } }
-		public bool freezeRotation { get { return m_FreezeRotation; } set { m_FreezeRotation = value; } }
 		public RigidbodyConstraints constraints { get { return m_Constraints; } set { m_Constraints = value; } }
-		public RigidbodyInterpolation interpolation { get { return m_Interpolation; } set { m_Interpolation = value; } }
-		public CollisionDetectionMode collisionDetectionMode { get { return m_CollisionDetectionMode; } set { m_CollisionDetectionMode = value; } }
-		public Vector3 centerOfMass { get { return m_CenterOfMass; } set { m_CenterOfMass = value; } }
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(m_CenterOfMass); } }
-		public Vector3 inertiaTensor { get { return m_InertiaTensor; } set { m_InertiaTensor = value; } }
-		public float maxAngularVelocity { get { return m_MaxAngularVelocity; } set { m_MaxAngularVelocity = value; } }
-		public float maxDepenetrationVelocity { get { return m_MaxDepenetrationVelocity; } set { m_MaxDepenetrationVelocity = value; } }
-		public float sleepThreshold { get { return m_SleepThreshold; } set { m_SleepThreshold = value; } }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
@@ -187,15 +151,9 @@ namespace UnityEngine
 		public void AddForce(Vector3 force, ForceMode mode) { if (!m_IsKinematic) m_Velocity += Change(force, mode, m_Mass); }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
 		public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode) { if (!m_IsKinematic) m_AngularVelocity += Change(torque, mode, m_Mass); }
 		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
-		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque)); }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
-		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
@@ -206,14 +164,7 @@ namespace UnityEngine
 			float falloff = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
 			AddForce((dist > 0f ? d / dist : Vector3.up) * (explosionForce * falloff), mode);
 		}
-		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-		public Vector3 GetPointVelocity(Vector3 worldPoint) { return m_Velocity + Vector3.Cross(m_AngularVelocity * Mathf.Deg2Rad, worldPoint - worldCenterOfMass); }
 		public void Sleep() { m_Sleeping = true; }
-		public void WakeUp() { m_Sleeping = false; }
-		public bool IsSleeping() { return m_Sleeping; }
-		public void ResetCenterOfMass() { m_CenterOfMass = Vector3.zero; }
-		public void ResetInertiaTensor() { m_InertiaTensor = Vector3.one; }
 	}
 
 	public struct ContactPoint
@@ -221,8 +172,6 @@ namespace UnityEngine
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 		public Collider thisCollider { get; internal set; }
-		public Collider otherCollider { get; internal set; }
-		public float separation { get; internal set; }
 	}
 
 	public class Collision
@@ -230,12 +179,7 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity { get; internal set; }
-		public Vector3 impulse { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
-		public int contactCount { get { return contacts.Length; } }
-		public ContactPoint GetContact(int index) { return contacts[index]; }
 	}
 
 	public struct LayerMask
@@ -248,30 +192,14 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
 
-		public static void SetLayerName(int layer, string name) { names[layer] = name ?? ""; }
 		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] : ""; }
-		public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
 	}
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 		public static bool queriesHitTriggers { get; set; } = true;
-		public static bool queriesHitBackfaces { get; set; }
-		public static bool autoSimulation { get; set; } = true;
-		public static float defaultContactOffset { get; set; } = 0.01f;
-		public static float bounceThreshold { get; set; } = 2f;
-		public static float sleepThreshold { get; set; } = 0.005f;
-		public static int defaultSolverIterations { get; set; } = 6;
 
 		// ---- the query core ----
 		static IEnumerable<Collider> Candidates(int layerMask, QueryTriggerInteraction q)
@@ -349,54 +277,18 @@ namespace UnityEngine
 		{ return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction); }
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{ return Cast(origin, direction, 0f, Vector3.zero, maxDistance, layerMask, queryTriggerInteraction, false); }
-		public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return Fill(RaycastAll(ray, maxDistance, layerMask, queryTriggerInteraction), results); }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return Raycast(start, end - start, (end - start).magnitude, layerMask, queryTriggerInteraction); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask, queryTriggerInteraction); }
 		static int Fill(RaycastHit[] hits, RaycastHit[] results) { int n = Math.Min(hits.Length, results.Length); Array.Copy(hits, results, n); return n; }
 
 		// ---- sweeps ----
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return First(SphereCastAll(origin, radius, direction, maxDistance, layerMask, queryTriggerInteraction), out hitInfo); }
-		public static bool SphereCast(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return SphereCastAll(ray, radius, maxDistance, layerMask, queryTriggerInteraction).Length > 0; }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return First(SphereCastAll(ray, radius, maxDistance, layerMask, queryTriggerInteraction), out hitInfo); }
 		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{ return SphereCastAll(ray.origin, radius, ray.direction, maxDistance, layerMask, queryTriggerInteraction); }
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{ return Cast(origin, direction, radius, Vector3.zero, maxDistance, layerMask, queryTriggerInteraction, true); }
-		public static int SphereCastNonAlloc(Ray ray, float radius, RaycastHit[] results, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return Fill(SphereCastAll(ray, radius, maxDistance, layerMask, queryTriggerInteraction), results); }
-		public static bool CapsuleCast(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return CapsuleCastAll(point1, point2, radius, direction, maxDistance, layerMask, queryTriggerInteraction).Length > 0; }
-		public static bool CapsuleCast(Vector3 point1, Vector3 point2, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return First(CapsuleCastAll(point1, point2, radius, direction, maxDistance, layerMask, queryTriggerInteraction), out hitInfo); }
 		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{ return Cast((point1 + point2) * 0.5f, direction, radius, (point2 - point1) * 0.5f, maxDistance, layerMask, queryTriggerInteraction, true); }
 
 		// ---- overlaps ----
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return Candidates(layerMask, queryTriggerInteraction).Where(c => c.bounds.SqrDistance(position) <= radius * radius).ToArray(); }
-		public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ var all = OverlapSphere(position, radius, layerMask, queryTriggerInteraction); int n = Math.Min(all.Length, results.Length); Array.Copy(all, results, n); return n; }
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0; }
-		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default(Quaternion), int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			var q = orientation.x == 0f && orientation.y == 0f && orientation.z == 0f && orientation.w == 0f ? Quaternion.identity : orientation;
-			var box = RenderMath.TransformBounds(new Bounds(Vector3.zero, halfExtents * 2f), Matrix4x4.TRS(center, q, Vector3.one));
-			return Candidates(layerMask, queryTriggerInteraction).Where(c => c.bounds.Intersects(box)).ToArray();
-		}
-		public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default(Quaternion), int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return OverlapBox(center, halfExtents, orientation, layerMask, queryTriggerInteraction).Length > 0; }
 
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) { }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return false; }
 		public static void Simulate(float step) { }
-		public static void SyncTransforms() { }
 	}
 }

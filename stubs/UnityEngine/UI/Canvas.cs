@@ -33,14 +33,10 @@ namespace UnityEngine
 
 		public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; Drive(); } }
 		public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; Drive(); } }
-		public float planeDistance { get { return m_PlaneDistance; } set { m_PlaneDistance = value; Drive(); } }
-		public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value; Drive(); } }
-		public bool pixelPerfect { get { return m_PixelPerfect; } set { m_PixelPerfect = value; } }
 		public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
 		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 		public int sortingLayerID { get; set; }
-		public float referencePixelsPerUnit { get { return m_ReferencePixelsPerUnit; } set { m_ReferencePixelsPerUnit = value; } }
 		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
 
 		static Canvas ParentCanvas(Transform from)
@@ -65,7 +61,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void ForceUpdateCanvases() { foreach (var c in FindObjectsOfType<Canvas>()) c.Drive(); }
 
 		internal static void DriveRootOf(Transform from)
 		{
@@ -106,7 +101,6 @@ namespace UnityEngine
 
 		public float alpha { get { return m_Alpha; } set { m_Alpha = value; } }
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
 		public bool ignoreParentGroups { get { return m_IgnoreParentGroups; } set { m_IgnoreParentGroups = value; } }
 
 		public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return m_BlocksRaycasts; }
@@ -119,30 +113,12 @@ namespace UnityEngine
 		[NonSerialized] Color m_Color = Color.white;
 
 		public bool cull { get; set; }
-		public bool cullTransparentMesh { get; set; }
 
-		public float GetAlpha() { return m_Alpha; }
 		public void SetAlpha(float alpha) { m_Alpha = alpha; }
 		public Color GetColor() { return m_Color; }
 		public void SetColor(Color color) { m_Color = color; }
 		public void Clear() { }
 
 		// Own alpha times the alpha of the CanvasGroups above, up to one that ignores its parents.
-		public float GetInheritedAlpha()
-		{
-			float a = m_Alpha;
-			for (var t = transform; t != null; t = t.parent)
-			{
-				bool stop = false;
-				foreach (var g in t.GetComponents<CanvasGroup>())
-				{
-					if (!g.enabled) continue;
-					a *= g.alpha;
-					stop |= g.ignoreParentGroups;
-				}
-				if (stop) break;
-			}
-			return a;
-		}
 	}
 }

@@ -21,7 +21,6 @@ namespace UnityEngine.EventSystems
 		protected virtual void OnDisable() { }
 		protected virtual void OnDestroy() { }
 		public virtual bool IsActive() { return isActiveAndEnabled; }
-		public bool IsDestroyed() { return this == null; }
 	}
 
 	public enum MoveDirection { Left = 0, Up = 1, Right = 2, Down = 3, None = 4 }
@@ -39,11 +38,6 @@ namespace UnityEngine.EventSystems
 		readonly EventSystem m_EventSystem;
 		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
 		public BaseInputModule currentInputModule { get { return m_EventSystem == null ? null : m_EventSystem.currentInputModule; } }
-		public GameObject selectedObject
-		{
-			get { return m_EventSystem == null ? null : m_EventSystem.currentSelectedGameObject; }
-			set { m_EventSystem.SetSelectedGameObject(value, this); }
-		}
 	}
 
 	public class AxisEventData : BaseEventData
@@ -55,8 +49,7 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-		public enum FramePressState { Pressed = 0, Released = 1, PressedAndReleased = 2, NotChanged = 3 }
+		public enum InputButton { Left = 0, Right = 1}
 
 		GameObject m_PointerPress;
 		public List<GameObject> hovered = new List<GameObject>();
@@ -81,11 +74,9 @@ namespace UnityEngine.EventSystems
 		public Vector2 pressPosition { get; set; }
 		public float clickTime { get; set; }
 		public int clickCount { get; set; }
-		public Vector2 scrollDelta { get; set; }
 		public bool useDragThreshold { get; set; }
 		public bool dragging { get; set; }
 		public InputButton button { get; set; }
-		public Camera enterEventCamera { get { return pointerCurrentRaycast.module == null ? null : pointerCurrentRaycast.module.eventCamera; } }
 		public Camera pressEventCamera { get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; } }
 		public GameObject pointerPress
 		{
@@ -94,7 +85,6 @@ namespace UnityEngine.EventSystems
 		}
 
 		public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-		public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
 		public override string ToString() { return "<b>Position</b>: " + position + "\n<b>delta</b>: " + delta + "\n<b>pointerEnter</b>: " + pointerEnter + "\n<b>pointerPress</b>: " + pointerPress; }
 	}
 
@@ -150,13 +140,8 @@ namespace UnityEngine.EventSystems
 		public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag((PointerEventData)d);
 		public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag((PointerEventData)d);
 		public static EventFunction<IDropHandler> dropHandler { get; } = (h, d) => h.OnDrop((PointerEventData)d);
-		public static EventFunction<IScrollHandler> scrollHandler { get; } = (h, d) => h.OnScroll((PointerEventData)d);
-		public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } = (h, d) => h.OnUpdateSelected(d);
 		public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
 		public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
-		public static EventFunction<IMoveHandler> moveHandler { get; } = (h, d) => h.OnMove((AxisEventData)d);
-		public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
-		public static EventFunction<ICancelHandler> cancelHandler { get; } = (h, d) => h.OnCancel(d);
 
 		static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
 		{
@@ -214,8 +199,6 @@ namespace UnityEngine.EventSystems
 		[NonSerialized] BaseInputModule m_CurrentInputModule;
 		[NonSerialized] bool m_SelectionGuard;
 
-		public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
-		public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
 		public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
 		public BaseInputModule currentInputModule { get { return m_CurrentInputModule; } }
 		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
@@ -360,9 +343,6 @@ namespace UnityEngine.EventSystems
 	public abstract class PointerInputModule : BaseInputModule
 	{
 		public const int kMouseLeftId = -1;
-		public const int kMouseRightId = -2;
-		public const int kMouseMiddleId = -3;
-		public const int kFakeTouchesId = -4;
 
 		[NonSerialized] protected Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
 
@@ -482,48 +462,4 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public class StandaloneInputModule : PointerInputModule
-	{
-		public override void Process()
-		{
-			if (!ProcessTouchEvents() && Input.mousePresent) ProcessMouseEvent();
-		}
-
-		bool ProcessTouchEvents()
-		{
-			var touches = Input.touches;
-			foreach (var touch in touches)
-			{
-				bool created = GetPointerData(touch.fingerId, out var data, true);
-				data.Reset();
-				bool pressed = created || touch.phase == TouchPhase.Began;
-				bool released = touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended;
-				if (created) data.position = touch.position;
-				data.delta = pressed ? Vector2.zero : touch.position - data.position;
-				data.position = touch.position;
-				data.button = PointerEventData.InputButton.Left;
-				if (touch.phase == TouchPhase.Canceled) data.pointerCurrentRaycast = new RaycastResult();
-				else Raycast(data);
-				ProcessPress(data, pressed, released, true);
-				if (!released) { ProcessMove(data); ProcessDrag(data); }
-				else RemovePointerData(data);
-			}
-			return touches.Length > 0;
-		}
-
-		void ProcessMouseEvent()
-		{
-			bool created = GetPointerData(kMouseLeftId, out var data, true);
-			data.Reset();
-			Vector2 pos = Input.mousePosition;
-			if (created) data.position = pos;
-			data.delta = pos - data.position;
-			data.position = pos;
-			data.button = PointerEventData.InputButton.Left;
-			Raycast(data);
-			ProcessPress(data, Input.GetMouseButtonDown(0), Input.GetMouseButtonUp(0), false);
-			ProcessMove(data);
-			ProcessDrag(data);
-		}
-	}
 }

@@ -67,13 +67,12 @@ namespace UnityEngine.UI
 	public abstract class MaskableGraphic : Graphic
 	{
 		[SerializeField] bool m_Maskable = true;
-		public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
 	}
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-		public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
+		public enum Type { Simple = 0, Filled = 3 }
+		public enum FillMethod { Horizontal = 0, Vertical = 1, Radial360 = 4 }
 
 		[SerializeField] Sprite m_Sprite;
 		[NonSerialized] Sprite m_OverrideSprite;
@@ -88,29 +87,12 @@ namespace UnityEngine.UI
 		float m_AlphaHitTestMinimumThreshold;
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public Sprite overrideSprite { get { return activeSprite; } set { m_OverrideSprite = value; } }
 		public Sprite activeSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } }
 		public Type type { get { return m_Type; } set { m_Type = value; } }
-		public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; } }
-		public bool fillCenter { get { return m_FillCenter; } set { m_FillCenter = value; } }
-		public FillMethod fillMethod { get { return m_FillMethod; } set { if (m_FillMethod != value) { m_FillMethod = value; m_FillOrigin = 0; } } }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-		public bool fillClockwise { get { return m_FillClockwise; } set { m_FillClockwise = value; } }
-		public int fillOrigin { get { return m_FillOrigin; } set { m_FillOrigin = value; } }
-		public bool useSpriteMesh { get { return m_UseSpriteMesh; } set { m_UseSpriteMesh = value; } }
-		public float alphaHitTestMinimumThreshold { get { return m_AlphaHitTestMinimumThreshold; } set { m_AlphaHitTestMinimumThreshold = value; } }
 		public override Texture mainTexture { get { var s = activeSprite; return s != null ? s.texture : null; } }
 	}
 
-	public class RawImage : MaskableGraphic
-	{
-		[SerializeField] Texture m_Texture;
-		[SerializeField] Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
-
-		public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
-		public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; } }
-		public override Texture mainTexture { get { return m_Texture; } }
-	}
 
 	public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
 	public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
@@ -133,14 +115,7 @@ namespace UnityEngine.UI
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 		public Font font { get { return m_Font; } set { m_Font = value; } }
 		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-		public bool supportRichText { get { return m_RichText; } set { m_RichText = value; } }
 		public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
-		public bool alignByGeometry { get { return m_AlignByGeometry; } set { m_AlignByGeometry = value; } }
-		public bool resizeTextForBestFit { get { return m_BestFit; } set { m_BestFit = value; } }
-		public int resizeTextMinSize { get { return m_MinSize; } set { m_MinSize = value; } }
-		public int resizeTextMaxSize { get { return m_MaxSize; } set { m_MaxSize = value; } }
-		public HorizontalWrapMode horizontalOverflow { get { return m_HorizontalOverflow; } set { m_HorizontalOverflow = value; } }
-		public VerticalWrapMode verticalOverflow { get { return m_VerticalOverflow; } set { m_VerticalOverflow = value; } }
 		public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
 	}
 }

@@ -10,8 +10,8 @@ namespace UnityEngine.UI
 {
 	public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
 	{
-		public enum ContentType { Standard = 0, Autocorrected = 1, IntegerNumber = 2, DecimalNumber = 3, Alphanumeric = 4, Name = 5, EmailAddress = 6, Password = 7, Pin = 8, Custom = 9 }
-		public enum LineType { SingleLine = 0, MultiLineSubmit = 1, MultiLineNewline = 2 }
+		public enum ContentType { Standard = 0, Name = 5, Password = 7, Custom = 9 }
+		public enum LineType { SingleLine = 0}
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
@@ -27,20 +27,11 @@ namespace UnityEngine.UI
 		[SerializeField] protected string m_Text = "";
 		[NonSerialized] bool m_Focused;
 
-		public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
 		public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
-		public ContentType contentType { get { return m_ContentType; } set { m_ContentType = value; UpdateLabel(); } }
-		public LineType lineType { get { return m_LineType; } set { m_LineType = value; } }
-		public bool multiLine { get { return m_LineType != LineType.SingleLine; } }
-		public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit) text = m_Text.Substring(0, m_CharacterLimit); } }
-		public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
-		public char asteriskChar { get { return m_AsteriskChar; } set { m_AsteriskChar = value; UpdateLabel(); } }
-		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
 		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public bool isFocused { get { return m_Focused; } }
 
 		public string text { get { return m_Text; } set { SetText(value, true); } }
-		public void SetTextWithoutNotify(string input) { SetText(input, false); }
 
 		void SetText(string value, bool sendCallback)
 		{

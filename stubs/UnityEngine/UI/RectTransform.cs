@@ -11,8 +11,6 @@ namespace UnityEngine
 {
 	public class RectTransform : Transform
 	{
-		public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
-		public enum Axis { Horizontal = 0, Vertical = 1 }
 
 		Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
 		Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
@@ -49,11 +47,6 @@ namespace UnityEngine
 			get { var lp = localPosition; return new Vector2(lp.x, lp.y) - AnchorReference; }
 			set { var r = AnchorReference; localPosition = new Vector3(r.x + value.x, r.y + value.y, localPosition.z); }
 		}
-		public Vector3 anchoredPosition3D
-		{
-			get { var a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-			set { anchoredPosition = new Vector2(value.x, value.y); var lp = localPosition; localPosition = new Vector3(lp.x, lp.y, value.z); }
-		}
 
 		// Changing anchors or pivot keeps anchoredPosition and sizeDelta, as the engine does.
 		public Vector2 anchorMin { get { return m_AnchorMin; } set { var a = anchoredPosition; m_AnchorMin = value; anchoredPosition = a; } }
@@ -82,27 +75,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			int i = (int)axis;
-			var sd = m_SizeDelta;
-			sd[i] = size - ParentRect.size[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-			m_SizeDelta = sd;
-		}
 
-		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-		{
-			int axis = (edge == Edge.Top || edge == Edge.Bottom) ? 1 : 0;
-			bool end = edge == Edge.Top || edge == Edge.Right;
-			float anchorValue = end ? 1f : 0f;
-			var amin = m_AnchorMin; amin[axis] = anchorValue;
-			var amax = m_AnchorMax; amax[axis] = anchorValue;
-			m_AnchorMin = amin; m_AnchorMax = amax;
-			var sd = m_SizeDelta; sd[axis] = size; m_SizeDelta = sd;
-			var ap = anchoredPosition;
-			ap[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-			anchoredPosition = ap;
-		}
 
 		public void GetLocalCorners(Vector3[] fourCornersArray)
 		{
@@ -122,7 +95,6 @@ namespace UnityEngine
 			for (int i = 0; i < 4; i++) fourCornersArray[i] = m.MultiplyPoint(fourCornersArray[i]);
 		}
 
-		public void ForceUpdateRectTransforms() { }
 
 		internal void Drive(Vector2 anchor, Vector2 pivotValue, Vector2 size)
 		{

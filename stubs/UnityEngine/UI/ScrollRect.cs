@@ -37,11 +37,7 @@ namespace UnityEngine.UI
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
 		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
 		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-		public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
-		public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
 		public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-		public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-		public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
 		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
 		public Scrollbar horizontalScrollbar { get { return m_HorizontalScrollbar; } set { m_HorizontalScrollbar = value; } }
 		public Scrollbar verticalScrollbar { get { return m_VerticalScrollbar; } set { m_VerticalScrollbar = value; } }
@@ -49,7 +45,6 @@ namespace UnityEngine.UI
 		public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 		protected RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
 
-		public void StopMovement() { m_Velocity = Vector2.zero; }
 
 		// View and content bounds in the view's space; content smaller than the view grows to it
 		// around the content's pivot, as the engine's AdjustBounds does.

@@ -18,13 +18,6 @@ namespace UnityEngine.UI
 		[SerializeField] Color m_NormalColor, m_HighlightedColor, m_PressedColor, m_SelectedColor, m_DisabledColor;
 		[SerializeField] float m_ColorMultiplier, m_FadeDuration;
 
-		public Color normalColor { get { return m_NormalColor; } set { m_NormalColor = value; } }
-		public Color highlightedColor { get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
-		public Color pressedColor { get { return m_PressedColor; } set { m_PressedColor = value; } }
-		public Color selectedColor { get { return m_SelectedColor; } set { m_SelectedColor = value; } }
-		public Color disabledColor { get { return m_DisabledColor; } set { m_DisabledColor = value; } }
-		public float colorMultiplier { get { return m_ColorMultiplier; } set { m_ColorMultiplier = value; } }
-		public float fadeDuration { get { return m_FadeDuration; } set { m_FadeDuration = value; } }
 
 		public static ColorBlock defaultColorBlock
 		{
@@ -48,7 +41,7 @@ namespace UnityEngine.UI
 	[DisallowMultipleComponent]
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
 	{
-		public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
+		public enum Transition { None = 0, ColorTint = 1, Animation = 3 }
 
 		[SerializeField] Transition m_Transition = Transition.ColorTint;
 		[SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
@@ -58,7 +51,6 @@ namespace UnityEngine.UI
 
 		public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
 		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 		public bool interactable
 		{
@@ -137,10 +129,8 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
 	{
-		public enum ToggleTransition { None = 0, Fade = 1 }
 		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-		public ToggleTransition toggleTransition = ToggleTransition.Fade;
 		public Graphic graphic;
 		[SerializeField] ToggleGroup m_Group;
 		public ToggleEvent onValueChanged = new ToggleEvent();
@@ -243,12 +233,5 @@ namespace UnityEngine.UI
 		public IEnumerable<Toggle> ActiveToggles() { return toggles.Where(x => x.isOn); }
 		public Toggle GetFirstActiveToggle() { return ActiveToggles().FirstOrDefault(); }
 
-		public void SetAllTogglesOff(bool sendCallback = true)
-		{
-			bool old = m_AllowSwitchOff;
-			m_AllowSwitchOff = true;
-			foreach (var t in toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-			m_AllowSwitchOff = old;
-		}
 	}
 }

@@ -25,12 +25,9 @@ namespace UnityEngine.UI
 		[SerializeField] protected float m_Value;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-		public RectTransform fillRect { get { return m_FillRect; } set { m_FillRect = value; UpdateVisuals(); } }
-		public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; UpdateVisuals(); } }
 		public Direction direction { get { return m_Direction; } set { m_Direction = value; UpdateVisuals(); } }
 		public float minValue { get { return m_MinValue; } set { if (m_MinValue != value) { m_MinValue = value; Set(m_Value, true); UpdateVisuals(); } } }
 		public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue != value) { m_MaxValue = value; Set(m_Value, true); UpdateVisuals(); } } }
-		public bool wholeNumbers { get { return m_WholeNumbers; } set { if (m_WholeNumbers != value) { m_WholeNumbers = value; Set(m_Value, true); UpdateVisuals(); } } }
 		public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value, true); } }
 		public float normalizedValue
 		{
@@ -38,7 +35,6 @@ namespace UnityEngine.UI
 			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
 		}
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
 		int axis { get { return m_Direction == Direction.LeftToRight || m_Direction == Direction.RightToLeft ? 0 : 1; } }
 		bool reverseValue { get { return m_Direction == Direction.RightToLeft || m_Direction == Direction.TopToBottom; } }
@@ -119,17 +115,14 @@ namespace UnityEngine.UI
 		[SerializeField] int m_NumberOfSteps;
 		[SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
 
-		public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; } }
 		public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
 		public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
-		public int numberOfSteps { get { return m_NumberOfSteps; } set { m_NumberOfSteps = value; Set(m_Value, true); } }
 		public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public float value
 		{
 			get { float v = m_Value; if (m_NumberOfSteps > 1) v = Mathf.Round(v * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1); return v; }
 			set { Set(Mathf.Clamp01(value), true); }
 		}
-		public virtual void SetValueWithoutNotify(float input) { Set(Mathf.Clamp01(input), false); }
 
 		void Set(float input, bool sendCallback)
 		{

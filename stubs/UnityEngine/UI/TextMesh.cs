@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+	public enum TextAnchor { UpperLeft = 0, MiddleCenter = 4}
 
 	[RequireComponent(typeof(MeshRenderer))]
 	public sealed class TextMesh : Component
@@ -22,9 +22,7 @@ namespace UnityEngine
 		public string text { get { return m_Text; } set { m_Text = value; } }
 		public Font font { get { return m_Font; } set { m_Font = value; } }
 		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-		public float characterSize { get { return m_CharacterSize; } set { m_CharacterSize = value; } }
 		public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
-		public float offsetZ { get { return m_OffsetZ; } set { m_OffsetZ = value; } }
 		public TextAnchor anchor { get { return m_Anchor; } set { m_Anchor = value; } }
 		public bool richText { get { return m_RichText; } set { m_RichText = value; } }
 		public Color color { get { return m_Color; } set { m_Color = value; } }
