@@ -249,14 +249,6 @@ namespace UnityEngine
 			routines.RemoveAll(r => r.owner == (object)mb);
 		}
 
-		// ---- Invoke ----
-		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
-		{
-			invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + delay, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method)); }
-
 		// ---- coroutines ----
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -266,20 +258,6 @@ namespace UnityEngine
 			routines.Add(r);
 			Resume(r);
 			return r.handle;
-		}
-
-		internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle, IEnumerator routine, string method = null)
-		{
-			foreach (var r in routines.Where(r => r.owner == (object)owner && (r.handle == handle || r.root == routine
-				|| (method != null && r.root.GetType().Name.Contains("<" + method + ">")))).ToArray())
-			{
-				routines.Remove(r);
-				r.handle.done = true;
-			}
-		}
-		internal static void StopAllCoroutines(MonoBehaviour owner)
-		{
-			foreach (var r in routines.Where(r => r.owner == (object)owner).ToArray()) { routines.Remove(r); r.handle.done = true; }
 		}
 
 		static void Resume(Routine r)
@@ -311,6 +289,5 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public float progress { get { return 1f; } }
 	}
 }

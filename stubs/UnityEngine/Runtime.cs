@@ -62,7 +62,6 @@ namespace UnityEngine
 		public LocationServiceStatus status { get; set; } = LocationServiceStatus.Stopped;
 		public void Start() { Start(10f, 10f); }
 		public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { status = isEnabledByUser ? LocationServiceStatus.Running : LocationServiceStatus.Failed; }
-		public void Stop() { status = LocationServiceStatus.Stopped; }
 	}
 
 	/// <summary>Input as the host feeds it: touches, the mouse and keys of the current frame.</summary>
@@ -84,10 +83,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
@@ -159,20 +154,11 @@ namespace UnityEngine
 		public static void Log(object message) { Output(LogType.Log, message == null ? "Null" : message.ToString()); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Output(LogType.Warning, message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Output(LogType.Error, message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Output(LogType.Exception, exception.ToString()); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void Assert(bool condition) { if (!condition) Output(LogType.Assert, "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Output(LogType.Assert, message?.ToString()); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
 	}
-
-	public enum RuntimePlatform { Android = 11}
 
 	public static class Application
 	{
@@ -189,23 +175,13 @@ namespace UnityEngine
 			}
 			set { savePath = value; }
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string version { get; set; } = "1.0";
-		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-		public static event Action<string, string, LogType> logMessageReceived;
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
-		internal static void RaiseLog(string text, LogType type) { logMessageReceived?.Invoke(text, "", type); }
 	}
-
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1}
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 1080;
 		public static int height { get; set; } = 1920;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 	}
 
 
@@ -238,9 +214,6 @@ namespace UnityEngine
 		public static void Save() { File.WriteAllLines(FilePath, Values.Select(kv => Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value))); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
-		public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); Save(); }
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
 	}
 }

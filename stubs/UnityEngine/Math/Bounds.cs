@@ -36,10 +36,6 @@ namespace UnityEngine
 			Encapsulate(bounds.center + bounds.extents);
 		}
 		public void Expand(float amount) { amount *= 0.5f; m_Extents += new Vector3(amount, amount, amount); }
-		public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
-
-
-		public bool IntersectRay(Ray ray) { return IntersectRay(ray, out _); }
 		// Slab test; distance is where the ray enters the box (negative when the origin is inside).
 		public bool IntersectRay(Ray ray, out float distance)
 		{
@@ -71,9 +67,6 @@ namespace UnityEngine
 			Vector3 lo = min, hi = max;
 			return new Vector3(Mathf.Clamp(point.x, lo.x, hi.x), Mathf.Clamp(point.y, lo.y, hi.y), Mathf.Clamp(point.z, lo.z, hi.z));
 		}
-
-		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-		public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
 		public bool Equals(Bounds other) { return center.Equals(other.center) && extents.Equals(other.extents); }
 		public override bool Equals(object other) { return other is Bounds b && Equals(b); }
 		public override int GetHashCode() { return center.GetHashCode() ^ (extents.GetHashCode() << 2); }

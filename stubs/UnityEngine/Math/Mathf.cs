@@ -16,24 +16,16 @@ namespace UnityEngine
 		public static float Sin(float f) { return MathF.Sin(f); }
 		public static float Cos(float f) { return MathF.Cos(f); }
 		public static float Tan(float f) { return MathF.Tan(f); }
-		public static float Asin(float f) { return MathF.Asin(f); }
-		public static float Acos(float f) { return MathF.Acos(f); }
-		public static float Atan(float f) { return MathF.Atan(f); }
-		public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
 		public static float Sqrt(float f) { return MathF.Sqrt(f); }
 		public static float Abs(float f) { return MathF.Abs(f); }
 		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Pow(float f, float p) { return MathF.Pow(f, p); }
 		public static float Exp(float power) { return MathF.Exp(power); }
-		public static float Log(float f) { return MathF.Log(f); }
-		public static float Log(float f, float p) { return MathF.Log(f, p); }
-		public static float Log10(float f) { return MathF.Log10(f); }
 		public static float Floor(float f) { return MathF.Floor(f); }
 		public static float Ceil(float f) { return MathF.Ceiling(f); }
 		public static float Round(float f) { return MathF.Round(f); }
 		public static int FloorToInt(float f) { return (int)MathF.Floor(f); }
 		public static int CeilToInt(float f) { return (int)MathF.Ceiling(f); }
-		public static int RoundToInt(float f) { return (int)MathF.Round(f); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
 		public static float Min(float a, float b) { return a < b ? a : b; }
@@ -41,9 +33,7 @@ namespace UnityEngine
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Min(params float[] values) { if (values.Length == 0) return 0; float m = values[0]; for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i]; return m; }
-		public static float Max(params float[] values) { if (values.Length == 0) return 0; float m = values[0]; for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i]; return m; }
 		public static int Min(params int[] values) { if (values.Length == 0) return 0; int m = values[0]; for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i]; return m; }
-		public static int Max(params int[] values) { if (values.Length == 0) return 0; int m = values[0]; for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i]; return m; }
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
@@ -71,22 +61,6 @@ namespace UnityEngine
 		}
 
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Abs(t - length);
-		}
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f) delta -= 360f;
-			return delta;
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-		{ return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime); }
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{ return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime); }
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			smoothTime = Max(0.0001f, smoothTime);
@@ -107,13 +81,6 @@ namespace UnityEngine
 				currentVelocity = (output - originalTo) / deltaTime;
 			}
 			return output;
-		}
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
-		{ return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime); }
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			target = current + DeltaAngle(current, target);
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
 		}
 
 

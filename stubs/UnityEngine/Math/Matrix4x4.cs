@@ -16,14 +16,6 @@ namespace UnityEngine
 		public float m02, m12, m22, m32;
 		public float m03, m13, m23, m33;
 
-		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-		{
-			m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-			m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-			m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-			m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-		}
-
 		public float this[int row, int column]
 		{
 			get { return this[row + column * 4]; }
@@ -39,8 +31,6 @@ namespace UnityEngine
 		public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f }; } }
 
 		public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
-		public Vector4 GetRow(int index) { return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]); }
-		public Vector3 GetPosition() { return new Vector3(m03, m13, m23); }
 
 		public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
 		{
@@ -58,12 +48,6 @@ namespace UnityEngine
 				lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
 				lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
 		}
-		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)
-		{
-			return lhs.GetColumn(0) == rhs.GetColumn(0) && lhs.GetColumn(1) == rhs.GetColumn(1)
-				&& lhs.GetColumn(2) == rhs.GetColumn(2) && lhs.GetColumn(3) == rhs.GetColumn(3);
-		}
-		public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) { return !(lhs == rhs); }
 
 		public Vector3 MultiplyPoint(Vector3 p)
 		{
@@ -89,7 +73,6 @@ namespace UnityEngine
 		}
 
 		public static Matrix4x4 Scale(Vector3 v) { return new Matrix4x4 { m00 = v.x, m11 = v.y, m22 = v.z, m33 = 1f }; }
-		public static Matrix4x4 Translate(Vector3 v) { Matrix4x4 m = identity; m.m03 = v.x; m.m13 = v.y; m.m23 = v.z; return m; }
 		public static Matrix4x4 Rotate(Quaternion q)
 		{
 			float x = q.x * 2f, y = q.y * 2f, z = q.z * 2f;
@@ -147,17 +130,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Cofactors of the first row.
-		void Cofactors(out float c0, out float c1, out float c2, out float c3)
-		{
-			float s0 = m22 * m33 - m23 * m32, s1 = m21 * m33 - m23 * m31, s2 = m21 * m32 - m22 * m31;
-			float s3 = m20 * m33 - m23 * m30, s4 = m20 * m32 - m22 * m30, s5 = m20 * m31 - m21 * m30;
-			c0 = m11 * s0 - m12 * s1 + m13 * s2;
-			c1 = -(m10 * s0 - m12 * s3 + m13 * s4);
-			c2 = m10 * s1 - m11 * s3 + m13 * s5;
-			c3 = -(m10 * s2 - m11 * s4 + m12 * s5);
-		}
-
 		// General inverse by cofactors; the zero matrix when not invertible, as the engine does.
 		public Matrix4x4 inverse
 		{
@@ -191,28 +163,6 @@ namespace UnityEngine
 				r.m32 = det * -(m00 * a1213 - m01 * a0213 + m02 * a0113);
 				r.m33 = det * (m00 * a1212 - m01 * a0212 + m02 * a0112);
 				return r;
-			}
-		}
-		public static Matrix4x4 Inverse(Matrix4x4 m) { return m.inverse; }
-
-
-		public Quaternion rotation
-		{
-			get
-			{
-				Vector3 x = new Vector3(m00, m10, m20).normalized, y = new Vector3(m01, m11, m21).normalized, z = new Vector3(m02, m12, m22).normalized;
-				if (Vector3.Dot(Vector3.Cross(x, y), z) < 0f) x = -x;
-				return Quaternion.FromBasis(x, y, z);
-			}
-		}
-		public Vector3 lossyScale
-		{
-			get
-			{
-				Vector3 x = new Vector3(m00, m10, m20), y = new Vector3(m01, m11, m21), z = new Vector3(m02, m12, m22);
-				float sx = x.magnitude;
-				if (Vector3.Dot(Vector3.Cross(x, y), z) < 0f) sx = -sx;
-				return new Vector3(sx, y.magnitude, z.magnitude);
 			}
 		}
 

@@ -12,15 +12,9 @@ namespace UnityEngine
 		float m_Distance;
 
 		public Plane(Vector3 inNormal, Vector3 inPoint) { m_Normal = inNormal.normalized; m_Distance = -Vector3.Dot(m_Normal, inPoint); }
-		public Plane(Vector3 inNormal, float d) { m_Normal = inNormal.normalized; m_Distance = d; }
-		public Plane(Vector3 a, Vector3 b, Vector3 c) { m_Normal = Vector3.Cross(b - a, c - a).normalized; m_Distance = -Vector3.Dot(m_Normal, a); }
 
 		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
-		public void Flip() { m_Normal = -m_Normal; m_Distance = -m_Distance; }
-		public Plane flipped { get { return new Plane(-m_Normal, -m_Distance); } }
-		public void Translate(Vector3 translation) { m_Distance += Vector3.Dot(m_Normal, translation); }
 
 
 		public bool Raycast(Ray ray, out float enter)

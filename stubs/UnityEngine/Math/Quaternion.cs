@@ -17,15 +17,7 @@ namespace UnityEngine
 
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-		public float this[int index]
-		{
-			get { switch (index) { case 0: return x; case 1: return y; case 2: return z; case 3: return w; default: throw new IndexOutOfRangeException("Invalid Quaternion index!"); } }
-			set { switch (index) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; case 3: w = value; break; default: throw new IndexOutOfRangeException("Invalid Quaternion index!"); } }
-		}
-
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
 
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
 		{
@@ -48,17 +40,7 @@ namespace UnityEngine
 				(xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
 		}
 
-		static bool IsEqualUsingDot(float dot) { return dot > 1f - kEpsilon; }
-		public static bool operator ==(Quaternion lhs, Quaternion rhs) { return IsEqualUsingDot(Dot(lhs, rhs)); }
-		public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
-
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = MathF.Min(MathF.Abs(Dot(a, b)), 1f);
-			return IsEqualUsingDot(dot) ? 0f : MathF.Acos(dot) * 2f * Mathf.Rad2Deg;
-		}
 
 		public static Quaternion Normalize(Quaternion q)
 		{
@@ -66,8 +48,6 @@ namespace UnityEngine
 			if (mag < Mathf.Epsilon) return identity;
 			return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
 		}
-		public void Normalize() { this = Normalize(this); }
-		public Quaternion normalized { get { return Normalize(this); } }
 
 		public static Quaternion Inverse(Quaternion rotation)
 		{
@@ -209,12 +189,6 @@ namespace UnityEngine
 		{
 			float k1 = Dot(a, b) < 0f ? -t : t, k0 = 1f - t;
 			return Normalize(new Quaternion(k0 * a.x + k1 * b.x, k0 * a.y + k1 * b.y, k0 * a.z + k1 * b.z, k0 * a.w + k1 * b.w));
-		}
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f) return to;
-			return SlerpUnclamped(from, to, MathF.Min(1f, maxDegreesDelta / angle));
 		}
 
 		public bool Equals(Quaternion other) { return x == other.x && y == other.y && z == other.z && w == other.w; }

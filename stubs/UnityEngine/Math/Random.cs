@@ -9,9 +9,6 @@ namespace UnityEngine
 		static int currentSeed = Environment.TickCount;
 		static System.Random generator = new System.Random(currentSeed);
 
-		public static void InitState(int seed) { currentSeed = seed; generator = new System.Random(seed); }
-		public static int seed { get { return currentSeed; } set { InitState(value); } }
-
 		// Uniform in [0, 1], both ends included.
 		public static float value { get { return generator.Next(0, 0x1000001) / (float)0x1000000; } }
 

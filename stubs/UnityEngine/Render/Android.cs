@@ -22,15 +22,9 @@ namespace UnityEngine
 		{
 			Debug.Log(Kind + "(" + className + ")." + what + " " + member + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a == null ? "null" : a.ToString())) + ")");
 		}
-
-		public void Call(string methodName, params object[] args) { Log("Call", methodName, args); }
-		public T Call<T>(string methodName, params object[] args) { Log("Call", methodName, args); return default(T); }
 		public void CallStatic(string methodName, params object[] args) { Log("CallStatic", methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { Log("CallStatic", methodName, args); return default(T); }
-		public T Get<T>(string fieldName) { Log("Get", fieldName, null); return default(T); }
-		public void Set<T>(string fieldName, T val) { Log("Set", fieldName, new object[] { val }); }
 		public T GetStatic<T>(string fieldName) { Log("GetStatic", fieldName, null); return default(T); }
-		public void SetStatic<T>(string fieldName, T val) { Log("SetStatic", fieldName, new object[] { val }); }
 		public void Dispose() { }
 		public override string ToString() { return className; }
 	}
@@ -39,13 +33,5 @@ namespace UnityEngine
 	{
 		public AndroidJavaClass(string className) : base(className) { }
 		protected override string Kind { get { return "AndroidJavaClass"; } }
-	}
-
-	public class AndroidJavaProxy
-	{
-		public readonly AndroidJavaClass javaInterface;
-		public AndroidJavaProxy(string javaInterface) { this.javaInterface = new AndroidJavaClass(javaInterface); }
-		public AndroidJavaProxy(AndroidJavaClass javaInterface) { this.javaInterface = javaInterface; }
-		public virtual AndroidJavaObject Invoke(string methodName, object[] args) { Debug.Log("AndroidJavaProxy.Invoke " + methodName); return null; }
 	}
 }

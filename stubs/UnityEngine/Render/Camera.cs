@@ -8,25 +8,16 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
 	[Flags] public enum DepthTextureMode { None = 0, Depth = 1}
-	public enum RenderingPath { UsePlayerSettings = -1}
-	public enum TransparencySortMode { Default = 0, Perspective = 1}
 
 	public class Camera : Behaviour
 	{
 
-		float m_FieldOfView = 60f, m_NearClipPlane = 0.3f, m_FarClipPlane = 1000f, m_OrthographicSize = 5f, m_Depth, m_Aspect = -1f;
-		bool m_Orthographic, m_AllowHDR = true, m_AllowMSAA = true, m_UseOcclusionCulling = true, m_LayerCullSpherical;
+		float m_FieldOfView = 60f, m_NearClipPlane = 0.3f, m_FarClipPlane = 1000f, m_OrthographicSize = 5f, m_Aspect = -1f;
+		bool m_Orthographic;
 		Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
-		int m_CullingMask = -1, m_EventMask = -1;
-		CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
-		Color m_BackgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 		DepthTextureMode m_DepthTextureMode;
-		RenderingPath m_RenderingPath = RenderingPath.UsePlayerSettings;
-		TransparencySortMode m_TransparencySortMode;
 		RenderTexture m_TargetTexture;
-		float[] m_LayerCullDistances = new float[32];
 		bool m_CustomProjection, m_CustomWorldToCamera;
 		Matrix4x4 m_ProjectionMatrix = Matrix4x4.identity, m_WorldToCameraMatrix = Matrix4x4.identity;
 
@@ -53,7 +44,6 @@ namespace UnityEngine
 				return first;
 			}
 		}
-		public static Camera current { get { return main; } }
 
 		// ---- settings ----
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
@@ -61,11 +51,7 @@ namespace UnityEngine
 		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-		public float depth { get { return m_Depth; } set { m_Depth = value; } }
-		public int eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
-		public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
 		public DepthTextureMode depthTextureMode { get { return m_DepthTextureMode; } set { m_DepthTextureMode = value; } }
-		public Vector3 velocity { get { return Vector3.zero; } }
 
 		// ---- viewport ----
 		public Rect rect
@@ -148,46 +134,10 @@ namespace UnityEngine
 			return new Ray(a, m.MultiplyPoint3x4(far) - a);
 		}
 		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-
-		// ---- rendering: nothing is drawn ----
-		public void Render() { }
-		public void CopyFrom(Camera other)
-		{
-			if (other == null) return;
-			m_FieldOfView = other.m_FieldOfView; m_NearClipPlane = other.m_NearClipPlane; m_FarClipPlane = other.m_FarClipPlane;
-			m_Orthographic = other.m_Orthographic; m_OrthographicSize = other.m_OrthographicSize; m_Depth = other.m_Depth; m_Aspect = other.m_Aspect;
-			m_Rect = other.m_Rect; m_CullingMask = other.m_CullingMask; m_EventMask = other.m_EventMask; m_ClearFlags = other.m_ClearFlags;
-			m_BackgroundColor = other.m_BackgroundColor; m_DepthTextureMode = other.m_DepthTextureMode; m_RenderingPath = other.m_RenderingPath;
-			m_TargetTexture = other.m_TargetTexture; m_AllowHDR = other.m_AllowHDR; m_AllowMSAA = other.m_AllowMSAA;
-			m_CustomProjection = other.m_CustomProjection; m_ProjectionMatrix = other.m_ProjectionMatrix;
-			transform.position = other.transform.position; transform.rotation = other.transform.rotation;
-		}
 	}
 
 	public static class GeometryUtility
 	{
-		// The six planes (left, right, bottom, top, near, far) of a view-projection matrix, normals pointing inwards.
-		public static Plane[] CalculateFrustumPlanes(Camera camera) { return CalculateFrustumPlanes(camera.projectionMatrix * camera.worldToCameraMatrix); }
-		public static void CalculateFrustumPlanes(Camera camera, Plane[] planes) { CalculateFrustumPlanes(camera.projectionMatrix * camera.worldToCameraMatrix, planes); }
-		public static Plane[] CalculateFrustumPlanes(Matrix4x4 worldToProjectionMatrix)
-		{
-			var planes = new Plane[6];
-			CalculateFrustumPlanes(worldToProjectionMatrix, planes);
-			return planes;
-		}
-		public static void CalculateFrustumPlanes(Matrix4x4 m, Plane[] planes)
-		{
-			if (planes == null || planes.Length != 6) throw new ArgumentException("Planes array must be of length 6.", "planes");
-			Vector4 r0 = m.GetRow(0), r1 = m.GetRow(1), r2 = m.GetRow(2), r3 = m.GetRow(3);
-			var rows = new[] { r3 + r0, r3 - r0, r3 + r1, r3 - r1, r3 + r2, r3 - r2 };
-			for (int i = 0; i < 6; i++)
-			{
-				var n = new Vector3(rows[i].x, rows[i].y, rows[i].z);
-				float len = n.magnitude;
-				if (len == 0f) len = 1f;
-				planes[i] = new Plane(n / len, rows[i].w / len);
-			}
-		}
 		// False only when the box lies wholly behind one of the planes.
 		public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
 		{

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public Mesh mesh { get; set; }
 		public int subMeshIndex { get; set; }
 		public Matrix4x4 transform { get; set; }
-		public Vector4 lightmapScaleOffset { get; set; }
 	}
 
 	public sealed class Mesh : Object
@@ -24,7 +23,7 @@ namespace UnityEngine
 		Color[] m_Colors = new Color[0];
 		List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
 		Bounds m_Bounds;
-		bool m_Dynamic, m_Readable = true;
+		bool m_Dynamic;
 
 		public Mesh() { }
 
@@ -33,8 +32,6 @@ namespace UnityEngine
 		public Vector3[] vertices { get { return Copy(m_Vertices); } set { m_Vertices = Copy(value); } }
 		public Vector3[] normals { get { return Copy(m_Normals); } set { m_Normals = Copy(value); } }
 		public Vector2[] uv { get { return Copy(m_UV); } set { m_UV = Copy(value); } }
-		public Vector2[] uv2 { get { return Copy(m_UV2); } set { m_UV2 = Copy(value); } }
-		public Color[] colors { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
 		public Color32[] colors32 { get { return m_Colors.Select(c => (Color32)c).ToArray(); } set { m_Colors = value == null ? new Color[0] : value.Select(c => (Color)c).ToArray(); } }
 		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
 
@@ -43,26 +40,6 @@ namespace UnityEngine
 			get { return m_SubMeshes.SelectMany(s => s).ToArray(); }
 			set { m_SubMeshes = new List<int[]> { Copy(value) }; RecalculateBounds(); }
 		}
-		public int subMeshCount
-		{
-			get { return m_SubMeshes.Count; }
-			set
-			{
-				while (m_SubMeshes.Count > Math.Max(value, 0)) m_SubMeshes.RemoveAt(m_SubMeshes.Count - 1);
-				while (m_SubMeshes.Count < value) m_SubMeshes.Add(new int[0]);
-			}
-		}
-		public void SetTriangles(int[] triangles, int submesh) { SetTriangles(triangles, submesh, true); }
-		public void SetTriangles(int[] triangles, int submesh, bool calculateBounds)
-		{
-			if (submesh >= m_SubMeshes.Count) subMeshCount = submesh + 1;
-			m_SubMeshes[submesh] = Copy(triangles);
-			if (calculateBounds) RecalculateBounds();
-		}
-		public void SetTriangles(List<int> triangles, int submesh) { SetTriangles(triangles.ToArray(), submesh, true); }
-
-		public void SetColors(List<Color> inColors) { colors = inColors.ToArray(); }
-		public void SetColors(List<Color32> inColors) { colors32 = inColors.ToArray(); }
 
 		public void Clear() { Clear(true); }
 		public void Clear(bool keepVertexLayout)
@@ -102,8 +79,6 @@ namespace UnityEngine
 		public void Optimize() { }
 
 		public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true, false); }
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine, mergeSubMeshes, true, false); }
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices) { CombineMeshes(combine, mergeSubMeshes, useMatrices, false); }
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices, bool hasLightmapData)
 		{
 			var verts = new List<Vector3>(); var norms = new List<Vector3>(); var tans = new List<Vector4>();

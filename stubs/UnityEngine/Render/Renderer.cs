@@ -18,49 +18,27 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		bool m_Enabled = true;
 		Material[] m_Materials = new Material[0];
 		[NonSerialized] List<Material> m_Instances;
 		ShadowCastingMode m_ShadowCastingMode = ShadowCastingMode.On;
 		bool m_ReceiveShadows = true;
 		LightProbeUsage m_LightProbeUsage = LightProbeUsage.BlendProbes;
 		ReflectionProbeUsage m_ReflectionProbeUsage = ReflectionProbeUsage.BlendProbes;
-		int m_SortingOrder, m_SortingLayerID, m_LightmapIndex = -1;
-		string m_SortingLayerName = "Default";
-		Vector4 m_LightmapScaleOffset = new Vector4(1f, 1f, 0f, 0f);
-
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public ShadowCastingMode shadowCastingMode { get { return m_ShadowCastingMode; } set { m_ShadowCastingMode = value; } }
 		public bool receiveShadows { get { return m_ReceiveShadows; } set { m_ReceiveShadows = value; } }
 		public LightProbeUsage lightProbeUsage { get { return m_LightProbeUsage; } set { m_LightProbeUsage = value; } }
 		public ReflectionProbeUsage reflectionProbeUsage { get { return m_ReflectionProbeUsage; } set { m_ReflectionProbeUsage = value; } }
-		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-		public int sortingLayerID { get { return m_SortingLayerID; } set { m_SortingLayerID = value; } }
-		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
-		public Vector4 lightmapScaleOffset { get { return m_LightmapScaleOffset; } set { m_LightmapScaleOffset = value; } }
-		public Matrix4x4 localToWorldMatrix { get { return transform.localToWorldMatrix; } }
-		public Matrix4x4 worldToLocalMatrix { get { return transform.worldToLocalMatrix; } }
 
 		public Material sharedMaterial
 		{
 			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
 			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
 		}
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_Materials.Clone(); }
-			set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
-		}
 		// Reading material makes this renderer its own copy of the shared one, once; later reads return that copy.
 		public Material material
 		{
 			get { return m_Materials.Length == 0 ? null : Instance(0); }
 			set { sharedMaterial = value; }
-		}
-		public Material[] materials
-		{
-			get { for (int i = 0; i < m_Materials.Length; i++) Instance(i); return (Material[])m_Materials.Clone(); }
-			set { sharedMaterials = value; }
 		}
 		Material Instance(int i)
 		{
@@ -81,7 +59,6 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer
 	{
-		Mesh m_AdditionalVertexStreams;
 		internal override Bounds WorldBounds()
 		{
 			var mf = GetComponent<MeshFilter>();
@@ -90,30 +67,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SkinQuality { Auto = 0}
-
-	public class SkinnedMeshRenderer : Renderer
-	{
-		Mesh m_SharedMesh;
-		Transform[] m_Bones = new Transform[0];
-		Transform m_RootBone;
-		SkinQuality m_Quality;
-		bool m_UpdateWhenOffscreen;
-		Bounds m_LocalBounds;
-		bool m_HasLocalBounds;
-
-		public Mesh sharedMesh { get { return m_SharedMesh; } set { m_SharedMesh = value; } }
-		public Bounds localBounds
-		{
-			get { return m_HasLocalBounds || m_SharedMesh == null ? m_LocalBounds : m_SharedMesh.bounds; }
-			set { m_LocalBounds = value; m_HasLocalBounds = true; }
-		}
-		internal override Bounds WorldBounds()
-		{
-			var t = m_RootBone != null ? m_RootBone : transform;
-			return m_SharedMesh == null && !m_HasLocalBounds ? base.WorldBounds() : RenderMath.TransformBounds(localBounds, t.localToWorldMatrix);
-		}
-	}
 
 	public sealed class MeshFilter : Component
 	{
@@ -134,31 +87,13 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LineAlignment { View = 0, Local = 1 }
-	public enum LineTextureMode { Tile = 1}
-
 	public class LineRenderer : Renderer
 	{
 		Vector3[] m_Positions = { Vector3.zero, new Vector3(0f, 0f, 1f) };
-		bool m_UseWorldSpace = true, m_Loop;
+		bool m_UseWorldSpace = true;
 		float m_StartWidth = 1f, m_EndWidth = 1f, m_WidthMultiplier = 1f;
-		Color m_StartColor = Color.white, m_EndColor = Color.white;
-		int m_NumCapVertices, m_NumCornerVertices;
-		LineAlignment m_Alignment;
-		LineTextureMode m_TextureMode;
-
-		public void SetPosition(int index, Vector3 position)
-		{
-			if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
-			m_Positions[index] = position;
-		}
-		public Vector3 GetPosition(int index) { return index >= 0 && index < m_Positions.Length ? m_Positions[index] : Vector3.zero; }
 		// As in the engine, positionCount is not changed: only the first positionCount entries are taken.
 		public void SetPositions(Vector3[] positions) { Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length)); }
-		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-		public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
-		public void SetColors(Color start, Color end) { m_StartColor = start; m_EndColor = end; }
-		public LineAlignment alignment { get { return m_Alignment; } set { m_Alignment = value; } }
 		internal override Bounds WorldBounds()
 		{
 			if (m_Positions.Length == 0) return base.WorldBounds();
@@ -174,21 +109,14 @@ namespace UnityEngine
 	public sealed class Projector : Behaviour
 	{
 		Material m_Material;
-		float m_NearClipPlane = 0.1f, m_FarClipPlane = 100f, m_FieldOfView = 60f, m_AspectRatio = 1f, m_OrthographicSize = 10f;
+		float m_FieldOfView = 60f, m_OrthographicSize = 10f;
 		bool m_Orthographic;
-		int m_IgnoreLayers;
 
 		public Material material { get { return m_Material; } set { m_Material = value; } }
-		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 	}
-
-
-
-	public enum LODFadeMode { None = 0, CrossFade = 1}
 
 	public struct LOD
 	{
@@ -208,14 +136,8 @@ namespace UnityEngine
 		// Kept as lists (not LOD structs) so that Instantiate points the copy's LODs at the copy's renderers.
 		List<float> m_Heights = new List<float>(), m_FadeWidths = new List<float>();
 		List<Renderer[]> m_Renderers = new List<Renderer[]>();
-		bool m_Enabled = true, m_AnimateCrossFading;
 		float m_Size = 1f;
 		Vector3 m_LocalReferencePoint;
-		LODFadeMode m_FadeMode;
-		int m_ForcedLOD = -1;
-
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public float size { get { return m_Size; } set { m_Size = value; } }
 
 		public void SetLODs(LOD[] lods)
 		{

@@ -11,27 +11,14 @@ namespace UnityEngine
 		public static bool fog { get; set; }
 	}
 
-
-
-
-
-
-	public static class Graphics
-	{
-		public static void DrawTexture(Rect screenRect, Texture texture) { }
-		public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }
-	}
-
 	public static class Gizmos
 	{
 		public static Color color { get; set; } = Color.white;
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
-		public static void DrawRay(Ray r) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawIcon(Vector3 center, string name) { }
 		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
 	}
 
@@ -43,18 +30,9 @@ namespace UnityEngine
 		public static float batteryLevel { get; set; } = 1f;
 	}
 
-	public static class Handheld
-	{
-		public static void Vibrate() { Debug.Log("Handheld.Vibrate"); }
-	}
-
 	public static class Profiler
 	{
 		public static bool enabled { get { return Profiling.Profiler.enabled; } set { Profiling.Profiler.enabled = value; } }
-		public static bool supported { get { return false; } }
-		public static uint GetMonoHeapSize() { return Profiling.Profiler.GetMonoHeapSize(); }
-		public static uint GetMonoUsedSize() { return Profiling.Profiler.GetMonoUsedSize(); }
-		public static uint GetTotalAllocatedMemory() { return Profiling.Profiler.GetTotalAllocatedMemory(); }
 	}
 }
 
@@ -63,9 +41,5 @@ namespace UnityEngine.Profiling
 	public static class Profiler
 	{
 		public static bool enabled { get; set; }
-		public static bool supported { get { return false; } }
-		public static uint GetMonoHeapSize() { return (uint)Math.Min(GC.GetTotalMemory(false) * 2, uint.MaxValue); }
-		public static uint GetMonoUsedSize() { return (uint)Math.Min(GC.GetTotalMemory(false), uint.MaxValue); }
-		public static uint GetTotalAllocatedMemory() { return (uint)Math.Min(GC.GetTotalMemory(false), uint.MaxValue); }
 	}
 }

@@ -24,20 +24,15 @@ namespace UnityEngine
 		RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
 		Camera m_Camera;
 		float m_PlaneDistance = 100f;
-		bool m_PixelPerfect;
 		bool m_OverrideSorting;
 		int m_SortingOrder;
-		string m_SortingLayerName = "Default";
 		float m_ScaleFactor = 1f;
-		float m_ReferencePixelsPerUnit = 100f;
 
 		public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; Drive(); } }
 		public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; Drive(); } }
 		public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
 		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 		public int sortingLayerID { get; set; }
-		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
 
 		static Canvas ParentCanvas(Transform from)
 		{
@@ -94,12 +89,9 @@ namespace UnityEngine
 	[DisallowMultipleComponent]
 	public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter
 	{
-		float m_Alpha = 1f;
 		bool m_Interactable = true;
 		bool m_BlocksRaycasts = true;
 		bool m_IgnoreParentGroups;
-
-		public float alpha { get { return m_Alpha; } set { m_Alpha = value; } }
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 		public bool ignoreParentGroups { get { return m_IgnoreParentGroups; } set { m_IgnoreParentGroups = value; } }
 
@@ -110,14 +102,10 @@ namespace UnityEngine
 	public sealed class CanvasRenderer : Component
 	{
 		[NonSerialized] float m_Alpha = 1f;
-		[NonSerialized] Color m_Color = Color.white;
 
 		public bool cull { get; set; }
 
 		public void SetAlpha(float alpha) { m_Alpha = alpha; }
-		public Color GetColor() { return m_Color; }
-		public void SetColor(Color color) { m_Color = color; }
-		public void Clear() { }
 
 		// Own alpha times the alpha of the CanvasGroups above, up to one that ignores its parents.
 	}

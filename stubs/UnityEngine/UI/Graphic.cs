@@ -12,25 +12,11 @@ namespace UnityEngine.UI
 	[DisallowMultipleComponent]
 	public abstract class Graphic : UIBehaviour
 	{
-		static Material s_DefaultUI;
-
-		[SerializeField] protected Material m_Material;
 		[SerializeField] Color m_Color = Color.white;
 		[SerializeField] bool m_RaycastTarget = true;
 
-		public static Material defaultGraphicMaterial
-		{
-			get
-			{
-				if (s_DefaultUI == null) s_DefaultUI = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" };
-				return s_DefaultUI;
-			}
-		}
-
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
-		public virtual Material defaultMaterial { get { return defaultGraphicMaterial; } }
-		public virtual Material material { get { return m_Material != null ? m_Material : defaultMaterial; } set { m_Material = value; } }
 		public virtual Texture mainTexture { get { return null; } }
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public Canvas canvas { get { return Canvas.Nearest(transform); } }
@@ -66,25 +52,16 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		[SerializeField] bool m_Maskable = true;
 	}
 
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple = 0, Filled = 3 }
-		public enum FillMethod { Horizontal = 0, Vertical = 1, Radial360 = 4 }
 
 		[SerializeField] Sprite m_Sprite;
 		[NonSerialized] Sprite m_OverrideSprite;
 		[SerializeField] Type m_Type = Type.Simple;
-		[SerializeField] bool m_PreserveAspect;
-		[SerializeField] bool m_FillCenter = true;
-		[SerializeField] FillMethod m_FillMethod = FillMethod.Radial360;
 		[SerializeField] float m_FillAmount = 1f;
-		[SerializeField] bool m_FillClockwise = true;
-		[SerializeField] int m_FillOrigin;
-		[SerializeField] bool m_UseSpriteMesh;
-		float m_AlphaHitTestMinimumThreshold;
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public Sprite activeSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } }
@@ -93,29 +70,12 @@ namespace UnityEngine.UI
 		public override Texture mainTexture { get { var s = activeSprite; return s != null ? s.texture : null; } }
 	}
 
-
-	public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
-	public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
-
 	public class Text : MaskableGraphic
 	{
 		[SerializeField] protected string m_Text = "";
-		[SerializeField] Font m_Font;
 		[SerializeField] int m_FontSize = 14;
-		[SerializeField] bool m_RichText = true;
-		[SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
-		[SerializeField] bool m_AlignByGeometry;
-		[SerializeField] bool m_BestFit;
-		[SerializeField] int m_MinSize = 10;
-		[SerializeField] int m_MaxSize = 40;
-		[SerializeField] HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
-		[SerializeField] VerticalWrapMode m_VerticalOverflow = VerticalWrapMode.Truncate;
-		[SerializeField] float m_LineSpacing = 1f;
 
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-		public Font font { get { return m_Font; } set { m_Font = value; } }
 		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-		public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
-		public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
 	}
 }

@@ -12,10 +12,8 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(Canvas))]
 	public class GraphicRaycaster : BaseRaycaster
 	{
-		public enum BlockingObjects { None = 0, All = 3 }
 
 		[SerializeField] bool m_IgnoreReversedGraphics = true;
-		[SerializeField] BlockingObjects m_BlockingObjects = BlockingObjects.None;
 
 
 		Canvas canvas { get { return GetComponent<Canvas>(); } }

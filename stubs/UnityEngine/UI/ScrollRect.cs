@@ -23,10 +23,7 @@ namespace UnityEngine.UI
 		[SerializeField] float m_Elasticity = 0.1f;
 		[SerializeField] bool m_Inertia = true;
 		[SerializeField] float m_DecelerationRate = 0.135f;
-		[SerializeField] float m_ScrollSensitivity = 1f;
 		[SerializeField] RectTransform m_Viewport;
-		[SerializeField] Scrollbar m_HorizontalScrollbar;
-		[SerializeField] Scrollbar m_VerticalScrollbar;
 		[SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 		[NonSerialized] Vector2 m_Velocity;
 		[NonSerialized] bool m_Dragging;
@@ -35,14 +32,6 @@ namespace UnityEngine.UI
 		[NonSerialized] Vector2 m_PrevPosition;
 
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-		public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-		public Scrollbar horizontalScrollbar { get { return m_HorizontalScrollbar; } set { m_HorizontalScrollbar = value; } }
-		public Scrollbar verticalScrollbar { get { return m_VerticalScrollbar; } set { m_VerticalScrollbar = value; } }
-		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 		protected RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
 
 

@@ -12,46 +12,13 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	[Serializable]
-	public struct ColorBlock
-	{
-		[SerializeField] Color m_NormalColor, m_HighlightedColor, m_PressedColor, m_SelectedColor, m_DisabledColor;
-		[SerializeField] float m_ColorMultiplier, m_FadeDuration;
-
-
-		public static ColorBlock defaultColorBlock
-		{
-			get
-			{
-				return new ColorBlock
-				{
-					m_NormalColor = new Color(1f, 1f, 1f, 1f),
-					m_HighlightedColor = new Color(245f / 255f, 245f / 255f, 245f / 255f, 1f),
-					m_PressedColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 1f),
-					m_SelectedColor = new Color(245f / 255f, 245f / 255f, 245f / 255f, 1f),
-					m_DisabledColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 128f / 255f),
-					m_ColorMultiplier = 1f,
-					m_FadeDuration = 0.1f,
-				};
-			}
-		}
-	}
 
 	[RequireComponent(typeof(RectTransform))]
 	[DisallowMultipleComponent]
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
 	{
-		public enum Transition { None = 0, ColorTint = 1, Animation = 3 }
-
-		[SerializeField] Transition m_Transition = Transition.ColorTint;
-		[SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
 		[SerializeField] bool m_Interactable = true;
-		[SerializeField] Graphic m_TargetGraphic;
 		[NonSerialized] bool isPointerInside, isPointerDown, hasSelection;
-
-		public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
-		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
-		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 		public bool interactable
 		{
 			get { return m_Interactable; }
@@ -81,14 +48,6 @@ namespace UnityEngine.UI
 		}
 
 		public virtual bool IsInteractable() { return m_Interactable && GroupsAllowInteraction(); }
-		protected bool IsPressed() { return IsActive() && isPointerInside && isPointerDown; }
-
-		public virtual void Select()
-		{
-			var es = EventSystem.current;
-			if (es == null || es.alreadySelecting) return;
-			es.SetSelectedGameObject(gameObject);
-		}
 
 		protected override void OnDisable() { isPointerInside = isPointerDown = hasSelection = false; base.OnDisable(); }
 
@@ -135,8 +94,6 @@ namespace UnityEngine.UI
 		[SerializeField] ToggleGroup m_Group;
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		[SerializeField] bool m_IsOn;
-
-		public ToggleGroup group { get { return m_Group; } set { SetToggleGroup(value, true); PlayEffect(); } }
 		public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
 		public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
 

@@ -13,7 +13,7 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(RectTransform))]
 	public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
 	{
-		public enum Direction { LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3 }
+		public enum Direction { LeftToRight = 0, RightToLeft = 1, TopToBottom = 3 }
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
 
 		[SerializeField] RectTransform m_FillRect;
@@ -24,8 +24,6 @@ namespace UnityEngine.UI
 		[SerializeField] bool m_WholeNumbers;
 		[SerializeField] protected float m_Value;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
-
-		public Direction direction { get { return m_Direction; } set { m_Direction = value; UpdateVisuals(); } }
 		public float minValue { get { return m_MinValue; } set { if (m_MinValue != value) { m_MinValue = value; Set(m_Value, true); UpdateVisuals(); } } }
 		public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue != value) { m_MaxValue = value; Set(m_Value, true); UpdateVisuals(); } } }
 		public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value, true); } }
@@ -34,7 +32,6 @@ namespace UnityEngine.UI
 			get { return Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value); }
 			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
 		}
-		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		int axis { get { return m_Direction == Direction.LeftToRight || m_Direction == Direction.RightToLeft ? 0 : 1; } }
 		bool reverseValue { get { return m_Direction == Direction.RightToLeft || m_Direction == Direction.TopToBottom; } }
@@ -102,34 +99,4 @@ namespace UnityEngine.UI
 		public virtual void OnInitializePotentialDrag(PointerEventData eventData) { eventData.useDragThreshold = false; }
 	}
 
-	[RequireComponent(typeof(RectTransform))]
-	public class Scrollbar : Selectable
-	{
-		public enum Direction { LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3 }
-		[Serializable] public class ScrollEvent : UnityEvent<float> { }
-
-		[SerializeField] RectTransform m_HandleRect;
-		[SerializeField] Direction m_Direction = Direction.LeftToRight;
-		[SerializeField] float m_Value;
-		[SerializeField] float m_Size = 0.2f;
-		[SerializeField] int m_NumberOfSteps;
-		[SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
-
-		public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
-		public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
-		public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public float value
-		{
-			get { float v = m_Value; if (m_NumberOfSteps > 1) v = Mathf.Round(v * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1); return v; }
-			set { Set(Mathf.Clamp01(value), true); }
-		}
-
-		void Set(float input, bool sendCallback)
-		{
-			float old = value;
-			m_Value = input;
-			if (old == value) return;
-			if (sendCallback) m_OnValueChanged.Invoke(value);
-		}
-	}
 }
