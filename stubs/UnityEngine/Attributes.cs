@@ -1,5 +1,6 @@
 // Stand-in for the engine's inspector and script attributes: markers the engine reads; here only
-// SerializeField and RequireComponent change what the stand-in does.
+// SerializeField and RequireComponent change what the stand-in does, and Range keeps its bounds
+// for the game to read. The others keep nothing.
 using System;
 
 namespace UnityEngine
@@ -7,15 +8,15 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	public sealed class HideInInspector : Attribute { }
 	public abstract class PropertyAttribute : Attribute { }
-	public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+	public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
 	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	public class SpaceAttribute : PropertyAttribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
-	public class TextAreaAttribute : PropertyAttribute { public readonly int minLines, maxLines; public TextAreaAttribute() { minLines = 3; maxLines = 3; } public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; } }
+	public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+	public class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height) { } }
+	public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
 	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }

@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.Component, Behaviour, MonoBehaviour and ScriptableObject: the parts a
-// game script is made of, with Invoke and coroutines run by the frame loop (Engine.cs).
+// game script is made of, with coroutines (and the WaitForSeconds they yield) run by the frame
+// loop (Engine.cs).
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -47,15 +47,6 @@ namespace UnityEngine
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
 	}
 
 	public class MonoBehaviour : Behaviour

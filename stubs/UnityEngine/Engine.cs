@@ -1,6 +1,6 @@
 // Stand-in for the engine's player loop: the host steps it a frame at a time. It keeps the scene,
 // sends Awake, OnEnable, Start, Update, LateUpdate, OnDisable and OnDestroy in the engine's order,
-// runs Invoke and coroutines, and destroys objects at the end of the frame.
+// runs coroutines, and destroys objects at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,17 +11,15 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		class Invocation { public MonoBehaviour owner; public string method; public float due; public float repeat; }
 		class Routine
 		{
-			public MonoBehaviour owner; public Coroutine handle; public IEnumerator root;
+			public MonoBehaviour owner; public Coroutine handle;
 			public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-			public float resumeAt; public int frame; public bool endOfFrame; public Coroutine waitFor;
+			public float resumeAt; public int frame; public Coroutine waitFor;
 		}
 
 		static readonly List<GameObject> roots = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
@@ -49,7 +47,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var r in roots.ToArray()) DestroyNow(r);
-			roots.Clear(); behaviours.Clear(); invokes.Clear(); routines.Clear(); pendingDestroy.Clear();
+			roots.Clear(); behaviours.Clear(); routines.Clear(); pendingDestroy.Clear();
 			Time.Reset();
 			Input.Reset();
 			Resources.ClearCache();
@@ -163,31 +161,22 @@ namespace UnityEngine
 		}
 
 		// ---- the frame ----
-		/// <summary>Runs one frame of dt seconds: Start, Invoke, Update, coroutines, LateUpdate, end of frame.</summary>
+		/// <summary>Runs one frame of dt seconds: Start, Update, coroutines, LateUpdate, then the destroys due.</summary>
 		public static void Step(float dt)
 		{
 			Time.Advance(dt);
 			Input.BeginFrame();
 			RunStarts();
-			foreach (var inv in invokes.Where(i => i.due <= Time.time).ToArray())
-			{
-				if (!Object.IsAlive(inv.owner)) { invokes.Remove(inv); continue; }
-				if (inv.repeat >= 0f) inv.due += Mathf.Max(inv.repeat, 0.0001f); else invokes.Remove(inv);
-				var m = FindMessage(inv.owner.GetType(), inv.method, null);
-				if (m != null) Call(inv.owner, m, null);
-			}
 			Broadcast("Update");
 			foreach (var r in routines.ToArray())
-				if (!r.endOfFrame && r.frame < Time.frameCount && r.resumeAt <= Time.time && (r.waitFor == null || r.waitFor.done)) Resume(r);
+				if (r.frame < Time.frameCount && r.resumeAt <= Time.time && (r.waitFor == null || r.waitFor.done)) Resume(r);
 			RunStarts();
 			Broadcast("LateUpdate");
-			foreach (var r in routines.Where(r => r.endOfFrame).ToArray()) { r.endOfFrame = false; Resume(r); }
 			foreach (var d in pendingDestroy.Where(p => p.Value <= Time.time).ToArray())
 			{
 				pendingDestroy.Remove(d);
 				if (Object.IsAlive(d.Key)) DestroyNow(d.Key);
 			}
-			Input.EndFrame();
 		}
 
 		static void RunStarts()
@@ -245,14 +234,13 @@ namespace UnityEngine
 		{
 			if (mb.awoken && !mb.destroyed) SendLifecycle(mb, "OnDestroy");
 			behaviours.Remove(mb);
-			invokes.RemoveAll(i => i.owner == (object)mb);
 			routines.RemoveAll(r => r.owner == (object)mb);
 		}
 
 		// ---- coroutines ----
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var r = new Routine { owner = owner, handle = new Coroutine(), root = routine };
+			var r = new Routine { owner = owner, handle = new Coroutine() };
 			if (routine == null) { r.handle.done = true; return r.handle; }
 			r.stack.Push(routine);
 			routines.Add(r);
@@ -274,9 +262,7 @@ namespace UnityEngine
 				if (!more) { r.stack.Pop(); continue; }
 				var y = top.Current;
 				if (y is WaitForSeconds w) { r.resumeAt = Time.time + w.seconds; return; }
-				if (y is WaitForEndOfFrame) { r.endOfFrame = true; return; }
 				if (y is Coroutine c) { if (!c.done) { r.waitFor = c; r.resumeAt = 0f; return; } continue; }
-				if (y is CustomYieldInstruction cy) { if (cy.keepWaiting) { r.stack.Push(cy); r.resumeAt = 0f; return; } continue; }
 				if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
 				if (y is AsyncOperation) continue;
 				r.resumeAt = 0f;

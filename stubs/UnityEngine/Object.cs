@@ -1,13 +1,12 @@
-// Stand-in for UnityEngine.Object: the base of everything the engine owns. A destroyed object
-// compares equal to null and is false as a bool; Instantiate makes a deep copy, Destroy acts at
-// the end of the frame.
+// Stand-in for UnityEngine.Object and SendMessageOptions: the base of everything the engine owns.
+// A destroyed object compares equal to null and is false as a bool; Instantiate makes a deep copy,
+// Destroy acts at the end of the frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-
 	public class Object
 	{
 		static int nextId = 1;
@@ -71,6 +70,6 @@ namespace UnityEngine
 		}
 	}
 
-	// Scene membership and the world's bookkeeping.
+	// Whether GameObject.SendMessage logs an error when nothing receives the message.
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

@@ -1,6 +1,7 @@
-// Stand-in for the engine's runtime services: Time (stepped by the host's frame loop), Input (fed
-// by the host), Debug (printed), Application (persistentDataPath from the setting
-// UNITY_PERSISTENT_DATA_PATH, else a folder beside the program), Screen and PlayerPrefs (a file).
+// Stand-in for the engine's runtime services: Time (stepped by the host's frame loop), Input
+// (touches, mouse, keys and the location service's enabled flag, fed by the host; no axes), Debug
+// (printed), Application (persistentDataPath from the setting UNITY_PERSISTENT_DATA_PATH, else a
+// folder beside the program), Screen and PlayerPrefs (a file).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,56 +13,41 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
-		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		public static float realtimeSinceStartup { get { return time; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt;
-			unscaledTime += dt;
-			deltaTime = dt * timeScale;
-			time += deltaTime;
+			deltaTime = dt;
+			time += dt;
 			frameCount++;
 		}
-		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; timeScale = 1f; frameCount = 0; }
+		internal static void Reset() { time = deltaTime = 0f; frameCount = 0; }
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public enum KeyCode
 	{
 		None = 0, Return = 13, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha8,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3,
 		A = 97, B, C, H, I, L, N, O, P, R, T, W, X, Y, Z,
 		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End,
 		F1 = 282, F2, F3, F5,
 		Mouse0 = 323}
 
-	public enum LocationServiceStatus { Stopped = 0, Running = 2, Failed = 3 }
-
-
-	/// <summary>The device's location: the host sets what the device reports.</summary>
+	/// <summary>The device's location service: the host sets whether the user enabled it.</summary>
 	public class LocationService
 	{
 		public bool isEnabledByUser { get; set; }
-		public LocationServiceStatus status { get; set; } = LocationServiceStatus.Stopped;
-		public void Start() { Start(10f, 10f); }
-		public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { status = isEnabledByUser ? LocationServiceStatus.Running : LocationServiceStatus.Failed; }
 	}
 
 	/// <summary>Input as the host feeds it: touches, the mouse and keys of the current frame.</summary>
@@ -70,9 +56,8 @@ namespace UnityEngine
 		static readonly List<Touch> touchList = new List<Touch>();
 		static readonly Dictionary<int, Vector2> fingers = new Dictionary<int, Vector2>();
 		static readonly Dictionary<int, Vector2> nextFingers = new Dictionary<int, Vector2>();
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> nextDown = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static LocationService location { get; } = new LocationService();
 		public static bool mousePresent { get; set; }
@@ -85,7 +70,8 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
+		// The host feeds no axes, so every axis is at rest.
+		public static float GetAxis(string axisName) { return 0f; }
 
 		public static KeyCode KeyFromName(string name)
 		{
@@ -118,7 +104,7 @@ namespace UnityEngine
 				bool was = fingers.TryGetValue(id, out var oldPos), now = nextFingers.TryGetValue(id, out var newPos);
 				var phase = !was ? TouchPhase.Began : !now ? TouchPhase.Ended : newPos == oldPos ? TouchPhase.Stationary : TouchPhase.Moved;
 				var pos = now ? newPos : oldPos;
-				touchList.Add(new Touch { fingerId = id, position = pos, rawPosition = pos, deltaPosition = was && now ? newPos - oldPos : Vector2.zero, deltaTime = Time.deltaTime, tapCount = 1, phase = phase });
+				touchList.Add(new Touch { position = pos, deltaPosition = was && now ? newPos - oldPos : Vector2.zero, deltaTime = Time.deltaTime, phase = phase });
 				if (now) fingers[id] = newPos; else fingers.Remove(id);
 			}
 			if (touchList.Count > 0)
@@ -128,22 +114,20 @@ namespace UnityEngine
 				if (first.phase == TouchPhase.Began) nextDown.Add(KeyCode.Mouse0);
 				if (first.phase == TouchPhase.Ended) nextUp.Add(KeyCode.Mouse0);
 			}
-			down.Clear(); up.Clear();
+			down.Clear();
 			foreach (var k in nextDown) { down.Add(k); held.Add(k); }
-			foreach (var k in nextUp) { up.Add(k); held.Remove(k); }
+			foreach (var k in nextUp) held.Remove(k);
 			nextDown.Clear(); nextUp.Clear();
 		}
 
-		internal static void EndFrame() { }
-
 		internal static void Reset()
 		{
-			touchList.Clear(); fingers.Clear(); nextFingers.Clear(); held.Clear(); down.Clear(); up.Clear(); nextDown.Clear(); nextUp.Clear(); axes.Clear();
+			touchList.Clear(); fingers.Clear(); nextFingers.Clear(); held.Clear(); down.Clear(); nextDown.Clear(); nextUp.Clear();
 			mousePosition = Vector3.zero;
 		}
 	}
 
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Debug
 	{
@@ -183,7 +167,6 @@ namespace UnityEngine
 		public static int width { get; set; } = 1080;
 		public static int height { get; set; } = 1920;
 	}
-
 
 	/// <summary>Player preferences, kept in a file in the save folder.</summary>
 	public static class PlayerPrefs

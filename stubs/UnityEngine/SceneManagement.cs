@@ -1,10 +1,7 @@
-// Stand-in for UnityEngine.SceneManagement: one scene, the one the host builds; loading a scene
-// only logs its name.
-using System;
-
+// Stand-in for UnityEngine.SceneManagement's Scene and SceneManager: one scene, the one the host
+// builds; moving an object to it changes nothing.
 namespace UnityEngine.SceneManagement
 {
-
 	public struct Scene
 	{
 	}

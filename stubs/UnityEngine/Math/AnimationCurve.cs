@@ -1,9 +1,8 @@
 // Stand-in for UnityEngine.AnimationCurve and UnityEngine.Keyframe: a curve of keys evaluated with cubic
 // Hermite interpolation using the keys' tangents (infinite tangent = step); a key made without tangents
-// (Keyframe(time, value), AddKey(time, value)) takes the slope of the segment, so such a segment is linear.
+// (Keyframe(time, value)) takes the slope of the segment, so such a segment is linear.
 // Outside the keys the curve holds the first/last value (the engine's default clamp wrap mode).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Bounds: the engine's axis-aligned bounding box (center and extents),
-// with the same Contains/Encapsulate/Expand/Intersects rules and a slab test for IntersectRay.
+// with the same Contains/Encapsulate/Expand/ClosestPoint rules and a slab test for IntersectRay.
 using System;
 
 namespace UnityEngine

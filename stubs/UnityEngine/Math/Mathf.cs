@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Mathf: the engine's float maths helpers, with the same formulas
-// (Round is to even like the engine's, SmoothDamp defaults to Time.deltaTime, PerlinNoise is a real 2D Perlin noise).
+// (Round is to even like the engine's, PerlinNoise is a real 2D Perlin noise).
 using System;
 
 namespace UnityEngine
@@ -47,7 +47,6 @@ namespace UnityEngine
 			if (delta > 180f) delta -= 360f;
 			return a + delta * Clamp01(t);
 		}
-		public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
 
 		public static bool Approximately(float a, float b)
 		{
@@ -82,7 +81,6 @@ namespace UnityEngine
 			}
 			return output;
 		}
-
 
 		// Ken Perlin's improved noise in 2D, mapped from [-1, 1] to [0, 1].
 		public static float PerlinNoise(float x, float y)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Plane: the engine's infinite plane (unit normal and signed distance from the origin,
-// points p on it satisfy Dot(normal, p) + distance == 0), with the same Raycast and side tests.
+// points p on it satisfy Dot(normal, p) + distance == 0) and the engine's Raycast.
 using System;
 using System.Globalization;
 
@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
 
 		public bool Raycast(Ray ray, out float enter)
 		{

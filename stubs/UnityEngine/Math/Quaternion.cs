@@ -111,7 +111,6 @@ namespace UnityEngine
 			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, MathF.Cos(half));
 		}
 
-
 		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
 		{
 			Vector3 from = fromDirection.normalized, to = toDirection.normalized;

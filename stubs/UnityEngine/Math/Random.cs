@@ -6,8 +6,7 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static int currentSeed = Environment.TickCount;
-		static System.Random generator = new System.Random(currentSeed);
+		static readonly System.Random generator = new System.Random(Environment.TickCount);
 
 		// Uniform in [0, 1], both ends included.
 		public static float value { get { return generator.Next(0, 0x1000001) / (float)0x1000000; } }
@@ -20,7 +19,6 @@ namespace UnityEngine
 			if (minInclusive > maxExclusive) return (int)(minInclusive - generator.NextInt64(0, (long)minInclusive - maxExclusive));
 			return minInclusive;
 		}
-
 
 		// Uniformly distributed rotation (Shoemake's method).
 		public static Quaternion rotation

@@ -1,12 +1,11 @@
-// Stand-in for UnityEngine.AndroidJavaObject, AndroidJavaClass and AndroidJavaProxy: there is no
-// Java side; every call is logged through Debug.Log and returns default(T), as a device without the
-// plug-in would give nothing back.
+// Stand-in for UnityEngine.AndroidJavaObject and AndroidJavaClass: there is no Java side; every
+// call is logged through Debug.Log and returns default(T), as a device without the plug-in would
+// give nothing back.
 using System;
 using System.Linq;
 
 namespace UnityEngine
 {
-
 	public class AndroidJavaObject : IDisposable
 	{
 		readonly string className;

@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine.Camera and GeometryUtility: a real perspective (or orthographic)
-// projection over the camera's transform, with the engine's conventions (the camera looks down +Z
-// of its transform; view space is right-handed with -Z forward; screen z is the distance along the
-// view direction), so the screen/viewport/world conversions invert each other. It renders nothing.
+// Stand-in for UnityEngine.Camera, DepthTextureMode and GeometryUtility: a real perspective (or
+// orthographic) projection onto the whole screen from the camera's transform, with the engine's
+// conventions (the camera looks down +Z of its transform; view space is right-handed with -Z
+// forward; screen z is the distance along the view direction), so the screen/viewport/world
+// conversions invert each other. It renders nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,14 +13,11 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-
-		float m_FieldOfView = 60f, m_NearClipPlane = 0.3f, m_FarClipPlane = 1000f, m_OrthographicSize = 5f, m_Aspect = -1f;
+		// The engine's defaults, which the projection below relies on.
+		float m_FieldOfView = 60f, m_NearClipPlane = 0.3f, m_FarClipPlane = 1000f, m_OrthographicSize = 5f;
 		bool m_Orthographic;
 		Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 		DepthTextureMode m_DepthTextureMode;
-		RenderTexture m_TargetTexture;
-		bool m_CustomProjection, m_CustomWorldToCamera;
-		Matrix4x4 m_ProjectionMatrix = Matrix4x4.identity, m_WorldToCameraMatrix = Matrix4x4.identity;
 
 		// ---- the cameras of the scene ----
 		static IEnumerable<Camera> Enabled()
@@ -47,52 +45,29 @@ namespace UnityEngine
 
 		// ---- settings ----
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 		public DepthTextureMode depthTextureMode { get { return m_DepthTextureMode; } set { m_DepthTextureMode = value; } }
 
-		// ---- viewport ----
-		public Rect rect
-		{
-			get { return m_Rect; }
-			set { m_Rect = Rect.MinMaxRect(Mathf.Clamp01(value.xMin), Mathf.Clamp01(value.yMin), Mathf.Clamp01(value.xMax), Mathf.Clamp01(value.yMax)); }
-		}
-		int TargetWidth { get { return m_TargetTexture != null ? m_TargetTexture.width : Screen.width; } }
-		int TargetHeight { get { return m_TargetTexture != null ? m_TargetTexture.height : Screen.height; } }
-		public Rect pixelRect
-		{
-			get { return new Rect(m_Rect.x * TargetWidth, m_Rect.y * TargetHeight, m_Rect.width * TargetWidth, m_Rect.height * TargetHeight); }
-			set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
-		}
-		public float aspect
-		{
-			get { if (m_Aspect > 0f) return m_Aspect; var r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; }
-			set { m_Aspect = value; }
-		}
+		// ---- viewport: the whole screen ----
+		public Rect rect { get { return m_Rect; } }
+		public Rect pixelRect { get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height); } }
+		public float aspect { get { var r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
 
 		// ---- matrices ----
 		public Matrix4x4 projectionMatrix
 		{
 			get
 			{
-				if (m_CustomProjection) return m_ProjectionMatrix;
 				if (!m_Orthographic) return Matrix4x4.Perspective(m_FieldOfView, aspect, m_NearClipPlane, m_FarClipPlane);
 				float h = m_OrthographicSize, w = h * aspect;
 				return Matrix4x4.Ortho(-w, w, -h, h, m_NearClipPlane, m_FarClipPlane);
 			}
-			set { m_ProjectionMatrix = value; m_CustomProjection = true; }
 		}
 		// World to view space: the inverse of the camera's position and rotation (its scale plays no part), Z flipped.
 		public Matrix4x4 worldToCameraMatrix
 		{
-			get
-			{
-				if (m_CustomWorldToCamera) return m_WorldToCameraMatrix;
-				return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
-			}
-			set { m_WorldToCameraMatrix = value; m_CustomWorldToCamera = true; }
+			get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
 		}
 		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
 

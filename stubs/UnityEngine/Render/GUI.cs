@@ -1,34 +1,26 @@
-// Stand-in for the engine's immediate-mode UI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin,
-// GUILayoutOption, Event): nothing is drawn and nothing is ever clicked, so every control returns
-// what it was given (buttons false, fields their text, sliders their value, windows their rect).
-using System;
-
+// Stand-in for the engine's immediate-mode UI (GUI, GUILayout, GUIStyle, GUILayoutOption, Event
+// and EventType): nothing is drawn and nothing is ever clicked, so every control returns what it
+// was given (buttons false, fields their text, sliders their value, windows their rect). The
+// current event is always a repaint.
 namespace UnityEngine
 {
-	public enum EventType { ScrollWheel = 6, Repaint = 7, Layout = 8, Ignore = 11, Used = 12}
+	public enum EventType { Repaint = 7 }
 
 	public sealed class Event
 	{
 		public static Event current { get; set; } = new Event { type = EventType.Repaint };
-		public EventType type { get; set; } = EventType.Layout;
+		public EventType type { get; set; }
 	}
 
-	public class GUIContent
-	{
-		public GUIContent() { }
-	}
-
+	// A style named by a string ("box") is taken and ignored.
 	public class GUIStyle
 	{
-		public string name { get; set; } = "";
-		public GUIStyle() { }
-		public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
+		public static implicit operator GUIStyle(string str) { return new GUIStyle(); }
 	}
 
 	public sealed class GUILayoutOption
 	{
-		internal readonly string kind; internal readonly object value;
-		internal GUILayoutOption(string kind, object value) { this.kind = kind; this.value = value; }
+		internal GUILayoutOption() { }
 	}
 
 	public static class GUI
@@ -42,12 +34,10 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
-		public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
+		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 
 		public static void Label(string text, params GUILayoutOption[] options) { }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-		public static void Label(GUIContent content, params GUILayoutOption[] options) { }
-		public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { }
 		public static void Label(Texture image, params GUILayoutOption[] options) { }
 		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
 		public static string TextField(string text, params GUILayoutOption[] options) { return text; }

@@ -1,12 +1,10 @@
 // Stand-in for UnityEngine.Mesh and CombineInstance: mesh data that holds what is set on it, with
 // the engine's bounds, face-normal and combine formulas; nothing is uploaded or drawn.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-
 	public struct CombineInstance
 	{
 		public Mesh mesh { get; set; }
@@ -18,12 +16,10 @@ namespace UnityEngine
 	{
 		Vector3[] m_Vertices = new Vector3[0];
 		Vector3[] m_Normals = new Vector3[0];
-		Vector4[] m_Tangents = new Vector4[0];
-		Vector2[] m_UV = new Vector2[0], m_UV2 = new Vector2[0], m_UV3 = new Vector2[0], m_UV4 = new Vector2[0];
+		Vector2[] m_UV = new Vector2[0];
 		Color[] m_Colors = new Color[0];
 		List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
 		Bounds m_Bounds;
-		bool m_Dynamic;
 
 		public Mesh() { }
 
@@ -44,9 +40,7 @@ namespace UnityEngine
 		public void Clear() { Clear(true); }
 		public void Clear(bool keepVertexLayout)
 		{
-			m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Tangents = new Vector4[0];
-			m_UV = new Vector2[0]; m_UV2 = new Vector2[0]; m_UV3 = new Vector2[0]; m_UV4 = new Vector2[0];
-			m_Colors = new Color[0];
+			m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_UV = new Vector2[0]; m_Colors = new Color[0];
 			m_SubMeshes = new List<int[]> { new int[0] };
 			m_Bounds = new Bounds();
 		}
@@ -81,12 +75,10 @@ namespace UnityEngine
 		public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true, false); }
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices, bool hasLightmapData)
 		{
-			var verts = new List<Vector3>(); var norms = new List<Vector3>(); var tans = new List<Vector4>();
-			var uv = new List<Vector2>(); var uv2 = new List<Vector2>(); var cols = new List<Color>();
+			var verts = new List<Vector3>(); var norms = new List<Vector3>(); var uv = new List<Vector2>(); var cols = new List<Color>();
 			var subs = new List<int[]>();
 			var parts = combine.Where(c => c.mesh != null).ToArray();
-			bool hasN = parts.Any(c => c.mesh.m_Normals.Length > 0), hasT = parts.Any(c => c.mesh.m_Tangents.Length > 0);
-			bool hasUV = parts.Any(c => c.mesh.m_UV.Length > 0), hasUV2 = parts.Any(c => c.mesh.m_UV2.Length > 0), hasC = parts.Any(c => c.mesh.m_Colors.Length > 0);
+			bool hasN = parts.Any(c => c.mesh.m_Normals.Length > 0), hasUV = parts.Any(c => c.mesh.m_UV.Length > 0), hasC = parts.Any(c => c.mesh.m_Colors.Length > 0);
 			foreach (var ci in parts)
 			{
 				var m = ci.mesh;
@@ -97,21 +89,13 @@ namespace UnityEngine
 				{
 					verts.Add(mat.MultiplyPoint3x4(m.m_Vertices[i]));
 					if (hasN) norms.Add(i < m.m_Normals.Length ? nmat.MultiplyVector(m.m_Normals[i]).normalized : Vector3.zero);
-					if (hasT)
-					{
-						var t = i < m.m_Tangents.Length ? m.m_Tangents[i] : new Vector4();
-						var d = mat.MultiplyVector(new Vector3(t.x, t.y, t.z)).normalized;
-						tans.Add(new Vector4(d.x, d.y, d.z, t.w));
-					}
 					if (hasUV) uv.Add(i < m.m_UV.Length ? m.m_UV[i] : Vector2.zero);
-					if (hasUV2) uv2.Add(i < m.m_UV2.Length ? m.m_UV2[i] : Vector2.zero);
 					if (hasC) cols.Add(i < m.m_Colors.Length ? m.m_Colors[i] : Color.white);
 				}
 				int sub = Mathf.Clamp(ci.subMeshIndex, 0, m.m_SubMeshes.Count - 1);
 				subs.Add(m.m_SubMeshes[sub].Select(x => x + baseIndex).ToArray());
 			}
-			m_Vertices = verts.ToArray(); m_Normals = norms.ToArray(); m_Tangents = tans.ToArray();
-			m_UV = uv.ToArray(); m_UV2 = uv2.ToArray(); m_UV3 = new Vector2[0]; m_UV4 = new Vector2[0]; m_Colors = cols.ToArray();
+			m_Vertices = verts.ToArray(); m_Normals = norms.ToArray(); m_UV = uv.ToArray(); m_Colors = cols.ToArray();
 			m_SubMeshes = mergeSubMeshes || subs.Count == 0 ? new List<int[]> { subs.SelectMany(s => s).ToArray() } : subs;
 			RecalculateBounds();
 		}
@@ -120,9 +104,8 @@ namespace UnityEngine
 		{
 			return new Mesh
 			{
-				name = name + " Instance", m_Vertices = Copy(m_Vertices), m_Normals = Copy(m_Normals), m_Tangents = Copy(m_Tangents),
-				m_UV = Copy(m_UV), m_UV2 = Copy(m_UV2), m_UV3 = Copy(m_UV3), m_UV4 = Copy(m_UV4), m_Colors = Copy(m_Colors),
-				m_SubMeshes = m_SubMeshes.Select(s => Copy(s)).ToList(), m_Bounds = m_Bounds, m_Dynamic = m_Dynamic
+				name = name + " Instance", m_Vertices = Copy(m_Vertices), m_Normals = Copy(m_Normals), m_UV = Copy(m_UV), m_Colors = Copy(m_Colors),
+				m_SubMeshes = m_SubMeshes.Select(s => Copy(s)).ToList(), m_Bounds = m_Bounds
 			};
 		}
 	}

@@ -1,22 +1,15 @@
-// Stand-in for the engine's physics: Collider (Box, Sphere, Capsule, Mesh), PhysicMaterial,
-// Rigidbody, RaycastHit, Collision, ContactPoint, LayerMask and Physics. Nothing is simulated (a
-// Rigidbody only keeps its velocity, which forces change at once); the queries are real but coarse:
-// rays and sphere/capsule sweeps are tested against the world-space bounding box of every enabled
-// collider of the active scene (sweeps against the box grown by the radius), nearest hit first,
+// Stand-in for the engine's physics: Collider (Box, Capsule of the engine's default size, Mesh),
+// Rigidbody, RaycastHit, Collision, LayerMask and Physics. Nothing is simulated (a Rigidbody takes
+// forces and does nothing with them); the queries are real but coarse: rays and sphere/capsule
+// sweeps are tested against the world-space bounding box of every enabled collider (triggers
+// included) of the active scene (sweeps against the box grown by the radius), nearest hit first,
 // with the layer mask tested against 1 << gameObject.layer.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-	public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
-
-	public class PhysicMaterial : Object
-	{
-		public PhysicMaterial() { }
-	}
+	public enum ForceMode { Acceleration = 5 }
 
 	public struct RaycastHit
 	{
@@ -45,23 +38,15 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		Vector3 m_Center, m_Size = Vector3.one;
+		Vector3 m_Size = Vector3.one;
 		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
-		internal override Bounds WorldBounds() { return RenderMath.TransformBounds(new Bounds(m_Center, m_Size), transform.localToWorldMatrix); }
+		internal override Bounds WorldBounds() { return RenderMath.TransformBounds(new Bounds(Vector3.zero, m_Size), transform.localToWorldMatrix); }
 	}
 
-
+	// The engine's default capsule: radius 0.5, height 2, upright, centred on its object.
 	public class CapsuleCollider : Collider
 	{
-		Vector3 m_Center;
-		float m_Radius = 0.5f, m_Height = 2f;
-		int m_Direction = 1;
-		internal override Bounds WorldBounds()
-		{
-			var e = Vector3.one * m_Radius;
-			e[Mathf.Clamp(m_Direction, 0, 2)] = Mathf.Max(m_Height * 0.5f, m_Radius);
-			return RenderMath.TransformBounds(new Bounds(m_Center, e * 2f), transform.localToWorldMatrix);
-		}
+		internal override Bounds WorldBounds() { return RenderMath.TransformBounds(new Bounds(Vector3.zero, new Vector3(1f, 2f, 1f)), transform.localToWorldMatrix); }
 	}
 
 	public class MeshCollider : Collider
@@ -73,22 +58,10 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		Vector3 m_Velocity;
-		float m_Mass = 1f;
 		bool m_IsKinematic;
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 
-		static Vector3 Change(Vector3 v, ForceMode mode, float mass)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force: return v * (Time.fixedDeltaTime / mass);
-				case ForceMode.Acceleration: return v * Time.fixedDeltaTime;
-				case ForceMode.Impulse: return v / mass;
-				default: return v;
-			}
-		}
-		public void AddForce(Vector3 force, ForceMode mode) { if (!m_IsKinematic) m_Velocity += Change(force, mode, m_Mass); }
+		public void AddForce(Vector3 force, ForceMode mode) { }
 	}
 
 	public class Collision
@@ -107,17 +80,15 @@ namespace UnityEngine
 	{
 		public const int DefaultRaycastLayers = -5;
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-		public static bool queriesHitTriggers { get; set; } = true;
 
 		// ---- the query core ----
-		static IEnumerable<Collider> Candidates(int layerMask, QueryTriggerInteraction q)
+		static IEnumerable<Collider> Candidates(int layerMask)
 		{
-			bool triggers = q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
 			foreach (var go in Engine.SceneObjects())
 			{
 				if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
 				foreach (var c in go.GetComponents<Collider>())
-					if (c.enabled && (triggers || !c.isTrigger)) yield return c;
+					if (c.enabled) yield return c;
 			}
 		}
 
@@ -156,10 +127,10 @@ namespace UnityEngine
 			return n;
 		}
 
-		static RaycastHit[] Cast(Vector3 origin, Vector3 direction, float radius, Vector3 halfSegment, float maxDistance, int layerMask, QueryTriggerInteraction q, bool sweep)
+		static RaycastHit[] Cast(Vector3 origin, Vector3 direction, float radius, Vector3 halfSegment, float maxDistance, int layerMask, bool sweep)
 		{
 			var hits = new List<RaycastHit>();
-			foreach (var c in Candidates(layerMask, q))
+			foreach (var c in Candidates(layerMask))
 			{
 				var h = Test(c, origin, direction, radius, halfSegment, maxDistance, sweep);
 				if (h != null) hits.Add(h.Value);
@@ -171,21 +142,21 @@ namespace UnityEngine
 			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
 			return hits.Length > 0;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return First(Cast(origin, direction, 0f, Vector3.zero, maxDistance, layerMask, queryTriggerInteraction, false), out hitInfo); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return Cast(origin, direction, 0f, Vector3.zero, maxDistance, layerMask, queryTriggerInteraction, false); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{ return First(Cast(origin, direction, 0f, Vector3.zero, maxDistance, layerMask, false), out hitInfo); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{ return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{ return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask); }
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{ return Cast(origin, direction, 0f, Vector3.zero, maxDistance, layerMask, false); }
 
 		// ---- sweeps ----
-		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return SphereCastAll(ray.origin, radius, ray.direction, maxDistance, layerMask, queryTriggerInteraction); }
-		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return Cast(origin, direction, radius, Vector3.zero, maxDistance, layerMask, queryTriggerInteraction, true); }
-		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{ return Cast((point1 + point2) * 0.5f, direction, radius, (point2 - point1) * 0.5f, maxDistance, layerMask, queryTriggerInteraction, true); }
+		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{ return SphereCastAll(ray.origin, radius, ray.direction, maxDistance, layerMask); }
+		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{ return Cast(origin, direction, radius, Vector3.zero, maxDistance, layerMask, true); }
+		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{ return Cast((point1 + point2) * 0.5f, direction, radius, (point2 - point1) * 0.5f, maxDistance, layerMask, true); }
 	}
 }

@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine.Renderer, MeshRenderer, SkinnedMeshRenderer, MeshFilter, LineRenderer,
-// TrailRenderer, Projector, Light and LODGroup: components that hold what is set on them and draw
-// nothing. Renderer.material and MeshFilter.mesh hand out a per-component copy as the engine does;
-// Renderer.bounds is the mesh's bounds carried to world space.
+// Stand-in for UnityEngine.Renderer, MeshRenderer, MeshFilter, LineRenderer, Projector, LOD and
+// LODGroup (and the UnityEngine.Rendering settings a renderer takes): components that hold what is
+// set on them and draw nothing. Renderer.material and MeshFilter.mesh hand out a per-component copy
+// as the engine does; Renderer.bounds is the mesh's (or the line's) bounds carried to world space.
+// A LODGroup takes its levels and keeps nothing, as nothing reads them back.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,9 +10,9 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off = 0, On = 1}
-	public enum LightProbeUsage { Off = 0, BlendProbes = 1}
-	public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, Simple = 3 }
+	public enum ShadowCastingMode { Off = 0 }
+	public enum LightProbeUsage { Off = 0 }
+	public enum ReflectionProbeUsage { Off = 0 }
 }
 
 namespace UnityEngine
@@ -20,10 +21,10 @@ namespace UnityEngine
 	{
 		Material[] m_Materials = new Material[0];
 		[NonSerialized] List<Material> m_Instances;
-		ShadowCastingMode m_ShadowCastingMode = ShadowCastingMode.On;
-		bool m_ReceiveShadows = true;
-		LightProbeUsage m_LightProbeUsage = LightProbeUsage.BlendProbes;
-		ReflectionProbeUsage m_ReflectionProbeUsage = ReflectionProbeUsage.BlendProbes;
+		ShadowCastingMode m_ShadowCastingMode;
+		bool m_ReceiveShadows;
+		LightProbeUsage m_LightProbeUsage;
+		ReflectionProbeUsage m_ReflectionProbeUsage;
 		public ShadowCastingMode shadowCastingMode { get { return m_ShadowCastingMode; } set { m_ShadowCastingMode = value; } }
 		public bool receiveShadows { get { return m_ReceiveShadows; } set { m_ReceiveShadows = value; } }
 		public LightProbeUsage lightProbeUsage { get { return m_LightProbeUsage; } set { m_LightProbeUsage = value; } }
@@ -53,9 +54,7 @@ namespace UnityEngine
 
 		public Bounds bounds { get { return WorldBounds(); } }
 		internal virtual Bounds WorldBounds() { return new Bounds(transform.position, Vector3.zero); }
-
 	}
-
 
 	public class MeshRenderer : Renderer
 	{
@@ -66,7 +65,6 @@ namespace UnityEngine
 			return mesh == null ? base.WorldBounds() : RenderMath.TransformBounds(mesh.bounds, transform.localToWorldMatrix);
 		}
 	}
-
 
 	public sealed class MeshFilter : Component
 	{
@@ -105,11 +103,10 @@ namespace UnityEngine
 		}
 	}
 
-
 	public sealed class Projector : Behaviour
 	{
 		Material m_Material;
-		float m_FieldOfView = 60f, m_OrthographicSize = 10f;
+		float m_FieldOfView, m_OrthographicSize;
 		bool m_Orthographic;
 
 		public Material material { get { return m_Material; } set { m_Material = value; } }
@@ -120,41 +117,12 @@ namespace UnityEngine
 
 	public struct LOD
 	{
-		public float screenRelativeTransitionHeight;
-		public float fadeTransitionWidth;
-		public Renderer[] renderers;
-		public LOD(float screenRelativeTransitionHeight, Renderer[] renderers)
-		{
-			this.screenRelativeTransitionHeight = screenRelativeTransitionHeight;
-			this.renderers = renderers;
-			fadeTransitionWidth = 0f;
-		}
+		public LOD(float screenRelativeTransitionHeight, Renderer[] renderers) { }
 	}
 
 	public class LODGroup : Component
 	{
-		// Kept as lists (not LOD structs) so that Instantiate points the copy's LODs at the copy's renderers.
-		List<float> m_Heights = new List<float>(), m_FadeWidths = new List<float>();
-		List<Renderer[]> m_Renderers = new List<Renderer[]>();
-		float m_Size = 1f;
-		Vector3 m_LocalReferencePoint;
-
-		public void SetLODs(LOD[] lods)
-		{
-			m_Heights = lods.Select(l => l.screenRelativeTransitionHeight).ToList();
-			m_FadeWidths = lods.Select(l => l.fadeTransitionWidth).ToList();
-			m_Renderers = lods.Select(l => (Renderer[])(l.renderers ?? new Renderer[0]).Clone()).ToList();
-		}
-		public void RecalculateBounds()
-		{
-			var rs = m_Renderers.SelectMany(r => r).Where(r => r != null).ToArray();
-			if (rs.Length == 0) return;
-			var b = rs[0].bounds;
-			foreach (var r in rs) b.Encapsulate(r.bounds);
-			m_LocalReferencePoint = transform.InverseTransformPoint(b.center);
-			var s = transform.lossyScale;
-			float scale = Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-			m_Size = Mathf.Max(b.size.x, Mathf.Max(b.size.y, b.size.z)) / (scale == 0f ? 1f : scale);
-		}
+		public void SetLODs(LOD[] lods) { }
+		public void RecalculateBounds() { }
 	}
 }

@@ -1,15 +1,11 @@
 // Stand-in for UnityEngine.EventSystems: UIBehaviour, EventSystem, the event data (BaseEventData,
-// PointerEventData, AxisEventData), RaycastResult, the handler interfaces, ExecuteEvents,
-// BaseRaycaster and the input modules. As in the engine, EventSystem.current is the first enabled
-// EventSystem; each frame its Update runs the first enabled input module on its GameObject.
-// StandaloneInputModule turns the host's touches (Input.touches; the mouse only when
-// Input.mousePresent) into pointer events with the engine's rules: press goes to the nearest
-// IPointerDownHandler up the hierarchy of the top raycast hit, click when released over the same
-// IPointerClickHandler, drag past EventSystem.pixelDragThreshold, enter/exit. Handler exceptions
-// go to Engine.OnScriptException and do not stop the dispatch.
+// PointerEventData, AxisEventData), RaycastResult, the handler interfaces, ExecuteEvents and
+// BaseRaycaster. As in the engine, EventSystem.current is the first enabled EventSystem. There is
+// no input module: no pointer events are sent (the host clicks buttons itself), so no pointer is
+// ever over a UI object; selecting an object sends the select and deselect events. Handler
+// exceptions go to Engine.OnScriptException and do not stop the dispatch.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.EventSystems
 {
@@ -23,14 +19,9 @@ namespace UnityEngine.EventSystems
 		public virtual bool IsActive() { return isActiveAndEnabled; }
 	}
 
-	public abstract class AbstractEventData
+	public class BaseEventData
 	{
-	}
-
-	public class BaseEventData : AbstractEventData
-	{
-		readonly EventSystem m_EventSystem;
-		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class AxisEventData : BaseEventData
@@ -40,51 +31,26 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1}
+		public enum InputButton { Left = 0 }
 
-		GameObject m_PointerPress;
+		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-		{
-			eligibleForClick = false;
-			pointerId = -1;
-			useDragThreshold = true;
-		}
-
-		public GameObject pointerEnter { get; set; }
-		public GameObject lastPress { get; private set; }
-		public RaycastResult pointerPressRaycast { get; set; }
-		public bool eligibleForClick { get; set; }
-		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
-		public bool useDragThreshold { get; set; }
 		public InputButton button { get; set; }
-		public Camera pressEventCamera { get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; } }
-		public GameObject pointerPress
-		{
-			get { return m_PointerPress; }
-			set { if (m_PointerPress == value) return; lastPress = m_PointerPress; m_PointerPress = value; }
-		}
-		public override string ToString() { return "<b>Position</b>: " + position + "\n<b>delta</b>: " + delta + "\n<b>pointerEnter</b>: " + pointerEnter + "\n<b>pointerPress</b>: " + pointerPress; }
+		public override string ToString() { return "<b>Position</b>: " + position + "\n<b>delta</b>: " + delta; }
 	}
 
 	public struct RaycastResult
 	{
 		GameObject m_GameObject;
-		public BaseRaycaster module;
 		public float distance;
 		public float index;
 		public int depth;
-		public int sortingLayer;
-		public int sortingOrder;
 		public Vector3 worldPosition;
-		public Vector3 worldNormal;
-		public Vector2 screenPosition;
 
 		public GameObject gameObject { get { return m_GameObject; } set { m_GameObject = value; } }
-		public bool isValid { get { return module != null && gameObject != null; } }
-		public override string ToString() { return isValid ? "Name: " + gameObject + "\nmodule: " + module + "\ndistance: " + distance + "\ndepth: " + depth : ""; }
+		public override string ToString() { return gameObject != null ? "Name: " + gameObject + "\ndistance: " + distance + "\ndepth: " + depth : ""; }
 	}
 
 	public interface IEventSystemHandler { }
@@ -143,7 +109,6 @@ namespace UnityEngine.EventSystems
 			set { int i = systems.IndexOf(value); if (i > 0) { systems.RemoveAt(i); systems.Insert(0, value); } }
 		}
 		[NonSerialized] GameObject m_CurrentSelected;
-		[NonSerialized] BaseInputModule m_CurrentInputModule;
 		[NonSerialized] bool m_SelectionGuard;
 		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
 
@@ -161,71 +126,18 @@ namespace UnityEngine.EventSystems
 			m_SelectionGuard = false;
 		}
 
-		public bool IsPointerOverGameObject() { return IsPointerOverGameObject(PointerInputModule.kMouseLeftId); }
-		public bool IsPointerOverGameObject(int pointerId) { return m_CurrentInputModule != null && m_CurrentInputModule.IsPointerOverGameObject(pointerId); }
+		public bool IsPointerOverGameObject() { return false; }
+		public bool IsPointerOverGameObject(int pointerId) { return false; }
 
 		protected override void OnEnable() { base.OnEnable(); systems.Add(this); }
-		protected override void OnDisable()
-		{
-			if (m_CurrentInputModule != null) { m_CurrentInputModule.DeactivateModule(); m_CurrentInputModule = null; }
-			systems.Remove(this);
-			base.OnDisable();
-		}
-
-		protected virtual void Update()
-		{
-			if (current != this) return;
-			var modules = GetComponents<BaseInputModule>();
-			foreach (var m in modules) if (m.IsActive()) m.UpdateModule();
-			var module = modules.FirstOrDefault(m => m.IsActive());
-			if (module != m_CurrentInputModule)
-			{
-				if (m_CurrentInputModule != null) m_CurrentInputModule.DeactivateModule();
-				m_CurrentInputModule = module;
-				if (module != null) module.ActivateModule();
-			}
-			if (module != null) module.Process();
-		}
+		protected override void OnDisable() { systems.Remove(this); base.OnDisable(); }
 
 		public override string ToString() { return "Selected:" + currentSelectedGameObject; }
 	}
 
 	public abstract class BaseRaycaster : UIBehaviour
 	{
-		internal static readonly List<BaseRaycaster> all = new List<BaseRaycaster>();
-
 		public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
-		public abstract Camera eventCamera { get; }
-		public virtual int sortOrderPriority { get { return int.MinValue; } }
-
-		protected override void OnEnable() { base.OnEnable(); if (!all.Contains(this)) all.Add(this); }
-		protected override void OnDisable() { all.Remove(this); base.OnDisable(); }
-		public override string ToString() { return "Name: " + gameObject + "\neventCamera: " + eventCamera; }
+		public override string ToString() { return "Name: " + gameObject; }
 	}
-
-	[RequireComponent(typeof(EventSystem))]
-	public abstract class BaseInputModule : UIBehaviour
-	{
-
-		public abstract void Process();
-		public virtual bool IsPointerOverGameObject(int pointerId) { return false; }
-		public virtual void UpdateModule() { }
-		public virtual void ActivateModule() { }
-		public virtual void DeactivateModule() { }
-	}
-
-	public abstract class PointerInputModule : BaseInputModule
-	{
-		public const int kMouseLeftId = -1;
-
-		[NonSerialized] protected Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
-		protected PointerEventData GetLastPointerEventData(int id) { m_PointerData.TryGetValue(id, out var data); return data; }
-
-		public override bool IsPointerOverGameObject(int pointerId)
-		{
-			var last = GetLastPointerEventData(pointerId);
-			return last != null && last.pointerEnter != null;
-		}
-	}
-
 }

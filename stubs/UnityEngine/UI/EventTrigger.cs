@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.EventSystems.EventTrigger and EventTriggerType: a component that
-// receives every pointer and selection event and invokes, in list order, the callbacks of the
-// entries registered for that event type.
+// Stand-in for UnityEngine.EventSystems.EventTrigger and EventTriggerType: a component that takes
+// every pointer and selection event and invokes, in list order, the callbacks of the entries
+// registered for that event type. No input module sends it pointer events here.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;

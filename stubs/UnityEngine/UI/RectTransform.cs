@@ -5,13 +5,10 @@
 // engine, a parent's resize or SetParent(p, false) does not re-place the children: localPosition
 // is the state kept. RectTransformUtility converts screen points with a plain ray cast onto the
 // rectangle's plane; a null camera means screen space = world space (overlay canvas).
-using System;
-
 namespace UnityEngine
 {
 	public class RectTransform : Transform
 	{
-
 		Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
 		Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 		Vector2 m_SizeDelta = new Vector2(100f, 100f);
@@ -54,29 +51,6 @@ namespace UnityEngine
 		public Vector2 pivot { get { return m_Pivot; } set { var a = anchoredPosition; m_Pivot = value; anchoredPosition = a; } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 
-		public Vector2 offsetMin
-		{
-			get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-			set
-			{
-				var offset = value - offsetMin;
-				m_SizeDelta -= offset;
-				anchoredPosition += Vector2.Scale(offset, Vector2.one - m_Pivot);
-			}
-		}
-		public Vector2 offsetMax
-		{
-			get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
-			set
-			{
-				var offset = value - offsetMax;
-				m_SizeDelta += offset;
-				anchoredPosition += Vector2.Scale(offset, m_Pivot);
-			}
-		}
-
-
-
 		public void GetLocalCorners(Vector3[] fourCornersArray)
 		{
 			if (fourCornersArray == null || fourCornersArray.Length < 4) { Debug.LogError("Calling GetLocalCorners with an array that is null or has less than 4 elements."); return; }
@@ -94,7 +68,6 @@ namespace UnityEngine
 			var m = localToWorldMatrix;
 			for (int i = 0; i < 4; i++) fourCornersArray[i] = m.MultiplyPoint(fourCornersArray[i]);
 		}
-
 
 		internal void Drive(Vector2 anchor, Vector2 pivotValue, Vector2 size)
 		{

@@ -1,10 +1,9 @@
-// Stand-in for UnityEngine.UI.ScrollRect: scrolls its content RectTransform inside the viewport
-// with the engine's formulas for the normalized positions (bounds of the content's corners in the
-// viewport's space). Dragging moves the content with the pointer; LateUpdate applies inertia, keeps
-// a Clamped content inside the view (an Elastic one springs back with SmoothDamp) and invokes
-// onValueChanged when the content has moved. Scrollbars are not linked.
+// Stand-in for UnityEngine.UI.ScrollRect, with the engine's default settings (both axes, elastic,
+// inertia) and its own rectangle as the view: scrolls its content RectTransform with the engine's
+// formula for the horizontal normalized position (bounds of the content's corners in the view's
+// space). Dragging moves the content with the pointer; LateUpdate applies inertia and springs
+// content pushed out of the view back with SmoothDamp. Scrollbars are not linked.
 using System;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -13,18 +12,9 @@ namespace UnityEngine.UI
 	[DisallowMultipleComponent]
 	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler
 	{
-		public enum MovementType { Unrestricted = 0, Elastic = 1, Clamped = 2 }
-		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+		const float Elasticity = 0.1f, DecelerationRate = 0.135f;
 
 		[SerializeField] RectTransform m_Content;
-		[SerializeField] bool m_Horizontal = true;
-		[SerializeField] bool m_Vertical = true;
-		[SerializeField] MovementType m_MovementType = MovementType.Elastic;
-		[SerializeField] float m_Elasticity = 0.1f;
-		[SerializeField] bool m_Inertia = true;
-		[SerializeField] float m_DecelerationRate = 0.135f;
-		[SerializeField] RectTransform m_Viewport;
-		[SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 		[NonSerialized] Vector2 m_Velocity;
 		[NonSerialized] bool m_Dragging;
 		[NonSerialized] Vector2 m_PointerStartLocalCursor;
@@ -32,8 +22,7 @@ namespace UnityEngine.UI
 		[NonSerialized] Vector2 m_PrevPosition;
 
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-		protected RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
-
+		protected RectTransform viewRect { get { return transform as RectTransform; } }
 
 		// View and content bounds in the view's space; content smaller than the view grows to it
 		// around the content's pivot, as the engine's AdjustBounds does.
@@ -85,81 +74,58 @@ namespace UnityEngine.UI
 		}
 
 		public float horizontalNormalizedPosition { get { return GetNormalized(0); } set { SetNormalized(value, 0); } }
-		public float verticalNormalizedPosition { get { return GetNormalized(1); } set { SetNormalized(value, 1); } }
-		public Vector2 normalizedPosition
-		{
-			get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-			set { SetNormalized(value.x, 0); SetNormalized(value.y, 1); }
-		}
 
 		Vector2 CalculateOffset(Vector2 delta)
 		{
 			var offset = Vector2.zero;
-			if (m_MovementType == MovementType.Unrestricted) return offset;
 			GetBounds(out var vMin, out var vMax, out var min, out var max);
-			if (m_Horizontal)
-			{
-				min.x += delta.x; max.x += delta.x;
-				float maxOffset = vMax.x - max.x, minOffset = vMin.x - min.x;
-				if (minOffset < -0.001f) offset.x = minOffset;
-				else if (maxOffset > 0.001f) offset.x = maxOffset;
-			}
-			if (m_Vertical)
-			{
-				min.y += delta.y; max.y += delta.y;
-				float maxOffset = vMax.y - max.y, minOffset = vMin.y - min.y;
-				if (maxOffset > 0.001f) offset.y = maxOffset;
-				else if (minOffset < -0.001f) offset.y = minOffset;
-			}
+			min += delta; max += delta;
+			float maxOffset = vMax.x - max.x, minOffset = vMin.x - min.x;
+			if (minOffset < -0.001f) offset.x = minOffset;
+			else if (maxOffset > 0.001f) offset.x = maxOffset;
+			maxOffset = vMax.y - max.y; minOffset = vMin.y - min.y;
+			if (maxOffset > 0.001f) offset.y = maxOffset;
+			else if (minOffset < -0.001f) offset.y = minOffset;
 			return offset;
 		}
 
 		protected virtual void SetContentAnchoredPosition(Vector2 position)
 		{
-			if (!m_Horizontal) position.x = m_Content.anchoredPosition.x;
-			if (!m_Vertical) position.y = m_Content.anchoredPosition.y;
 			if (position != m_Content.anchoredPosition) m_Content.anchoredPosition = position;
 		}
 
 		protected virtual void LateUpdate()
 		{
 			if (m_Content == null) return;
-			float dt = Time.unscaledDeltaTime;
+			float dt = Time.deltaTime;
 			var offset = CalculateOffset(Vector2.zero);
 			if (!m_Dragging && (offset != Vector2.zero || m_Velocity != Vector2.zero))
 			{
 				var position = m_Content.anchoredPosition;
 				for (int axis = 0; axis < 2; axis++)
 				{
-					if (m_MovementType == MovementType.Elastic && offset[axis] != 0f)
+					if (offset[axis] != 0f)
 					{
 						float speed = m_Velocity[axis];
-						float smooth = m_Elasticity;
-						position[axis] = Mathf.SmoothDamp(m_Content.anchoredPosition[axis], m_Content.anchoredPosition[axis] + offset[axis], ref speed, smooth, Mathf.Infinity, dt);
+						position[axis] = Mathf.SmoothDamp(m_Content.anchoredPosition[axis], m_Content.anchoredPosition[axis] + offset[axis], ref speed, Elasticity, Mathf.Infinity, dt);
 						if (Mathf.Abs(speed) < 1f) speed = 0f;
 						m_Velocity[axis] = speed;
 					}
-					else if (m_Inertia)
+					else
 					{
-						m_Velocity[axis] *= Mathf.Pow(m_DecelerationRate, dt);
+						m_Velocity[axis] *= Mathf.Pow(DecelerationRate, dt);
 						if (Mathf.Abs(m_Velocity[axis]) < 1f) m_Velocity[axis] = 0f;
 						position[axis] += m_Velocity[axis] * dt;
 					}
-					else m_Velocity[axis] = 0f;
 				}
-				if (m_MovementType == MovementType.Clamped) position += CalculateOffset(position - m_Content.anchoredPosition);
 				SetContentAnchoredPosition(position);
 			}
-			if (m_Dragging && m_Inertia && dt > 0f)
+			if (m_Dragging && dt > 0f)
 			{
 				var newVelocity = (m_Content.anchoredPosition - m_PrevPosition) / dt;
 				m_Velocity = Vector2.Lerp(m_Velocity, newVelocity, dt * 10f);
 			}
-			if (m_Content.anchoredPosition != m_PrevPosition)
-			{
-				m_PrevPosition = m_Content.anchoredPosition;
-				m_OnValueChanged.Invoke(normalizedPosition);
-			}
+			if (m_Content.anchoredPosition != m_PrevPosition) m_PrevPosition = m_Content.anchoredPosition;
 		}
 
 		bool MayDrag(PointerEventData eventData) { return eventData.button == PointerEventData.InputButton.Left && IsActive() && m_Content != null; }
@@ -170,7 +136,7 @@ namespace UnityEngine.UI
 		{
 			if (!MayDrag(eventData)) return;
 			m_PointerStartLocalCursor = Vector2.zero;
-			RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out m_PointerStartLocalCursor);
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, null, out m_PointerStartLocalCursor);
 			m_ContentStartPosition = m_Content.anchoredPosition;
 			m_Dragging = true;
 		}
@@ -178,16 +144,13 @@ namespace UnityEngine.UI
 		public virtual void OnDrag(PointerEventData eventData)
 		{
 			if (!m_Dragging || !MayDrag(eventData)) return;
-			if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out var localCursor)) return;
+			if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, null, out var localCursor)) return;
 			var position = m_ContentStartPosition + (localCursor - m_PointerStartLocalCursor);
 			var offset = CalculateOffset(position - m_Content.anchoredPosition);
 			position += offset;
-			if (m_MovementType == MovementType.Elastic)
-			{
-				var viewSize = viewRect.rect.size;
-				if (offset.x != 0f) position.x -= RubberDelta(offset.x, viewSize.x);
-				if (offset.y != 0f) position.y -= RubberDelta(offset.y, viewSize.y);
-			}
+			var viewSize = viewRect.rect.size;
+			if (offset.x != 0f) position.x -= RubberDelta(offset.x, viewSize.x);
+			if (offset.y != 0f) position.y -= RubberDelta(offset.y, viewSize.y);
 			SetContentAnchoredPosition(position);
 		}
 

@@ -1,15 +1,13 @@
-// Stand-in for UnityEngine.TextMesh and TextAnchor: 3D text that holds its text and style and
-// draws nothing.
-using System;
-
+// Stand-in for UnityEngine.TextMesh and TextAnchor: 3D text that keeps its anchor and draws
+// nothing; like the engine's, it comes with a MeshRenderer.
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft = 0, MiddleCenter = 4}
+	public enum TextAnchor { MiddleCenter = 4 }
 
 	[RequireComponent(typeof(MeshRenderer))]
 	public sealed class TextMesh : Component
 	{
-		TextAnchor m_Anchor = TextAnchor.UpperLeft;
+		TextAnchor m_Anchor;
 		public TextAnchor anchor { get { return m_Anchor; } set { m_Anchor = value; } }
 	}
 }
