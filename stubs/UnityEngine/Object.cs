@@ -1,14 +1,12 @@
-// Stand-in for UnityEngine.Object: the base of everything the engine owns. A destroyed object
-// compares equal to null and is false as a bool; Instantiate makes a deep copy, Destroy acts at
-// the end of the frame.
+// Stand-in for UnityEngine.Object and SendMessageOptions: the base of everything the engine owns.
+// A destroyed object compares equal to null and is false as a bool; Instantiate makes a deep copy,
+// Destroy acts at the end of the frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-
 	public class Object
 	{
 		static int nextId = 1;
@@ -21,9 +19,6 @@ namespace UnityEngine
 			get { return this is Component c && c.go != null ? c.go.name : objectName; }
 			set { if (this is Component c && c.go != null) c.go.name = value; else objectName = value ?? ""; }
 		}
-		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() { return instanceId; }
 
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override int GetHashCode() { return instanceId; }
@@ -60,7 +55,6 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target) { }
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
@@ -76,6 +70,6 @@ namespace UnityEngine
 		}
 	}
 
-	// Scene membership and the world's bookkeeping.
+	// Whether GameObject.SendMessage logs an error when nothing receives the message.
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Mathf: the engine's float maths helpers, with the same formulas
-// (Round is to even like the engine's, SmoothDamp defaults to Time.deltaTime, PerlinNoise is a real 2D Perlin noise).
+// (Round is to even like the engine's, PerlinNoise is a real 2D Perlin noise).
 using System;
 
 namespace UnityEngine
@@ -16,24 +16,16 @@ namespace UnityEngine
 		public static float Sin(float f) { return MathF.Sin(f); }
 		public static float Cos(float f) { return MathF.Cos(f); }
 		public static float Tan(float f) { return MathF.Tan(f); }
-		public static float Asin(float f) { return MathF.Asin(f); }
-		public static float Acos(float f) { return MathF.Acos(f); }
-		public static float Atan(float f) { return MathF.Atan(f); }
-		public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
 		public static float Sqrt(float f) { return MathF.Sqrt(f); }
 		public static float Abs(float f) { return MathF.Abs(f); }
 		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Pow(float f, float p) { return MathF.Pow(f, p); }
 		public static float Exp(float power) { return MathF.Exp(power); }
-		public static float Log(float f) { return MathF.Log(f); }
-		public static float Log(float f, float p) { return MathF.Log(f, p); }
-		public static float Log10(float f) { return MathF.Log10(f); }
 		public static float Floor(float f) { return MathF.Floor(f); }
 		public static float Ceil(float f) { return MathF.Ceiling(f); }
 		public static float Round(float f) { return MathF.Round(f); }
 		public static int FloorToInt(float f) { return (int)MathF.Floor(f); }
 		public static int CeilToInt(float f) { return (int)MathF.Ceiling(f); }
-		public static int RoundToInt(float f) { return (int)MathF.Round(f); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
 		public static float Min(float a, float b) { return a < b ? a : b; }
@@ -41,9 +33,7 @@ namespace UnityEngine
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Min(params float[] values) { if (values.Length == 0) return 0; float m = values[0]; for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i]; return m; }
-		public static float Max(params float[] values) { if (values.Length == 0) return 0; float m = values[0]; for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i]; return m; }
 		public static int Min(params int[] values) { if (values.Length == 0) return 0; int m = values[0]; for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i]; return m; }
-		public static int Max(params int[] values) { if (values.Length == 0) return 0; int m = values[0]; for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i]; return m; }
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
@@ -57,13 +47,6 @@ namespace UnityEngine
 			if (delta > 180f) delta -= 360f;
 			return a + delta * Clamp01(t);
 		}
-		public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
-		}
 
 		public static bool Approximately(float a, float b)
 		{
@@ -75,30 +58,8 @@ namespace UnityEngine
 			if (Abs(target - current) <= maxDelta) return target;
 			return current + Sign(target - current) * maxDelta;
 		}
-		public static float MoveTowardsAngle(float current, float target, float maxDelta)
-		{
-			float deltaAngle = DeltaAngle(current, target);
-			if (-maxDelta < deltaAngle && deltaAngle < maxDelta) return target;
-			return MoveTowards(current, current + deltaAngle, maxDelta);
-		}
 
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Abs(t - length);
-		}
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f) delta -= 360f;
-			return delta;
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-		{ return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime); }
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{ return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime); }
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			smoothTime = Max(0.0001f, smoothTime);
@@ -119,21 +80,6 @@ namespace UnityEngine
 				currentVelocity = (output - originalTo) / deltaTime;
 			}
 			return output;
-		}
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
-		{ return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime); }
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			target = current + DeltaAngle(current, target);
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
-		}
-
-		public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
-		public static int NextPowerOfTwo(int value)
-		{
-			if (value <= 0) return 0;
-			value--; value |= value >> 1; value |= value >> 2; value |= value >> 4; value |= value >> 8; value |= value >> 16;
-			return value + 1;
 		}
 
 		// Ken Perlin's improved noise in 2D, mapped from [-1, 1] to [0, 1].
