@@ -59,7 +59,7 @@ public class MegaScatterMesh : MonoBehaviour
 			if (positions.Count == 0) continue;
 
 			var combined = new Mesh { name = layer.obj.name + " scatter" };
-			combined.CombineMeshes(parts.ToArray(), true, true);
+			combined.CombineMeshes(parts.ToArray(), true, true, false);
 			var go = new GameObject(layer.obj.name);
 			go.layer = layer.obj.layer;
 			go.transform.position = origin;
@@ -117,11 +117,10 @@ public class MegaScatterMesh : MonoBehaviour
 				float y;
 				if (HeightOnTriangle(tri, x, z, out y) && y > best) best = y;
 			}
-			var ray = new Ray(new Vector3(x, top + 1f, z), Vector3.down);
 			foreach (var c in others)
 			{
-				RaycastHit hit;
-				if (c.Raycast(ray, out hit, top - bottom + 2f) && hit.point.y > best) best = hit.point.y;
+				Bounds box = c.bounds;
+				if (x >= box.min.x && x <= box.max.x && z >= box.min.z && z <= box.max.z && box.max.y > best) best = box.max.y;
 			}
 			if (float.IsNegativeInfinity(best)) return false;
 			point = new Vector3(x, best, z);

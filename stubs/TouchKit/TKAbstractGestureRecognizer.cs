@@ -24,10 +24,10 @@ public abstract class TKAbstractGestureRecognizer
 
 	internal static float CmToPixels(float cm)
 	{
-		return cm * (Screen.dpi > 0f ? Screen.dpi : 160f) / 2.54f;
+		return cm * 160f / 2.54f;
 	}
 
-	internal static float Now { get { return Time.unscaledTime; } }
+	internal static float Now { get { return Time.time; } }
 
 	internal bool IsRecognizing
 	{

@@ -15,7 +15,7 @@ public class TKPinchRecognizer : TKAbstractGestureRecognizer
 
 	float startDistance, previousDistance;
 
-	float Distance { get { return Vector2.Distance(trackingTouches[0].position, trackingTouches[1].position); } }
+	float Distance { get { return (trackingTouches[0].position - trackingTouches[1].position).magnitude; } }
 
 	internal override void touchesBegan(List<Touch> touches)
 	{

@@ -23,7 +23,7 @@ public class TKRotationRecognizer : TKAbstractGestureRecognizer
 		get
 		{
 			var d = trackingTouches[1].position - trackingTouches[0].position;
-			return Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg;
+			return (float)System.Math.Atan2(d.y, d.x) * Mathf.Rad2Deg;
 		}
 	}
 
@@ -44,7 +44,7 @@ public class TKRotationRecognizer : TKAbstractGestureRecognizer
 	{
 		if (trackingTouches.Count < 2) return;
 		float angle = Angle;
-		float turn = Mathf.DeltaAngle(previousAngle, angle);
+		float turn = Mathf.Repeat(angle - previousAngle + 180f, 360f) - 180f;
 		previousAngle = angle;
 		if (state == TKGestureRecognizerState.Began)
 		{

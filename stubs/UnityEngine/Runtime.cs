@@ -29,6 +29,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
+		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
@@ -43,6 +44,14 @@ namespace UnityEngine
 		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End,
 		F1 = 282, F2, F3, F5,
 		Mouse0 = 323}
+
+	public enum LocationServiceStatus { Stopped, Running }
+
+	public struct LocationInfo
+	{
+		public float latitude { get; set; }
+		public float longitude { get; set; }
+	}
 
 	/// <summary>The device's location service: the host sets whether the user enabled it.</summary>
 	public class LocationService
@@ -60,6 +69,10 @@ namespace UnityEngine
 			}
 		}
 		public bool isEnabledByUser { get; set; }
+		public LocationServiceStatus status { get; private set; }
+		public LocationInfo lastData { get; private set; }
+		/// <summary>Runs only while the user has the service enabled.</summary>
+		public void Start() { if (isEnabledByUser) status = LocationServiceStatus.Running; }
 	}
 
 	/// <summary>Input as the host feeds it: touches, the mouse and keys of the current frame.</summary>
@@ -116,7 +129,7 @@ namespace UnityEngine
 				bool was = fingers.TryGetValue(id, out var oldPos), now = nextFingers.TryGetValue(id, out var newPos);
 				var phase = !was ? TouchPhase.Began : !now ? TouchPhase.Ended : newPos == oldPos ? TouchPhase.Stationary : TouchPhase.Moved;
 				var pos = now ? newPos : oldPos;
-				touchList.Add(new Touch { position = pos, deltaPosition = was && now ? newPos - oldPos : Vector2.zero, deltaTime = Time.deltaTime, phase = phase });
+				touchList.Add(new Touch { fingerId = id, position = pos, deltaPosition = was && now ? newPos - oldPos : Vector2.zero, deltaTime = Time.deltaTime, phase = phase });
 				if (now) fingers[id] = newPos; else fingers.Remove(id);
 			}
 			if (touchList.Count > 0)

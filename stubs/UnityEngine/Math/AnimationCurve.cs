@@ -31,6 +31,12 @@ namespace UnityEngine
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public AnimationCurve() { m_Keys = new Keyframe[0]; }
 
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
+			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+		}
+
 		public Keyframe[] keys
 		{
 			get { return (Keyframe[])m_Keys.Clone(); }

@@ -25,6 +25,7 @@ namespace UnityEngine
 		public static float Ceil(float f) { return MathF.Ceiling(f); }
 		public static float Round(float f) { return MathF.Round(f); }
 		public static int FloorToInt(float f) { return (int)MathF.Floor(f); }
+		public static int RoundToInt(float f) { return (int)MathF.Round(f); }
 		public static int CeilToInt(float f) { return (int)MathF.Ceiling(f); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 

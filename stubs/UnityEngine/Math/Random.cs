@@ -6,7 +6,19 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static readonly System.Random generator = new System.Random(Environment.TickCount);
+		static System.Random generator = new System.Random(Environment.TickCount);
+
+		public static void InitState(int seed) { generator = new System.Random(seed); }
+
+		// Uniform in the unit disc.
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				float r = MathF.Sqrt(value), a = value * 2f * MathF.PI;
+				return new Vector2(r * MathF.Cos(a), r * MathF.Sin(a));
+			}
+		}
 
 		// Uniform in [0, 1], both ends included.
 		public static float value { get { return generator.Next(0, 0x1000001) / (float)0x1000000; } }

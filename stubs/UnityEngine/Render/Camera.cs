@@ -113,6 +113,22 @@ namespace UnityEngine
 
 	public static class GeometryUtility
 	{
+		// The six planes (left, right, bottom, top, near, far) of the camera's view, normals pointing inwards.
+		public static Plane[] CalculateFrustumPlanes(Camera camera)
+		{
+			Matrix4x4 m = camera.projectionMatrix * camera.worldToCameraMatrix;
+			var planes = new Plane[6];
+			for (int i = 0; i < 6; i++)
+			{
+				float s = i % 2 == 0 ? 1f : -1f;
+				int r = i / 2;
+				var n = new Vector3(m[3, 0] + s * m[r, 0], m[3, 1] + s * m[r, 1], m[3, 2] + s * m[r, 2]);
+				float d = m[3, 3] + s * m[r, 3], len = n.magnitude;
+				if (len == 0f) len = 1f;
+				planes[i] = new Plane { normal = n / len, distance = d / len };
+			}
+			return planes;
+		}
 		// False only when the box lies wholly behind one of the planes.
 		public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
 		{

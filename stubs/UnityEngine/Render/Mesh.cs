@@ -28,6 +28,7 @@ namespace UnityEngine
 		public Vector3[] vertices { get { return Copy(m_Vertices); } set { m_Vertices = Copy(value); } }
 		public Vector3[] normals { get { return Copy(m_Normals); } set { m_Normals = Copy(value); } }
 		public Vector2[] uv { get { return Copy(m_UV); } set { m_UV = Copy(value); } }
+		public Color[] colors { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
 		public Color32[] colors32 { get { return m_Colors.Select(c => (Color32)c).ToArray(); } set { m_Colors = value == null ? new Color[0] : value.Select(c => (Color)c).ToArray(); } }
 		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
 

@@ -21,6 +21,7 @@ namespace UnityEngine
 
 		// the engine's older properties
 		public Color startColor { get; set; }
+		public float startSize { get; set; }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 
 		void Sync()

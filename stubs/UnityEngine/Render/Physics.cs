@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Acceleration = 5 }
+	public enum ForceMode { Impulse = 1, Acceleration = 5 }
 
 	public struct RaycastHit
 	{
@@ -46,7 +46,16 @@ namespace UnityEngine
 	// The engine's default capsule: radius 0.5, height 2, upright, centred on its object.
 	public class CapsuleCollider : Collider
 	{
-		internal override Bounds WorldBounds() { return RenderMath.TransformBounds(new Bounds(Vector3.zero, new Vector3(1f, 2f, 1f)), transform.localToWorldMatrix); }
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		internal override Bounds WorldBounds() { return RenderMath.TransformBounds(new Bounds(center, new Vector3(2f * radius, Mathf.Max(height, 2f * radius), 2f * radius)), transform.localToWorldMatrix); }
+	}
+
+	public class SphereCollider : Collider
+	{
+		public float radius { get; set; } = 0.5f;
+		internal override Bounds WorldBounds() { return RenderMath.TransformBounds(new Bounds(Vector3.zero, Vector3.one * 2f * radius), transform.localToWorldMatrix); }
 	}
 
 	public class MeshCollider : Collider
@@ -62,6 +71,7 @@ namespace UnityEngine
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 
 		public void AddForce(Vector3 force, ForceMode mode) { }
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode) { }
 	}
 
 	public class Collision

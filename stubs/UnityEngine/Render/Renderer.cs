@@ -20,6 +20,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material[] m_Materials = new Material[0];
+		public bool enabled { get; set; } = true;
 		[NonSerialized] List<Material> m_Instances;
 		ShadowCastingMode m_ShadowCastingMode;
 		bool m_ReceiveShadows;
@@ -124,5 +125,14 @@ namespace UnityEngine
 	{
 		public void SetLODs(LOD[] lods) { }
 		public void RecalculateBounds() { }
+	}
+
+	public enum LightType { Spot, Directional, Point }
+
+	public sealed class Light : Behaviour
+	{
+		public LightType type { get; set; } = LightType.Point;
+		public Color color { get; set; }
+		public float intensity { get; set; }
 	}
 }

@@ -6,6 +6,15 @@ namespace UnityEngine
 	public static class RenderSettings
 	{
 		public static bool fog { get; set; }
+		public static Color ambientLight { get; set; }
+		public static Color fogColor { get; set; }
+		public static float fogDensity { get; set; }
+		public static Light sun { get; set; }
+	}
+
+	public static class Graphics
+	{
+		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
 	}
 
 	public static class Gizmos
@@ -23,6 +32,7 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string deviceName { get; set; } = "StandIn";
+		public static string deviceUniqueIdentifier { get; set; } = "stand-in-device";
 		public static float batteryLevel { get; set; } = 1f;
 	}
 

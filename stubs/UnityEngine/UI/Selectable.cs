@@ -64,7 +64,9 @@ namespace UnityEngine.UI
 	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
 	{
 		[SerializeField] bool m_IsOn;
-		public bool isOn { get { return m_IsOn; } set { m_IsOn = value; } }
+		public Events.UnityEvent<bool> onValueChanged = new Events.UnityEvent<bool>();
+		public bool isOn { get { return m_IsOn; } set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); } }
+		public void SetIsOnWithoutNotify(bool value) { m_IsOn = value; }
 
 		void InternalToggle()
 		{

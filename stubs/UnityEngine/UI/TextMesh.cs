@@ -9,5 +9,7 @@ namespace UnityEngine
 	{
 		TextAnchor m_Anchor;
 		public TextAnchor anchor { get { return m_Anchor; } set { m_Anchor = value; } }
+		public string text { get; set; }
+		public Color color { get; set; }
 	}
 }
