@@ -23,7 +23,7 @@ namespace Host
 			UnityEngine.Debug.Output = (type, text) => output.WriteLine(type == LogType.Log ? text : type + ": " + text);
 		}
 
-		/// <summary>Builds the main scene: the camera, the CoreController, the inventory setup and the AnalyticsManager, then runs the first frame.</summary>
+		/// <summary>Builds the main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the location service, the CoreController, the inventory setup and the AnalyticsManager, then runs the first frame.</summary>
 		public void Start()
 		{
 			Engine.Reset();
@@ -32,6 +32,12 @@ namespace Host
 			camera.transform.position = new Vector3(0f, 20f, -20f);
 			camera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
 			camera.AddComponent<Camera>();
+			camera.AddComponent<FlatLandCam>();
+			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+			new GameObject("TouchHandler").AddComponent<TouchHandler>().gameCam = camera;
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DayNightController"));
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DragManager"));
+			new GameObject("LocationServices").AddComponent<LocationServicesBehaviour>();
 			new GameObject("CoreController").AddComponent<CoreController>();
 			new GameObject("InventorySetup").AddComponent<InventorySetup>().inventoryData = Resources.Load<InventoryDefinitionData>("InventoryData");
 			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,18 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
+		ForgetSingletons();
 		if (Directory.Exists(saveDir)) Directory.Delete(saveDir, true);
+	}
+
+	/// <summary>The game's singletons keep their instance in a static field; the next test's game starts without them, as a new process would.</summary>
+	static void ForgetSingletons()
+	{
+		var game = typeof(CoreController).Assembly;
+		foreach (var type in game.GetTypes())
+			for (var t = type; t != null && t.Assembly == game && !t.ContainsGenericParameters; t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly && f.FieldType.IsClass && f.Name.IndexOf("instance", StringComparison.OrdinalIgnoreCase) >= 0)
+						f.SetValue(null, null);
 	}
 }

@@ -28,7 +28,7 @@ public class MenuTests : GameTest
 		Assert.Contains("txt_Title_48: Second", log.Substring(afterClick));
 		ui.CloseAllMenus();
 		Host.Step();
-		Assert.Equal(0, Object.FindObjectOfType<MainCanvas>().transform.childCount);
+		Assert.Null(Object.FindObjectOfType<MainCanvas>().transform.Find("PFB_GenericMessageMenu_SM(Clone)"));
 	}
 
 	[Fact]
@@ -58,13 +58,17 @@ public class MenuTests : GameTest
 		Assert.Equal("BlackBG", canvas.GetChild(menu.transform.GetSiblingIndex() - 1).name);
 		ui.CloseMenu(menu);
 		Host.Step();
-		Assert.Equal(0, canvas.childCount);
+		Assert.False(menu);
+		Assert.Null(canvas.Find("BlackBG"));
 	}
+
+	// Far from the world's own terrain, with the camera moved as far.
+	static readonly Vector3 Away = new Vector3(1000f, 0f, 0f);
 
 	static GameObject Box(int layer, Vector3 centre, Vector3 size)
 	{
 		var go = new GameObject("box") { layer = layer };
-		go.transform.position = centre;
+		go.transform.position = Away + centre;
 		go.AddComponent<BoxCollider>().size = size;
 		return go;
 	}
@@ -74,9 +78,10 @@ public class MenuTests : GameTest
 	{
 		var ground = Box(Constants.LAYERID_TERRAIN, new Vector3(0f, -0.5f, 0f), new Vector3(50f, 1f, 50f));
 		Box(Constants.LAYERID_DEFAULT, new Vector3(0f, 5f, -5f), Vector3.one * 2f);
+		Camera.main.transform.position += Away;
 		var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
 		Assert.True(LandUtil.GetGroundPosFromTouch(centre, out Vector3 pos));
-		Assert.True(Vector3.Distance(pos, Vector3.zero) < 0.01f, pos.ToString());
+		Assert.True(Vector3.Distance(pos, Away) < 0.01f, pos.ToString());
 
 		ground.SetActive(false);
 		var kept = new Vector3(1f, 2f, 3f);
@@ -89,11 +94,11 @@ public class MenuTests : GameTest
 	{
 		Box(Constants.LAYERID_TERRAIN, new Vector3(0f, 1f, 0f), new Vector3(10f, 2f, 10f));
 		var t = new GameObject("walker").transform;
-		t.position = new Vector3(3f, 7f, 3f);
+		t.position = Away + new Vector3(3f, 7f, 3f);
 		Assert.True(LandUtil.StickTransformToGround(t));
-		Assert.Equal(new Vector3(3f, 2f, 3f), t.position);
-		t.position = new Vector3(30f, 7f, 3f);
+		Assert.Equal(Away + new Vector3(3f, 2f, 3f), t.position);
+		t.position = Away + new Vector3(30f, 7f, 3f);
 		Assert.False(LandUtil.StickTransformToGround(t));
-		Assert.Equal(new Vector3(30f, 7f, 3f), t.position);
+		Assert.Equal(Away + new Vector3(30f, 7f, 3f), t.position);
 	}
 }

@@ -92,6 +92,10 @@ public class CoreController : MonoBehaviour
 		{
 			coreControllerData.InstantiateMainCanvasPrefab();
 		}
+		if (!string.IsNullOrEmpty(coreControllerData.StoryCanvasPrefab))
+		{
+			GetUiManager().storyCanvas = coreControllerData.InstantiateStoryCanvasPrefab().GetComponent<StoryCanvas>();
+		}
 		LoadWorld();
 	}
 

@@ -31,6 +31,7 @@ public class PocoFermion : IPoco
 		public float locationZ;
 		public float yAngle;
 		public string shelterId;
+		public string heroTileUniqueName;
 		public List<string> weatherSkills;
 		public List<FermionState.StorageObject> states;
 	}
@@ -68,7 +69,7 @@ public class PocoFermion : IPoco
 		position = new Vector3(norrozo.locationX, norrozo.locationY, norrozo.locationZ);
 		angle = norrozo.yAngle;
 		shelterId = norrozo.shelterId;
-		HeroTileUniqueName = string.Empty;
+		HeroTileUniqueName = norrozo.heroTileUniqueName ?? string.Empty;
 
 		var skills = new List<WeatherManager.Condition>();
 		if (norrozo.weatherSkills != null)
@@ -343,6 +344,7 @@ public class PocoFermion : IPoco
 			locationZ = location.z,
 			yAngle = Angle,
 			shelterId = home != null && home.Shrine != null ? home.Shrine.Id.ToString() : shelterId,
+			heroTileUniqueName = HeroTileUniqueName,
 			weatherSkills = skills,
 			states = states,
 		};

@@ -45,7 +45,8 @@ namespace UnityEngine
 		F1 = 282, F2, F3, F5,
 		Mouse0 = 323}
 
-	public enum LocationServiceStatus { Stopped, Running }
+	// The default (0) is stopped.
+	public enum LocationServiceStatus { Running = 1 }
 
 	public struct LocationInfo
 	{

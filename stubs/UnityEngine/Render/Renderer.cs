@@ -127,7 +127,7 @@ namespace UnityEngine
 		public void RecalculateBounds() { }
 	}
 
-	public enum LightType { Spot, Directional, Point }
+	public enum LightType { Directional, Point }
 
 	public sealed class Light : Behaviour
 	{
