@@ -23,7 +23,7 @@ namespace Host
 			UnityEngine.Debug.Output = (type, text) => output.WriteLine(type == LogType.Log ? text : type + ": " + text);
 		}
 
-		/// <summary>Builds the main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the location service, the CoreController, the inventory setup and the AnalyticsManager, then runs the first frame.</summary>
+		/// <summary>Builds the main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the location service, the engagement manager, the CoreController, the inventory setup and the AnalyticsManager, then runs the first frame.</summary>
 		public void Start()
 		{
 			Engine.Reset();
@@ -38,6 +38,7 @@ namespace Host
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DayNightController"));
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DragManager"));
 			new GameObject("LocationServices").AddComponent<LocationServicesBehaviour>();
+			new GameObject("EngagementManager").AddComponent<Brasarix.EngagementManager>();
 			new GameObject("CoreController").AddComponent<CoreController>();
 			new GameObject("InventorySetup").AddComponent<InventorySetup>().inventoryData = Resources.Load<InventoryDefinitionData>("InventoryData");
 			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
@@ -45,6 +46,16 @@ namespace Host
 		}
 
 		public void Step() { Engine.Step(FrameTime); }
+
+		bool quit;
+
+		/// <summary>The player leaves the game, once: the scene hears OnApplicationQuit.</summary>
+		public void Quit()
+		{
+			if (quit) return;
+			quit = true;
+			Engine.Quit();
+		}
 
 		public void Wait(float seconds)
 		{
@@ -80,7 +91,7 @@ namespace Host
 					case "key": Key(parts[1]); break;
 					case "click": Click(string.Join(" ", parts.Skip(1))); break;
 					case "show": Show(); break;
-					case "quit": return false;
+					case "quit": Quit(); return false;
 					default: output.WriteLine("unknown command: " + line); break;
 				}
 			}

@@ -14,6 +14,7 @@ namespace Host
 			var host = new GameHost(Console.Out);
 			host.Start();
 			host.Run(input);
+			host.Quit();
 			return 0;
 		}
 	}

@@ -11,13 +11,23 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
 	protected readonly StringWriter Log = new StringWriter();
-	protected readonly GameHost Host;
+	protected GameHost Host;
 	readonly string saveDir = Path.Combine(Path.GetTempPath(), "brasarix-test-" + Guid.NewGuid().ToString("N"));
 
 	protected GameTest()
 	{
 		Application.persistentDataPath = saveDir;
 		PlayerPrefs.Reload();
+		Host = new GameHost(Log);
+		Host.Start();
+	}
+
+	/// <summary>Ends this game as a player quitting would, and starts the next on the same save folder.</summary>
+	protected void Restart()
+	{
+		Host.Quit();
+		Engine.Reset();
+		ForgetSingletons();
 		Host = new GameHost(Log);
 		Host.Start();
 	}

@@ -132,6 +132,10 @@ public class BrasarixWorldPersistence : MonoBehaviour
 			var shrines = JsonMapper.ToObject<PocoManager.PocoShrineStorageListWrapper>(documents[ShrinesPath]).shrineList;
 			var fermions = JsonMapper.ToObject<PocoManager.FermionStorageListWrapper>(documents[FermionsPath]).fermionList;
 			var progress = JsonMapper.ToObject<ProgressNorrozo>(documents[ProgressPath]);
+			if (cheevos == null || progress == null)
+			{
+				throw new JsonException("an empty document");
+			}
 			CheevoNorrozo = cheevos;
 			ShrineNorrozos = shrines ?? new List<PocoShrine.StorageObject>();
 			FermionNorrozos = fermions ?? new List<PocoFermion.StorageObject>();

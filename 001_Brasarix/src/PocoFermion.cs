@@ -64,7 +64,8 @@ public class PocoFermion : IPoco
 
 	public PocoFermion(StorageObject norrozo)
 	{
-		Id = string.IsNullOrEmpty(norrozo.id) ? Guid.NewGuid() : new Guid(norrozo.id);
+		Guid id;
+		Id = Guid.TryParse(norrozo.id, out id) ? id : Guid.NewGuid();
 		FermionDef = DefinitionOf(ParseType(norrozo.fermionType));
 		position = new Vector3(norrozo.locationX, norrozo.locationY, norrozo.locationZ);
 		angle = norrozo.yAngle;

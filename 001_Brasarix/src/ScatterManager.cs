@@ -56,12 +56,6 @@ public class ScatterManager : MonoBehaviour
 		return mInstance ?? (mInstance = FindObjectOfType<ScatterManager>());
 	}
 
-	void Awake()
-	{
-		// a new world's manager takes over from a destroyed one that the cache still holds
-		mInstance = this;
-	}
-
 	public ScatterData ScatterDefinitionData { get; set; }
 
 	public void AddScatterToObject(GameObject go, int p_scatterIndex = -1, int p_sludgeIndex = -1, int p_objectIndex = -1)

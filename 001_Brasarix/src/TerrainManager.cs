@@ -1233,6 +1233,8 @@ public partial class TerrainManager : MonoBehaviour
         }
         if(objectWithSameGameObjectNameFound) {
           heroTileObjectsToBeAdded.Add(child.gameObject);
+        } else {
+          GameObject.DestroyImmediate(child.gameObject); // already in the save: the marker is not needed
         }
       }
       tempList.Clear();

@@ -1,6 +1,7 @@
 // Stand-in for the engine's player loop: the host steps it a frame at a time. It keeps the scene,
 // sends Awake, OnEnable, Start, Update, LateUpdate, OnDisable and OnDestroy in the engine's order,
-// runs coroutines, and destroys objects at the end of the frame.
+// runs coroutines, destroys objects at the end of the frame, and sends OnApplicationQuit when the
+// player quits.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -146,6 +147,9 @@ namespace UnityEngine
 			messageCache[key] = found;
 			return found;
 		}
+
+		/// <summary>The player quits: every behaviour of the scene gets OnApplicationQuit.</summary>
+		public static void Quit() { Broadcast("OnApplicationQuit"); }
 
 		public static Type FindType(string name)
 		{

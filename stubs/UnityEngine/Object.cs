@@ -20,7 +20,7 @@ namespace UnityEngine
 			set { if (this is Component c && c.go != null) c.go.name = value; else objectName = value ?? ""; }
 		}
 
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override int GetHashCode() { return instanceId; }
 		public override bool Equals(object other) { return other is Object o ? this == o : (other == null && !IsAlive(this)); }
 
