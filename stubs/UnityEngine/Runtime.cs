@@ -162,10 +162,8 @@ namespace UnityEngine
 		public static bool isDebugBuild { get; set; } = true;
 
 		public static void Log(object message) { Output(LogType.Log, message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Output(LogType.Warning, message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { Output(LogType.Error, message == null ? "Null" : message.ToString()); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Output(LogType.Exception, exception.ToString()); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
 	}

@@ -46,7 +46,6 @@ namespace UnityEngine
 				Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
 			}
 		}
-		public int length { get { return m_Keys.Length; } }
 
 		public float Evaluate(float time)
 		{

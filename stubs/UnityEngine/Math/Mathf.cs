@@ -15,10 +15,8 @@ namespace UnityEngine
 
 		public static float Sin(float f) { return MathF.Sin(f); }
 		public static float Cos(float f) { return MathF.Cos(f); }
-		public static float Tan(float f) { return MathF.Tan(f); }
 		public static float Sqrt(float f) { return MathF.Sqrt(f); }
 		public static float Abs(float f) { return MathF.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Pow(float f, float p) { return MathF.Pow(f, p); }
 		public static float Exp(float power) { return MathF.Exp(power); }
 		public static float Floor(float f) { return MathF.Floor(f); }
@@ -33,8 +31,6 @@ namespace UnityEngine
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static float Min(params float[] values) { if (values.Length == 0) return 0; float m = values[0]; for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i]; return m; }
-		public static int Min(params int[] values) { if (values.Length == 0) return 0; int m = values[0]; for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i]; return m; }
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }

@@ -45,12 +45,7 @@ namespace UnityEngine
 
 		// ---- settings ----
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 		public DepthTextureMode depthTextureMode { get { return m_DepthTextureMode; } set { m_DepthTextureMode = value; } }
-
-		// ---- viewport: the whole screen ----
-		public Rect rect { get { return m_Rect; } }
 		public Rect pixelRect { get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height); } }
 		public float aspect { get { var r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
 

@@ -37,8 +37,6 @@ namespace UnityEngine
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 
 		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-		public static void Label(Texture image, params GUILayoutOption[] options) { }
 		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
 		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
 		public static string TextArea(string text, params GUILayoutOption[] options) { return text; }

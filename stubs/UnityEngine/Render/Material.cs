@@ -74,8 +74,6 @@ namespace UnityEngine
 		protected int m_Width, m_Height;
 
 		protected Texture() { }
-		public int width { get { return m_Width; } set { m_Width = value; } }
-		public int height { get { return m_Height; } set { m_Height = value; } }
 	}
 
 	public sealed class Texture2D : Texture
@@ -91,7 +89,5 @@ namespace UnityEngine
 		Sprite() { }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { m_Texture = texture, name = texture != null ? texture.name : "" }; }
-
-		public Texture2D texture { get { return m_Texture; } }
 	}
 }

@@ -52,8 +52,6 @@ namespace UnityEngine
 			m_Instances.Add(copy);
 			return m_Materials[i] = copy;
 		}
-
-		public Bounds bounds { get { return WorldBounds(); } }
 		internal virtual Bounds WorldBounds() { return new Bounds(transform.position, Vector3.zero); }
 	}
 

@@ -127,7 +127,6 @@ namespace UnityEngine.EventSystems
 		}
 
 		public bool IsPointerOverGameObject() { return false; }
-		public bool IsPointerOverGameObject(int pointerId) { return false; }
 
 		protected override void OnEnable() { base.OnEnable(); systems.Add(this); }
 		protected override void OnDisable() { systems.Remove(this); base.OnDisable(); }
