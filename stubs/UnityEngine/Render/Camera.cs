@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Camera, DepthTextureMode and GeometryUtility: a real perspective (or
-// orthographic) projection onto the whole screen from the camera's transform, with the engine's
+// Stand-in for UnityEngine.Camera, DepthTextureMode and GeometryUtility: a real perspective
+// projection onto the whole screen from the camera's transform, with the engine's
 // conventions (the camera looks down +Z of its transform; view space is right-handed with -Z
 // forward; screen z is the distance along the view direction), so the screen/viewport/world
 // conversions invert each other. It renders nothing.
@@ -14,8 +14,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		// The engine's defaults, which the projection below relies on.
-		float m_FieldOfView = 60f, m_NearClipPlane = 0.3f, m_FarClipPlane = 1000f, m_OrthographicSize = 5f;
-		bool m_Orthographic;
+		float m_FieldOfView = 60f, m_NearClipPlane = 0.3f, m_FarClipPlane = 1000f;
 		Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 		DepthTextureMode m_DepthTextureMode;
 
@@ -52,12 +51,7 @@ namespace UnityEngine
 		// ---- matrices ----
 		public Matrix4x4 projectionMatrix
 		{
-			get
-			{
-				if (!m_Orthographic) return Matrix4x4.Perspective(m_FieldOfView, aspect, m_NearClipPlane, m_FarClipPlane);
-				float h = m_OrthographicSize, w = h * aspect;
-				return Matrix4x4.Ortho(-w, w, -h, h, m_NearClipPlane, m_FarClipPlane);
-			}
+			get { return Matrix4x4.Perspective(m_FieldOfView, aspect, m_NearClipPlane, m_FarClipPlane); }
 		}
 		// World to view space: the inverse of the camera's position and rotation (its scale plays no part), Z flipped.
 		public Matrix4x4 worldToCameraMatrix

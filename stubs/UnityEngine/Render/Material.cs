@@ -84,10 +84,8 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		Texture2D m_Texture;
-
 		Sprite() { }
 
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { m_Texture = texture, name = texture != null ? texture.name : "" }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture != null ? texture.name : "" }; }
 	}
 }
