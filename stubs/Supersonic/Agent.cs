@@ -1,7 +1,7 @@
 // Stand-in for the Supersonic (ironSource) ads SDK's rewarded video: a video is always available,
 // and showing one "plays" it at once and reports its completion to whoever listens to
-// SupersonicEvents.onRewardedVideoAdRewardedEvent. No game file listens yet (the game's
-// RewardedVideoThingDoer, which hands the reward to CapsuleDispenserFunction, is absent from the tree).
+// SupersonicEvents.onRewardedVideoAdRewardedEvent (the game's RewardedVideoThingDoer, which hands the
+// reward to CapsuleDispenserFunction).
 using System;
 using UnityEngine;
 
