@@ -23,7 +23,7 @@ namespace Host
 			UnityEngine.Debug.Output = (type, text) => output.WriteLine(type == LogType.Log ? text : type + ": " + text);
 		}
 
-		/// <summary>Builds the main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the location service, the engagement manager, the CoreController, the inventory setup and the AnalyticsManager, then runs the first frame.</summary>
+		/// <summary>Builds the main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the error canvas, the location service, the engagement manager, the CoreController with its UI parameters, the inventory setup and the AnalyticsManager, then runs the first frame.</summary>
 		public void Start()
 		{
 			Engine.Reset();
@@ -37,9 +37,12 @@ namespace Host
 			new GameObject("TouchHandler").AddComponent<TouchHandler>().gameCam = camera;
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DayNightController"));
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DragManager"));
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ErrorCanvas"));
 			new GameObject("LocationServices").AddComponent<LocationServicesBehaviour>();
 			new GameObject("EngagementManager").AddComponent<Brasarix.EngagementManager>();
-			new GameObject("CoreController").AddComponent<CoreController>();
+			var core = new GameObject("CoreController");
+			core.AddComponent<UiParameters>().stardustParam = new UiParameters.StardustParam();
+			core.AddComponent<CoreController>();
 			new GameObject("InventorySetup").AddComponent<InventorySetup>().inventoryData = Resources.Load<InventoryDefinitionData>("InventoryData");
 			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
 			Step();
@@ -154,13 +157,15 @@ namespace Host
 			Step();
 		}
 
-		/// <summary>The event system's part: the active, interactable Button on the object of that name is clicked.</summary>
+		/// <summary>The event system's part: the active, interactable Button (else Toggle) on the object of that name is clicked.</summary>
 		void Click(string name)
 		{
-			var button = Engine.SceneObjects().Where(g => g.name == name && g.activeInHierarchy)
-				.Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.isActiveAndEnabled && b.interactable);
-			if (button == null) { output.WriteLine("nothing to click: " + name); return; }
-			button.onClick.Invoke();
+			var named = Engine.SceneObjects().Where(g => g.name == name && g.activeInHierarchy).ToList();
+			var button = named.Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.isActiveAndEnabled && b.interactable);
+			var toggle = named.Select(g => g.GetComponent<Toggle>()).FirstOrDefault(t => t != null && t.isActiveAndEnabled && t.interactable);
+			if (button != null) button.onClick.Invoke();
+			else if (toggle != null) toggle.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+			else { output.WriteLine("nothing to click: " + name); return; }
 			Step();
 		}
 

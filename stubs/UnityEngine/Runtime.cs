@@ -1,7 +1,8 @@
 // Stand-in for the engine's runtime services: Time (stepped by the host's frame loop), Input
 // (touches, mouse, keys and the location service's enabled flag, fed by the host; no axes), Debug
-// (printed), Application (persistentDataPath from the setting UNITY_PERSISTENT_DATA_PATH, else a
-// folder beside the program), Screen and PlayerPrefs (a file).
+// (printed; the game runs as a release build, not a debug one), Application (persistentDataPath
+// from the setting UNITY_PERSISTENT_DATA_PATH, else a folder beside the program), Screen and
+// PlayerPrefs (a file).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -159,7 +160,7 @@ namespace UnityEngine
 	{
 		/// <summary>Where the log goes; the host prints it.</summary>
 		public static Action<LogType, string> Output = (type, text) => Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
-		public static bool isDebugBuild { get; set; } = true;
+		public static bool isDebugBuild { get { return false; } }
 
 		public static void Log(object message) { Output(LogType.Log, message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Output(LogType.Warning, message == null ? "Null" : message.ToString()); }
