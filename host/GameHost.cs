@@ -23,7 +23,7 @@ namespace Host
 			UnityEngine.Debug.Output = (type, text) => output.WriteLine(type == LogType.Log ? text : type + ": " + text);
 		}
 
-		/// <summary>Builds the main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the error canvas, the location service, the engagement manager, the CoreController with its UI parameters, the inventory setup and the AnalyticsManager, then runs the first frame.</summary>
+		/// <summary>Builds the main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the error canvas, the location service, the engagement manager, the CoreController with its UI parameters, the inventory setup, the AnalyticsManager and the store (IAPManager), then runs the first frame.</summary>
 		public void Start()
 		{
 			Engine.Reset();
@@ -45,6 +45,7 @@ namespace Host
 			core.AddComponent<CoreController>();
 			new GameObject("InventorySetup").AddComponent<InventorySetup>().inventoryData = Resources.Load<InventoryDefinitionData>("InventoryData");
 			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
+			IAPManager.Instance().SetUp();
 			Step();
 		}
 

@@ -321,6 +321,7 @@ public class HudTests : GameTest
 	[Fact]
 	public void UnpaidPackLeavesTheCurrencyAndShowsTheFailureWhileAPaidOneCreditsIt()
 	{
+		Assert.Contains("Purchasing Initialisation: PASS", Log.ToString());
 		CompleteQuests();
 		string packs = Run("wait 5\nclick btn_Add\nshow\n");
 		Assert.Contains("glg_Items/btn_Buy_125/txt_PackAmount: 125 Beebons $0.99 Bargain!", packs);
