@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Host
@@ -23,10 +24,38 @@ namespace Host
 			UnityEngine.Debug.Output = (type, text) => output.WriteLine(type == LogType.Log ? text : type + ": " + text);
 		}
 
-		/// <summary>Builds the main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the location service, the engagement manager, the CoreController, the inventory setup and the AnalyticsManager, then runs the first frame.</summary>
+		/// <summary>Starts the game as it ships, from the login scene, and runs frames until the main scene has loaded (a failed sign-in keeps the game at the login scene).</summary>
 		public void Start()
 		{
 			Engine.Reset();
+			mainLoaded = false;
+			SceneManager.AddScene(SceneLoadManager.LoginScene, BuildLogin);
+			SceneManager.AddScene(SceneLoadManager.LoadingScene, () => UnityEngine.Object.Instantiate(Resources.Load<GameObject>("LoadingCanvas")));
+			SceneManager.AddScene(SceneLoadManager.MainScene, BuildMain);
+			SceneManager.LoadScene(SceneLoadManager.LoginScene);
+			for (float t = 0f; !mainLoaded && t < MaxStartSeconds; t += FrameTime) Step();
+		}
+
+		const float MaxStartSeconds = 10f;
+		bool mainLoaded;
+
+		/// <summary>The login scene: the scene loader, the backend, the haiku and downloadable-content managers, the analytics, the error and debug canvases and the login screen.</summary>
+		static void BuildLogin()
+		{
+			new GameObject("SceneLoadManager").AddComponent<SceneLoadManager>();
+			new GameObject("BaaSManager").AddComponent<BaaSManager>();
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("HaikuManager"));
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DLCManager"));
+			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
+			new GameObject("ErrorCanvas", typeof(RectTransform), typeof(Canvas), typeof(ErrorCanvas));
+			new GameObject("DebugCanvas", typeof(RectTransform), typeof(Canvas), typeof(DebugCanvas));
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("LoginCanvas"));
+		}
+
+		/// <summary>The main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the location service, the engagement manager, the CoreController, the inventory setup and the AnalyticsManager.</summary>
+		void BuildMain()
+		{
+			mainLoaded = true;
 			var camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.transform.position = new Vector3(0f, 20f, -20f);
@@ -42,7 +71,6 @@ namespace Host
 			new GameObject("CoreController").AddComponent<CoreController>();
 			new GameObject("InventorySetup").AddComponent<InventorySetup>().inventoryData = Resources.Load<InventoryDefinitionData>("InventoryData");
 			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
-			Step();
 		}
 
 		public void Step() { Engine.Step(FrameTime); }

@@ -1,20 +1,18 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using LitJson;
+using GameSparks.Api.Requests;
 using RSG;
 using UnityEngine;
 
 /// <summary>
-/// The game's backend (BaaS) client: it signs the device in at start and answers the social queries
-/// of the tree portal, the other active players and the weather they harvested. This build has no
-/// game server: the other players are the records of players.json in the save folder (none when the
-/// file is missing), each {userID, playername, loc, level, weather, gems: [{gem, num}]}, with gems
-/// counted per day.
+/// The game's backend (BaaS) client, on GameSparks: it signs the device in at start and answers the
+/// social queries of the tree portal, the other active players and the weather they harvested,
+/// from the player records the server sends, each {userID, playername, loc, level, weather, gems:
+/// [{gem, num}]}, with gems counted per day.
 /// </summary>
 public class BaaSManager : MonoBehaviour
 {
-	public const string PlayersFile = "players.json";
 	const double MillisecondsPerDay = 24 * 60 * 60 * 1000.0;
 
 	static BaaSManager instance;
@@ -40,6 +38,7 @@ public class BaaSManager : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		DontDestroyOnLoad(gameObject);
 		StatusText = "Connecting";
 	}
 
@@ -63,11 +62,11 @@ public class BaaSManager : MonoBehaviour
 	/// </summary>
 	public IPromise<JsonData> GetListOfActivePlayers(int count)
 	{
-		return new Promise<JsonData>((resolve, reject) =>
+		return new Promise<JsonData>((resolve, reject) => RequestPlayers(players =>
 		{
 			var info = new JsonData();
 			info.SetJsonType(JsonType.Array);
-			foreach (JsonData player in SignedInPlayers())
+			foreach (JsonData player in players)
 			{
 				if (info.Count >= count)
 				{
@@ -81,7 +80,7 @@ public class BaaSManager : MonoBehaviour
 			var result = new JsonData();
 			result["playersInfo"] = info;
 			resolve(result);
-		});
+		}, reject));
 	}
 
 	/// <summary>
@@ -89,10 +88,10 @@ public class BaaSManager : MonoBehaviour
 	/// </summary>
 	public IPromise<string> GetActivePlayerId()
 	{
-		return new Promise<string>((resolve, reject) =>
+		return new Promise<string>((resolve, reject) => RequestPlayers(players =>
 		{
 			var others = new List<string>();
-			foreach (JsonData player in SignedInPlayers())
+			foreach (JsonData player in players)
 			{
 				if ((string)player["userID"] != UserId)
 				{
@@ -101,10 +100,11 @@ public class BaaSManager : MonoBehaviour
 			}
 			if (others.Count == 0)
 			{
-				throw new InvalidOperationException("BaaS: no other active player");
+				reject(new InvalidOperationException("BaaS: no other active player"));
+				return;
 			}
 			resolve(others[UnityEngine.Random.Range(0, others.Count)]);
-		});
+		}, reject));
 	}
 
 	/// <summary>
@@ -113,9 +113,9 @@ public class BaaSManager : MonoBehaviour
 	/// </summary>
 	public IPromise<JsonData> GetHarvestDataForPlayer(string id, double milliseconds)
 	{
-		return new Promise<JsonData>((resolve, reject) =>
+		return new Promise<JsonData>((resolve, reject) => RequestPlayers(players =>
 		{
-			foreach (JsonData player in SignedInPlayers())
+			foreach (JsonData player in players)
 			{
 				if ((string)player["userID"] != id)
 				{
@@ -143,8 +143,8 @@ public class BaaSManager : MonoBehaviour
 				resolve(result);
 				return;
 			}
-			throw new InvalidOperationException("BaaS: no active player " + id);
-		});
+			reject(new InvalidOperationException("BaaS: no active player " + id));
+		}, reject));
 	}
 
 	/// <summary>
@@ -159,21 +159,23 @@ public class BaaSManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The active players' records; the queries need a signed-in device.
+	/// Asks the server for the active players' records; the queries need a signed-in device.
 	/// </summary>
-	JsonData SignedInPlayers()
+	void RequestPlayers(Action<JsonData> onPlayers, Action<Exception> onError)
 	{
 		if (!IsSignedIn)
 		{
-			throw new InvalidOperationException("BaaS: not signed in");
+			onError(new InvalidOperationException("BaaS: not signed in"));
+			return;
 		}
-		var players = new JsonData();
-		players.SetJsonType(JsonType.Array);
-		string file = Path.Combine(Application.persistentDataPath, PlayersFile);
-		if (File.Exists(file))
+		new LogEventRequest().SetEventKey("ACTIVE_PLAYERS").Send(response =>
 		{
-			players = JsonMapper.ToObject(File.ReadAllText(file));
-		}
-		return players;
+			if (response.HasErrors)
+			{
+				onError(new InvalidOperationException("BaaS: the server did not answer"));
+				return;
+			}
+			onPlayers(JsonMapper.ToObject(response.ScriptData.JSON)["players"]);
+		});
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the engine's player loop: the host steps it a frame at a time. It keeps the scene,
-// sends Awake, OnEnable, Start, Update, LateUpdate, OnDisable and OnDestroy in the engine's order,
+// loads the scenes asked for at the start of a frame, sends Awake, OnEnable, Start, Update, LateUpdate, OnDisable and OnDestroy in the engine's order,
 // runs coroutines, destroys objects at the end of the frame, and sends OnApplicationQuit when the
 // player quits.
 using System;
@@ -36,6 +36,7 @@ namespace UnityEngine
 
 		internal static void AddRoot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
 		internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
+		internal static GameObject[] Roots() { return roots.Where(g => !g.destroyed).ToArray(); }
 
 		/// <summary>Every live GameObject of the scene, depth first, inactive ones included.</summary>
 		public static IEnumerable<GameObject> SceneObjects()
@@ -52,6 +53,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Resources.ClearCache();
+			SceneManagement.SceneManager.Reset();
 		}
 
 		// ---- lifecycle ----
@@ -165,11 +167,12 @@ namespace UnityEngine
 		}
 
 		// ---- the frame ----
-		/// <summary>Runs one frame of dt seconds: Start, Update, coroutines, LateUpdate, then the destroys due.</summary>
+		/// <summary>Runs one frame of dt seconds: the scenes asked for, Start, Update, coroutines, LateUpdate, then the destroys due.</summary>
 		public static void Step(float dt)
 		{
 			Time.Advance(dt);
 			Input.BeginFrame();
+			SceneManagement.SceneManager.LoadPending();
 			RunStarts();
 			Broadcast("Update");
 			foreach (var r in routines.ToArray())

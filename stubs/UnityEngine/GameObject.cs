@@ -11,6 +11,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool isAsset;
+		internal string sceneName = SceneManagement.SceneManager.Current;
 		bool active = true;
 		Transform tr;
 
@@ -34,7 +35,7 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
-		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
+		public SceneManagement.Scene scene { get { return new SceneManagement.Scene { sceneName = tr.root.gameObject.sceneName }; } }
 
 		public bool CompareTag(string t) { return tag == t; }
 

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Object and SendMessageOptions: the base of everything the engine owns.
 // A destroyed object compares equal to null and is false as a bool; Instantiate makes a deep copy,
-// Destroy acts at the end of the frame.
+// Destroy acts at the end of the frame; DontDestroyOnLoad keeps an object when another scene loads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,7 +50,12 @@ namespace UnityEngine
 		}
 		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (IsAlive(obj)) Engine.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object target) { }
+		/// <summary>The object's root is kept when another scene loads alone.</summary>
+		public static void DontDestroyOnLoad(Object target)
+		{
+			var go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go != null) go.transform.root.gameObject.sceneName = SceneManagement.SceneManager.KeptScene;
+		}
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
