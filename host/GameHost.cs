@@ -192,7 +192,7 @@ namespace Host
 			Step();
 		}
 
-		/// <summary>Prints each active canvas's active texts as path: text, then the world objects by type with their positions.</summary>
+		/// <summary>Prints each active canvas's active texts as path: text, then the world objects by type with their positions, then the meshes drawn by script.</summary>
 		public void Show()
 		{
 			foreach (var canvas in Engine.SceneObjects().Where(g => g.activeInHierarchy && g.GetComponent<Canvas>() != null && g.transform.parent == null))
@@ -208,6 +208,8 @@ namespace Host
 				if (scripts.Length == 0) continue;
 				output.WriteLine(string.Join(",", scripts) + " " + go.name + " " + go.transform.position);
 			}
+			foreach (var mesh in Graphics.Drawn)
+				output.WriteLine("mesh " + mesh.Key.name + " " + mesh.Value.MultiplyPoint(Vector3.zero));
 		}
 
 		static string PathOf(Transform t)

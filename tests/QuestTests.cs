@@ -56,7 +56,7 @@ public class QuestTests : GameTest
 		Assert.Equal("PRODUCEQUANTA", Quests.GetTaskForHint().goalEvent);
 		Quests.SomethingHappened("producequanta", 1);
 		Quests.SomethingHappened(BrasarixEvent.Collect, "tree", string.Empty, 1);
-		Assert.Null(Quests.GetTaskForHint());
+		Assert.Equal("BuyCapsule", Quests.GetTaskForHint().goalEvent);
 		Assert.True(QuestLocks.Unlocked(QuestLocks.LockType.NormalLoot, "any"));
 	}
 

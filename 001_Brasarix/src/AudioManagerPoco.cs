@@ -1,11 +1,17 @@
 using UnityEngine;
 using UnityEngine.Audio;
 
-// The AudioManager's sounds on world objects (IPoco), on the source of the poco's GameObject.
+// The AudioManager's sounds on world objects (IPoco), on the source of the poco's GameObject; a
+// poco not shown yet (no GameObject) has its sound played at its position.
 public partial class AudioManager
 {
 	public void PlayAudioOnPoco(IPoco poco, string id, int variant, AudioMixerGroup mixerGroup)
 	{
+		if (poco.GameObject == null)
+		{
+			PlayAudioAtLocation(poco.Position, id, variant);
+			return;
+		}
 		var source = poco.GameObject.GetComponent<AudioSource>();
 		if (source == null)
 		{

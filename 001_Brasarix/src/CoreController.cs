@@ -268,7 +268,8 @@ public class CoreController : MonoBehaviour
 
 	/// <summary>
 	/// The world has loaded: what was added to the sim list catches up on the time the game was
-	/// away, and the world is saved. Only the first call after the world is placed counts.
+	/// away, the world is saved and the inbox asks for new mail. Only the first call after the
+	/// world is placed counts.
 	/// </summary>
 	public void FinalizeLoad()
 	{
@@ -279,6 +280,10 @@ public class CoreController : MonoBehaviour
 		loadFinalized = true;
 		SimulateTimeAway();
 		QueueSaveLevel();
+		if (Brasarix.EngagementManager.Instance)
+		{
+			Brasarix.EngagementManager.Instance.CheckMail();
+		}
 		Debug.Log("#core#world loaded");
 	}
 

@@ -4,8 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the quests of questData in order: the active quest's tasks are done one after another
-/// from the events the game reports, and the quest completes after its last task. Every reported
-/// event is also logged in the EventDatabase.
+/// from the events the game reports, and the quest completes after its last task; the start of the
+/// next quest is told to the game's event listeners. Every reported event is also logged in the
+/// EventDatabase.
 /// </summary>
 public class QuestManager : ScopedSingletonBehaviour<QuestManager>
 {
@@ -140,6 +141,10 @@ public class QuestManager : ScopedSingletonBehaviour<QuestManager>
 				Debug.Log("Quest completed: " + quest.name);
 				questIndex++;
 				taskIndex = 0;
+				if (questIndex < questData.quests.Count && CoreController.Instance())
+				{
+					CoreController.Instance().EventManager.LogEvent(BrasarixEvent.StartQuest);
+				}
 			}
 		}
 	}

@@ -1,7 +1,8 @@
 // Stand-in for the engine's player loop: the host steps it a frame at a time. It keeps the scene,
-// loads the scenes asked for at the start of a frame, sends Awake, OnEnable, Start, Update, LateUpdate, OnDisable and OnDestroy in the engine's order,
-// runs coroutines, destroys objects at the end of the frame, and sends OnApplicationQuit when the
-// player quits.
+// loads the scenes asked for at the start of a frame, sends Awake, OnEnable, Start, the trigger
+// messages, Update, LateUpdate, OnGUI, OnDisable and OnDestroy in the engine's order, runs
+// coroutines, destroys objects at the end of the frame, and sends OnApplicationQuit when the player
+// quits.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,6 +55,7 @@ namespace UnityEngine
 			Input.Reset();
 			Resources.ClearCache();
 			SceneManagement.SceneManager.Reset();
+			Physics.Reset();
 		}
 
 		// ---- lifecycle ----
@@ -167,18 +169,21 @@ namespace UnityEngine
 		}
 
 		// ---- the frame ----
-		/// <summary>Runs one frame of dt seconds: the scenes asked for, Start, Update, coroutines, LateUpdate, then the destroys due.</summary>
+		/// <summary>Runs one frame of dt seconds: the scenes asked for, Start, the trigger messages, Update, coroutines, LateUpdate, OnGUI, then the destroys due.</summary>
 		public static void Step(float dt)
 		{
 			Time.Advance(dt);
 			Input.BeginFrame();
+			Graphics.BeginFrame();
 			SceneManagement.SceneManager.LoadPending();
 			RunStarts();
+			Physics.SendTriggerMessages();
 			Broadcast("Update");
 			foreach (var r in routines.ToArray())
 				if (r.frame < Time.frameCount && r.resumeAt <= Time.time && (r.waitFor == null || r.waitFor.done)) Resume(r);
 			RunStarts();
 			Broadcast("LateUpdate");
+			Broadcast("OnGUI");
 			foreach (var d in pendingDestroy.Where(p => p.Value <= Time.time).ToArray())
 			{
 				pendingDestroy.Remove(d);

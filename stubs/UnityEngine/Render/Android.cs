@@ -1,13 +1,19 @@
-// Stand-in for UnityEngine.AndroidJavaObject and AndroidJavaClass: there is no Java side; every
-// call is logged through Debug.Log and returns default(T), as a device without the plug-in would
-// give nothing back.
+// Stand-in for UnityEngine.AndroidJavaObject and AndroidJavaClass, the device's Java side: every
+// call is logged through Debug.Log. The game's plug-in class com.selvavik.unityplugins.SelvavikNative
+// acts as on a device whose user allows what is asked: grantPermission(activity, permission) grants
+// it and answers "PERMISSION_GRANTED" through UnitySendMessage to the object "SelvavikNative"
+// (method permissionRequestCallbackInternal); permissionGranted(activity, permission) says whether
+// it was granted (on this device: the save folder's). Other calls return default(T), as a device without that plug-in would.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
+		const string PluginClass = "com.selvavik.unityplugins.SelvavikNative";
+		static readonly HashSet<string> grantedPermissions = new HashSet<string>();
 		readonly string className;
 
 		public AndroidJavaObject(string className, params object[] args)
@@ -21,11 +27,32 @@ namespace UnityEngine
 		{
 			Debug.Log(Kind + "(" + className + ")." + what + " " + member + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a == null ? "null" : a.ToString())) + ")");
 		}
-		public void CallStatic(string methodName, params object[] args) { Log("CallStatic", methodName, args); }
-		public T CallStatic<T>(string methodName, params object[] args) { Log("CallStatic", methodName, args); return default(T); }
+		public void CallStatic(string methodName, params object[] args)
+		{
+			Log("CallStatic", methodName, args);
+			if (className == PluginClass && methodName == "grantPermission")
+			{
+				grantedPermissions.Add(Permission(args[1]));
+				UnitySendMessage("SelvavikNative", "permissionRequestCallbackInternal", "PERMISSION_GRANTED");
+			}
+		}
+		public T CallStatic<T>(string methodName, params object[] args)
+		{
+			Log("CallStatic", methodName, args);
+			if (className == PluginClass && methodName == "permissionGranted") return (T)(object)grantedPermissions.Contains(Permission(args[1]));
+			return default(T);
+		}
+		static string Permission(object permission) { return Application.persistentDataPath + "|" + permission; }
 		public T GetStatic<T>(string fieldName) { Log("GetStatic", fieldName, null); return default(T); }
 		public void Dispose() { }
 		public override string ToString() { return className; }
+
+		/// <summary>The Java side's message to a scene object, as UnityPlayer.UnitySendMessage delivers it.</summary>
+		static void UnitySendMessage(string objectName, string methodName, string message)
+		{
+			var target = Engine.SceneObjects().FirstOrDefault(g => g.name == objectName);
+			if (target != null) target.SendMessage(methodName, message, SendMessageOptions.DontRequireReceiver);
+		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

@@ -1,6 +1,6 @@
 // Stand-in for the engine's physics: Collider (Box, Capsule of the engine's default size, Mesh),
 // Rigidbody, RaycastHit, Collision, LayerMask and Physics. Nothing is simulated (a Rigidbody takes
-// forces and does nothing with them); the queries are real but coarse: rays and sphere/capsule
+// forces and does nothing with them) but the trigger messages of overlapping boxes; the queries are real but coarse: rays and sphere/capsule
 // sweeps are tested against the world-space bounding box of every enabled collider (triggers
 // included) of the active scene (sweeps against the box grown by the radius), nearest hit first,
 // with the layer mask tested against 1 << gameObject.layer.
@@ -168,5 +168,41 @@ namespace UnityEngine
 		{ return Cast(origin, direction, radius, Vector3.zero, maxDistance, layerMask, true); }
 		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{ return Cast((point1 + point2) * 0.5f, direction, radius, (point2 - point1) * 0.5f, maxDistance, layerMask, true); }
+
+		// ---- triggers ----
+		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		/// <summary>The physics step's trigger messages: two colliders whose boxes overlap, one a trigger and one with a
+		/// Rigidbody on its object or a parent (not the same one), send OnTriggerEnter, then OnTriggerStay each frame,
+		/// then OnTriggerExit once apart, each to the other's object.</summary>
+		internal static void SendTriggerMessages()
+		{
+			var all = Candidates(~0).ToArray();
+			var bodies = all.Select(c => c.GetComponentInParent<Rigidbody>()).ToArray();
+			var boxes = all.Select(c => c.bounds).ToArray();
+			var now = new HashSet<KeyValuePair<Collider, Collider>>();
+			for (int i = 0; i < all.Length; i++)
+				for (int j = i + 1; j < all.Length; j++)
+					if ((all[i].isTrigger || all[j].isTrigger) && (bodies[i] != null || bodies[j] != null) && bodies[i] != bodies[j] && Overlap(boxes[i], boxes[j]))
+						now.Add(new KeyValuePair<Collider, Collider>(all[i], all[j]));
+			foreach (var pair in now) Send(pair, touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
+			foreach (var pair in touching)
+				if (!now.Contains(pair) && pair.Key && pair.Value) Send(pair, "OnTriggerExit");
+			touching = now;
+		}
+
+		static bool Overlap(Bounds a, Bounds b)
+		{
+			Vector3 aMin = a.min, aMax = a.max, bMin = b.min, bMax = b.max;
+			return aMin.x <= bMax.x && bMin.x <= aMax.x && aMin.y <= bMax.y && bMin.y <= aMax.y && aMin.z <= bMax.z && bMin.z <= aMax.z;
+		}
+
+		static void Send(KeyValuePair<Collider, Collider> pair, string message)
+		{
+			pair.Key.gameObject.SendMessage(message, pair.Value, SendMessageOptions.DontRequireReceiver);
+			if (pair.Value) pair.Value.gameObject.SendMessage(message, pair.Key, SendMessageOptions.DontRequireReceiver);
+		}
+
+		internal static void Reset() { touching.Clear(); }
 	}
 }

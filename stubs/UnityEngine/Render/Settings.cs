@@ -1,6 +1,9 @@
-// Stand-in for UnityEngine.RenderSettings, Gizmos, SystemInfo and Profiler: a setting that holds
-// what is set, drawing calls that draw nothing, and a device that describes itself with fixed
+// Stand-in for UnityEngine.RenderSettings, Graphics, Gizmos, SystemInfo and Profiler: a setting
+// that holds what is set, drawing calls that draw nothing (the meshes Graphics.DrawMesh is given
+// are listed for the frame, for the host to show), and a device that describes itself with fixed
 // values the host may change.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public static class RenderSettings
@@ -14,7 +17,13 @@ namespace UnityEngine
 
 	public static class Graphics
 	{
-		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
+		static readonly List<KeyValuePair<Mesh, Matrix4x4>> drawn = new List<KeyValuePair<Mesh, Matrix4x4>>();
+
+		/// <summary>The meshes drawn this frame, each with where it is drawn.</summary>
+		public static IReadOnlyList<KeyValuePair<Mesh, Matrix4x4>> Drawn { get { return drawn; } }
+		internal static void BeginFrame() { drawn.Clear(); }
+
+		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { drawn.Add(new KeyValuePair<Mesh, Matrix4x4>(mesh, matrix)); }
 	}
 
 	public static class Gizmos
