@@ -184,4 +184,260 @@ public class ServicesTests : GameTest
 		Assert.True(quests.QuestIsComplete("Meteor"));
 		Assert.Equal(1, EventDatabase.Instance.Count("BuyCapsule"));
 	}
+
+	public class Inspected
+	{
+		[Range(0f, 10f)] public float speed = 1f;
+		public int count = 2;
+		public string title = "a";
+		public bool on;
+		public Color tint = Color.white;
+		public Inspected child;
+		public int Score { get; set; }
+		public int Fixed { get { return 3; } }
+	}
+
+	[Fact]
+	public void TheInspectorWindowEditsTheMembersOfAnObjectUntilItsLastWindowCloses()
+	{
+		var target = new Inspected();
+		bool closed = false;
+		var menu = new GameObject("Inspector").AddComponent<DebugMenuBehaviour>();
+		menu.Init(target, "Inspected", () => closed = true);
+		GUI.Enter("speed", "30");
+		GUI.Enter("count", "7");
+		GUI.Enter("title", "hello");
+		GUI.Enter("on", "true");
+		GUI.Enter("tint", "0.5", "0", "0.25");
+		GUI.Enter("Score", "9");
+		GUI.Enter("Fixed", "8");
+		GUI.Click("Instantiate");
+		Host.Step();
+		Assert.Equal((10f, 7, "hello", true, new Color(0.5f, 0f, 0.25f, 1f), 9, 3), (target.speed, target.count, target.title, target.on, target.tint, target.Score, target.Fixed));
+		Assert.NotNull(target.child);
+
+		// "View" opens the child's window beside it; the inspector closes with its last window.
+		GUI.Click("View");
+		Host.Step();
+		GUI.Click("X");
+		Host.Step();
+		GUI.Enter("count", "4");
+		Host.Step();
+		Assert.Equal((7, 4), (target.count, target.child.count));
+		Assert.False(closed);
+		GUI.Click("X");
+		Host.Wait(0.1f);
+		Assert.True(closed);
+		Assert.False(menu);
+	}
+
+	[Fact]
+	public void TheObjectBrowserFiltersTheLoadedObjectsAndOpensOneInTheInspector()
+	{
+		var haikus = Resources.Load<Haikus>("Haikus");
+		var browser = new ScriptableObjectMenu();
+		GUI.Enter("ScriptableObjects", "haikus");
+		for (float t = 0f; t < 1.2f; t += global::Host.GameHost.FrameTime)
+		{
+			Host.Step();
+			browser.Update();
+			browser.OnGUI();
+		}
+		GUI.Click("Edit");
+		browser.OnGUI();
+		GUI.Enter("name", "Spring haikus");
+		GUI.Click("X");
+		browser.OnGUI();
+		Assert.Equal("Spring haikus", haikus.name);
+		GUI.Click("X");
+		browser.OnGUI();
+		Assert.True(browser.IsDead);
+	}
+
+	[Fact]
+	public void ThePocoDebuggerListsTheWorldAndRebuildsAFermionFromItsSave()
+	{
+		Host.Wait(3f);
+		var debugger = new GameObject("PocoDebugger").AddComponent<PocoManagerDebugger>();
+		Host.Step();
+		Assert.Equal("Count:4\n Shrines:3\n Fermions:1\n MeteorLoot:0", debugger.Status);
+		var entry = debugger.pocos.Single(p => p.poco is PocoFermion);
+		Assert.Contains("\"fermionType\" : \"UP\"", entry.details);
+
+		debugger.pocos.First(p => p.poco is PocoShrine).ComparePoco = true;
+		Host.Step();
+		Assert.Contains("property UnityEngine.GameObject GameObject is different", Log.ToString());
+
+		var fermion = (PocoFermion)entry.poco;
+		entry.Stobboize = true;
+		Host.Wait(0.2f);
+		var rebuilt = PocoManager.Instance().GetPocoOfType<PocoFermion>().Single();
+		Assert.NotSame(fermion, rebuilt);
+		Assert.Equal(fermion.Id, rebuilt.Id);
+	}
+
+	[Fact]
+	public void TheVoxelEditorPlacesAndRemovesBlocksWhereThePlayerClicks()
+	{
+		Engine.Reset();
+		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		camera.transform.position = new Vector3(0f, 100f, 0f);
+		camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		var editor = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Terrain/LiveEditor")).GetComponent<TerrainLiveEditor>();
+		Host.Step();
+		Assert.Equal(16, editor.GetComponentsInChildren<TilePlacementHelper>().Length);
+
+		// A click on the ground helper of cell (1,0,2) puts a block of the chosen set there, a click on its top one above it.
+		Vector3 cell = camera.GetComponent<Camera>().WorldToScreenPoint(new Vector3(0f, 0.1f, -10f));
+		Host.Run("key 2\ntap " + cell.x + " " + cell.y + "\nkey 3\ntap " + cell.x + " " + cell.y + "\n");
+		Assert.Equal((2, 3), (editor.Map3d[1, 0, 2], editor.Map3d[1, 1, 2]));
+		Assert.Equal(1, editor.GetComponentsInChildren<TilePlacementHelper>().Count(h => h.tilePostion.SequenceEqual(new[] { 1, 1, 2 })));
+		Host.Run("key Mouse1\n");
+		Assert.Equal(0, editor.Map3d[1, 1, 2]);
+
+		editor.newMap = true;
+		Host.Step();
+		Assert.Equal(0, editor.Map3d[1, 0, 2]);
+	}
+
+	[Fact]
+	public void ThePlantTesterBuildsAPlantOnceAndRestylesIt()
+	{
+		var tree = new GameObject("Tree");
+		new GameObject("Plant").AddComponent<ProceduralMeshNode>().transform.SetParent(tree.transform);
+		var tester = new GameObject("Tester").AddComponent<ProceduralMeshNodeTester>();
+		tester.ProceduralMeshNodeTree = tree;
+		tester.create = true;
+		Host.Step();
+		tester.mainStyle = ProceduralMeshNodeTester.style.Dormant;
+		tester.regen = true;
+		Host.Step();
+		Assert.Equal(new[] { "StageDormant" }, tree.transform.GetChild(0).Cast<Transform>().Select(t => t.name));
+		Assert.False(tester.create || tester.regen);
+	}
+
+	[Fact]
+	public void TheTriggerTracerLogsEachPhaseItIsAskedTo()
+	{
+		var tracer = new GameObject("Gate");
+		tracer.AddComponent<BoxCollider>().isTrigger = true;
+		tracer.AddComponent<BehaviourTracer>().onTriggerStay = false;
+		tracer.transform.position = new Vector3(500f, 0f, 0f);
+		var body = new GameObject("Body");
+		body.AddComponent<BoxCollider>();
+		body.AddComponent<Rigidbody>().isKinematic = true;
+		body.transform.position = new Vector3(500f, 5f, 0f);
+		Host.Step();
+		body.transform.position = new Vector3(500f, 0.5f, 0f);
+		Host.Wait(0.2f);
+		body.transform.position = new Vector3(500f, 5f, 0f);
+		Host.Wait(0.2f);
+		var lines = Log.ToString().Split('\n').Where(l => l.StartsWith("OnTrigger")).ToArray();
+		Assert.Equal(new[] { "OnTriggerEnter:Gate", "OnTriggerExit:Gate" }, lines);
+	}
+
+	[Fact]
+	public void LogLinesNameTheirCaller()
+	{
+		var haikus = HaikuManager.Instance();
+		haikus.HaikuText = null;
+		haikus.UpdateHaiku();
+		Assert.Contains("Error: \u24B6 UpdateHaiku HaikuText is null", Log.ToString());
+		Assert.Contains("MergeHeroTiles - Tile: KnowledgeTree", Log.ToString());
+	}
+
+	[Fact]
+	public void TheLocationReminderAsksForThePermissionAndTheDeviceAnswers()
+	{
+		// The plug-in bridge makes its object once a process; a game before this one in the process took it away.
+		SelvavikNative.PermissionGranted(SelvavikNative.AndroidPermission.ACCESS_FINE_LOCATION);
+		if (!Engine.SceneObjects().Any(g => g.name == "SelvavikNative")) new GameObject().AddComponent<SelvavikNative>();
+		Host.Wait(3f);
+		UnlockAllQuests();
+		Assert.False(new LocationEnableByUser().Enabled());
+		Assert.False(LocationServicesBehaviour.Instance.PermissionGranted);
+
+		// Location was on last time and is off now: the reminder explains and asks.
+		PlayerPrefs.SetInt(LocationReminderPopup.PLAYER_PREFS_LOCATION_KEY, 1);
+		LocationReminderPopup.Instance.ShowReminderIfNeeded();
+		Host.Run("show\nclick btn_Resizable_76H\n");
+		Assert.Contains("PFB_GenericMessageMenu_SM(Clone)/txt_Body_32: LOC_FAS_Permission_Explain", Log.ToString());
+		Assert.Contains("CallStatic grantPermission(null, 1)", Log.ToString());
+		Assert.Contains("#LOCATION#permission granted:True", Log.ToString());
+		Assert.True(LocationServicesBehaviour.Instance.PermissionGranted);
+		Assert.Equal(0, PlayerPrefs.GetInt(LocationReminderPopup.PLAYER_PREFS_LOCATION_KEY));
+
+		// Off last time too: no reminder.
+		LocationReminderPopup.Instance.ShowReminderIfNeeded();
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "PFB_GenericMessageMenu_SM(Clone)");
+	}
+
+	[Fact]
+	public void SoundsPlayOnTheWorldObjectOrWhereItWillBe()
+	{
+		Host.Wait(3f);
+		var fermion = PocoManager.Instance().GetPocoOfType<PocoFermion>().Single();
+		fermion.PlaySound("PICKUP");
+		var source = fermion.GameObject.GetComponent<AudioSource>();
+		Assert.True(source.isPlaying);
+		Assert.StartsWith("pickup_", source.clip.name);
+		Assert.Equal(AudioManager.Instance().fermionsMixerGrp, source.outputAudioMixerGroup);
+
+		var crater = PocoManager.Instance().GetPocoOfType<PocoShrine>().Select(s => s.GetFunction<CapsuleDispenserFunction>()).Single(c => c != null);
+		crater.PlaceBoughtCometInWorld(MeteorTypes.REGULAR);
+		var landing = UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(s => s.name == "Audio METEOR_ON_GROUND");
+		Assert.Equal("meteor_on_ground", landing.clip.name);
+		Assert.Equal(PocoManager.Instance().GetPocoOfType<PocoMeteorLoot>().First().Position, landing.transform.position);
+	}
+
+	[Fact]
+	public void ThePortalDrawsItsSourceMeshAtItsOwnPlace()
+	{
+		var source = new GameObject("Shrine");
+		var part = new GameObject("Roof");
+		part.transform.SetParent(source.transform);
+		part.transform.localPosition = new Vector3(0f, 2f, 0f);
+		part.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "RoofMesh" };
+		part.AddComponent<MeshRenderer>();
+		var portal = new GameObject("Portal").AddComponent<CopyMeshRenderBehaviour>();
+		portal.transform.position = new Vector3(30f, 0f, 0f);
+		portal.sourceGameObject = source;
+		Host.Run("wait 0.1\nshow\n");
+		Assert.Contains("mesh RoofMesh (30.0, 2.0, 0.0)", Log.ToString());
+		portal.disabled = true;
+		Host.Step();
+		Assert.Empty(Graphics.Drawn);
+	}
+
+	[Fact]
+	public void HelpersFindSetCopyAndFormat()
+	{
+		Host.Wait(3f);
+		var tree = UnityEngine.Object.FindObjectsOfType<ShrineBehaviour>().First(s => s.name == "KnowledgeTree").gameObject;
+		var ghost = tree.InstantiateWithRenderableComponents();
+		Host.Step();
+		Assert.Empty(ghost.GetComponentsInChildren<MonoBehaviour>());
+		Assert.Equal(tree.GetComponentsInChildren<Renderer>().Length, ghost.GetComponentsInChildren<Renderer>().Length);
+
+		var menu = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("PFB_GenericMessageMenu_SM"));
+		bool clicked = false;
+		menu.SetTextOnComponent("txt_ButtonText", "Go");
+		menu.SetCallbackOnComponent("btn_Resizable_76H", () => clicked = true);
+		menu.Search<UnityEngine.UI.Button>("btn_Resizable_76H").onClick.Invoke();
+		Assert.True(clicked);
+		Assert.Equal("Go", menu.transform.Search("txt_ButtonText").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("PFB_txt_30pt(Clone)", menu.AddMenu("PFB_txt_30pt").name);
+		Assert.Same(menu.EnsureComponent<UnityEngine.UI.Image>(), menu.GetComponent<UnityEngine.UI.Image>());
+
+		// The hub's titles and labels are made with the string helpers: a split type name, values joined without the empty ones.
+		var hub = UIManager.Instance().GetMainHubUiController();
+		hub.ShowCategory(ShopCategoryType.SeedsAndSpores, false);
+		Host.Run("show\n");
+		hub.ShowCategory(ShopCategoryType.PremiumCurrency, false);
+		Host.Run("show\n");
+		Assert.Contains("pnl_Items/txt_CategoryTitle: Seeds And Spores\n", Log.ToString());
+		Assert.Contains("btn_Buy_280/txt_PackAmount: 280 Beebons $1.99\n", Log.ToString());
+	}
 }
+

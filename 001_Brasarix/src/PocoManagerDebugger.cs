@@ -128,7 +128,7 @@ public class PocoManagerDebugger : MonoBehaviour {
 
     /// <summary>
     /// Round-trips a fermion through its storage object. The original is destroyed and a fermion
-    /// rebuilt from storage is added to the terrain.
+    /// rebuilt from storage is added to the world.
     /// </summary>
     private static void Stobboize(PocoDebug pocoDebug)
     {
@@ -138,6 +138,7 @@ public class PocoManagerDebugger : MonoBehaviour {
             var storage = fermion.ToStorageObject();
             Poco.Factory.DestroyPoco(fermion);
             var newFermion = new PocoFermion(storage);
+            PocoManager.Instance().AddPoco(newFermion);
             TerrainManager.Instance().AddPoco(newFermion);
         }
     }

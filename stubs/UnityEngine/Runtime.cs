@@ -43,7 +43,7 @@ namespace UnityEngine
 		A = 97, B, C, H, I, L, N, O, P, R, T, W, X, Y, Z,
 		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End,
 		F1 = 282, F2, F3, F5,
-		Mouse0 = 323}
+		Mouse0 = 323, Mouse1}
 
 	// The default (0) is stopped.
 	public enum LocationServiceStatus { Running = 1 }
