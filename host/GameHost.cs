@@ -10,7 +10,7 @@ using UnityEngine.UI;
 namespace Host
 {
 	/// <summary>
-	/// What the engine and the main scene do for the game: the objects the scene holds, the frame
+	/// What the engine and the scenes do for the game: the objects each scene holds, the frame
 	/// loop, the player's touches and keys, and what the screen shows.
 	/// </summary>
 	public class GameHost

@@ -1,4 +1,4 @@
-// The start: a short program that does Unity's part. It builds the main scene's objects, steps the
+// The start: a short program that does Unity's part. It builds the game's scenes, steps the
 // frame loop at a fixed rate and feeds the player's input, one command a line, from standard input
 // or a file named on the command line.
 using System;

@@ -56,9 +56,10 @@ public class ServicesTests : GameTest
 		Assert.Contains("GameSparksAuthStep.Fail in ProcessGSAuthResponse, attempt 6", log);
 		Assert.DoesNotContain("attempt 7", log);
 		Assert.Contains("LoginCanvas(Clone)/StatusText: Sign-in failed", log);
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Selectable>(), b => b.transform.parent.name == "LoginCanvas(Clone)");
 		Assert.Contains("ErrorCanvas/PFB_GenericMessageMenu_SM(Clone)/txt_Body_32: Please ensure your internet connection is working and reload the game.", log);
+		Assert.False(BaaSManager.Instance().IsSignedIn);
 		Assert.Null(CoreController.Instance());
-		Assert.False(CoreController.Instance() && CoreController.Instance().baasAvailable);
 	}
 
 	class FlakyStep : AuthenticationStep
