@@ -4,12 +4,13 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Host
 {
 	/// <summary>
-	/// What the engine and the main scene do for the game: the objects the scene holds, the frame
+	/// What the engine and the scenes do for the game: the objects each scene holds, the frame
 	/// loop, the player's touches and keys, and what the screen shows.
 	/// </summary>
 	public class GameHost
@@ -23,10 +24,38 @@ namespace Host
 			UnityEngine.Debug.Output = (type, text) => output.WriteLine(type == LogType.Log ? text : type + ": " + text);
 		}
 
-		/// <summary>Builds the main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the error canvas, the location service, the engagement manager, the CoreController with its UI parameters, the inventory setup, the AnalyticsManager and the store (IAPManager), then runs the first frame.</summary>
+		/// <summary>Starts the game as it ships, from the login scene, and runs frames until the main scene has loaded (a failed sign-in keeps the game at the login scene).</summary>
 		public void Start()
 		{
 			Engine.Reset();
+			mainLoaded = false;
+			SceneManager.AddScene(SceneLoadManager.LoginScene, BuildLogin);
+			SceneManager.AddScene(SceneLoadManager.LoadingScene, () => UnityEngine.Object.Instantiate(Resources.Load<GameObject>("LoadingCanvas")));
+			SceneManager.AddScene(SceneLoadManager.MainScene, BuildMain);
+			SceneManager.LoadScene(SceneLoadManager.LoginScene);
+			for (float t = 0f; !mainLoaded && t < MaxStartSeconds; t += FrameTime) Step();
+		}
+
+		const float MaxStartSeconds = 10f;
+		bool mainLoaded;
+
+		/// <summary>The login scene: the scene loader, the backend, the haiku and downloadable-content managers, the analytics, the error and debug canvases and the login screen.</summary>
+		static void BuildLogin()
+		{
+			new GameObject("SceneLoadManager").AddComponent<SceneLoadManager>();
+			new GameObject("BaaSManager").AddComponent<BaaSManager>();
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("HaikuManager"));
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DLCManager"));
+			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ErrorCanvas"));
+			new GameObject("DebugCanvas", typeof(RectTransform), typeof(Canvas), typeof(DebugCanvas));
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("LoginCanvas"));
+		}
+
+		/// <summary>The main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the location service, the engagement manager, the CoreController with its UI parameters, the inventory setup, the AnalyticsManager and the store (IAPManager).</summary>
+		void BuildMain()
+		{
+			mainLoaded = true;
 			var camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.transform.position = new Vector3(0f, 20f, -20f);
@@ -37,7 +66,6 @@ namespace Host
 			new GameObject("TouchHandler").AddComponent<TouchHandler>().gameCam = camera;
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DayNightController"));
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DragManager"));
-			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ErrorCanvas"));
 			new GameObject("LocationServices").AddComponent<LocationServicesBehaviour>();
 			new GameObject("EngagementManager").AddComponent<Brasarix.EngagementManager>();
 			var core = new GameObject("CoreController");
@@ -46,7 +74,6 @@ namespace Host
 			new GameObject("InventorySetup").AddComponent<InventorySetup>().inventoryData = Resources.Load<InventoryDefinitionData>("InventoryData");
 			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
 			IAPManager.Instance().SetUp();
-			Step();
 		}
 
 		public void Step() { Engine.Step(FrameTime); }
@@ -170,7 +197,7 @@ namespace Host
 			Step();
 		}
 
-		/// <summary>Prints each active canvas's active texts as path: text, then the world objects by type with their positions.</summary>
+		/// <summary>Prints each active canvas's active texts as path: text, then the world objects by type with their positions, then the meshes drawn by script.</summary>
 		public void Show()
 		{
 			foreach (var canvas in Engine.SceneObjects().Where(g => g.activeInHierarchy && g.GetComponent<Canvas>() != null && g.transform.parent == null))
@@ -186,6 +213,8 @@ namespace Host
 				if (scripts.Length == 0) continue;
 				output.WriteLine(string.Join(",", scripts) + " " + go.name + " " + go.transform.position);
 			}
+			foreach (var mesh in Graphics.Drawn)
+				output.WriteLine("mesh " + mesh.Key.name + " " + mesh.Value.MultiplyPoint(Vector3.zero));
 		}
 
 		static string PathOf(Transform t)
