@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -23,18 +24,15 @@ namespace Host
 			UnityEngine.Debug.Output = (type, text) => output.WriteLine(type == LogType.Log ? text : type + ": " + text);
 		}
 
-		/// <summary>Builds the main scene: the camera with its FlatLandCam, the event system, the touch handler, the day cycle, the drag manager, the location service, the engagement manager, the CoreController, the inventory setup and the AnalyticsManager, then runs the first frame.</summary>
+		/// <summary>Builds the main scene: the camera rig (FlatLandCam's look-at point, zoom path and camera), the event system, the touch handler (pinch and rotate on), the day cycle, the drag manager, the location service, the engagement manager, the CoreController, the inventory setup and the AnalyticsManager, then runs the first frame.</summary>
 		public void Start()
 		{
 			Engine.Reset();
-			var camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.transform.position = new Vector3(0f, 20f, -20f);
-			camera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
-			camera.AddComponent<Camera>();
-			camera.AddComponent<FlatLandCam>();
+			var camera = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("CameraRig")).transform.Find("Main Camera").gameObject;
 			new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-			new GameObject("TouchHandler").AddComponent<TouchHandler>().gameCam = camera;
+			var touch = new GameObject("TouchHandler").AddComponent<TouchHandler>();
+			touch.gameCam = camera;
+			touch.enableZoomControl = touch.enableRotationControl = true;
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DayNightController"));
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DragManager"));
 			new GameObject("LocationServices").AddComponent<LocationServicesBehaviour>();
@@ -88,6 +86,7 @@ namespace Host
 					case "drag": Drag(new Vector2(num(1), num(2)), new Vector2(num(3), num(4)), num(5)); break;
 					case "pinch": TwoFingers(new Vector2(num(1), num(2)), num(3), 0f); break;
 					case "rotate": TwoFingers(new Vector2(num(1), num(2)), 1f, num(3)); break;
+					case "scroll": Scroll(num(1)); break;
 					case "key": Key(parts[1]); break;
 					case "click": Click(string.Join(" ", parts.Skip(1))); break;
 					case "show": Show(); break;
@@ -111,18 +110,36 @@ namespace Host
 			Step();
 		}
 
+		/// <summary>A finger slides from one point to another; the event system's part: a drag that starts on a UI element taking drags (an item of the hub) is sent to it too.</summary>
 		void Drag(Vector2 from, Vector2 to, float seconds)
 		{
+			var ui = UiDragTarget(from);
+			var pointer = new PointerEventData(EventSystem.current) { position = from };
 			Input.SetFinger(0, from);
 			Step();
 			int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
 			for (int i = 1; i <= frames; i++)
 			{
-				Input.SetFinger(0, Vector2.Lerp(from, to, (float)i / frames));
+				pointer.position = Vector2.Lerp(from, to, (float)i / frames);
+				Input.SetFinger(0, pointer.position);
+				if (ui != null && ui.activeInHierarchy && i == 1) foreach (var h in ui.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(pointer);
+				if (ui != null && ui.activeInHierarchy) foreach (var h in ui.GetComponents<IDragHandler>()) h.OnDrag(pointer);
 				Step();
 			}
 			Input.ReleaseFinger(0);
+			if (ui != null && ui.activeInHierarchy) foreach (var h in ui.GetComponents<IEndDragHandler>()) h.OnEndDrag(pointer);
 			Step();
+		}
+
+		/// <summary>The first UI element under the point, or its first parent, that takes drags; null when none does.</summary>
+		static GameObject UiDragTarget(Vector2 at)
+		{
+			var hits = new List<RaycastResult>();
+			foreach (var raycaster in UnityEngine.Object.FindObjectsOfType<GraphicRaycaster>())
+				if (hits.Count == 0) raycaster.Raycast(new PointerEventData(EventSystem.current) { position = at }, hits);
+			for (var t = hits.Count > 0 ? hits[0].gameObject.transform : null; t != null; t = t.parent)
+				if (t.GetComponent<IDragHandler>() != null) return t.gameObject;
+			return null;
 		}
 
 		/// <summary>Two fingers about a centre, spread by scale and turned by degrees over half a second.</summary>
@@ -141,6 +158,14 @@ namespace Host
 			}
 			Input.ReleaseFinger(0);
 			Input.ReleaseFinger(1);
+			Step();
+		}
+
+		/// <summary>The mouse wheel turns by amount (the engine's "Mouse ScrollWheel" axis) for one frame.</summary>
+		void Scroll(float amount)
+		{
+			Input.mousePresent = true;
+			Input.SetAxis("Mouse ScrollWheel", amount);
 			Step();
 		}
 

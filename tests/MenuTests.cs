@@ -78,7 +78,9 @@ public class MenuTests : GameTest
 	{
 		var ground = Box(Constants.LAYERID_TERRAIN, new Vector3(0f, -0.5f, 0f), new Vector3(50f, 1f, 50f));
 		Box(Constants.LAYERID_DEFAULT, new Vector3(0f, 5f, -5f), Vector3.one * 2f);
-		Camera.main.transform.position += Away;
+		// The camera looks down at 45 degrees onto the box's centre (its rig sets it elsewhere).
+		Camera.main.transform.position = Away + new Vector3(0f, 20f, -20f);
+		Camera.main.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
 		var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
 		Assert.True(LandUtil.GetGroundPosFromTouch(centre, out Vector3 pos));
 		Assert.True(Vector3.Distance(pos, Away) < 0.01f, pos.ToString());

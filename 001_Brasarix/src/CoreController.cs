@@ -267,8 +267,9 @@ public class CoreController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The world has loaded: what was added to the sim list catches up on the time the game was
-	/// away, and the world is saved. Only the first call after the world is placed counts.
+	/// The world has loaded: the camera settles on the ground, what was added to the sim list
+	/// catches up on the time the game was away, and the world is saved. Only the first call after
+	/// the world is placed counts.
 	/// </summary>
 	public void FinalizeLoad()
 	{
@@ -277,6 +278,10 @@ public class CoreController : MonoBehaviour
 			return;
 		}
 		loadFinalized = true;
+		if (FlatLandCam.Instance)
+		{
+			FlatLandCam.Instance.TerrainIsReady();
+		}
 		SimulateTimeAway();
 		QueueSaveLevel();
 		Debug.Log("#core#world loaded");

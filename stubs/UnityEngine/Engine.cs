@@ -1,5 +1,6 @@
 // Stand-in for the engine's player loop: the host steps it a frame at a time. It keeps the scene,
-// sends Awake, OnEnable, Start, Update, LateUpdate, OnDisable and OnDestroy in the engine's order,
+// sends Awake, OnEnable, Start, FixedUpdate (once a frame: the host's frame is the fixed step),
+// Update, LateUpdate, OnDisable and OnDestroy in the engine's order,
 // runs coroutines, destroys objects at the end of the frame, and sends OnApplicationQuit when the
 // player quits.
 using System;
@@ -140,9 +141,10 @@ namespace UnityEngine
 			{
 				var candidates = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 					.Where(m => m.Name == name && !m.IsGenericMethodDefinition).ToArray();
-				found = candidates.FirstOrDefault(m => m.GetParameters().Length == 1 && arg != null && m.GetParameters()[0].ParameterType.IsInstanceOfType(arg))
-					?? candidates.FirstOrDefault(m => m.GetParameters().Length == 0)
-					?? candidates.FirstOrDefault(m => m.GetParameters().Length == 1 && arg == null && !m.GetParameters()[0].ParameterType.IsValueType);
+				// As in the engine, of overloads the one declared first is called (without the value
+				// if it takes none); one that cannot take the value is passed over.
+				found = candidates.OrderBy(m => m.MetadataToken).FirstOrDefault(m => m.GetParameters().Length == 0
+					|| m.GetParameters().Length == 1 && (arg == null ? !m.GetParameters()[0].ParameterType.IsValueType : m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)));
 			}
 			messageCache[key] = found;
 			return found;
@@ -165,12 +167,13 @@ namespace UnityEngine
 		}
 
 		// ---- the frame ----
-		/// <summary>Runs one frame of dt seconds: Start, Update, coroutines, LateUpdate, then the destroys due.</summary>
+		/// <summary>Runs one frame of dt seconds: Start, FixedUpdate, Update, coroutines, LateUpdate, then the destroys due.</summary>
 		public static void Step(float dt)
 		{
 			Time.Advance(dt);
 			Input.BeginFrame();
 			RunStarts();
+			Broadcast("FixedUpdate");
 			Broadcast("Update");
 			foreach (var r in routines.ToArray())
 				if (r.frame < Time.frameCount && r.resumeAt <= Time.time && (r.waitFor == null || r.waitFor.done)) Resume(r);

@@ -1,7 +1,7 @@
 // Stand-in for the engine's runtime services: Time (stepped by the host's frame loop), Input
-// (touches, mouse, keys and the location service's enabled flag, fed by the host; no axes), Debug
-// (printed), Application (persistentDataPath from the setting UNITY_PERSISTENT_DATA_PATH, else a
-// folder beside the program), Screen and PlayerPrefs (a file).
+// (touches, mouse, keys, the mouse wheel's axis and the location service's enabled flag, fed by
+// the host), Debug (printed), Application (persistentDataPath from the setting
+// UNITY_PERSISTENT_DATA_PATH, else a folder beside the program), Screen and PlayerPrefs (a file).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,7 +76,7 @@ namespace UnityEngine
 		public void Start() { if (isEnabledByUser) status = LocationServiceStatus.Running; }
 	}
 
-	/// <summary>Input as the host feeds it: touches, the mouse and keys of the current frame.</summary>
+	/// <summary>Input as the host feeds it: touches, the mouse, its wheel and keys of the current frame.</summary>
 	public static class Input
 	{
 		static readonly List<Touch> touchList = new List<Touch>();
@@ -84,6 +84,7 @@ namespace UnityEngine
 		static readonly Dictionary<int, Vector2> nextFingers = new Dictionary<int, Vector2>();
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> nextDown = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
+		static readonly Dictionary<string, float> axes = new Dictionary<string, float>(), nextAxes = new Dictionary<string, float>();
 
 		public static LocationService location { get; } = new LocationService();
 		public static bool mousePresent { get; set; }
@@ -96,8 +97,8 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		// The host feeds no axes, so every axis is at rest.
-		public static float GetAxis(string axisName) { return 0f; }
+		// Only the axes the host moves (the mouse wheel) leave rest, each for one frame.
+		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
 
 		public static KeyCode KeyFromName(string name)
 		{
@@ -121,6 +122,8 @@ namespace UnityEngine
 		public static void ReleaseFinger(int id) { nextFingers.Remove(id); }
 		/// <summary>Presses (true) or releases (false) a key before the next frame.</summary>
 		public static void SetKey(KeyCode key, bool pressed) { if (pressed) nextDown.Add(key); else nextUp.Add(key); }
+		/// <summary>Moves an axis (the mouse wheel, "Mouse ScrollWheel") by value in the next frame.</summary>
+		public static void SetAxis(string axisName, float value) { nextAxes[axisName] = value; }
 
 		internal static void BeginFrame()
 		{
@@ -144,12 +147,17 @@ namespace UnityEngine
 			foreach (var k in nextDown) { down.Add(k); held.Add(k); }
 			foreach (var k in nextUp) held.Remove(k);
 			nextDown.Clear(); nextUp.Clear();
+			axes.Clear();
+			foreach (var a in nextAxes) axes[a.Key] = a.Value;
+			nextAxes.Clear();
 		}
 
 		internal static void Reset()
 		{
 			touchList.Clear(); fingers.Clear(); nextFingers.Clear(); held.Clear(); down.Clear(); nextDown.Clear(); nextUp.Clear();
+			axes.Clear(); nextAxes.Clear();
 			mousePosition = Vector3.zero;
+			mousePresent = false;
 		}
 	}
 

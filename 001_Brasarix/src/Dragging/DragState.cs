@@ -640,8 +640,8 @@ namespace Dragging
             var local = GetCollisionBounds();
             // Without a capsule, the radius is the larger horizontal extent of the bounds.
             var completeRadius = Mathf.Max(local.extents.x, local.extents.z);
-            capMin = local.center + local.min.y*Vector3.up;
-            capMax = local.center + local.max.y*Vector3.up;
+            capMin = local.center - local.extents.y*Vector3.up;
+            capMax = local.center + local.extents.y*Vector3.up;
             return completeRadius;
         }
 
