@@ -110,7 +110,7 @@ namespace Host
 			Step();
 		}
 
-		/// <summary>A finger slides from one point to another; the event system's part: a drag that starts on a UI element taking drags (an item of the hub) is sent to it too.</summary>
+		/// <summary>A finger slides from one point to another. The event system's part: a drag that starts on a UI element taking drags (an item of the hub) is sent to it too.</summary>
 		void Drag(Vector2 from, Vector2 to, float seconds)
 		{
 			var ui = UiDragTarget(from);

@@ -203,7 +203,7 @@ public class TouchTests : GameTest
 	}
 
 	[Fact]
-	public void ShakingTheCameraJitsItsTurnThenSettlesAndEnds()
+	public void ShakingTheCameraJigglesItThenSettlesAndEnds()
 	{
 		Host.Wait(3f);
 		var rotation = Cam.transform.rotation;

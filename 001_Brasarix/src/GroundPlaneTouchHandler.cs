@@ -4,9 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// On the ground. Inventory items dragged from the hub over open ground are carried by the drag
-/// manager, and one dropped at a valid spot is paid for and created in the world there. Touches on
-/// the ground weigh less than touches on the objects standing on it (TouchHandler).
-/// UIManager messages the root of the object under the finger, so this belongs on a root object.
+/// manager, and one dropped at a valid spot is paid for and created in the world there.
+/// UIManager and TouchHandler message the root of the object under the finger, so this sits on the
+/// terrain's root, above its chunks.
 /// </summary>
 public class GroundPlaneTouchHandler : MonoBehaviour, IInputHandler
 {
