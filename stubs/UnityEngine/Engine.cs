@@ -1,8 +1,8 @@
 // Stand-in for the engine's player loop: the host steps it a frame at a time. It keeps the scene,
-// loads the scenes asked for at the start of a frame, sends Awake, OnEnable, Start, the trigger
-// messages, Update, LateUpdate, OnGUI, OnDisable and OnDestroy in the engine's order, runs
-// coroutines, destroys objects at the end of the frame, and sends OnApplicationQuit when the player
-// quits.
+// loads the scenes asked for at the start of a frame, sends Awake, OnEnable, Start, FixedUpdate
+// (once a frame: the host's frame is the fixed step), the trigger messages, Update, LateUpdate,
+// OnGUI, OnDisable and OnDestroy in the engine's order, runs coroutines, destroys objects at the end
+// of the frame, and sends OnApplicationQuit when the player quits.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -144,9 +144,10 @@ namespace UnityEngine
 			{
 				var candidates = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 					.Where(m => m.Name == name && !m.IsGenericMethodDefinition).ToArray();
-				found = candidates.FirstOrDefault(m => m.GetParameters().Length == 1 && arg != null && m.GetParameters()[0].ParameterType.IsInstanceOfType(arg))
-					?? candidates.FirstOrDefault(m => m.GetParameters().Length == 0)
-					?? candidates.FirstOrDefault(m => m.GetParameters().Length == 1 && arg == null && !m.GetParameters()[0].ParameterType.IsValueType);
+				// As in the engine, of overloads the one declared first is called (without the value
+				// if it takes none); one that cannot take the value is passed over.
+				found = candidates.OrderBy(m => m.MetadataToken).FirstOrDefault(m => m.GetParameters().Length == 0
+					|| m.GetParameters().Length == 1 && (arg == null ? !m.GetParameters()[0].ParameterType.IsValueType : m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)));
 			}
 			messageCache[key] = found;
 			return found;
@@ -169,7 +170,7 @@ namespace UnityEngine
 		}
 
 		// ---- the frame ----
-		/// <summary>Runs one frame of dt seconds: the scenes asked for, Start, the trigger messages, Update, coroutines, LateUpdate, OnGUI, then the destroys due.</summary>
+		/// <summary>Runs one frame of dt seconds: the scenes asked for, Start, FixedUpdate, the trigger messages, Update, coroutines, LateUpdate, OnGUI, then the destroys due.</summary>
 		public static void Step(float dt)
 		{
 			Time.Advance(dt);
@@ -177,6 +178,7 @@ namespace UnityEngine
 			Graphics.BeginFrame();
 			SceneManagement.SceneManager.LoadPending();
 			RunStarts();
+			Broadcast("FixedUpdate");
 			Physics.SendTriggerMessages();
 			Broadcast("Update");
 			foreach (var r in routines.ToArray())
