@@ -8,9 +8,9 @@ using UnityEngine;
 /// <summary>
 /// The world's save, on the Persistence prefab. A save is a list of stash entries, one document per
 /// path: the player's record (CheevoNorrozo), the shrines and the fermions as their storage objects,
-/// the player's progress and the user's settings. SaveWorld writes them all through the world
-/// storage (files in the save folder); LoadWorld reads them back, and a missing or broken save makes
-/// a new world.
+/// the entanglement field's circles, the player's progress and the user's settings. SaveWorld
+/// writes them all through the world storage (files in the save folder); LoadWorld reads them back,
+/// and a missing or broken save makes a new world.
 /// </summary>
 public class BrasarixWorldPersistence : MonoBehaviour
 {
@@ -33,8 +33,9 @@ public class BrasarixWorldPersistence : MonoBehaviour
 	public const string ShrinesPath = "shrines";
 	public const string FermionsPath = "fermions";
 	public const string ProgressPath = "progress";
+	public const string EntanglementPath = "entanglement";
 	public const string UserInfoPath = "userinfo";
-	static readonly string[] WorldPaths = { CheevosPath, ShrinesPath, FermionsPath, ProgressPath };
+	static readonly string[] WorldPaths = { CheevosPath, ShrinesPath, FermionsPath, EntanglementPath, ProgressPath };
 
 	[Tooltip("Folder of the save, inside the save folder")]
 	public string saveFolder = "world";
@@ -49,6 +50,7 @@ public class BrasarixWorldPersistence : MonoBehaviour
 	public InternalCheevos CheevoNorrozo { get; private set; }
 	public List<PocoShrine.StorageObject> ShrineNorrozos { get; private set; }
 	public List<PocoFermion.StorageObject> FermionNorrozos { get; private set; }
+	public EntanglementField.StorageObject EntanglementNorrozo { get; private set; }
 	public ProgressNorrozo Progress { get; private set; }
 	public UserInfoStorageObject UserInfo { get; private set; }
 	public bool WorldWasLoaded { get; private set; }
@@ -131,14 +133,16 @@ public class BrasarixWorldPersistence : MonoBehaviour
 			var cheevos = JsonMapper.ToObject<InternalCheevos>(documents[CheevosPath]);
 			var shrines = JsonMapper.ToObject<PocoManager.PocoShrineStorageListWrapper>(documents[ShrinesPath]).shrineList;
 			var fermions = JsonMapper.ToObject<PocoManager.FermionStorageListWrapper>(documents[FermionsPath]).fermionList;
+			var entanglement = JsonMapper.ToObject<EntanglementField.StorageObject>(documents[EntanglementPath]);
 			var progress = JsonMapper.ToObject<ProgressNorrozo>(documents[ProgressPath]);
-			if (cheevos == null || progress == null)
+			if (cheevos == null || progress == null || entanglement == null)
 			{
 				throw new JsonException("an empty document");
 			}
 			CheevoNorrozo = cheevos;
 			ShrineNorrozos = shrines ?? new List<PocoShrine.StorageObject>();
 			FermionNorrozos = fermions ?? new List<PocoFermion.StorageObject>();
+			EntanglementNorrozo = entanglement;
 			Progress = progress;
 			WorldWasLoaded = true;
 			UserInfo = ReadUserInfo(documents);
@@ -179,14 +183,16 @@ public class BrasarixWorldPersistence : MonoBehaviour
 		CheevoNorrozo = new InternalCheevos();
 		ShrineNorrozos = new List<PocoShrine.StorageObject>();
 		FermionNorrozos = new List<PocoFermion.StorageObject>();
+		EntanglementNorrozo = null;
 		Progress = new ProgressNorrozo();
 		UserInfo = null;
 		WorldWasLoaded = false;
 	}
 
 	/// <summary>
-	/// Writes the world as it is now: every shrine and fermion of the PocoManager, the player's record
-	/// and progress, and the user's settings when the services that hold them are there.
+	/// Writes the world as it is now: every shrine and fermion of the PocoManager, the entanglement
+	/// field, the player's record and progress, and the user's settings when the services that hold
+	/// them are there.
 	/// </summary>
 	public void SaveWorld(int playerLevel, int xpScore, long nowSeconds)
 	{
@@ -201,6 +207,7 @@ public class BrasarixWorldPersistence : MonoBehaviour
 			new StashEntry { path = CheevosPath, saveData = CheevoNorrozo.ToStorageString() },
 			new StashEntry { path = ShrinesPath, saveData = PocoManager.Instance().SerialiseShrinesAsJson() },
 			new StashEntry { path = FermionsPath, saveData = PocoManager.Instance().SerialiseFermionsAsJson() },
+			new StashEntry { path = EntanglementPath, saveData = JsonMapper.ToJson(EntanglementField.Instance().ToStorageObject()) },
 			new StashEntry { path = ProgressPath, saveData = JsonMapper.ToJson(new ProgressNorrozo { saveSeconds = nowSeconds, xpScore = xpScore }) }
 		};
 		if (LocationServicesBehaviour.Instance && AudioManager.Instance() && EngagementManager.Instance)

@@ -99,9 +99,13 @@ public class CoreController : MonoBehaviour
 		LoadWorld();
 	}
 
+	/// <summary>
+	/// The game clock runs, and the entanglement field's growing and shrinking circles with it.
+	/// </summary>
 	void Update()
 	{
 		gameTime.IncrementSeconds(Time.deltaTime);
+		EntanglementField.Instance().Update(Time.deltaTime);
 	}
 
 	/// <summary>
@@ -138,6 +142,7 @@ public class CoreController : MonoBehaviour
 
 	void LoadWorld()
 	{
+		AddToSimList(EntanglementField.Instance());
 		if (!string.IsNullOrEmpty(coreControllerData.PersistancePrefab))
 		{
 			persistence = coreControllerData.InstantiatePersistancePrefab().GetComponent<BrasarixWorldPersistence>();
@@ -198,7 +203,9 @@ public class CoreController : MonoBehaviour
 			FinalizeLoad();
 			return;
 		}
-		int seed = newWorldSeed >= 0 ? newWorldSeed : UnityEngine.Random.Range(0, int.MaxValue);
+		// The terrain samples its noise at the seed plus the voxel's place, held in a float: a seed
+		// beyond a float's 24 bits loses the place and flattens the world.
+		int seed = newWorldSeed >= 0 ? newWorldSeed : UnityEngine.Random.Range(0, 1 << 20);
 		if (persistence && persistence.CheevoNorrozo.worldSeed >= 0)
 		{
 			seed = persistence.CheevoNorrozo.worldSeed;
@@ -214,8 +221,9 @@ public class CoreController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The first chunks are built: a saved world's shrines and fermions are rebuilt from their
-	/// records (the hero objects missing from the save follow), a new world gets its hero objects.
+	/// The first chunks are built: a saved world's entanglement field, shrines and fermions are
+	/// rebuilt from their records (the hero objects missing from the save follow), a new world gets
+	/// its hero objects.
 	/// </summary>
 	public void StartingTerrainIsReady()
 	{
@@ -227,6 +235,7 @@ public class CoreController : MonoBehaviour
 		TerrainManager terrain = TerrainManager.Instance();
 		if (persistence && persistence.WorldWasLoaded)
 		{
+			EntanglementField.Instance().InitFromNorrozo(persistence.EntanglementNorrozo);
 			foreach (INorrozo shrine in persistence.ShrineNorrozos)
 			{
 				Poco.Factory.CreateFromNorrozo(shrine);

@@ -227,6 +227,7 @@ public class EntanglementField : ITimeSimable
 			// shrinking generator.
 			var temp = new ShrinkingGenerator( new SimpleGenerator( generator), overTime);
 			this.shrinkingGenerators.Add(temp);
+			this.updatingGenerators.Add(temp);
 			this.AddEntanglementGenerator(temp);
 		}
 		this.OnChange(new SimpleGenerator(generator));

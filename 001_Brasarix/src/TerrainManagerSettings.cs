@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // The TerrainManager's inspector settings, handed to its properties on Awake, the chunks kept in
-// step with the camera, and the hero tile placement along a radius.
-public partial class TerrainManager
+// step with the camera and with the entanglement field, and the hero tile placement along a radius.
+public partial class TerrainManager : IEntanglementChangeListener
 {
 	[Header("World")]
 	[Tooltip("Chunks along each side of the world")]
@@ -54,6 +54,27 @@ public partial class TerrainManager
 		{
 			scatterManager.ScatterDefinitionData = scatterData;
 		}
+		EntanglementField.Instance().AddListener(this);
+	}
+
+	/// <summary>
+	/// A circle of the field changed: the chunks it reaches, with the brush's width of soggy ground
+	/// about it, repaint their sludge and check their scatter.
+	/// </summary>
+	public void OnChange(IEntanglementGenerator generator)
+	{
+		if (terrainChunks == null)
+		{
+			return;
+		}
+		float reach = generator.Radius + EntanglementFieldTesterBehaviour.sBrushWidth;
+		Vector3 centre = generator.Position;
+		List<GameObject> chunks = GetTerrainChunks(new Rect(centre.x - reach, centre.z - reach, 2f * reach, 2f * reach));
+		foreach (GameObject chunk in chunks)
+		{
+			VertexColourUtil.RefreshSludgeColour(EntanglementField.Instance(), chunk);
+		}
+		EntanglementChanged(chunks);
 	}
 
 	/// <summary>

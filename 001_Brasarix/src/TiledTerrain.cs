@@ -127,6 +127,7 @@ public class TiledTerrain : MonoBehaviour
 		var colours = new List<Color32>();
 		var uvs = new List<Vector2>();
 		var triangles = new List<int>();
+		var shared = new Dictionary<Vertex, int>();
 
 		int height = map.GetLength(1);
 		for (int x = x0; x < x1; x++)
@@ -148,7 +149,7 @@ public class TiledTerrain : MonoBehaviour
 					float bottom = y * VOXEL_HEIGHT_SCALE;
 					float top = bottom + VOXEL_HEIGHT_SCALE;
 
-					var quad = new Quad { vertices = vertices, normals = normals, colours = colours, uvs = uvs, triangles = triangles, tile = tile, painter = this };
+					var quad = new Quad { vertices = vertices, normals = normals, colours = colours, uvs = uvs, triangles = triangles, shared = shared, tile = tile, painter = this };
 					if (!Solid(map, x, y + 1, z))
 					{
 						quad.Add(new Vector3(left, top, south), new Vector3(left, top, north), new Vector3(right, top, north), new Vector3(right, top, south), Vector3.up);
@@ -243,20 +244,36 @@ public class TiledTerrain : MonoBehaviour
 			bool bottom = Mathf.Abs(v.z - minZ) < EDGE_EPSILON;
 			bool top = Mathf.Abs(v.z - maxZ) < EDGE_EPSILON;
 
-			if (left) edges.Left.Add(new TerrainEdgeVerts.VertData(v, normals[i], i));
-			if (right) edges.Right.Add(new TerrainEdgeVerts.VertData(v, normals[i], i));
-			if (bottom) edges.Bottom.Add(new TerrainEdgeVerts.VertData(v, normals[i], i));
-			if (top) edges.Top.Add(new TerrainEdgeVerts.VertData(v, normals[i], i));
+			// one entry a vertex, listed on each edge it lies on, so a normal averaged along one edge
+			// is the one the corner starts from
+			var data = new TerrainEdgeVerts.VertData(v, normals[i], i);
+			if (left) edges.Left.Add(data);
+			if (right) edges.Right.Add(data);
+			if (bottom) edges.Bottom.Add(data);
+			if (top) edges.Top.Add(data);
 
-			if (top && left) edges.TopLeftCorner.Add(new TerrainEdgeVerts.VertData(v, normals[i], i));
-			if (top && right) edges.TopRightCorner.Add(new TerrainEdgeVerts.VertData(v, normals[i], i));
-			if (bottom && left) edges.BottomLeftCorner.Add(new TerrainEdgeVerts.VertData(v, normals[i], i));
-			if (bottom && right) edges.BottomRightCorner.Add(new TerrainEdgeVerts.VertData(v, normals[i], i));
+			if (top && left) edges.TopLeftCorner.Add(data);
+			if (top && right) edges.TopRightCorner.Add(data);
+			if (bottom && left) edges.BottomLeftCorner.Add(data);
+			if (bottom && right) edges.BottomRightCorner.Add(data);
 		}
 	}
 
 	/// <summary>
-	/// Appends one face of a voxel: four corners wound so the face looks along normal.
+	/// What makes two corners one vertex: a place, the way the face looks and the tile set (the colour
+	/// and the uv follow from them).
+	/// </summary>
+	private struct Vertex
+	{
+		public Vector3 position;
+		public Vector3 normal;
+		public int tile;
+	}
+
+	/// <summary>
+	/// Appends one face of a voxel: four corners wound so the face looks along normal. Faces that
+	/// look the same way share their common corners, so a flat stretch has one vertex at each place
+	/// (and a seam with the next chunk one a side, for TerrainManager to average).
 	/// </summary>
 	private struct Quad
 	{
@@ -265,6 +282,7 @@ public class TiledTerrain : MonoBehaviour
 		public List<Color32> colours;
 		public List<Vector2> uvs;
 		public List<int> triangles;
+		public Dictionary<Vertex, int> shared;
 		public int tile;
 		public TiledTerrain painter;
 
@@ -277,9 +295,17 @@ public class TiledTerrain : MonoBehaviour
 				b = d;
 				d = swap;
 			}
-			int start = vertices.Count;
-			foreach (Vector3 corner in new[] { a, b, c, d })
+			var index = new int[4];
+			Vector3[] corners = { a, b, c, d };
+			for (int i = 0; i < 4; i++)
 			{
+				Vector3 corner = corners[i];
+				var key = new Vertex { position = corner, normal = normal, tile = tile };
+				if (shared.TryGetValue(key, out index[i]))
+				{
+					continue;
+				}
+				index[i] = shared[key] = vertices.Count;
 				vertices.Add(corner);
 				normals.Add(normal);
 				colours.Add(painter.VertexColour(corner, normal, tile));
@@ -288,12 +314,12 @@ public class TiledTerrain : MonoBehaviour
 				        ? new Vector2(corner.x / VOXEL_WORLD_SCALE, corner.z / VOXEL_WORLD_SCALE)
 				        : new Vector2((corner.x + corner.z) / VOXEL_WORLD_SCALE, corner.y / VOXEL_HEIGHT_SCALE));
 			}
-			triangles.Add(start);
-			triangles.Add(start + 1);
-			triangles.Add(start + 2);
-			triangles.Add(start);
-			triangles.Add(start + 2);
-			triangles.Add(start + 3);
+			triangles.Add(index[0]);
+			triangles.Add(index[1]);
+			triangles.Add(index[2]);
+			triangles.Add(index[0]);
+			triangles.Add(index[2]);
+			triangles.Add(index[3]);
 		}
 	}
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 [Serializable]
 public class MegaScatterLayer
 {
-	/// <summary>AllowedAnywhere: plain scatter. OnlyAllowedInSludge: grows in as the sludge comes. NotAllowedInSludge: fades as the sludge comes.</summary>
+	/// <summary>AllowedAnywhere: plain scatter. OnlyAllowedInSludge: placed only on the sludge (outside the entanglement field). NotAllowedInSludge: placed only off it.</summary>
 	public enum sludgeTolerance { AllowedAnywhere, OnlyAllowedInSludge, NotAllowedInSludge }
 
 	public GameObject obj;

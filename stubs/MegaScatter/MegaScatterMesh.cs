@@ -1,9 +1,11 @@
 // Stand-in for MegaScatter's MegaScatterMesh (MegaFiers' scatter tool, as customised for the game):
 // ReScatter drops each layer's instances at random points of a square of area (x by z) about this
 // object, straight down onto the nearest surface below (the triangles of a MeshCollider's mesh, the
-// box of another collider) when raycast is set, leaves out points over an ignored object, and
-// builds one combined mesh object per layer (a child of this object) whose instance positions,
-// object and sludge tolerance it lists in scatterMeshObj. The points come from seed and the
+// box of another collider) when raycast is set, leaves out points over an ignored object and, by
+// the layer's sludge tolerance, sludge-only points off the sludge (the ground outside the
+// entanglement field) and the points of layers not allowed in it on the sludge, and builds one
+// combined mesh object per layer (a child of this object) whose instance positions, object and
+// sludge tolerance it lists in scatterMeshObj. The points come from seed and the
 // object's position, so a scatter at the same place comes out the same. It is compiled into the
 // game assembly (game/Game.csproj), not into Stubs, because scatterMeshObj holds the game's
 // ScatterObjectData.
@@ -50,7 +52,7 @@ public class MegaScatterMesh : MonoBehaviour
 
 				Vector3 point = new Vector3(x, origin.y, z);
 				if (raycast && !ground.Drop(x, z, out point)) continue;
-				if (OverIgnoredObject(point)) continue;
+				if (OverIgnoredObject(point) || !SuitsSludge(layer.tolerance, point)) continue;
 
 				positions.Add(point);
 				if (mesh != null)
@@ -69,6 +71,13 @@ public class MegaScatterMesh : MonoBehaviour
 
 			scatterMeshObj.Add(new ScatterObjectData { scatterMeshObj = go, objectPositions = positions, tolerance = layer.tolerance });
 		}
+	}
+
+	static bool SuitsSludge(MegaScatterLayer.sludgeTolerance tolerance, Vector3 point)
+	{
+		if (tolerance == MegaScatterLayer.sludgeTolerance.AllowedAnywhere) return true;
+		bool inSludge = !EntanglementField.Instance().IsEntangled(point);
+		return inSludge == (tolerance == MegaScatterLayer.sludgeTolerance.OnlyAllowedInSludge);
 	}
 
 	bool OverIgnoredObject(Vector3 point)

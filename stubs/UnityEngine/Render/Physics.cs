@@ -2,8 +2,9 @@
 // Rigidbody, RaycastHit, Collision, LayerMask and Physics. Nothing is simulated (a Rigidbody takes
 // forces and does nothing with them); the queries are real but coarse: rays and sphere/capsule
 // sweeps are tested against the world-space bounding box of every enabled collider (triggers
-// included) of the active scene (sweeps against the box grown by the radius), nearest hit first,
-// with the layer mask tested against 1 << gameObject.layer.
+// included) of the active scene (sweeps against the box grown by the radius), except that a mesh
+// collider is met where the ray (for a sweep, its centre's ray) first crosses the front of one of
+// its mesh's triangles; nearest hit first, with the layer mask tested against 1 << gameObject.layer.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -63,6 +64,30 @@ namespace UnityEngine
 		Mesh m_SharedMesh;
 		public Mesh sharedMesh { get { return m_SharedMesh; } set { m_SharedMesh = value; } }
 		internal override Bounds WorldBounds() { return m_SharedMesh == null ? base.WorldBounds() : RenderMath.TransformBounds(m_SharedMesh.bounds, transform.localToWorldMatrix); }
+
+		// The distance along dir (of unit length) to the nearest triangle whose front the ray meets
+		// (Moller-Trumbore); the engine's front faces wind clockwise, so Cross(b - a, c - a) faces out.
+		internal bool Meet(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+		{
+			distance = float.PositiveInfinity; normal = Vector3.zero;
+			Matrix4x4 toWorld = transform.localToWorldMatrix;
+			Vector3[] v = m_SharedMesh.vertices;
+			int[] t = m_SharedMesh.triangles;
+			for (int i = 0; i + 2 < t.Length; i += 3)
+			{
+				Vector3 a = toWorld.MultiplyPoint3x4(v[t[i]]), e1 = toWorld.MultiplyPoint3x4(v[t[i + 1]]) - a, e2 = toWorld.MultiplyPoint3x4(v[t[i + 2]]) - a;
+				Vector3 face = Vector3.Cross(e1, e2);
+				if (Vector3.Dot(face, dir) >= 0f) continue;
+				Vector3 p = Vector3.Cross(dir, e2);
+				float det = Vector3.Dot(e1, p);
+				if (Mathf.Abs(det) < 1e-9f) continue;
+				Vector3 s = origin - a, q = Vector3.Cross(s, e1);
+				float u = Vector3.Dot(s, p) / det, w = Vector3.Dot(dir, q) / det, d = Vector3.Dot(e2, q) / det;
+				if (u < 0f || w < 0f || u + w > 1f || d < 0f || d >= distance) continue;
+				distance = d; normal = face.normalized;
+			}
+			return !float.IsPositiveInfinity(distance);
+		}
 	}
 
 	public class Rigidbody : Component
@@ -108,6 +133,13 @@ namespace UnityEngine
 		internal static RaycastHit? Test(Collider c, Vector3 origin, Vector3 direction, float radius, Vector3 halfSegment, float maxDistance, bool sweep)
 		{
 			var dir = direction.sqrMagnitude > 0f ? direction.normalized : Vector3.forward;
+			if (c is MeshCollider mesh && mesh.sharedMesh != null)
+			{
+				if (!mesh.Meet(origin, dir, out float along, out Vector3 face) || along > maxDistance) return null;
+				var meshHit = new RaycastHit { m_Collider = c };
+				meshHit.distance = along; meshHit.point = origin + dir * along; meshHit.normal = face;
+				return meshHit;
+			}
 			var box = c.bounds;
 			var grown = box;
 			if (sweep) grown.extents = box.extents + Vector3.one * radius + new Vector3(Mathf.Abs(halfSegment.x), Mathf.Abs(halfSegment.y), Mathf.Abs(halfSegment.z));
