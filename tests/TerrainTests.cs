@@ -105,6 +105,14 @@ public class TerrainTests : GameTest
 		Host.Wait(5f);
 		Assert.False(weeds.scatterMeshObj.activeSelf);
 		Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.name == "PurpleSmoke(Clone)" && p.isPlaying && weeds.objectPositions.Contains(p.transform.position));
+
+		// Seen again, the burnt chunk scatters anew, its weeds only on what sludge is left.
+		Camera.main.transform.position = new Vector3(0f, 20f, -100f);
+		Host.Step();
+		Camera.main.transform.position = new Vector3(0f, 20f, -20f);
+		Host.Wait(3f);
+		Assert.DoesNotContain(weeds, chunk.scatterObjectList);
+		Assert.All(chunk.scatterObjectList.Where(s => s.tolerance == MegaScatterLayer.sludgeTolerance.OnlyAllowedInSludge).SelectMany(s => s.objectPositions), p => Assert.False(Field.IsEntangled(p)));
 	}
 
 	[Fact]
