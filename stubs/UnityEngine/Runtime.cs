@@ -41,9 +41,9 @@ namespace UnityEngine
 	{
 		None = 0, Return = 13, Space = 32,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3,
-		A = 97, B, C, H, I, L, N, O, P, R, T, W, X, Y, Z,
+		A = 97, B, C, H = 104, I, L = 108, N = 110, O, P, R = 114, T = 116, W = 119, X, Y, Z,
 		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End,
-		F1 = 282, F2, F3, F5,
+		F1 = 282, F2, F3, F5 = 286,
 		Mouse0 = 323, Mouse1}
 
 	// The default (0) is stopped.
