@@ -114,7 +114,7 @@ namespace Host
 					case "wait": Wait(num(1)); break;
 					case "tap": Press(new Vector2(num(1), num(2)), 0f); break;
 					case "hold": Press(new Vector2(num(1), num(2)), num(3)); break;
-					case "drag": Drag(new Vector2(num(1), num(2)), new Vector2(num(3), num(4)), num(5)); break;
+					case "drag": Drag(new Vector2(num(1), num(2)), new Vector2(num(3), num(4)), num(5), parts.Length > 6 ? num(6) : 0f); break;
 					case "pinch": TwoFingers(new Vector2(num(1), num(2)), num(3), 0f); break;
 					case "rotate": TwoFingers(new Vector2(num(1), num(2)), 1f, num(3)); break;
 					case "scroll": Scroll(num(1)); break;
@@ -142,12 +142,14 @@ namespace Host
 		}
 
 		/// <summary>A finger slides from one point to another. The event system's part: a drag that starts on a UI element taking drags (an item of the hub) is sent to it too.</summary>
-		void Drag(Vector2 from, Vector2 to, float seconds)
+		/// <summary>A finger goes down, stays there for hold seconds (picking up what is under it), slides over and lifts.</summary>
+		void Drag(Vector2 from, Vector2 to, float seconds, float hold)
 		{
 			var ui = UiDragTarget(from);
 			var pointer = new PointerEventData(EventSystem.current) { position = from };
 			Input.SetFinger(0, from);
 			Step();
+			Wait(hold);
 			int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
 			for (int i = 1; i <= frames; i++)
 			{

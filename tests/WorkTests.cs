@@ -1,0 +1,50 @@
+using System.Globalization;
+using System.Linq;
+using Dragging;
+using Fermion;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Fermions and shrines at work: taps, drops, shelters, XP and upgrades.</summary>
+public class WorkTests : GameTest
+{
+	static Camera Cam { get { return Camera.main; } }
+	static string At(Vector3 world)
+	{
+		Vector2 p = Cam.WorldToScreenPoint(world);
+		return p.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.#", CultureInfo.InvariantCulture);
+	}
+	static PocoFermion Quark { get { return PocoManager.Instance().GetPocoOfType<PocoFermion>()[0]; } }
+	static PocoShrine Shrine(string name) { return PocoManager.Instance().GetPocoOfType<PocoShrine>().Single(s => s.Data.name == name); }
+
+	/// <summary>Unlocks quark taps with the first tap and brings the quark on screen.</summary>
+	void LookAtQuark()
+	{
+		Host.Run("wait 3\ntap 900 300\n");
+		FlatLandCam.Instance.SetLookTarget(Quark, false, 1f);
+		Host.Wait(2f);
+		FlatLandCam.Instance.ClearLookTarget();
+	}
+
+	[Fact]
+	public void TappingTheQuarkOpensItsMenuAndRestSendsItHome()
+	{
+		LookAtQuark();
+		Host.Run("tap " + At(Quark.Position) + "\nshow\nclick PFB_ResizableButtonAnchored(Clone)\nwait 3\nshow\n");
+		Assert.Contains("txt_Title: Up Quark", Log.ToString());
+		Assert.IsType<RESTATSHELTERSTATE>(Quark.CurrentState);
+	}
+
+	[Fact]
+	public void AQuarkDroppedOnASunShrineWorksThereUntilCancelled()
+	{
+		LookAtQuark();
+		var pad = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/SunShrine"), LandUtil.GetGroundPos(Quark.Position + new Vector3(6f, 0f, -4f)), 0f);
+		Host.Wait(0.5f);
+		Host.Run("drag " + At(Quark.FermionBehaviour.transform.position) + " " + At(pad.Position) + " 0.4 0.2\nwait 0.5\n");
+		Assert.IsType<DOJOB>(Quark.CurrentState);
+		Host.Run("tap " + At(Quark.FermionBehaviour.transform.position) + "\nshow\nclick PFB_ResizableButtonAnchored(Clone)\nwait 1\n");
+		Assert.Contains("txt_ButtonText: Cancel", Log.ToString());
+		Assert.False(Quark.InDoJobState());
+	}
+}
