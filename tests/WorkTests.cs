@@ -47,4 +47,29 @@ public class WorkTests : GameTest
 		Assert.Contains("txt_ButtonText: Cancel", Log.ToString());
 		Assert.False(Quark.InDoJobState());
 	}
+
+	/// <summary>Ends the game and starts it again as if the player had been away that many seconds.</summary>
+	void ComeBackAfter(long seconds)
+	{
+		Host.Quit();
+		string path = System.IO.Path.Combine(Application.persistentDataPath, "world", "progress.txt");
+		var progress = LitJson.JsonMapper.ToObject(System.IO.File.ReadAllText(path));
+		progress["saveSeconds"] = (long)progress["saveSeconds"] - seconds;
+		System.IO.File.WriteAllText(path, progress.ToJson());
+		Restart();
+	}
+
+	[Fact]
+	public void AnAwakeQuarksShelterEarnsStardustAndXpWhileThePlayerIsAway()
+	{
+		Host.Wait(3f);
+		var core = CoreController.Instance();
+		int stardust = core.stardustScore;
+		ComeBackAfter(2 * 3600);
+		Host.Wait(3f);
+		core = CoreController.Instance();
+		System.Console.WriteLine(Log.ToString());
+		Assert.Equal(stardust + 120, core.stardustScore);
+		Assert.Equal(20, core.xpScore);
+	}
 }
