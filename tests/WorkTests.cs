@@ -72,4 +72,22 @@ public class WorkTests : GameTest
 		Assert.Equal(stardust + 120, core.stardustScore);
 		Assert.Equal(20, core.xpScore);
 	}
+
+	[Fact]
+	public void XpRaisesTheLevelAtEachThresholdCreditsItsRewardsAndOpensTheLevelUpMenu()
+	{
+		Host.Wait(3f);
+		var core = CoreController.Instance();
+		int stardust = core.stardustScore, beebons = Resources.Load<ItemBaseInfo>("Items/Beebons").GetUserAmount();
+		LevelUpManager.Instance().AddXpToPlayerUpdateLevel(370);
+		Host.Run("wait 0.5\nshow\n");
+		Assert.Equal(3, core.playerLevel);
+		Assert.Equal(20, core.xpScore);
+		Assert.Equal(stardust + 200, core.stardustScore);
+		Assert.Equal(beebons + 10, Resources.Load<ItemBaseInfo>("Items/Beebons").GetUserAmount());
+		Assert.Contains("txt_NewLevelNumber: 3", Log.ToString());
+		Assert.Contains("+ 10 Beebons", Log.ToString());
+		var events = System.IO.File.ReadAllLines(System.IO.Path.Combine(Application.persistentDataPath, "ddna-events.log"));
+		Assert.Contains("{\"name\":\"levelUp\",\"params\":{\"userLevel\":3,\"userXP\":20,\"levelUpName\":\"3\"}}", events);
+	}
 }
