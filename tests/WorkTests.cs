@@ -90,4 +90,21 @@ public class WorkTests : GameTest
 		var events = System.IO.File.ReadAllLines(System.IO.Path.Combine(Application.persistentDataPath, "ddna-events.log"));
 		Assert.Contains("{\"name\":\"levelUp\",\"params\":{\"userLevel\":3,\"userXP\":20,\"levelUpName\":\"3\"}}", events);
 	}
+
+	[Fact]
+	public void AnUpgradedTreeBuildsForItsTimeEvenAwayThenLevelsUp()
+	{
+		Host.Wait(3f);
+		var stardust = CoreController.Instance().GetStardustItemInfo();
+		stardust.AddToUser(100);
+		var tree = PocoManager.Instance().GetEntanglementShrine();
+		Host.Run("tap " + At(tree.Position + Vector3.up * 3f) + "\nclick btn_LevelUp\nclick btn_Resizable_76H\nwait 1\n");
+		Assert.Equal(0, stardust.GetUserAmount());
+		Assert.True(tree.isUpgrading());
+		ComeBackAfter(120);
+		Host.Wait(3f);
+		tree = PocoManager.Instance().GetEntanglementShrine();
+		Assert.False(tree.isUpgrading());
+		Assert.Equal(2, tree.LevelUpProperty.Level);
+	}
 }
