@@ -17,9 +17,17 @@ public class WorkTests : GameTest
 	static PocoFermion Quark { get { return PocoManager.Instance().GetPocoOfType<PocoFermion>()[0]; } }
 	static PocoShrine Shrine(string name) { return PocoManager.Instance().GetPocoOfType<PocoShrine>().Single(s => s.Data.name == name); }
 
+	/// <summary>Sets the day cycle's clock (it runs on the machine's), as soon as there is one.</summary>
+	void AtHour(float hour)
+	{
+		while (!DayNightController.Instance()) Host.Step();
+		DayNightController.Instance().currentCycleTime = hour * 3600f;
+	}
+
 	/// <summary>Unlocks quark taps with the first tap and brings the quark on screen.</summary>
 	void LookAtQuark()
 	{
+		AtHour(12f);
 		Host.Run("wait 3\ntap 900 300\n");
 		FlatLandCam.Instance.SetLookTarget(Quark, false, 1f);
 		Host.Wait(2f);
@@ -62,6 +70,7 @@ public class WorkTests : GameTest
 	[Fact]
 	public void AnAwakeQuarksShelterEarnsStardustAndXpWhileThePlayerIsAway()
 	{
+		AtHour(12f);
 		Host.Wait(3f);
 		var core = CoreController.Instance();
 		int stardust = core.stardustScore;
@@ -106,5 +115,35 @@ public class WorkTests : GameTest
 		tree = PocoManager.Instance().GetEntanglementShrine();
 		Assert.False(tree.isUpgrading());
 		Assert.Equal(2, tree.LevelUpProperty.Level);
+	}
+
+	[Fact]
+	public void AnIdleQuarkSleepsAtNightAndWakesByDay()
+	{
+		AtHour(23f);
+		Host.Wait(3f);
+		Assert.IsType<ASLEEP>(Quark.CurrentState);
+		Assert.Equal("<color=silver>Sleeping</color>", Quark.CurrentState.UIString);
+		Assert.True(Quark.FermionBehaviour.sleepParticle.gameObject.activeSelf);
+		AtHour(12f);
+		Host.Step();
+		Assert.IsNotType<ASLEEP>(Quark.CurrentState);
+		Assert.False(Quark.FermionBehaviour.sleepParticle.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void OnlyAGemOfItsWeatherMayBeDroppedOnAnAwakeQuark()
+	{
+		AtHour(12f);
+		Host.Wait(3f);
+		var body = Quark.FermionBehaviour.gameObject;
+		body.SendMessage("InventoryObjectDraggingOnYou", new UIManager.InventoryItemOnYou { item = Resources.Load<ItemBaseInfo>("Items/SunGem") });
+		Assert.True(DragManager.Instance.ValidSpecialDropLocation);
+		body.SendMessage("InventoryObjectDraggingOnYou", new UIManager.InventoryItemOnYou { item = Resources.Load<ItemBaseInfo>("Items/RainGem") });
+		Assert.False(DragManager.Instance.ValidSpecialDropLocation);
+		Quark.RecallToShelter();
+		Host.Wait(3f);
+		body.SendMessage("InventoryObjectDraggingOnYou", new UIManager.InventoryItemOnYou { item = Resources.Load<ItemBaseInfo>("Items/SunGem") });
+		Assert.False(DragManager.Instance.ValidSpecialDropLocation);
 	}
 }
