@@ -146,4 +146,24 @@ public class WorkTests : GameTest
 		body.SendMessage("InventoryObjectDraggingOnYou", new UIManager.InventoryItemOnYou { item = Resources.Load<ItemBaseInfo>("Items/SunGem") });
 		Assert.False(DragManager.Instance.ValidSpecialDropLocation);
 	}
+
+	[Fact]
+	public void AQuarkDroppedOutsideTheFieldSearchesTheWorldOnlyWithAHarvesterOfItsWeather()
+	{
+		LookAtQuark();
+		var field = EntanglementField.Instance();
+		var open = Quark.Position;
+		while (field.IsEntangled(open)) open += new Vector3(-1f, 0f, 0f);
+		open = LandUtil.GetGroundPos(open + new Vector3(-3f, 0f, 0f));
+		var from = Quark.Position;
+		Host.Run("drag " + At(Quark.FermionBehaviour.transform.position) + " " + At(open) + " 0.4 0.2\nwait 0.5\n");
+		Assert.IsNotType<SEARCHWORLD>(Quark.CurrentState);
+		Assert.True(MathUtil.DistanceXZ(Quark.Position, from) < 1f);
+		Assert.Equal("quark_deny", Quark.GameObject.GetComponent<AudioSource>().clip.name);
+
+		Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/SunShrine"), LandUtil.GetGroundPos(Quark.Position + new Vector3(6f, 0f, -4f)), 0f);
+		Host.Run("drag " + At(Quark.FermionBehaviour.transform.position) + " " + At(open) + " 0.4 0.2\nwait 0.5\n");
+		Assert.IsType<SEARCHWORLD>(Quark.CurrentState);
+		Assert.Equal("quark_confirm", Quark.GameObject.GetComponent<AudioSource>().clip.name);
+	}
 }
