@@ -166,4 +166,23 @@ public class WorkTests : GameTest
 		Assert.IsType<SEARCHWORLD>(Quark.CurrentState);
 		Assert.Equal("quark_confirm", Quark.GameObject.GetComponent<AudioSource>().clip.name);
 	}
+
+	[Fact]
+	public void TheTreesLevelCapsTheShrinePadsAPlayerMayDragOut()
+	{
+		Host.Wait(3f);
+		CoreController.Instance().GetStardustItemInfo().AddToUser(300);
+		var ui = UIManager.Instance();
+		ui.OpenMainHub();
+		ui.GetMainHubUiController().ShowCategory(ShopCategoryType.WeatherShrines, false);
+		var at = ui.GetMainHubUiController().gameObject.Search("btn_Item_SunShrine").transform.position;
+		string item = (int)at.x + " " + (int)at.y;
+		Host.Run("drag " + item + " 540 700 1\nwait 1\nshow\n");
+		Assert.DoesNotContain("You shall not cast!", Log.ToString());
+
+		Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/SunShrine"), LandUtil.GetGroundPos(new Vector3(-8f, 0f, -3f)), 0f);
+		Host.Run("drag " + item + " 540 700 1\nwait 1\nshow\n");
+		Assert.Contains("txt_Title_48: You shall not cast!", Log.ToString());
+		Assert.Contains("You need a Level 2 Knowledge Tree to have more than 1 shrine.", Log.ToString());
+	}
 }
