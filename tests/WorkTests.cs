@@ -121,8 +121,11 @@ public class WorkTests : GameTest
 	public void AnIdleQuarkSleepsAtNightAndWakesByDay()
 	{
 		AtHour(23f);
-		Host.Wait(3f);
+		Host.Wait(1f);
 		Assert.IsType<ASLEEP>(Quark.CurrentState);
+		Assert.False(Quark.FermionBehaviour.sleepParticle.gameObject.activeSelf);
+		// The Animator's "inactiveComplete" on the body reaches the state: asleep before the fallback.
+		Quark.FermionBehaviour.GetComponentInChildren<AnimEventCallback>().NewEvent("inactiveComplete");
 		Assert.Equal("<color=silver>Sleeping</color>", Quark.CurrentState.UIString);
 		Assert.True(Quark.FermionBehaviour.sleepParticle.gameObject.activeSelf);
 		AtHour(12f);
@@ -184,5 +187,19 @@ public class WorkTests : GameTest
 		Host.Run("drag " + item + " 540 700 1\nwait 1\nshow\n");
 		Assert.Contains("txt_Title_48: You shall not cast!", Log.ToString());
 		Assert.Contains("You need a Level 2 Knowledge Tree to have more than 1 shrine.", Log.ToString());
+	}
+
+	[Fact]
+	public void ALevelledUpTreeSmokesUntilItsAnimatorSaysItIsDone()
+	{
+		Host.Wait(3f);
+		var tree = PocoManager.Instance().GetEntanglementShrine();
+		var smoke = tree.GameObject.GetComponent<ShrineLevelUp>().earthSmoke;
+		Assert.True(tree.LevelUpProperty.StartLevelUp());
+		Host.Wait(61f);
+		Assert.Equal(2, tree.LevelUpProperty.Level);
+		Assert.True(smoke.isPlaying);
+		tree.GameObject.transform.Find("Model").GetComponent<ShrineAnimEventHandler>().eventHandler("ShrineDone");
+		Assert.False(smoke.isPlaying);
 	}
 }
