@@ -202,4 +202,16 @@ public class WorkTests : GameTest
 		tree.GameObject.transform.Find("Model").GetComponent<ShrineAnimEventHandler>().eventHandler("ShrineDone");
 		Assert.False(smoke.isPlaying);
 	}
+
+	[Fact]
+	public void TheDebugLabelOverAQuarkShowsItsTypeStateAndSkillsWhenTurnedOn()
+	{
+		Host.Wait(3f);
+		var label = Quark.FermionBehaviour.debugText;
+		Assert.True(string.IsNullOrEmpty(label.textMesh.text));
+		CoreController.Instance().fermionDebugTextVisible = true;
+		Host.Step();
+		Assert.StartsWith("<color=white>UP</color> : CurrState:", label.textMesh.text);
+		Assert.Contains("affinities:SUNNY", label.textMesh.text);
+	}
 }
