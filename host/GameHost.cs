@@ -53,7 +53,7 @@ namespace Host
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("LoginCanvas"));
 		}
 
-		/// <summary>The main scene: the camera rig (FlatLandCam's look-at point, zoom path and camera), the event system, the touch handler (pinch and rotate on), the day cycle, the drag manager, the location service, the engagement manager, the CoreController with its UI parameters and the fermions' debug labels, the inventory setup, the AnalyticsManager and the store (IAPManager).</summary>
+		/// <summary>The main scene: the camera rig (FlatLandCam's look-at point, zoom path and camera), the event system, the touch handler (pinch and rotate on), the day cycle, the drag manager, the location service, the engagement manager, the CoreController with its UI parameters, the fermions' debug labels, the inventory setup, the AnalyticsManager and the store (IAPManager).</summary>
 		void BuildMain()
 		{
 			mainLoaded = true;
@@ -69,7 +69,7 @@ namespace Host
 			var core = new GameObject("CoreController");
 			core.AddComponent<UiParameters>().stardustParam = new UiParameters.StardustParam();
 			core.AddComponent<CoreController>();
-			core.AddComponent<FermionDebugStringManager>();
+			new GameObject("FermionDebugStringManager").AddComponent<FermionDebugStringManager>();
 			new GameObject("InventorySetup").AddComponent<InventorySetup>().inventoryData = Resources.Load<InventoryDefinitionData>("InventoryData");
 			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
 			IAPManager.Instance().SetUp();
