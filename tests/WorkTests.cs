@@ -214,4 +214,23 @@ public class WorkTests : GameTest
 		Assert.StartsWith("<color=white>UP</color> : CurrState:", label.textMesh.text);
 		Assert.Contains("affinities:SUNNY", label.textMesh.text);
 	}
+
+	[Fact]
+	public void TheStatusPopupSitsAboveTheQuarkAndFollowsItsState()
+	{
+		AtHour(12f);
+		Host.Wait(3f);
+		var popup = new GameObject("Popup", typeof(RectTransform)).AddComponent<FermionInfoMenu>();
+		popup.transform.SetParent(Object.FindObjectOfType<MainCanvas>().transform);
+		var text = new GameObject("Status", typeof(RectTransform)).AddComponent<UnityEngine.UI.Text>();
+		UnityEngine.UI.Image Img() { return new GameObject("Image", typeof(RectTransform)).AddComponent<UnityEngine.UI.Image>(); }
+		popup.Init(Quark, text, Img(), Img(), Img());
+		Vector2 at = Cam.WorldToScreenPoint(Quark.Position);
+		Assert.Equal(at.y + 100f, popup.transform.position.y, 1);
+		Assert.Equal("<color=white>Wandering about</color>", text.text);
+		Quark.RecallToShelter();
+		Host.Wait(3f);
+		Assert.Equal(Quark.CurrentState.UIString, text.text);
+		Assert.NotEqual("<color=white>Wandering about</color>", text.text);
+	}
 }
