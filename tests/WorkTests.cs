@@ -34,6 +34,13 @@ public class WorkTests : GameTest
 		FlatLandCam.Instance.ClearLookTarget();
 	}
 
+	/// <summary>Counts the trigger messages that reach the object it sits on.</summary>
+	class TriggerProbe : MonoBehaviour
+	{
+		public int enters;
+		void OnTriggerEnter(Collider other) { enters++; }
+	}
+
 	[Fact]
 	public void TappingTheQuarkOpensItsMenuAndRestSendsItHome()
 	{
@@ -232,5 +239,31 @@ public class WorkTests : GameTest
 		Host.Wait(3f);
 		Assert.Equal(Quark.CurrentState.UIString, text.text);
 		Assert.NotEqual("<color=white>Wandering about</color>", text.text);
+	}
+
+	[Fact]
+	public void AQuarksTreasureHuntClueKnowsItsQuarkUntilDestroyed()
+	{
+		Host.Wait(3f);
+		var body = Quark.FermionBehaviour;
+		var clue = body.CreateClueObject(Quark.Position + Vector3.forward * 4f);
+		Assert.Same(Quark, clue.GetComponent<TreasureHuntClue>().myFermion);
+		body.DestroyClueObject();
+		Host.Step();
+		Assert.True(clue == null);
+		Assert.Null(body.clueObject);
+	}
+
+	[Fact]
+	public void ATriggerTouchingTheQuarksBodyReachesTheQuark()
+	{
+		Host.Wait(3f);
+		var probe = Quark.FermionBehaviour.gameObject.AddComponent<TriggerProbe>();
+		var thing = new GameObject("Thing");
+		thing.AddComponent<BoxCollider>().isTrigger = true;
+		thing.AddComponent<Rigidbody>();
+		thing.transform.position = Quark.FermionBehaviour.GetComponentInChildren<CollisionDelegator>().transform.position;
+		Host.Step();
+		Assert.True(probe.enters >= 1);
 	}
 }
