@@ -266,4 +266,21 @@ public class WorkTests : GameTest
 		Host.Step();
 		Assert.True(probe.enters >= 1);
 	}
+
+	[Fact]
+	public void AFlowerItemKnowsItsWeather()
+	{
+		Assert.Equal(WeatherManager.Condition.SUNNY, Resources.Load<FlowerDefinitionData>("Items/SunFlower").WeatherCondition);
+	}
+
+	[Fact]
+	public void APlazaJobRecordComesBackFromItsSavedForm()
+	{
+		Host.Wait(3f);
+		var saved = new PocoPlazaJobInfo.StorageObject { stardustReward = 30, experienceReward = 7, inputRecipeObject = "Stardust", inputRecipeCount = 4, jobTime = 90f };
+		var job = new PocoPlazaJobInfo(saved);
+		Assert.Same(CoreController.Instance().GetStardustItemInfo(), job.inputRecipe.item);
+		var again = job.ToStorageObject();
+		Assert.Equal(new object[] { 30, 7, "Stardust", 4, 90f }, new object[] { again.stardustReward, again.experienceReward, again.inputRecipeObject, again.inputRecipeCount, again.jobTime });
+	}
 }
