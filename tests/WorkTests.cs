@@ -283,4 +283,35 @@ public class WorkTests : GameTest
 		var again = job.ToStorageObject();
 		Assert.Equal(new object[] { 30, 7, "Stardust", 4, 90f }, new object[] { again.stardustReward, again.experienceReward, again.inputRecipeObject, again.inputRecipeCount, again.jobTime });
 	}
+
+	[Fact]
+	public void AQuarkTakesTheFirstFreeWaypointPathFromItsNearestWaypointToTheEnd()
+	{
+		Host.Wait(3f);
+		Waypoint Point(float x, Waypoint next)
+		{
+			var w = new GameObject("Waypoint").AddComponent<Waypoint>();
+			w.transform.position = new Vector3(x, 0f, 0f);
+			w.next = next;
+			return w;
+		}
+		var end = Point(10f, null);
+		var middle = Point(5f, end);
+		var start = Point(0f, middle);
+		var path = new GameObject("Path").AddComponent<WaypointPath>();
+		path.path = new System.Collections.Generic.List<Waypoint> { start, middle, end };
+		var paths = new GameObject("Paths").AddComponent<MultipleWaypointPath>();
+		paths.endPoints = new System.Collections.Generic.List<WayPointPathData> { new WayPointPathData { path = path }, new WayPointPathData { path = path } };
+
+		Assert.Same(middle, path.FindNearestWaypoint(new Vector3(6f, 3f, 1f)));
+		Assert.Equal(new[] { middle.transform.position, end.transform.position }, paths.FindNextAvailableWaypoint(new Vector3(6f, 0f, 1f)));
+		paths.SetUnavailable(0, Quark);
+		int index = 0;
+		Assert.True(paths.GetIndex(ref index));
+		Assert.Equal(1, index);
+		Assert.Same(Quark, paths.GetData(0).GetFermion());
+		paths.SetUnavailable(1, Quark);
+		Assert.False(paths.hasAvailableEndPoints());
+		Assert.Null(paths.FindNextAvailableWaypoint(Vector3.zero));
+	}
 }
