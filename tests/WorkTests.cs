@@ -314,4 +314,25 @@ public class WorkTests : GameTest
 		Assert.False(paths.hasAvailableEndPoints());
 		Assert.Null(paths.FindNextAvailableWaypoint(Vector3.zero));
 	}
+
+	[Fact]
+	public void AShrinesGlowsLightWithItsQuantaInItsColour()
+	{
+		var plinth = new GameObject("Plinth");
+		var renderer = plinth.AddComponent<MeshRenderer>();
+		renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+		var fx = new GameObject("Shrine").AddComponent<ShrineFX>();
+		fx.Plynth = plinth;
+		fx.ShrineBaseLODs = new[] { renderer };
+		fx.TotalQuanta = 4;
+		fx.EffectColour = Color.magenta;
+		fx.Glows = new System.Collections.Generic.List<GameObject> { new GameObject("Glow1"), new GameObject("Glow2"), new GameObject("Glow3"), new GameObject("Glow4") };
+		fx.SetQuanta(1);
+		Assert.Equal(Color.magenta, renderer.material.GetColor("_GlowColour"));
+		Assert.Same(renderer.material, plinth.GetComponent<MeshRenderer>().material);
+		Assert.Single(fx.Glows.FindAll(g => g.activeSelf));
+		fx.ChangeQuanta(3);
+		Host.Wait(1f);
+		Assert.Equal(3, fx.Glows.FindAll(g => g.activeSelf).Count);
+	}
 }
