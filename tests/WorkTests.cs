@@ -335,4 +335,26 @@ public class WorkTests : GameTest
 		Host.Wait(1f);
 		Assert.Equal(3, fx.Glows.FindAll(g => g.activeSelf).Count);
 	}
+
+	/// <summary>The storage giant of the world (its class is internal to the game).</summary>
+	static object Giant { get { return typeof(PocoShrine).Assembly.GetType("PocoStorageGiantFunction").GetMethod("GetCurrentGiant").Invoke(null, null); } }
+	static int MaxGems { get { return (int)Giant.GetType().GetProperty("MaxGems").GetValue(Giant); } }
+
+	[Fact]
+	public void TheStorageGiantsGemCapGrowsWithItsUpgradeAndIsKept()
+	{
+		Host.Wait(3f);
+		Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/StorageGiant"), LandUtil.GetGroundPos(new Vector3(-8f, 0f, -3f)), 0f);
+		var beebons = Resources.Load<ItemBaseInfo>("Items/Beebons");
+		int had = beebons.GetUserAmount();
+		Assert.Equal(50, MaxGems);
+		Giant.GetType().GetMethod("Upgrade").Invoke(Giant, new object[] { Resources.Load<StorageGiantFunctionData>("StorageGiantLevel2") });
+		Assert.Equal(100, MaxGems);
+		Assert.Equal(had + 5, beebons.GetUserAmount());
+		CoreController.Instance().QueueSaveLevel();
+		Host.Wait(1f);
+		Restart();
+		Host.Wait(3f);
+		Assert.Equal(100, MaxGems);
+	}
 }
