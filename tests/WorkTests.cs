@@ -357,4 +357,26 @@ public class WorkTests : GameTest
 		Host.Wait(3f);
 		Assert.Equal(100, MaxGems);
 	}
+
+	[Fact]
+	public void AFissionShrineTurnsADroppedGemOrAWorldObjectIntoStardust()
+	{
+		Host.Wait(3f);
+		var fission = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/FissionShrine"), LandUtil.GetGroundPos(new Vector3(-8f, 0f, -3f)), 0f);
+		var gem = Resources.Load<ItemBaseInfo>("Items/SunGem");
+		StorageRuntimeManager.Instance().AddItemCount(gem, 2);
+		var core = CoreController.Instance();
+		int stardust = core.stardustScore;
+		fission.GameObject.SendMessage("InventoryObjectDroppedOnYou", new UIManager.InventoryItemOnYou { item = gem });
+		Assert.Equal(1, StorageRuntimeManager.Instance().GetItemCount(gem));
+		Assert.Equal(stardust + 3, core.stardustScore);
+		Assert.Contains(Engine.SceneObjects(), g => g.name == "PFB_LootShooter(Clone)");
+
+		var flower = Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/SunFlower"), LandUtil.GetGroundPos(new Vector3(8f, 0f, -3f)), 0f);
+		var function = fission.shrineFunctions.OfType<PocoFissionShrineFunction>().Single();
+		Assert.False(function.FissionWorldObject(flower, 0));
+		Assert.True(function.FissionWorldObject(flower, 4));
+		Assert.Null(PocoManager.Instance().GetPocoById(flower.Id));
+		Assert.Equal(stardust + 7, core.stardustScore);
+	}
 }
