@@ -379,4 +379,16 @@ public class WorkTests : GameTest
 		Assert.Null(PocoManager.Instance().GetPocoById(flower.Id));
 		Assert.Equal(stardust + 7, core.stardustScore);
 	}
+
+	[Fact]
+	public void TheXpBarAndLevelTextFollowTheXp()
+	{
+		Host.Wait(3f);
+		UIManager.Instance().OpenMainHub();
+		LevelUpManager.Instance().AddXpToPlayerUpdateLevel(150);
+		var hub = UIManager.Instance().GetMainHubUiController().gameObject;
+		Assert.Equal(0.088f + (0.69f - 0.088f) * 50f / 250f, hub.Search<UnityEngine.UI.Image>("fil_XPProgress").fillAmount, 3);
+		Host.Run("show\n");
+		Assert.Contains("txt_PlayerLevelNumber: 2", Log.ToString());
+	}
 }
