@@ -391,4 +391,29 @@ public class WorkTests : GameTest
 		Host.Run("show\n");
 		Assert.Contains("txt_PlayerLevelNumber: 2", Log.ToString());
 	}
+
+	[Fact]
+	public void APlacementGhostFloatsAboveAndShowsWhetherTheSpotIsValid()
+	{
+		var look = new GameObject("GhostParticle");
+		look.AddComponent<ParticleSystem>();
+		var prefab = look.AddComponent<FermionGhostRepresentation>();
+		var holder = new GameObject("Carried");
+		holder.SetActive(false);
+		holder.transform.position = new Vector3(3f, 2f, 1f);
+		var ghost = holder.AddComponent<FermionGhost>();
+		ghost.ghostPrefab = prefab;
+		holder.SetActive(true);
+		var particle = holder.GetComponentInChildren<ParticleSystem>();
+		Assert.Equal(new Vector3(3f, 3.5f, 1.2f), particle.transform.position);
+		Assert.False(particle.isPlaying);
+		ghost.Play();
+		ghost.Valid = false;
+		Assert.True(particle.isPlaying);
+		Assert.Equal(Color.red, particle.startColor);
+		ghost.Valid = true;
+		Assert.Equal(Color.white, particle.startColor);
+		ghost.Stop();
+		Assert.False(particle.isPlaying);
+	}
 }
