@@ -416,4 +416,18 @@ public class WorkTests : GameTest
 		ghost.Stop();
 		Assert.False(particle.isPlaying);
 	}
+
+	[Fact]
+	public void ADecorationIsSavedByItsDataNameAndComesBack()
+	{
+		Host.Wait(3f);
+		var gnome = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/Gnome"), LandUtil.GetGroundPos(new Vector3(-8f, 0f, -3f)), 0f);
+		Assert.Equal("{\"data\":\"GnomeDecoration\"}", gnome.shrineFunctions.OfType<PocoDecorationShrineFunction>().Single().ToStorageString());
+		CoreController.Instance().QueueSaveLevel();
+		Host.Wait(1f);
+		Restart();
+		Host.Wait(3f);
+		var again = PocoManager.Instance().GetPocoShrineFunction<PocoDecorationShrineFunction>();
+		Assert.Same(Resources.Load<DecorationShrineFunctionData>("GnomeDecoration"), again.data);
+	}
 }
