@@ -430,4 +430,23 @@ public class WorkTests : GameTest
 		var again = PocoManager.Instance().GetPocoShrineFunction<PocoDecorationShrineFunction>();
 		Assert.Same(Resources.Load<DecorationShrineFunctionData>("GnomeDecoration"), again.data);
 	}
+
+	[Fact]
+	public void AQuarksBodyTurnsToAParticleAndBackKeepingItsShelterPose()
+	{
+		Host.Wait(3f);
+		var body = Quark.FermionBehaviour;
+		var model = body.GetComponentInChildren<AnimEventCallback>().gameObject;
+		var anim = model.GetComponentInParent<FermionBehaviour>().GetComponentInChildren<Animator>();
+		anim.SetBool(Constants.ANIMPARAM_SHELTER_IN, true);
+		body.BecomeParticle();
+		Assert.False(model.activeSelf);
+		Assert.NotNull(body.fermionAsParticle);
+		Assert.Equal(body.transform.position + new Vector3(0f, 0.7f, 0f), body.fermionAsParticle.transform.position);
+		anim.SetBool(Constants.ANIMPARAM_SHELTER_IN, false);
+		body.BecomeFermion();
+		Assert.True(model.activeSelf);
+		Assert.Null(body.fermionAsParticle);
+		Assert.True(anim.GetBool(Constants.ANIMPARAM_SHELTER_IN));
+	}
 }
