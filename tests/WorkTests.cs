@@ -41,6 +41,19 @@ public class WorkTests : GameTest
 		void OnTriggerEnter(Collider other) { enters++; }
 	}
 
+	/// <summary>A state that asks for the ground every frame and is pushed off what it touches.</summary>
+	class ProbeState : FermionState
+	{
+		public int snaps;
+		public override void OnUpdate()
+		{
+			stickFermionToGround = false;
+			StickToGround();
+			if (stickFermionToGround) snaps++;
+		}
+		public override void OnTriggerStay(Collider other) { RepulseMeFromCollider(other); }
+	}
+
 	[Fact]
 	public void TappingTheQuarkOpensItsMenuAndRestSendsItHome()
 	{
@@ -448,5 +461,24 @@ public class WorkTests : GameTest
 		Assert.True(model.activeSelf);
 		Assert.Null(body.fermionAsParticle);
 		Assert.True(anim.GetBool(Constants.ANIMPARAM_SHELTER_IN));
+	}
+
+	[Fact]
+	public void AStateAsksForTheGroundEveryEighthFrameSavesItselfAndIsPushedOffWhatItTouches()
+	{
+		Host.Wait(3f);
+		var state = new ProbeState();
+		Quark.PushState(state);
+		for (int i = 0; i < 16; i++) Host.Step();
+		Assert.Equal(2, state.snaps);
+		state.SimTime(5f);
+		var saved = state.ToStorageObject();
+		Assert.Equal(new object[] { "ProbeState", -5f, "", 0 }, new object[] { saved.state, saved.remainingTime, saved.stateInfo, saved.endPointIndex });
+
+		var rock = new GameObject("Rock").AddComponent<BoxCollider>();
+		rock.transform.position = Quark.FermionBehaviour.transform.position + Vector3.right;
+		var before = Quark.FermionBehaviour.transform.position;
+		state.OnTriggerStay(rock);
+		Assert.True(Quark.FermionBehaviour.transform.position.x < before.x);
 	}
 }
