@@ -53,7 +53,7 @@ namespace Host
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("LoginCanvas"));
 		}
 
-		/// <summary>The main scene: the camera rig (FlatLandCam's look-at point, zoom path and camera), the event system, the touch handler (pinch and rotate on), the day cycle, the drag manager, the location service, the engagement manager, the CoreController with its UI parameters, the inventory setup, the AnalyticsManager and the store (IAPManager).</summary>
+		/// <summary>The main scene: the camera rig (FlatLandCam's look-at point, zoom path and camera), the event system, the touch handler (pinch and rotate on), the day cycle, the drag manager, the location service, the engagement manager, the CoreController with its UI parameters, the fermions' debug labels, the inventory setup, the AnalyticsManager and the store (IAPManager).</summary>
 		void BuildMain()
 		{
 			mainLoaded = true;
@@ -69,6 +69,7 @@ namespace Host
 			var core = new GameObject("CoreController");
 			core.AddComponent<UiParameters>().stardustParam = new UiParameters.StardustParam();
 			core.AddComponent<CoreController>();
+			new GameObject("FermionDebugStringManager").AddComponent<FermionDebugStringManager>();
 			new GameObject("InventorySetup").AddComponent<InventorySetup>().inventoryData = Resources.Load<InventoryDefinitionData>("InventoryData");
 			new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
 			IAPManager.Instance().SetUp();
@@ -114,7 +115,7 @@ namespace Host
 					case "wait": Wait(num(1)); break;
 					case "tap": Press(new Vector2(num(1), num(2)), 0f); break;
 					case "hold": Press(new Vector2(num(1), num(2)), num(3)); break;
-					case "drag": Drag(new Vector2(num(1), num(2)), new Vector2(num(3), num(4)), num(5)); break;
+					case "drag": Drag(new Vector2(num(1), num(2)), new Vector2(num(3), num(4)), num(5), parts.Length > 6 ? num(6) : 0f); break;
 					case "pinch": TwoFingers(new Vector2(num(1), num(2)), num(3), 0f); break;
 					case "rotate": TwoFingers(new Vector2(num(1), num(2)), 1f, num(3)); break;
 					case "scroll": Scroll(num(1)); break;
@@ -142,12 +143,14 @@ namespace Host
 		}
 
 		/// <summary>A finger slides from one point to another. The event system's part: a drag that starts on a UI element taking drags (an item of the hub) is sent to it too.</summary>
-		void Drag(Vector2 from, Vector2 to, float seconds)
+		/// <summary>A finger goes down, stays there for hold seconds (picking up what is under it), slides over and lifts.</summary>
+		void Drag(Vector2 from, Vector2 to, float seconds, float hold)
 		{
 			var ui = UiDragTarget(from);
 			var pointer = new PointerEventData(EventSystem.current) { position = from };
 			Input.SetFinger(0, from);
 			Step();
+			Wait(hold);
 			int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
 			for (int i = 1; i <= frames; i++)
 			{
