@@ -505,4 +505,33 @@ public class WorkTests : GameTest
 		Assert.Equal(15, portal.GetGemTotals()["SUNNY"]);
 		Assert.True(portal.harvested);
 	}
+
+	[Fact]
+	public void ASeedGivesTheGrowthRangeOfARarityAndItsTreesGrowth()
+	{
+		var seed = Resources.Load<SeedDefinitionData>("Items/PortalTreeSeed");
+		Assert.Equal(2f, seed.GetGrowthPair(Rarity.RARE).max);
+		Assert.Null(seed.GetGrowthPair(Rarity.UNICORN));
+		Assert.Same(Resources.Load<TreeData>("PortalTreeGrowth"), seed.TreeData);
+	}
+
+	[Fact]
+	public void TheTreesLevelCapsTheSheltersAndMillsAPlayerMayPlace()
+	{
+		Host.Wait(3f);
+		var shelter = Resources.Load<ShelterDefinitionData>("Items/UpQuarkShelter");
+		var mill = Resources.Load<MillDefinitionData>("Items/Mill");
+		string title = "", message = "";
+		Assert.True(mill.ItemPreDragCheck(ref title, ref message));
+		Poco.Factory.CreateFromData(mill.shrineData, LandUtil.GetGroundPos(new Vector3(-8f, 0f, -3f)), 0f);
+		Assert.False(mill.ItemPreDragCheck(ref title, ref message));
+		Assert.Equal("You need a Level 2 Knowledge Tree to have more than 1 mill.", message);
+		for (int i = 0; i < 3 && shelter.ItemPreDragCheck(ref title, ref message); i++)
+			Poco.Factory.CreateFromData(shelter.shrineData, LandUtil.GetGroundPos(new Vector3(8f, 0f, -3f)), 0f);
+		Assert.Equal("You need a Level 2 Knowledge Tree to have more than 2 shelters.", message);
+		Assert.False(shelter.MaxReached());
+		var core = CoreController.Instance();
+		core.playerLevel = core.xpLevelData.xpLevelList.Count;
+		Assert.True(shelter.MaxReached());
+	}
 }
