@@ -534,4 +534,37 @@ public class WorkTests : GameTest
 		core.playerLevel = core.xpLevelData.xpLevelList.Count;
 		Assert.True(shelter.MaxReached());
 	}
+
+	[Fact]
+	public void AnUnknownFermionTypeFallsBackToTheFirstDefinitionsIndexButHasNoDefinition()
+	{
+		var defs = Resources.Load<FermionDefinitionData>("Fermions/FermionDefinitionData");
+		Assert.Equal(1, defs.GetFermionDefinitionIndexFromType(FermionType.DOWN));
+		Assert.Equal(0, defs.GetFermionDefinitionIndexFromType(FermionType.TOP));
+		Assert.Null(defs.GetFermionDefinitionDataFromType(FermionType.TOP));
+		Assert.Equal(1, defs.GetFermionLevelInfo(1).level);
+		Assert.Null(defs.GetFermionLevelInfo(2));
+	}
+
+	[Fact]
+	public void AWeatherSkillListCountsRepeatsRemovesOneAtATimeAndSavesItsOwnList()
+	{
+		var saved = new System.Collections.Generic.List<WeatherManager.Condition> { WeatherManager.Condition.SUNNY };
+		var skills = new WeatherSkillList(saved, 1);
+		skills.AddSkill(WeatherManager.Condition.RAIN);
+		skills.AddSkill(WeatherManager.Condition.SUNNY);
+		Assert.Equal(2, skills.SkillCount(WeatherManager.Condition.SUNNY));
+		skills.RemoveSkill(WeatherManager.Condition.SUNNY);
+		Assert.Equal("RAIN,SUNNY", skills.ToString());
+		Assert.Same(saved, skills.ListForSave());
+	}
+
+	[Fact]
+	public void UpgradeLevelsBelowTheFirstGiveTheFirstAndPastTheLastGiveNone()
+	{
+		var data = Resources.Load<LevelUpData>("KnowledgeTreeLevelUp");
+		Assert.Same(data.levels[0], data.GetLevelDataByIdx(-1));
+		Assert.Same(data.levels[1], data.GetLevelDataByIdx(1));
+		Assert.Null(data.GetLevelDataByIdx(data.Count()));
+	}
 }
