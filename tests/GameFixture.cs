@@ -20,6 +20,7 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.Reload();
 		Host = new GameHost(Log);
 		Host.Start();
+		AtNoon();
 	}
 
 	/// <summary>Ends this game as a player quitting would, and starts the next on the same save folder.</summary>
@@ -30,6 +31,7 @@ public abstract class GameTest : IDisposable
 		ForgetSingletons();
 		Host = new GameHost(Log);
 		Host.Start();
+		AtNoon();
 	}
 
 	public void Dispose()
@@ -48,5 +50,11 @@ public abstract class GameTest : IDisposable
 				foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsLiteral && !f.IsInitOnly && f.FieldType.IsClass && f.Name.IndexOf("instance", StringComparison.OrdinalIgnoreCase) >= 0)
 						f.SetValue(null, null);
+	}
+
+	/// <summary>The day cycle runs on the machine's clock; a game under test starts at noon, so that no test depends on when it runs.</summary>
+	void AtNoon()
+	{
+		if (DayNightController.Instance()) DayNightController.Instance().currentCycleTime = 12f * 3600f;
 	}
 }
