@@ -39,4 +39,21 @@ public class MeteorTests : GameTest
 		Host.Run(tap + tap + tap + "wait 5\nshow\n");
 		Assert.NotEmpty(PocoManager.Instance().GetPocoOfType<PocoMeteorLoot>());
 	}
+
+	[Fact]
+	public void TheDayCycleNamesItsNextPhaseAndANewPhaseIsRecorded()
+	{
+		Host.Run("wait 3\n");
+		var day = DayNightController.Instance();
+		Assert.Equal(DayNightController.DayPhase.Day, day.GetCurrentDayPhase());
+		float toNext;
+		Assert.Equal("Dusk", day.GetNextDayPhase(out toNext));
+		Assert.InRange(toNext, day.duskTime - day.currentCycleTime - 1f, day.duskTime - day.currentCycleTime);
+		day.SetTimeToNight();
+		Assert.Equal("Dawn", day.GetNextDayPhase(out toNext));
+		Assert.True(toNext > 0f);
+		Host.Wait(0.2f);
+		Assert.Equal(DayNightController.DayPhase.Night, day.GetCurrentDayPhase());
+		Assert.Contains("\"dayPhase\":\"Night\"", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "ddna-events.log")));
+	}
 }

@@ -293,7 +293,7 @@ public class DayNightController : MonoBehaviour
             timeToNextPhase = nightTime - currentCycleTime;
             nextDayPhase = "Night";
         }
-        else if (currentCycleTime > nightTime && currentCycleTime < SECONDS_IN_DAY)
+        else if (currentCycleTime >= nightTime && currentCycleTime < SECONDS_IN_DAY)
         {
             timeToNextPhase = (SECONDS_IN_DAY - currentCycleTime) + dawnTime;
             nextDayPhase = "Dawn";

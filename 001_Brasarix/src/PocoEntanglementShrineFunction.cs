@@ -27,6 +27,8 @@ public class PocoEntanglementShrineFunction : PocoShrineFunction
 		{
 			field.AddEntanglementGenerator(new SimpleGenerator(Position, radius));
 		}
+		// The world is entangled: the day cycle leaves its Unentangled phase and follows the clock.
+		DayNightController.Instance().InvalidateDayPhase();
 	}
 
 	public override void HandleTouchTapOnRoot(GameObject whatWasActuallyTapped = null)
