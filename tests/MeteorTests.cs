@@ -22,8 +22,8 @@ public class MeteorTests : GameTest
 		q.SomethingHappened(BrasarixEvent.Collect, string.Empty, string.Empty, 1);
 	}
 
-	[Fact]
-	public void AFreeMeteorFromTheCraterBreaksOpenIntoPrizes()
+	/// <summary>Lifts the quest locks and taps the crater; returns the crater.</summary>
+	PocoShrine TapCrater()
 	{
 		Host.Run("wait 3\n");
 		CompleteQuests();
@@ -31,12 +31,32 @@ public class MeteorTests : GameTest
 		FlatLandCam.Instance.SetLookTarget(crater, false, 1f);
 		Host.Wait(2f);
 		FlatLandCam.Instance.ClearLookTarget();
-		Host.Run("tap " + At(crater.Position) + "\nshow\nclick btn_PurchaseFree\nwait 8\nshow\n");
+		Host.Run("tap " + At(crater.Position) + "\nshow\n");
+		return crater;
+	}
+
+	[Fact]
+	public void BuyingAMeteorWithoutQbitsShowsNotEnough()
+	{
+		TapCrater();
+		Host.Run("click btn_PurchaseRegular\nwait 1\nshow\n");
+		Assert.Contains("You need 25 Qbits to buy a meteor", Log.ToString());
+		Assert.Null(Object.FindObjectOfType<BreakableMeteor>());
+	}
+
+	[Fact]
+	public void AFreeMeteorFromTheCraterBreaksOpenIntoPrizes()
+	{
+		TapCrater();
+		Host.Run("click btn_PurchaseFree\nwait 8\nshow\n");
 		Assert.Contains("txt_Title: Meteors", Log.ToString());
 		var meteor = Object.FindObjectOfType<BreakableMeteor>();
 		Assert.NotNull(meteor);
 		string tap = "tap " + At(meteor.transform.position) + "\nwait 0.3\n";
 		Host.Run(tap + tap + tap + "wait 5\nshow\n");
+		Assert.NotEmpty(PocoManager.Instance().GetPocoOfType<PocoMeteorLoot>());
+		Restart();
+		Host.Run("wait 3\n");
 		Assert.NotEmpty(PocoManager.Instance().GetPocoOfType<PocoMeteorLoot>());
 	}
 
