@@ -92,4 +92,19 @@ public class MeteorTests : GameTest
 		Host.Wait(40f);
 		Assert.True(farNode.IsGainingDataPacket);
 	}
+
+	[Fact]
+	public void APrizeGlowsGreenAtNight()
+	{
+		TapCrater();
+		Host.Run("click btn_PurchaseFree\nwait 8\n");
+		var meteor = Object.FindObjectOfType<BreakableMeteor>();
+		string tap = "tap " + At(meteor.transform.position) + "\nwait 0.3\n";
+		Host.Run(tap + tap + tap + "wait 5\n");
+		var glow = Object.FindObjectOfType<MeteorLootBehaviour>().transform.GetChild(0).GetComponent<Renderer>().material;
+		Assert.True(glow.color.g < 0.1f);
+		DayNightController.Instance().SetTimeToNight();
+		Host.Wait(3f);
+		Assert.True(glow.color.g > 0.9f);
+	}
 }
