@@ -57,4 +57,15 @@ public abstract class GameTest : IDisposable
 	{
 		if (DayNightController.Instance()) DayNightController.Instance().currentCycleTime = 12f * 3600f;
 	}
+
+	/// <summary>Plays the first three quests through as their events would come; the last lifts the HUD's locks.</summary>
+	protected static void CompleteQuests()
+	{
+		var q = QuestManager.Instance();
+		q.SomethingHappened(BrasarixEvent.TapAnywhere, string.Empty, string.Empty, 1);
+		q.AddBool("MENUOPEN:QUARK", true);
+		q.SomethingHappened(BrasarixEvent.QuarkDrag, string.Empty, string.Empty, 1);
+		q.SomethingHappened("PRODUCEQUANTA", 3);
+		q.SomethingHappened(BrasarixEvent.Collect, string.Empty, string.Empty, 1);
+	}
 }

@@ -23,17 +23,6 @@ public class HudTests : GameTest
 		return Log.ToString().Substring(from);
 	}
 
-	/// <summary>Plays the first three quests through as their events would come; the last lifts the HUD's locks.</summary>
-	static void CompleteQuests()
-	{
-		var q = QuestManager.Instance();
-		q.SomethingHappened(BrasarixEvent.TapAnywhere, string.Empty, string.Empty, 1);
-		q.AddBool("MENUOPEN:QUARK", true);
-		q.SomethingHappened(BrasarixEvent.QuarkDrag, string.Empty, string.Empty, 1);
-		q.SomethingHappened("PRODUCEQUANTA", 3);
-		q.SomethingHappened(BrasarixEvent.Collect, string.Empty, string.Empty, 1);
-	}
-
 	/// <summary>Places a shrine from its data close in front of the camera, above the hills; returns it and where it shows on the screen.</summary>
 	PocoShrine Place(string data, float x, out Vector3 onScreen)
 	{

@@ -12,16 +12,6 @@ public class MeteorTests : GameTest
 		return p.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.#", CultureInfo.InvariantCulture);
 	}
 
-	static void CompleteQuests()
-	{
-		var q = QuestManager.Instance();
-		q.SomethingHappened(BrasarixEvent.TapAnywhere, string.Empty, string.Empty, 1);
-		q.AddBool("MENUOPEN:QUARK", true);
-		q.SomethingHappened(BrasarixEvent.QuarkDrag, string.Empty, string.Empty, 1);
-		q.SomethingHappened("PRODUCEQUANTA", 3);
-		q.SomethingHappened(BrasarixEvent.Collect, string.Empty, string.Empty, 1);
-	}
-
 	/// <summary>Lifts the quest locks and taps the crater; returns the crater.</summary>
 	PocoShrine TapCrater()
 	{

@@ -488,12 +488,7 @@ public class WorkTests : GameTest
 		System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "players.json"),
 			"[{\"userID\": \"other\", \"playername\": \"Ann\", \"loc\": \"Oslo\", \"level\": 3, \"weather\": \"RAIN\", \"gems\": [{\"gem\": \"SUNNY\", \"num\": 30}]}]");
 		Host.Wait(3f);
-		var q = QuestManager.Instance();
-		q.SomethingHappened(BrasarixEvent.TapAnywhere, string.Empty, string.Empty, 1);
-		q.AddBool("MENUOPEN:QUARK", true);
-		q.SomethingHappened(BrasarixEvent.QuarkDrag, string.Empty, string.Empty, 1);
-		q.SomethingHappened("PRODUCEQUANTA", 3);
-		q.SomethingHappened(BrasarixEvent.Collect, string.Empty, string.Empty, 1);
+		CompleteQuests();
 		var gem = Resources.Load<ItemBaseInfo>("Items/SunGem");
 		int before = StorageRuntimeManager.Instance().GetItemCount(gem);
 		var tree = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/PortalTree"), LandUtil.GetGroundPos(new Vector3(-8f, 0f, -3f)), 0f);
