@@ -343,6 +343,7 @@ public class DayNightController : MonoBehaviour
         }
 
         currentPhase = dayPhase;
+        AudioManager.Instance().SetMusicMixFromDayPhase(dayPhase, false, false);
         WeatherManager.Instance().BroadcastWeatherChangeNotification();
 
         if (AnalyticsManager.IsAvailable())

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 /// Keeps the scene lit for the current day phase: the ambient light, the fog and the sun
 /// (RenderSettings.sun, else the first directional light) take the TimeOfDaySettings of the phase,
 /// blended from the look they had over the phase's transitionTime. The first look is set at once.
+/// The phase's ambient particles take over from the last phase's under the camera pivot.
 /// A phase with no settings keeps the look as it is.
 /// </summary>
 public class LightSettingsManager
@@ -14,6 +15,7 @@ public class LightSettingsManager
 	private Look from;
 	private float blend = 1f;
 	private Light sun;
+	private readonly ParticleDaySettings particles = new ParticleDaySettings();
 
 	private struct Look
 	{
@@ -51,6 +53,7 @@ public class LightSettingsManager
 			target = wanted;
 			from = CurrentLook();
 			blend = first || target.transitionTime <= 0f ? 1f : 0f;
+			particles.ChangePrefab(target.particlePrefab);
 		}
 		else if (blend < 1f)
 		{

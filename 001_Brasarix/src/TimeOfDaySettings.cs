@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The look of one day phase: ambient light, fog and sun, and how long the change into it takes.
+/// The look of one day phase: ambient light, fog, sun and ambient particles, and how long the
+/// change into it takes.
 /// </summary>
 [System.Serializable]
 public class TimeOfDaySettings
@@ -16,6 +17,9 @@ public class TimeOfDaySettings
 	public float sunIntensity = 1f;
 	[Tooltip("The sun's rotation in Euler angles")]
 	public Vector3 sunAngles = new Vector3(50f, -30f, 0f);
+
+	[Tooltip("The ambient particles of this phase, one child each; none stops them all")]
+	public GameObject particlePrefab;
 
 	[Tooltip("Seconds taken to blend into these settings")]
 	public float transitionTime = 5f;
