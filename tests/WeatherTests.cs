@@ -94,6 +94,21 @@ public class WeatherTests : GameTest
 	}
 
 	[Fact]
+	public void TheGatherableTrackerForgetsWeatherThatHasStoppedAtTheNextPhase()
+	{
+		Host.Wait(1f);
+		var weather = WeatherManager.Instance();
+		var tracker = new GatherableWeatherTracker();
+		weather.intensityPct[WeatherManager.Condition.RAIN] = 60f;
+		DayNightController.Instance().SetTimeToDusk();
+		Assert.Equal(60f, tracker.GetCachedIntensity(WeatherManager.Condition.RAIN));
+		weather.intensityPct[WeatherManager.Condition.RAIN] = 0f;
+		DayNightController.Instance().SetTimeToNight();
+		Assert.Equal(-1f, tracker.GetCachedIntensity(WeatherManager.Condition.RAIN));
+		Assert.Empty(tracker.ActiveGatherableConditions);
+	}
+
+	[Fact]
 	public void ATaggedTargetAndAStrikeThatThundersThenGoes()
 	{
 		var target = new GameObject("Target").AddComponent<AffectedByWeather>().gameObject;
