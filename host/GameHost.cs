@@ -225,7 +225,7 @@ namespace Host
 			Step();
 		}
 
-		/// <summary>Prints each active canvas's active texts as path: text, then the world objects by type with their positions, then the meshes drawn by script.</summary>
+		/// <summary>Prints each active canvas's active texts as path: text, then the world objects by type (their scripts, else their lines and playing particles) with their positions, then the meshes drawn by script.</summary>
 		public void Show()
 		{
 			foreach (var canvas in Engine.SceneObjects().Where(g => g.activeInHierarchy && g.GetComponent<Canvas>() != null && g.transform.parent == null))
@@ -238,6 +238,7 @@ namespace Host
 			foreach (var go in Engine.SceneObjects().Where(g => g.activeInHierarchy && g.GetComponentInParent<Canvas>() == null))
 			{
 				var scripts = go.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly != typeof(MonoBehaviour).Assembly).Select(c => c.GetType().Name).ToArray();
+				if (scripts.Length == 0) scripts = go.GetComponents<Component>().Where(c => c is LineRenderer || (c is ParticleSystem && ((ParticleSystem)c).isPlaying)).Select(c => c.GetType().Name).ToArray();
 				if (scripts.Length == 0) continue;
 				output.WriteLine(string.Join(",", scripts) + " " + go.name + " " + go.transform.position);
 			}

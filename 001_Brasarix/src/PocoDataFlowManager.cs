@@ -96,8 +96,8 @@ public partial class PocoDataFlowManager
 
     /// <summary>
     /// Returning true tells the caller to remove the flow; this method leaves dataFlows untouched.
-    /// A losing source gets its packet back at its resting position. Only a gaining destination at
-    /// treeLevel 1 loses its packet.
+    /// A losing source gets its packet back at its resting position. Only a gaining destination fed
+    /// by a data source, where the packet grows, loses its packet.
     /// </summary>
     public bool CloseSpecificDataConnection(PocoDataPacketFlow flow)
     {
@@ -112,7 +112,7 @@ public partial class PocoDataFlowManager
                 source.GetNodeVisuals().quantaGO.transform.position = source.IdealPacketPosition();
             }
 
-            if (dest.treeLevel == 1 && dest.packetState == PocoDataNode.PacketState.Gaining)
+            if (source.IsDataSource && dest.packetState == PocoDataNode.PacketState.Gaining)
             {
                 dest.packetState = PocoDataNode.PacketState.None;
                 dest.GetNodeVisuals().DestroyDataPacket();

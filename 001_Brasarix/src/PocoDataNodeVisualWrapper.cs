@@ -60,6 +60,10 @@ public class PocoDataNodeVisualWrapper
 		{
 			quantaGO.transform.position = position;
 		}
+		if (quantaGlowGO)
+		{
+			quantaGlowGO.transform.position = position;
+		}
 	}
 
 	public void DestroyQuantaGlow()

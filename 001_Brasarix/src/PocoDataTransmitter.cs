@@ -73,9 +73,13 @@ public class PocoDataTransmitter : PocoDataNode
 		GetNodeVisuals().DestroyDataPacket();
 	}
 
+	/// <summary>
+	/// A packet the totem holds or grows goes with it.
+	/// </summary>
 	public override void OnMove()
 	{
 		OnChange();
+		GetNodeVisuals().SetQuantaPosition(IdealPacketPosition());
 	}
 
 	public override void Update()
