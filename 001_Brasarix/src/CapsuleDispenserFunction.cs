@@ -302,6 +302,7 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
             List<CurrencyCost> costs = new List<CurrencyCost>();
             costs.Add(prem);
             CurrencyCost.RemoveFromUser( costs );
+            UIManager.Instance().UpdatePremiumCurrencyDisplay();
             return true; // success
         }
         return false; // failed
@@ -317,6 +318,7 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
             List<CurrencyCost> costs = new List<CurrencyCost>();
             costs.Add(prem);
             CurrencyCost.RemoveFromUser( costs );
+            UIManager.Instance().UpdatePremiumCurrencyDisplay();
             return true; // success
         }
         return false; // failed

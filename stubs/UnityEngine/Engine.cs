@@ -1,6 +1,6 @@
 // Stand-in for the engine's player loop: the host steps it a frame at a time. It keeps the scene,
 // loads the scenes asked for at the start of a frame, sends Awake, OnEnable, Start, FixedUpdate
-// (once a frame: the host's frame is the fixed step), the trigger messages, Update, LateUpdate,
+// (once a frame: the host's frame is the fixed step), moves the rigid bodies, the trigger messages, Update, LateUpdate,
 // OnGUI, OnDisable and OnDestroy in the engine's order, runs coroutines, destroys objects at the end
 // of the frame, and sends OnApplicationQuit when the player quits.
 using System;
@@ -179,6 +179,7 @@ namespace UnityEngine
 			SceneManagement.SceneManager.LoadPending();
 			RunStarts();
 			Broadcast("FixedUpdate");
+			Physics.MoveBodies(dt);
 			Physics.SendTriggerMessages();
 			Broadcast("Update");
 			foreach (var r in routines.ToArray())

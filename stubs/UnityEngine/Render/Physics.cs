@@ -1,6 +1,7 @@
 // Stand-in for the engine's physics: Collider (Box, Capsule of the engine's default size, Mesh),
-// Rigidbody, RaycastHit, Collision, LayerMask and Physics. Nothing is simulated (a Rigidbody takes
-// forces and does nothing with them) but the trigger messages of overlapping boxes; the queries are real but coarse: rays and sphere/capsule
+// Rigidbody, RaycastHit, Collision, LayerMask and Physics. Nothing is simulated but the motion of a
+// Rigidbody that is not kinematic (the forces given to it, no gravity of its own, no collisions) and
+// the trigger messages of overlapping boxes; the queries are real but coarse: rays and sphere/capsule
 // sweeps are tested against the world-space bounding box of every enabled collider (triggers
 // included) of the active scene (sweeps against the box grown by the radius), except that a mesh
 // collider is met where the ray (for a sweep, its centre's ray) first crosses the front of one of
@@ -95,8 +96,26 @@ namespace UnityEngine
 		bool m_IsKinematic;
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 
-		public void AddForce(Vector3 force, ForceMode mode) { }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode) { }
+		Vector3 m_Velocity;
+
+		// A mass of 1: an impulse adds to the velocity at once, an acceleration over the frame's time.
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (!m_IsKinematic) m_Velocity += mode == ForceMode.Impulse ? force : force * Time.deltaTime;
+		}
+
+		// Pushes away from the explosion, lowered by upwardsModifier, with a force falling off linearly to none at explosionRadius.
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
+		{
+			Vector3 away = transform.position - explosionPosition;
+			float falloff = explosionRadius > 0f ? 1f - away.magnitude / explosionRadius : 1f;
+			if (falloff > 0f) AddForce((away + Vector3.up * upwardsModifier).normalized * explosionForce * falloff, mode);
+		}
+
+		internal void Move(float dt)
+		{
+			if (!m_IsKinematic) transform.position += m_Velocity * dt;
+		}
 	}
 
 	public class Collision
@@ -200,6 +219,13 @@ namespace UnityEngine
 		{ return Cast(origin, direction, radius, Vector3.zero, maxDistance, layerMask, true); }
 		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{ return Cast((point1 + point2) * 0.5f, direction, radius, (point2 - point1) * 0.5f, maxDistance, layerMask, true); }
+
+		/// <summary>The physics step's motion: each body that is not kinematic moves by its velocity.</summary>
+		internal static void MoveBodies(float dt)
+		{
+			foreach (var go in Engine.SceneObjects().ToArray())
+				foreach (var body in go.GetComponents<Rigidbody>()) body.Move(dt);
+		}
 
 		// ---- triggers ----
 		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
