@@ -159,9 +159,8 @@ public class MeteorTests : GameTest
 	{
 		TapCrater();
 		BreakAFreeMeteor();
-		Host.Wait(1f);
 		Vector3 prize = Object.FindObjectOfType<MeteorLootBehaviour>().transform.position, drop = prize + new Vector3(12f, 0f, -6f);
-		Host.Run("drag " + At(prize) + " " + At(drop) + " 0.5 0.3\nwait 1\nshow\n");
+		Host.Run("drag " + At(prize) + " " + At(drop) + " 0.5 0.3\nwait 1\n");
 		var flower = PocoManager.Instance().GetPocoOfType<PocoShrine>().Single(s => s.Data.name == "SunFlower");
 		Assert.InRange(Vector3.Distance(flower.Position, drop), 0f, 5f);
 		Assert.Empty(PocoManager.Instance().GetPocoOfType<PocoMeteorLoot>());
@@ -182,6 +181,7 @@ public class MeteorTests : GameTest
 		Assert.True(bubble);
 		Assert.Contains(sparkle.startColor, new[] { Color.yellow, new Color(0.282f, 0.71f, 0.933f, 1f) });
 		Assert.False(sparkle.isPlaying);
+		Assert.False(UIManager.Instance().MainHubOpen);
 		int before = Log.ToString().Length;
 		Host.Run("tap " + At(bubble.transform.position) + "\nwait 0.1\n");
 		Assert.False(bubble);
