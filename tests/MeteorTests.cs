@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The meteor crater and its prizes, the day cycle and the quanta network.</summary>
+/// <summary>The meteor crater and its prizes.</summary>
 public class MeteorTests : GameTest
 {
 	static string At(Vector3 world)
@@ -48,39 +48,6 @@ public class MeteorTests : GameTest
 		Restart();
 		Host.Run("wait 3\n");
 		Assert.NotEmpty(PocoManager.Instance().GetPocoOfType<PocoMeteorLoot>());
-	}
-
-	[Fact]
-	public void TheDayCycleNamesItsNextPhaseAndANewPhaseIsRecorded()
-	{
-		Host.Run("wait 3\n");
-		var day = DayNightController.Instance();
-		Assert.Equal(DayNightController.DayPhase.Day, day.GetCurrentDayPhase());
-		float toNext;
-		Assert.Equal("Dusk", day.GetNextDayPhase(out toNext));
-		Assert.InRange(toNext, day.duskTime - day.currentCycleTime - 1f, day.duskTime - day.currentCycleTime + 1f);
-		day.SetTimeToNight();
-		Assert.Equal("Dawn", day.GetNextDayPhase(out toNext));
-		Assert.True(toNext > 0f);
-		Host.Wait(0.2f);
-		Assert.Equal(DayNightController.DayPhase.Night, day.GetCurrentDayPhase());
-		Assert.Contains("\"dayPhase\":\"Night\"", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "ddna-events.log")));
-	}
-
-	[Fact]
-	public void TotemsTakeTheirHopsFromTheTreeAndQuantaFlowToThem()
-	{
-		Host.Run("wait 3\n");
-		var tree = PocoManager.Instance().GetEntanglementShrine();
-		var totem = Resources.Load<ShrineData>("Shrines/SunTotem");
-		Poco.Factory.CreateFromData(totem, LandUtil.GetGroundPos(tree.Position + new Vector3(12f, 0f, 0f)), 0f);
-		Poco.Factory.CreateFromData(totem, LandUtil.GetGroundPos(tree.Position + new Vector3(26f, 0f, 0f)), 0f);
-		Host.Wait(1f);
-		var levels = LocationObjectRegistry.Instance().GetAll<PocoDataNode>().Select(n => n.treeLevel).OrderBy(l => l);
-		Assert.Equal(new[] { 0, 1, 2 }, levels);
-		var farNode = LocationObjectRegistry.Instance().GetAll<PocoDataNode>().Single(n => n.treeLevel == 2);
-		Host.Wait(40f);
-		Assert.True(farNode.IsGainingDataPacket);
 	}
 
 	[Fact]

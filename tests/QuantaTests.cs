@@ -123,4 +123,20 @@ public class QuantaTests : GameTest
 		Assert.Empty(Named("TotemPlacedVisual(Clone)"));
 		Assert.Equal(PocoDataNode.INVALID_TREE_LEVEL, Node(totems[1]).treeLevel);
 	}
+
+	[Fact]
+	public void TotemsTakeTheirHopsFromTheTreeAndQuantaFlowToThem()
+	{
+		Host.Run("wait 3\n");
+		var tree = PocoManager.Instance().GetEntanglementShrine();
+		var totem = Resources.Load<ShrineData>("Shrines/SunTotem");
+		Poco.Factory.CreateFromData(totem, LandUtil.GetGroundPos(tree.Position + new Vector3(12f, 0f, 0f)), 0f);
+		Poco.Factory.CreateFromData(totem, LandUtil.GetGroundPos(tree.Position + new Vector3(26f, 0f, 0f)), 0f);
+		Host.Wait(1f);
+		var levels = LocationObjectRegistry.Instance().GetAll<PocoDataNode>().Select(n => n.treeLevel).OrderBy(l => l);
+		Assert.Equal(new[] { 0, 1, 2 }, levels);
+		var farNode = LocationObjectRegistry.Instance().GetAll<PocoDataNode>().Single(n => n.treeLevel == 2);
+		Host.Wait(40f);
+		Assert.True(farNode.IsGainingDataPacket);
+	}
 }

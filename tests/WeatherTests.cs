@@ -132,4 +132,21 @@ public class WeatherTests : GameTest
 		Host.Wait(1.1f);
 		Assert.False(marker);
 	}
+
+	[Fact]
+	public void TheDayCycleNamesItsNextPhaseAndANewPhaseIsRecorded()
+	{
+		Host.Run("wait 3\n");
+		var day = DayNightController.Instance();
+		Assert.Equal(DayNightController.DayPhase.Day, day.GetCurrentDayPhase());
+		float toNext;
+		Assert.Equal("Dusk", day.GetNextDayPhase(out toNext));
+		Assert.InRange(toNext, day.duskTime - day.currentCycleTime - 1f, day.duskTime - day.currentCycleTime + 1f);
+		day.SetTimeToNight();
+		Assert.Equal("Dawn", day.GetNextDayPhase(out toNext));
+		Assert.True(toNext > 0f);
+		Host.Wait(0.2f);
+		Assert.Equal(DayNightController.DayPhase.Night, day.GetCurrentDayPhase());
+		Assert.Contains("\"dayPhase\":\"Night\"", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "ddna-events.log")));
+	}
 }
