@@ -136,6 +136,23 @@ public class MeteorTests : GameTest
 	}
 
 	[Fact]
+	public void WhileNormalLootIsLockedAPrizeBecomesTheFlowerOfTheWeather()
+	{
+		TapCrater();
+		BreakAFreeMeteor();
+		Restart();
+		Host.Run("wait 3\n");
+		QuestManager.Instance().SomethingHappened(BrasarixEvent.TapAnywhere, string.Empty, string.Empty, 1);
+		WeatherManager.Instance().intensityPct[WeatherManager.Condition.RAIN] = 50f;
+		var prize = Object.FindObjectOfType<MeteorLootBehaviour>().transform.position;
+		FlatLandCam.Instance.SetLookTarget(Crater.Shrine, false, 1f);
+		Host.Wait(2f);
+		FlatLandCam.Instance.ClearLookTarget();
+		Host.Run("drag " + At(prize) + " " + At(prize + new Vector3(12f, 0f, -6f)) + " 0.5 0.3\nwait 1\n");
+		Assert.Single(PocoManager.Instance().GetPocoOfType<PocoShrine>(), s => s.Data.name == "RainFlower");
+	}
+
+	[Fact]
 	public void ATappedPrizeBubblePopsIntoALootShooterAndReopensTheHub()
 	{
 		Host.Run("wait 3\n");
