@@ -101,6 +101,7 @@ public class MeteorTests : GameTest
 		Host.Wait(4f);
 		Assert.Equal(MeteorTypes.SUPER, Object.FindObjectOfType<BreakableMeteor>().meteorType);
 		Assert.Equal(3, PocoManager.Instance().GetPocoOfType<PocoMeteorLoot>().Count);
+		Assert.All(PocoManager.Instance().GetPocoOfType<PocoMeteorLoot>(), loot => Assert.Equal(Rarity.RARE, loot.Data.meteorRarity));
 		Crater.SpawnFtueMeteor();
 		Assert.Null(Object.FindObjectOfType<CapsuleComet>());
 	}
@@ -119,6 +120,7 @@ public class MeteorTests : GameTest
 		Assert.Contains("txt_PremiumCurrencyAmount: 25", Log.ToString());
 		Assert.Equal("SuperCometTrail(Clone)", Object.FindObjectOfType<CapsuleComet>().name);
 		Assert.Equal(1, EventDatabase.Instance.Count("BuyCapsule"));
+		Assert.Contains(PocoManager.Instance().GetPocoOfType<PocoMeteorLoot>(), loot => loot.Data.meteorRarity == Rarity.UNICORN);
 	}
 
 	[Fact]
