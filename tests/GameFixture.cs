@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Host;
@@ -50,6 +51,27 @@ public abstract class GameTest : IDisposable
 				foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsLiteral && !f.IsInitOnly && f.FieldType.IsClass && f.Name.IndexOf("instance", StringComparison.OrdinalIgnoreCase) >= 0)
 						f.SetValue(null, null);
+	}
+
+	/// <summary>Runs host input and returns what it printed.</summary>
+	protected string Run(string commands)
+	{
+		int from = Log.ToString().Length;
+		Host.Run(commands);
+		return Log.ToString().Substring(from);
+	}
+
+	/// <summary>The screen point of a world point, as host input.</summary>
+	protected static string At(Vector3 world)
+	{
+		Vector2 p = Camera.main.WorldToScreenPoint(world);
+		return p.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.#", CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>A tap on the upper part of the Knowledge Tree.</summary>
+	protected static string TapTree()
+	{
+		return "tap " + At(PocoManager.Instance().GetEntanglementShrine().Position + Vector3.up * 3f) + "\n";
 	}
 
 	/// <summary>The day cycle runs on the machine's clock; a game under test starts at noon, so that no test depends on when it runs.</summary>

@@ -15,14 +15,6 @@ public class HudTests : GameTest
 	static ItemBaseInfo Stardust { get { return CoreController.Instance().GetStardustItemInfo(); } }
 	static ItemBaseInfo Beebons { get { return CoreController.Instance().GetPremiumCurrencyItemInfo(); } }
 
-	/// <summary>Runs host input and returns what it printed.</summary>
-	string Run(string commands)
-	{
-		int from = Log.ToString().Length;
-		Host.Run(commands);
-		return Log.ToString().Substring(from);
-	}
-
 	/// <summary>Places a shrine from its data close in front of the camera, above the hills; returns it and where it shows on the screen.</summary>
 	PocoShrine Place(string data, float x, out Vector3 onScreen)
 	{
@@ -31,13 +23,6 @@ public class HudTests : GameTest
 		Host.Step();
 		onScreen = Camera.main.WorldToScreenPoint(shrine.Position);
 		return shrine;
-	}
-
-	/// <summary>A tap on the upper part of the Knowledge Tree.</summary>
-	static string TapTree()
-	{
-		var tree = Camera.main.WorldToScreenPoint(PocoManager.Instance().GetEntanglementShrine().Position + Vector3.up * 3f);
-		return "tap " + tree.x + " " + tree.y + "\n";
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,23 +5,31 @@ using Xunit;
 /// <summary>The meteor crater and its prizes.</summary>
 public class MeteorTests : GameTest
 {
-	static string At(Vector3 world)
+	static CapsuleDispenserFunction Crater { get { return PocoManager.Instance().GetPocoShrineFunction<CapsuleDispenserFunction>(); } }
+
+	/// <summary>Flies the camera to the crater.</summary>
+	void LookAtCrater()
 	{
-		Vector2 p = Camera.main.WorldToScreenPoint(world);
-		return p.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.#", CultureInfo.InvariantCulture);
+		FlatLandCam.Instance.SetLookTarget(Crater.Shrine, false, 1f);
+		Host.Wait(2f);
+		FlatLandCam.Instance.ClearLookTarget();
 	}
 
-	/// <summary>Lifts the quest locks and taps the crater; returns the crater.</summary>
-	PocoShrine TapCrater()
+	/// <summary>Lifts the quest locks and taps the crater.</summary>
+	void TapCrater()
 	{
 		Host.Run("wait 3\n");
 		CompleteQuests();
-		var crater = PocoManager.Instance().GetPocoOfType<PocoShrine>().Single(s => s.Data.name == "MeteorCrater");
-		FlatLandCam.Instance.SetLookTarget(crater, false, 1f);
-		Host.Wait(2f);
-		FlatLandCam.Instance.ClearLookTarget();
-		Host.Run("tap " + At(crater.Position) + "\nshow\n");
-		return crater;
+		LookAtCrater();
+		Host.Run("tap " + At(Crater.Shrine.Position) + "\nshow\n");
+	}
+
+	/// <summary>Asks for a free meteor and breaks it open with three taps.</summary>
+	void BreakAFreeMeteor()
+	{
+		Host.Run("click btn_PurchaseFree\nwait 8\n");
+		string tap = "tap " + At(Object.FindObjectOfType<BreakableMeteor>().transform.position) + "\nwait 0.3\n";
+		Host.Run(tap + tap + tap);
 	}
 
 	[Fact]
@@ -54,26 +61,14 @@ public class MeteorTests : GameTest
 	public void APrizeGlowsGreenAtNight()
 	{
 		TapCrater();
-		Host.Run("click btn_PurchaseFree\nwait 8\n");
-		var meteor = Object.FindObjectOfType<BreakableMeteor>();
-		string tap = "tap " + At(meteor.transform.position) + "\nwait 0.3\n";
-		Host.Run(tap + tap + tap + "wait 5\n");
+		BreakAFreeMeteor();
+		Host.Wait(5f);
 		var glow = Object.FindObjectOfType<MeteorLootBehaviour>().transform.GetChild(0).GetComponent<Renderer>().material;
 		Assert.True(glow.color.g < 0.1f);
 		DayNightController.Instance().SetTimeToNight();
 		Host.Wait(3f);
 		Assert.True(glow.color.g > 0.9f);
 	}
-
-	/// <summary>Asks for a free meteor and breaks it open with three taps.</summary>
-	void BreakAFreeMeteor()
-	{
-		Host.Run("click btn_PurchaseFree\nwait 8\n");
-		string tap = "tap " + At(Object.FindObjectOfType<BreakableMeteor>().transform.position) + "\nwait 0.3\n";
-		Host.Run(tap + tap + tap);
-	}
-
-	static CapsuleDispenserFunction Crater { get { return PocoManager.Instance().GetPocoShrineFunction<CapsuleDispenserFunction>(); } }
 
 	[Fact]
 	public void AdsRefillWhileThePlayerIsAway()
@@ -147,9 +142,7 @@ public class MeteorTests : GameTest
 		QuestManager.Instance().SomethingHappened(BrasarixEvent.TapAnywhere, string.Empty, string.Empty, 1);
 		WeatherManager.Instance().intensityPct[WeatherManager.Condition.RAIN] = 50f;
 		var prize = Object.FindObjectOfType<MeteorLootBehaviour>().transform.position;
-		FlatLandCam.Instance.SetLookTarget(Crater.Shrine, false, 1f);
-		Host.Wait(2f);
-		FlatLandCam.Instance.ClearLookTarget();
+		LookAtCrater();
 		Host.Run("drag " + At(prize) + " " + At(prize + new Vector3(12f, 0f, -6f)) + " 0.5 0.3\nwait 1\n");
 		Assert.Single(PocoManager.Instance().GetPocoOfType<PocoShrine>(), s => s.Data.name == "RainFlower");
 	}
@@ -168,12 +161,11 @@ public class MeteorTests : GameTest
 		Assert.Contains(sparkle.startColor, new[] { Color.yellow, new Color(0.282f, 0.71f, 0.933f, 1f) });
 		Assert.False(sparkle.isPlaying);
 		Assert.False(UIManager.Instance().MainHubOpen);
-		int before = Log.ToString().Length;
-		Host.Run("tap " + At(bubble.transform.position) + "\nwait 0.1\n");
+		string popped = Run("tap " + At(bubble.transform.position) + "\nwait 0.1\n");
 		Assert.False(bubble);
 		Assert.Contains(Engine.SceneObjects(), g => g.name == "PFB_LootShooter(Clone)");
 		Assert.True(UIManager.Instance().MainHubOpen);
-		Assert.Contains("#save#world saved", Log.ToString().Substring(before));
+		Assert.Contains("#save#world saved", popped);
 	}
 
 	[Fact]
@@ -191,5 +183,4 @@ public class MeteorTests : GameTest
 		Host.Wait(1f);
 		Assert.Empty(Object.FindObjectsOfType<MeteorChunkLife>());
 	}
-
 }

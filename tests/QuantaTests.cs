@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -16,11 +15,7 @@ public class QuantaTests : GameTest
 	static readonly Vector3 Away = new Vector3(-9f, 0f, 19f), Aside = new Vector3(-10f, 0f, 20f);
 
 	static Vector2 OnScreen(Vector3 world) { return Camera.main.WorldToScreenPoint(LandUtil.GetGroundPos(world)); }
-	static string At(Vector3 world)
-	{
-		var p = OnScreen(world);
-		return p.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.#", CultureInfo.InvariantCulture);
-	}
+	static string Ground(Vector3 world) { return At(LandUtil.GetGroundPos(world)); }
 	static GameObject[] Named(string name) { return Engine.SceneObjects().Where(g => g.name == name).ToArray(); }
 	static List<PocoDataPacketFlow> Flows { get { return PocoDataFlowManager.Instance().dataFlows; } }
 	static PocoDataTransmitter Node(PocoShrine totem) { return totem.GetFunction<PocoDataTransmitter>(); }
@@ -41,7 +36,7 @@ public class QuantaTests : GameTest
 		var totem = Totems(Near)[0];
 		Assert.Single(Flows);
 		Assert.Single(Named("PFB_Quanta(Clone)"));
-		Host.Run("drag " + At(Near) + " " + At(Away) + " 1 1\nwait 1\n");
+		Host.Run("drag " + Ground(Near) + " " + Ground(Away) + " 1 1\nwait 1\n");
 		Assert.Empty(Flows);
 		Assert.Empty(Named("PFB_Quanta(Clone)"));
 		Assert.Empty(Named("PFB_QuantaGlow(Clone)"));
@@ -52,7 +47,7 @@ public class QuantaTests : GameTest
 	public void ATotemCarriedWithinReachTakesItsGrowingPacketAlong()
 	{
 		var totem = Node(Totems(Near)[0]);
-		Host.Run("drag " + At(Near) + " " + At(new Vector3(-5f, 0f, 8f)) + " 1 1\nwait 1\n");
+		Host.Run("drag " + Ground(Near) + " " + Ground(new Vector3(-5f, 0f, 8f)) + " 1 1\nwait 1\n");
 		Assert.Single(Flows);
 		Assert.Equal(totem.IdealPacketPosition(), Named("PFB_Quanta(Clone)").Single().transform.position);
 		Assert.Equal(totem.IdealPacketPosition(), Named("PFB_QuantaGlow(Clone)").Single().transform.position);
@@ -104,7 +99,7 @@ public class QuantaTests : GameTest
 		var totems = Totems(Near, Far);
 		Host.Wait(40f);
 		Assert.True(Node(totems[1]).IsGainingDataPacket);
-		Host.Run("drag " + At(Far) + " " + At(Aside) + " 1 1\nwait 1\n");
+		Host.Run("drag " + Ground(Far) + " " + Ground(Aside) + " 1 1\nwait 1\n");
 		Assert.Empty(Flows);
 		Assert.True(Node(totems[0]).HasDataPacket);
 		Assert.Equal(Node(totems[0]).IdealPacketPosition(), Named("PFB_Quanta(Clone)").Single().transform.position);
@@ -127,16 +122,10 @@ public class QuantaTests : GameTest
 	[Fact]
 	public void TotemsTakeTheirHopsFromTheTreeAndQuantaFlowToThem()
 	{
-		Host.Run("wait 3\n");
-		var tree = PocoManager.Instance().GetEntanglementShrine();
-		var totem = Resources.Load<ShrineData>("Shrines/SunTotem");
-		Poco.Factory.CreateFromData(totem, LandUtil.GetGroundPos(tree.Position + new Vector3(12f, 0f, 0f)), 0f);
-		Poco.Factory.CreateFromData(totem, LandUtil.GetGroundPos(tree.Position + new Vector3(26f, 0f, 0f)), 0f);
-		Host.Wait(1f);
+		var totems = Totems(Near, Far);
 		var levels = LocationObjectRegistry.Instance().GetAll<PocoDataNode>().Select(n => n.treeLevel).OrderBy(l => l);
 		Assert.Equal(new[] { 0, 1, 2 }, levels);
-		var farNode = LocationObjectRegistry.Instance().GetAll<PocoDataNode>().Single(n => n.treeLevel == 2);
 		Host.Wait(40f);
-		Assert.True(farNode.IsGainingDataPacket);
+		Assert.True(Node(totems[1]).IsGainingDataPacket);
 	}
 }

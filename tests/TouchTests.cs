@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using Dragging;
 using UnityEngine;
@@ -16,12 +15,6 @@ public class TouchTests : GameTest
 
 	static Camera Cam { get { return Camera.main; } }
 	static Vector2 OnScreen(Vector3 world) { return Cam.WorldToScreenPoint(world); }
-	/// <summary>The screen point of a world point, as host input.</summary>
-	static string At(Vector3 world)
-	{
-		var p = OnScreen(world);
-		return p.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.#", CultureInfo.InvariantCulture);
-	}
 	/// <summary>Degrees between two headings.</summary>
 	static float Turn(float from, float to) { return Mathf.Abs(Mathf.Repeat(to - from + 180f, 360f) - 180f); }
 	static PocoShrine Tree { get { return PocoManager.Instance().GetEntanglementShrine(); } }

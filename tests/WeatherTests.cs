@@ -13,20 +13,12 @@ public class WeatherTests : GameTest
 		return (DayNightController.DayPhase)phase.GetValue(AudioManager.Instance());
 	}
 
-	string Run(string commands)
-	{
-		int from = Log.ToString().Length;
-		Host.Run(commands);
-		return Log.ToString().Substring(from);
-	}
-
 	[Fact]
 	public void AtDuskTheMusicMixChangesAndTheOpenKnowledgeTreeMenuHearsOfIt()
 	{
 		var weather = WeatherManager.Instance();
 		weather.intensityPct[WeatherManager.Condition.RAIN] = 40f;
-		var tree = Camera.main.WorldToScreenPoint(PocoManager.Instance().GetEntanglementShrine().Position + Vector3.up * 3f);
-		Assert.DoesNotContain("txt_Title: Sunny", Run("wait 1\ntap " + tree.x + " " + tree.y + "\nshow\n"));
+		Assert.DoesNotContain("txt_Title: Sunny", Run("wait 1\n" + TapTree() + "show\n"));
 		Assert.Equal(DayNightController.DayPhase.Day, MusicMix());
 
 		weather.intensityPct[WeatherManager.Condition.SUNNY] = 75f;

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using Dragging;
 using Fermion;
@@ -9,11 +8,6 @@ using Xunit;
 public class WorkTests : GameTest
 {
 	static Camera Cam { get { return Camera.main; } }
-	static string At(Vector3 world)
-	{
-		Vector2 p = Cam.WorldToScreenPoint(world);
-		return p.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.#", CultureInfo.InvariantCulture);
-	}
 	static PocoFermion Quark { get { return PocoManager.Instance().GetPocoOfType<PocoFermion>()[0]; } }
 	static PocoShrine Shrine(string name) { return PocoManager.Instance().GetPocoOfType<PocoShrine>().Single(s => s.Data.name == name); }
 
