@@ -135,10 +135,13 @@ public class MeteorTests : GameTest
 	[Fact]
 	public void WhileNormalLootIsLockedAPrizeBecomesTheFlowerOfTheWeather()
 	{
-		TapCrater();
-		BreakAFreeMeteor();
-		Restart();
+		// The first-time meteor is the one that comes before the quests unlock normal loot.
 		Host.Run("wait 3\n");
+		Crater.SpawnFtueMeteor();
+		Host.Run("wait 8\n");
+		LookAtCrater();
+		string tap = "tap " + At(Object.FindObjectOfType<BreakableMeteor>().transform.position) + "\nwait 0.3\n";
+		Host.Run(tap + tap + tap + "wait 5\n");
 		QuestManager.Instance().SomethingHappened(BrasarixEvent.TapAnywhere, string.Empty, string.Empty, 1);
 		WeatherManager.Instance().intensityPct[WeatherManager.Condition.RAIN] = 50f;
 		var prize = Object.FindObjectOfType<MeteorLootBehaviour>().transform.position;

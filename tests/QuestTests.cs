@@ -82,4 +82,48 @@ public class QuestTests : GameTest
 		Host.Wait(0.2f);
 		Assert.False(hint);
 	}
+
+	[Fact]
+	public void ANewPlayerPlaysEveryQuestThroughByInput()
+	{
+		Host.Run("wait 3\ntap 900 400\nwait 1\ndrag 100 1000 1000 1000 1\ndrag 200 800 900 800 1\nwait 2\n");
+		var quark = Object.FindObjectOfType<FermionBehaviour>().transform;
+		Host.Run("tap " + At(quark.position + Vector3.up) + "\nwait 1\nclick btn_Exit\nwait 1\n");
+		Host.Run("drag " + At(quark.position + Vector3.up) + " 540 900 1 1\nwait 1\nclick PFB_HomeButton(Clone)\nwait 5\nclick tgl_Totems\n");
+		Assert.True(Quests.QuestIsComplete("MeetTheQuarks"));
+
+		// The hub is open: the totem's 10 stardust are what the shelter's quark earns in ten minutes.
+		CoreController.Instance().GetStardustItemInfo().AddToUser(10);
+		var item = UIManager.Instance().GetMainHubUiController().gameObject.Search("btn_Item_SunTotem").transform.position;
+		var tree = PocoManager.Instance().GetEntanglementShrine();
+		Host.Run("drag " + (int)item.x + " " + (int)item.y + " " + At(tree.GameObject.transform.position + new Vector3(4f, 0f, 0f)) + " 0.3\nwait 1\ntap 540 1600\nwait 1\ndrag 300 1000 300 1500 1\n");
+		var totem = PocoManager.Instance().GetPocoShrineFunction<PocoDataTransmitter>().Shrine;
+		for (int i = 0; i < 5 && !Quests.QuestIsComplete("Quanta"); i++)
+			Host.Run("wait 40\ntap " + At(totem.Position + Vector3.up * 2f) + "\n");
+		Assert.True(Quests.QuestIsComplete("Quanta"));
+
+		var crater = PocoManager.Instance().GetPocoShrineFunction<CapsuleDispenserFunction>().Shrine;
+		Host.Run("pinch 540 960 0.5\ndrag 700 1400 700 300 1\nwait 2\n");
+		Host.Run("tap " + At(crater.Position) + "\nwait 1\nclick btn_PurchaseFree\n");
+		Assert.True(Quests.QuestIsComplete("Meteor"));
+	}
+
+	[Fact]
+	public void AReturningPlayerKeepsTheQuestsTheHubAndTheItems()
+	{
+		Host.Run("wait 3\ntap 900 400\nwait 1\n");
+		Quests.AddBool("MENUOPEN:QUARK", true);
+		Quests.SomethingHappened(BrasarixEvent.QuarkDrag, string.Empty, string.Empty, 1);
+		Quests.SomethingHappened("PRODUCEQUANTA", 2);
+		var beebons = CoreController.Instance().GetPremiumCurrencyItemInfo();
+		beebons.AddToUser(7);
+
+		Restart();
+		string shown = Run("wait 3\nshow\n");
+		Assert.True(Quests.QuestIsComplete("MeetTheQuarks"));
+		Assert.Contains("PFB_MainHub(Clone)/hlg_Categories", shown);
+		Assert.Equal(7, CoreController.Instance().GetPremiumCurrencyItemInfo().GetUserAmount());
+		Quests.SomethingHappened("PRODUCEQUANTA", 1);
+		Assert.Equal("Collect", Quests.GetTaskForHint().goalEvent);
+	}
 }

@@ -21,12 +21,14 @@ public class BrasarixWorldPersistence : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The player's progress that no other record holds, and when it was saved.
+	/// The player's progress that no other record holds (XP, quests, item counts), and when it was saved.
 	/// </summary>
 	public class ProgressNorrozo
 	{
 		public long saveSeconds;
 		public int xpScore;
+		public QuestManager.StorageObject quests;
+		public Dictionary<string, int> items;
 	}
 
 	public const string CheevosPath = "cheevos";
@@ -208,7 +210,8 @@ public class BrasarixWorldPersistence : MonoBehaviour
 			new StashEntry { path = ShrinesPath, saveData = PocoManager.Instance().SerialiseShrinesAsJson() },
 			new StashEntry { path = FermionsPath, saveData = PocoManager.Instance().SerialiseFermionsAsJson() },
 			new StashEntry { path = EntanglementPath, saveData = JsonMapper.ToJson(EntanglementField.Instance().ToStorageObject()) },
-			new StashEntry { path = ProgressPath, saveData = JsonMapper.ToJson(new ProgressNorrozo { saveSeconds = nowSeconds, xpScore = xpScore }) }
+			new StashEntry { path = ProgressPath, saveData = JsonMapper.ToJson(new ProgressNorrozo { saveSeconds = nowSeconds, xpScore = xpScore,
+				quests = QuestManager.Instance() ? QuestManager.Instance().ToStorageObject() : null, items = StorageRuntimeManager.Instance().ToStorageObject() }) }
 		};
 		if (LocationServicesBehaviour.Instance && AudioManager.Instance() && EngagementManager.Instance)
 		{

@@ -169,6 +169,10 @@ public class CoreController : MonoBehaviour
 			EventDatabase.Instance.FromServer(cheevos.eventData);
 		}
 		xpScore = persistence.Progress.xpScore;
+		if (QuestManager.Instance())
+		{
+			QuestManager.Instance().InitFromNorrozo(persistence.Progress.quests);
+		}
 		if (persistence.Progress.saveSeconds > 0)
 		{
 			gameTime.SetLastUpdateTime(persistence.Progress.saveSeconds);
@@ -290,6 +294,11 @@ public class CoreController : MonoBehaviour
 		if (FlatLandCam.Instance)
 		{
 			FlatLandCam.Instance.TerrainIsReady();
+		}
+		// The saved items come after InventorySetup's zero template, and the time away adds to them.
+		if (persistence)
+		{
+			StorageRuntimeManager.Instance().InitFromNorrozo(persistence.Progress.items);
 		}
 		SimulateTimeAway();
 		QueueSaveLevel();

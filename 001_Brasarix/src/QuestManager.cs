@@ -30,6 +30,38 @@ public class QuestManager : ScopedSingletonBehaviour<QuestManager>
 		AdvanceDoneTasks();
 	}
 
+	/// <summary>
+	/// The quests completed and the progress of the current one, as the world's save keeps them.
+	/// </summary>
+	public class StorageObject
+	{
+		public List<string> completedQuests;
+		public int taskIndex;
+		public int taskProgress;
+	}
+
+	public StorageObject ToStorageObject()
+	{
+		return new StorageObject { completedQuests = new List<string>(completedQuests), taskIndex = taskIndex, taskProgress = taskProgress };
+	}
+
+	/// <summary>
+	/// Takes up the quests where the save left them; the quests are played in order, so the current
+	/// one follows the completed ones.
+	/// </summary>
+	public void InitFromNorrozo(StorageObject norrozo)
+	{
+		if (norrozo == null || norrozo.completedQuests == null)
+		{
+			return;
+		}
+		completedQuests.Clear();
+		completedQuests.AddRange(norrozo.completedQuests);
+		questIndex = completedQuests.Count;
+		taskIndex = norrozo.taskIndex;
+		taskProgress = norrozo.taskProgress;
+	}
+
 	public void SomethingHappened(BrasarixEvent evnt, string descriptor, string target, int count)
 	{
 		if (descriptor.HasValue())

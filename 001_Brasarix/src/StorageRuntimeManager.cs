@@ -40,6 +40,33 @@ public class StorageRuntimeManager
 		counts[item.name] = GetItemCount(item) + amount;
 	}
 
+	/// <summary>
+	/// The count of each item held, by item name, as the world's save keeps them.
+	/// </summary>
+	public Dictionary<string, int> ToStorageObject()
+	{
+		return new Dictionary<string, int>(counts);
+	}
+
+	/// <summary>
+	/// Adds the saved counts to those held; an item that is not in the template is loaded from Items/.
+	/// </summary>
+	public void InitFromNorrozo(Dictionary<string, int> saved)
+	{
+		if (saved == null)
+		{
+			return;
+		}
+		foreach (KeyValuePair<string, int> count in saved)
+		{
+			ItemBaseInfo item = GetItemBaseInfo(count.Key) ?? Resources.Load<ItemBaseInfo>("Items/" + count.Key);
+			if (item != null)
+			{
+				AddItemCount(item, count.Value);
+			}
+		}
+	}
+
 	public int GetItemCount(ItemBaseInfo item)
 	{
 		int count;
