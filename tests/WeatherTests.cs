@@ -4,13 +4,40 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The day cycle's phases and what follows them (music, light, ambient particles, weather listeners), the clock cheats, lightning and weather markers.</summary>
+/// <summary>The weather from the game's server, the day cycle's phases and what follows them (music, light, ambient particles, weather listeners), the clock cheats, lightning and weather markers.</summary>
 public class WeatherTests : GameTest
 {
 	static DayNightController.DayPhase MusicMix()
 	{
 		var phase = typeof(AudioManager).GetField("musicPhase", BindingFlags.NonPublic | BindingFlags.Instance);
 		return (DayNightController.DayPhase)phase.GetValue(AudioManager.Instance());
+	}
+
+	[Fact]
+	public void WithLocationOnTheServersWeatherReachesTheTreeMenuAtTheStartAndAtEachPhase()
+	{
+		string file = Path.Combine(Application.persistentDataPath, "weather.json");
+		File.WriteAllText(file, "{\"intensityPct\": {\"SUNNY\": 80, \"HAIL\": 90}, \"temperature\": 22}");
+		Input.location.isEnabledByUser = true;
+		try
+		{
+			Restart();
+			Assert.Contains("Your current weather is sunny and 22°C.", Run("wait 3\n" + TapTree() + "show\n"));
+			File.WriteAllText(file, "{\"intensityPct\": {\"RAIN\": 60}, \"temperature\": 9}");
+			DayNightController.Instance().SetTimeToDusk();
+			Assert.Contains("PFB_btn_ActiveWeatherType(Clone)/txt_Title: Rainy", Run("wait 0.2\nshow\n"));
+			Assert.Equal(9f, WeatherManager.Instance().GetCurrentTemperature());
+
+			System.Environment.SetEnvironmentVariable("GAMESPARKS_OFFLINE", "1");
+			File.WriteAllText(file, "{\"intensityPct\": {\"SUNNY\": 80}, \"temperature\": 22}");
+			DayNightController.Instance().SetTimeToNight();
+			Assert.Equal(WeatherManager.Condition.RAIN, WeatherManager.Instance().GetCurrentCondition());
+		}
+		finally
+		{
+			Input.location.isEnabledByUser = false;
+			System.Environment.SetEnvironmentVariable("GAMESPARKS_OFFLINE", null);
+		}
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using GameSparks.Api.Requests;
 using RSG;
@@ -9,7 +10,7 @@ using UnityEngine;
 /// The game's backend (BaaS) client, on GameSparks: it signs the device in at start and answers the
 /// social queries of the tree portal, the other active players and the weather they harvested,
 /// from the player records the server sends, each {userID, playername, loc, level, weather, gems:
-/// [{gem, num}]}, with gems counted per day.
+/// [{gem, num}]}, with gems counted per day; and it asks for the weather at the player's location.
 /// </summary>
 public class BaaSManager : MonoBehaviour
 {
@@ -148,6 +149,15 @@ public class BaaSManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The weather now at a location: {"intensityPct": {CONDITION: pct, ...}, "temperature": degrees}.
+	/// </summary>
+	public IPromise<JsonData> GetWeather(float latitude, float longitude)
+	{
+		string loc = latitude.ToString(CultureInfo.InvariantCulture) + "," + longitude.ToString(CultureInfo.InvariantCulture);
+		return new Promise<JsonData>((resolve, reject) => Request(new LogEventRequest().SetEventKey("WEATHER").SetEventAttribute("loc", loc), resolve, reject));
+	}
+
+	/// <summary>
 	/// Puts the avatar at url on the Image named childName under root. Avatars are not downloaded in
 	/// this build: the image shows a blank picture named after the url.
 	/// </summary>
@@ -159,23 +169,31 @@ public class BaaSManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Asks the server for the active players' records; the queries need a signed-in device.
+	/// Asks the server for the active players' records.
 	/// </summary>
 	void RequestPlayers(Action<JsonData> onPlayers, Action<Exception> onError)
+	{
+		Request(new LogEventRequest().SetEventKey("ACTIVE_PLAYERS"), data => onPlayers(data["players"]), onError);
+	}
+
+	/// <summary>
+	/// Sends an event to the server and hands on the script data it answers; requests need a signed-in device.
+	/// </summary>
+	void Request(LogEventRequest request, Action<JsonData> onData, Action<Exception> onError)
 	{
 		if (!IsSignedIn)
 		{
 			onError(new InvalidOperationException("BaaS: not signed in"));
 			return;
 		}
-		new LogEventRequest().SetEventKey("ACTIVE_PLAYERS").Send(response =>
+		request.Send(response =>
 		{
 			if (response.HasErrors)
 			{
 				onError(new InvalidOperationException("BaaS: the server did not answer"));
 				return;
 			}
-			onPlayers(JsonMapper.ToObject(response.ScriptData.JSON)["players"]);
+			onData(JsonMapper.ToObject(response.ScriptData.JSON));
 		});
 	}
 }

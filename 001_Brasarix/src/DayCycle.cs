@@ -345,6 +345,7 @@ public class DayNightController : MonoBehaviour
         currentPhase = dayPhase;
         AudioManager.Instance().SetMusicMixFromDayPhase(dayPhase, false, false);
         WeatherManager.Instance().BroadcastWeatherChangeNotification();
+        WeatherManager.Instance().RequestWeather();
 
         if (AnalyticsManager.IsAvailable())
         {

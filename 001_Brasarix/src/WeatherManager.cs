@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -81,6 +83,34 @@ public class WeatherManager
 		{
 			listener.WeatherUpdated(data);
 		}
+	}
+
+	/// <summary>
+	/// With location on and its service running, asks the game's server for the weather at the
+	/// player's location, takes each condition's intensity and the temperature from the answer and
+	/// tells the listeners. Without an answer the weather stays as it was.
+	/// </summary>
+	public void RequestWeather()
+	{
+		LocationServicesBehaviour location = LocationServicesBehaviour.Instance;
+		if (!location.IsLocationEnabledbyUser || Input.location.status != LocationServiceStatus.Running)
+		{
+			return;
+		}
+		BaaSManager.Instance().GetWeather(location.Latitude, location.Longitude).Then(weather =>
+		{
+			intensityPct.Clear();
+			foreach (string name in weather["intensityPct"].Keys)
+			{
+				Condition condition;
+				if (Enum.TryParse(name, out condition))
+				{
+					intensityPct[condition] = float.Parse(weather["intensityPct"][name].ToJson(), CultureInfo.InvariantCulture);
+				}
+			}
+			temperature = float.Parse(weather["temperature"].ToJson(), CultureInfo.InvariantCulture);
+			BroadcastWeatherChangeNotification();
+		}).WithDefaultErrorHandling().Done();
 	}
 
 	/// <summary>
