@@ -237,9 +237,9 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
                 SingletonBehaviour<SystemUIManager>.Instance.CloseMenu(rootMenu);
             } else {
                 SingletonBehaviour<SystemUIManager>.Instance.CloseMenu(rootMenu);
-                GenericMenuHandler.ShowOneButtonMenu("Meteors", string.Format("You need {0} Qbits to buy a meteor - you don't have enough", data.regularCost), "Oh.", () => {
+                GenericMenuHandler.ShowOneButtonMenu("Meteors", string.Format("You need {0} Qbits to buy a meteor - you don't have enough", data.regularCost), "Oh.", (GameObject menu) => {
                     AudioManager.Instance().Play2DAudioOnSourcePool("UI_CLICK_NO");
-                    SingletonBehaviour<SystemUIManager>.Instance.CloseMenu(rootMenu);
+                    SingletonBehaviour<SystemUIManager>.Instance.CloseMenu(menu);
                 }, null, false);
             }
         });
@@ -271,8 +271,6 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
                 SingletonBehaviour<SystemUIManager>.Instance.CloseMenu(rootMenu);
             } else {
                 SingletonBehaviour<SystemUIManager>.Instance.CloseMenu(rootMenu);
-                // This callback closes the dialog it is handed, where the regular-meteor one
-                // closes rootMenu, which was already closed.
                 GenericMenuHandler.ShowOneButtonMenu("Meteors", string.Format("You need {0} Qbits to buy a super meteor - you don't have enough", data.superCost), "Oh.", (GameObject menu) => {
                     AudioManager.Instance().Play2DAudioOnSourcePool("UI_CLICK_NO");
                     SingletonBehaviour<SystemUIManager>.Instance.CloseMenu(menu);
