@@ -159,6 +159,8 @@ public class ServicesTests : GameTest
 		int before = beebons.GetUserAmount();
 		Host.Run("click btn_News\nshow\n");
 		Assert.Contains("PFB_News(Clone)/vlg_NewsItems/PFB_News_ImgL_TitleBody_ButR(Clone)/txt_Title: Gift", Log.ToString());
+		Assert.Contains("PFB_News(Clone)/txt_NewsTitle: News", Log.ToString());
+		Assert.Contains("PFB_News_ImgL_TitleBody_ButR(Clone)/txt_Body: Here are 5 Beebons", Log.ToString());
 		Assert.False(EngagementManager.Instance.HasUnseen());
 		Host.Run("click btn_NewsItem\n");
 		Assert.Equal(before + 5, beebons.GetUserAmount());
@@ -363,7 +365,8 @@ public class ServicesTests : GameTest
 		PlayerPrefs.SetInt(LocationReminderPopup.PLAYER_PREFS_LOCATION_KEY, 1);
 		LocationReminderPopup.Instance.ShowReminderIfNeeded();
 		Host.Run("show\nclick btn_Resizable_76H\n");
-		Assert.Contains("PFB_GenericMessageMenu_SM(Clone)/txt_Body_32: LOC_FAS_Permission_Explain", Log.ToString());
+		Assert.Contains("PFB_GenericMessageMenu_SM(Clone)/txt_Body_32: Brasarix uses your location to bring your real weather into the game. Allow it now?", Log.ToString());
+		Assert.Contains("btn_Resizable_76H/txt_ButtonText: Yes", Log.ToString());
 		Assert.Contains("CallStatic grantPermission(null, 1)", Log.ToString());
 		Assert.Contains("#LOCATION#permission granted:True", Log.ToString());
 		Assert.True(LocationServicesBehaviour.Instance.PermissionGranted);
