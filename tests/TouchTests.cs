@@ -282,7 +282,8 @@ public class TouchTests : GameTest
 		UIManager.Instance().OpenMainHub();
 		UIManager.Instance().GetMainHubUiController().ShowCategory(ShopCategoryType.SeedsAndSpores, false);
 		Stardust.AddToUser(10);
-		// On the overlay canvas a UI element's position is its place on the screen.
+		Host.Step();
+		// On the overlay canvas a UI element's position is its place on the screen (laid out by the grid in the frame).
 		var at = UIManager.Instance().GetMainHubUiController().gameObject.Search("btn_Item_SunFlower").transform.position;
 		string item = (int)at.x + " " + (int)at.y;
 		Host.Run("drag " + item + " " + At(Beside) + " 3\nwait 1\n");

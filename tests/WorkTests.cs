@@ -192,6 +192,7 @@ public class WorkTests : GameTest
 		var ui = UIManager.Instance();
 		ui.OpenMainHub();
 		ui.GetMainHubUiController().ShowCategory(ShopCategoryType.WeatherShrines, false);
+		Host.Step();
 		var at = ui.GetMainHubUiController().gameObject.Search("btn_Item_SunShrine").transform.position;
 		string item = (int)at.x + " " + (int)at.y;
 		Host.Run("drag " + item + " 540 700 1\nwait 1\nshow\n");
