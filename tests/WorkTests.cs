@@ -389,6 +389,26 @@ public class WorkTests : GameTest
 	}
 
 	[Fact]
+	public void ASunGemDroppedOnAMillStartsItsJobThatPaysWhenItsTimeIsUp()
+	{
+		Host.Wait(3f);
+		var mill = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/Mill"), LandUtil.GetGroundPos(new Vector3(8f, 0f, 3f)), 0f);
+		var gem = Resources.Load<ItemBaseInfo>("Items/SunGem");
+		mill.GameObject.SendMessage("InventoryObjectDraggingOnYou", new UIManager.InventoryItemOnYou { item = Resources.Load<ItemBaseInfo>("Items/RainGem") });
+		Assert.False(DragManager.Instance.ValidSpecialDropLocation);
+		StorageRuntimeManager.Instance().AddItemCount(gem, 1);
+		var core = CoreController.Instance();
+		int stardust = core.stardustScore;
+		mill.GameObject.SendMessage("InventoryObjectDroppedOnYou", new UIManager.InventoryItemOnYou { item = gem });
+		Assert.Equal(0, StorageRuntimeManager.Instance().GetItemCount(gem));
+		Host.Wait(59f);
+		Assert.InRange(core.stardustScore, stardust, stardust + 1);
+		Host.Wait(2f);
+		Assert.True(core.stardustScore >= stardust + 100);
+		Assert.Equal(2, core.playerLevel);
+	}
+
+	[Fact]
 	public void TheXpBarAndLevelTextFollowTheXp()
 	{
 		Host.Wait(3f);
