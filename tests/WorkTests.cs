@@ -506,14 +506,17 @@ public class WorkTests : GameTest
 		CompleteQuests();
 		var gem = Resources.Load<ItemBaseInfo>("Items/SunGem");
 		int before = StorageRuntimeManager.Instance().GetItemCount(gem);
-		var tree = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/PortalTree"), LandUtil.GetGroundPos(new Vector3(-8f, 0f, -3f)), 0f);
+		var tree = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/PortalTree"), LandUtil.GetGroundPos(new Vector3(8f, 0f, 3f)), 0f);
 		var portal = tree.GetFunction<PocoWeatherPortalProperty>();
 		Host.Wait(1f);
 		Assert.True(portal.readyToHarvest);
-		portal.HarvestFromMenu();
+		string tap = "tap " + At(tree.Position + Vector3.up * 2f) + "\nshow\n";
+		Assert.Contains("PFB_ResizableButtonAnchored(Clone)/txt_ButtonText: Harvest", Run(tap + "click PFB_ResizableButtonAnchored(Clone)\n"));
 		Assert.Equal(before + 15, StorageRuntimeManager.Instance().GetItemCount(gem));
 		Assert.Equal(15, portal.GetGemTotals()["SUNNY"]);
 		Assert.True(portal.harvested);
+		Assert.Contains("\"treePortalHarvest\"", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "ddna-events.log")));
+		Assert.DoesNotContain("Harvest", Run(tap));
 	}
 
 	[Fact]

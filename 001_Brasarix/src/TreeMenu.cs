@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The info menu of a tree: its name, level and growth state, and a Level Up button that opens the
-/// upgrade menu while the tree can be upgraded.
+/// upgrade menu while the tree can be upgraded; a portal tree whose harvest is ready offers Harvest.
 /// </summary>
 public static class TreeMenu
 {
@@ -19,6 +19,18 @@ public static class TreeMenu
 
 		string state = shrine.isBuilding() ? "Growing" : shrine.isUpgrading() ? "Upgrading" : "Fully grown";
 		menu.AddTextMenu("PFB_txt_36pt", state);
+
+		PocoWeatherPortalProperty portal = shrine.GetFunction<PocoWeatherPortalProperty>();
+		if (portal != null && portal.readyToHarvest)
+		{
+			Button harvestButton = menu.AddMenu("PFB_ResizableButtonAnchored").GetComponentInSelfOrChildren<Button>();
+			harvestButton.GetComponentInChildren<Text>().text = "Harvest";
+			harvestButton.onClick.AddListener(delegate
+			{
+				portal.HarvestFromMenu();
+				SystemUIManager.Instance.CloseMenu(menu);
+			});
+		}
 
 		Button levelUpButton = menu.Search<Button>("btn_LevelUp");
 		if (shrine.LevelUpProperty != null)
