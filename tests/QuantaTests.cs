@@ -9,10 +9,10 @@ using Xunit;
 /// </summary>
 public class QuantaTests : GameTest
 {
-	// Near is in the tree's reach (level 1), Far only in Near's (level 2); Away and Aside are in neither.
-	// All stay clear of the screen's borders, where a carried object pushes the camera.
-	static readonly Vector3 Near = new Vector3(7f, 0f, 2f), Far = new Vector3(9f, 0f, 19f);
-	static readonly Vector3 Away = new Vector3(-9f, 0f, 19f), Aside = new Vector3(-10f, 0f, 20f);
+	// Near is in the tree's reach (30 m, beyond its own 20 m: level 1), Far only in Near's (level 2); Away and Aside are in
+	// neither. The view is panned to them, clear of the screen's borders, where a carried object pushes the camera.
+	static readonly Vector3 Near = new Vector3(7f, 0f, 27f), Far = new Vector3(9f, 0f, 44f);
+	static readonly Vector3 Away = new Vector3(-9f, 0f, 44f), Aside = new Vector3(-10f, 0f, 45f);
 
 	static Vector2 OnScreen(Vector3 world) { return Camera.main.WorldToScreenPoint(LandUtil.GetGroundPos(world)); }
 	static string Ground(Vector3 world) { return At(LandUtil.GetGroundPos(world)); }
@@ -23,7 +23,7 @@ public class QuantaTests : GameTest
 	/// <summary>The first tap lifts the drag lock; then a sun totem stands at each point.</summary>
 	PocoShrine[] Totems(params Vector3[] at)
 	{
-		Host.Run("wait 3\ntap 300 400\nwait 1\n");
+		Host.Run("wait 3\ntap 300 400\nwait 1\ndrag 540 1600 540 600 1\nwait 1\n");
 		var data = Resources.Load<ShrineData>("Shrines/SunTotem");
 		var totems = at.Select(p => (PocoShrine)Poco.Factory.CreateFromData(data, LandUtil.GetGroundPos(p), 0f)).ToArray();
 		Host.Wait(1f);
@@ -47,7 +47,7 @@ public class QuantaTests : GameTest
 	public void ATotemCarriedWithinReachTakesItsGrowingPacketAlong()
 	{
 		var totem = Node(Totems(Near)[0]);
-		Host.Run("drag " + Ground(Near) + " " + Ground(new Vector3(-5f, 0f, 8f)) + " 1 1\nwait 1\n");
+		Host.Run("drag " + Ground(Near) + " " + Ground(new Vector3(-5f, 0f, 24f)) + " 1 1\nwait 1\n");
 		Assert.Single(Flows);
 		Assert.Equal(totem.IdealPacketPosition(), Named("PFB_Quanta(Clone)").Single().transform.position);
 		Assert.Equal(totem.IdealPacketPosition(), Named("PFB_QuantaGlow(Clone)").Single().transform.position);

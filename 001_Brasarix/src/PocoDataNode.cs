@@ -101,9 +101,8 @@ public abstract class PocoDataNode : PocoShrineFunction, ILocatable, ILocatableL
        // Clears old links first so a moved node drops neighbours that are now out of range before
        // finding new ones.
        RemoveConnections();
-       // The range is this node's radius only; the neighbour is added on both sides even if its
-       // own radius is smaller.
-       List<PocoDataNode> possibleConnections = LocationObjectRegistry.Instance().GetAtPosition<PocoDataNode>(Position, Radius);
+       // Every node is asked, so a neighbour that either end's radius reaches is linked on both sides.
+       List<PocoDataNode> possibleConnections = LocationObjectRegistry.Instance().GetAll<PocoDataNode>();
        foreach (PocoDataNode node in possibleConnections) {
            if (node == this) {
                continue;
