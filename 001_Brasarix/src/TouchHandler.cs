@@ -485,7 +485,7 @@ public class TouchHandler : MonoBehaviour
 					lastTapNHoldTarget = gameObject;
 				}
 			}
-			TouchHandler.RaycastHitAsClass bestRaycastHit2 = TouchHandler.GetBestRaycastHit(1 << Constants.LAYERMASK_DRAGGABLEOBJECT);
+			TouchHandler.RaycastHitAsClass bestRaycastHit2 = TouchHandler.GetBestRaycastHit(Constants.LAYERMASK_DRAGGABLEOBJECT);
 			if (bestRaycastHit2 != null)
 			{
 				RaycastHit raycastHit2 = bestRaycastHit2.RaycastHit;
