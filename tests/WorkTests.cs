@@ -192,6 +192,7 @@ public class WorkTests : GameTest
 		var ui = UIManager.Instance();
 		ui.OpenMainHub();
 		ui.GetMainHubUiController().ShowCategory(ShopCategoryType.WeatherShrines, false);
+		Host.Step();
 		var at = ui.GetMainHubUiController().gameObject.Search("btn_Item_SunShrine").transform.position;
 		string item = (int)at.x + " " + (int)at.y;
 		Host.Run("drag " + item + " 540 700 1\nwait 1\nshow\n");
@@ -388,6 +389,26 @@ public class WorkTests : GameTest
 	}
 
 	[Fact]
+	public void ASunGemDroppedOnAMillStartsItsJobThatPaysWhenItsTimeIsUp()
+	{
+		Host.Wait(3f);
+		var mill = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/Mill"), LandUtil.GetGroundPos(new Vector3(8f, 0f, 3f)), 0f);
+		var gem = Resources.Load<ItemBaseInfo>("Items/SunGem");
+		mill.GameObject.SendMessage("InventoryObjectDraggingOnYou", new UIManager.InventoryItemOnYou { item = Resources.Load<ItemBaseInfo>("Items/RainGem") });
+		Assert.False(DragManager.Instance.ValidSpecialDropLocation);
+		StorageRuntimeManager.Instance().AddItemCount(gem, 1);
+		var core = CoreController.Instance();
+		int stardust = core.stardustScore;
+		mill.GameObject.SendMessage("InventoryObjectDroppedOnYou", new UIManager.InventoryItemOnYou { item = gem });
+		Assert.Equal(0, StorageRuntimeManager.Instance().GetItemCount(gem));
+		Host.Wait(59f);
+		Assert.InRange(core.stardustScore, stardust, stardust + 1);
+		Host.Wait(2f);
+		Assert.True(core.stardustScore >= stardust + 100);
+		Assert.Equal(2, core.playerLevel);
+	}
+
+	[Fact]
 	public void TheXpBarAndLevelTextFollowTheXp()
 	{
 		Host.Wait(3f);
@@ -485,14 +506,17 @@ public class WorkTests : GameTest
 		CompleteQuests();
 		var gem = Resources.Load<ItemBaseInfo>("Items/SunGem");
 		int before = StorageRuntimeManager.Instance().GetItemCount(gem);
-		var tree = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/PortalTree"), LandUtil.GetGroundPos(new Vector3(-8f, 0f, -3f)), 0f);
+		var tree = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/PortalTree"), LandUtil.GetGroundPos(new Vector3(8f, 0f, 3f)), 0f);
 		var portal = tree.GetFunction<PocoWeatherPortalProperty>();
 		Host.Wait(1f);
 		Assert.True(portal.readyToHarvest);
-		portal.HarvestFromMenu();
+		string tap = "tap " + At(tree.Position + Vector3.up * 2f) + "\nshow\n";
+		Assert.Contains("PFB_ResizableButtonAnchored(Clone)/txt_ButtonText: Harvest", Run(tap + "click PFB_ResizableButtonAnchored(Clone)\n"));
 		Assert.Equal(before + 15, StorageRuntimeManager.Instance().GetItemCount(gem));
 		Assert.Equal(15, portal.GetGemTotals()["SUNNY"]);
 		Assert.True(portal.harvested);
+		Assert.Contains("\"treePortalHarvest\"", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "ddna-events.log")));
+		Assert.DoesNotContain("Harvest", Run(tap));
 	}
 
 	[Fact]
