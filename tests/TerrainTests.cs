@@ -91,6 +91,15 @@ public class TerrainTests : GameTest
 	}
 
 	[Fact]
+	public void ChunksAreMadeAtTheirGridPlaceAndNoneIsFoundOutsideTheWorld()
+	{
+		Host.Wait(1f);
+		TerrainChunk made = Terrain.InitChunk(2, 1).GetComponent<TerrainChunk>();
+		Assert.Equal((2, 1), (made.xGridPos, made.zGridPos));
+		Assert.All(new[] { new Vector3(500f, 0f, 0f), new Vector3(-500f, 0f, 0f), new Vector3(0f, 0f, 500f), new Vector3(0f, 0f, -500f) }, p => Assert.Null(Terrain.GetChunkAtPosition(p)));
+	}
+
+	[Fact]
 	public void EntanglementChangePaintsTheSludgeAwayAndBurnsTheSludgeWeeds()
 	{
 		Host.Wait(7f);

@@ -33,9 +33,7 @@ internal class FieldInfoAdapter : IFieldInfo
 
 	public bool CanWrite
 	{
-		// Writability follows the Obsolete check alone; the field's own modifiers are not
-		// consulted.
-		get { return CanRead; }
+		get { return CanRead && !_fi.IsLiteral && !_fi.IsInitOnly; }
 	}
 
 	public Type FieldType
@@ -44,7 +42,7 @@ internal class FieldInfoAdapter : IFieldInfo
 	}
 
 	/// <summary>
-	/// Neither accessor checks CanRead or CanWrite.
+	/// GetValue doesn't check CanRead; SetValue writes only when CanWrite.
 	/// </summary>
 	public object GetValue(object obj)
 	{
@@ -53,7 +51,7 @@ internal class FieldInfoAdapter : IFieldInfo
 
 	public void SetValue(object obj, object value)
 	{
-		_fi.SetValue(obj, value);
+		if (CanWrite) _fi.SetValue(obj, value);
 	}
 
 	public object[] GetCustomAttributes(bool inherit)

@@ -122,16 +122,9 @@ public static class GameObjectExtensions
 		return component ? component : go.GetComponentInChildren<TComponent>(includeInactive);
 	}
 
-	/// <summary>
-	/// GetComponentsInChildren also returns the object's own components, so those can appear twice
-	/// in the result.
-	/// </summary>
 	public static TComponent[] GetComponentsInSelfOrChildren<TComponent>(this GameObject go, bool includeInactive = false) where TComponent : Component
 	{
-		List<TComponent> components = ArrayUtil.ToList<TComponent>(go.GetComponents<TComponent>());
-		components.AddRange(ArrayUtil.ToList<TComponent>(go.GetComponentsInChildren<TComponent>(includeInactive)));
-		
-		return components.ToArray();
+		return go.GetComponentsInChildren<TComponent>(includeInactive);
 	}
 
 	/// <summary>

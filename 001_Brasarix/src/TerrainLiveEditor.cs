@@ -292,14 +292,14 @@ public class TerrainLiveEditor : MonoBehaviour
                             z--;
                         }
 
-                        if (direction == collisionDirectionHelper.HitDirection.right && z < Map3d.GetLength(2) - 2)
+                        if (direction == collisionDirectionHelper.HitDirection.right && z < Map3d.GetLength(2) - 1)
                         {
                             z++;
                         }
 
                         // A base helper sits on an empty ground cell, so its Map3d value is 0 and
                         // a top click places the block in that same cell instead of above it.
-                        if (direction == collisionDirectionHelper.HitDirection.top && Map3d[x, y, z] >= 1 && y < Map3d.GetLength(1) - 2)
+                        if (direction == collisionDirectionHelper.HitDirection.top && Map3d[x, y, z] >= 1 && y < Map3d.GetLength(1) - 1)
                         {
                             y++;
                         }
@@ -314,7 +314,7 @@ public class TerrainLiveEditor : MonoBehaviour
                             x--;
                         }
 
-                        if (direction == collisionDirectionHelper.HitDirection.front && x < Map3d.GetLength(0) - 2)
+                        if (direction == collisionDirectionHelper.HitDirection.front && x < Map3d.GetLength(0) - 1)
                         {
                             x++;
                         }

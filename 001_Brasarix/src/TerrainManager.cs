@@ -277,7 +277,7 @@ public partial class TerrainManager : MonoBehaviour
       return null;
     } else {
       var go = TiledTerrainPainter.PaintMap3d(map);
-		  SetTerrainObject(ref go, pos, 0, x, z);
+		  SetTerrainObject(ref go, pos, x, z, 0);
       map = null;
       return go;
     }
@@ -510,7 +510,7 @@ public partial class TerrainManager : MonoBehaviour
 
   public TerrainChunk GetChunkAtPosition(Vector3 pos) {
     Vector3 gPos = WorldToGrid3d(pos);
-    if(gPos.x >= terrainChunks.GetLength(0) || gPos.z >= terrainChunks.GetLength(1)) {
+    if(gPos.x < 0 || gPos.z < 0 || gPos.x >= terrainChunks.GetLength(0) || gPos.z >= terrainChunks.GetLength(1)) {
         return null;
     }
     GameObject chunkRef = terrainChunks[(int)gPos.x, (int)gPos.z];
