@@ -285,7 +285,13 @@ public class TouchTests : GameTest
 		// On the overlay canvas a UI element's position is its place on the screen.
 		var at = UIManager.Instance().GetMainHubUiController().gameObject.Search("btn_Item_SunFlower").transform.position;
 		string item = (int)at.x + " " + (int)at.y;
-		Host.Run("drag " + item + " " + At(Beside) + " 3\nwait 1\n");
+		// Let go over the hub's own panel, it is cancelled: nothing is paid or placed.
+		Host.Run("drag " + item + " " + (int)at.x + " " + ((int)at.y + 300) + " 3\nwait 1\n");
+		Assert.Equal(0, Flowers);
+		Assert.Equal(10, Stardust.GetUserAmount());
+		// Open ground to the right of the hub's panel.
+		var open = LandUtil.GetGroundPos(Tree.Position + new Vector3(8f, 0f, -7f));
+		Host.Run("drag " + item + " " + At(open) + " 3\nwait 1\n");
 		Assert.Equal(1, Flowers);
 		Assert.Equal(5, Stardust.GetUserAmount());
 		Assert.Contains("Placed SunFlower", Log.ToString());
@@ -295,7 +301,7 @@ public class TouchTests : GameTest
 		Assert.Equal(5, Stardust.GetUserAmount());
 
 		Stardust.RemoveFromUser(5);
-		Host.Run("drag " + item + " " + At(Beside) + " 3\nwait 1\nshow\n");
+		Host.Run("drag " + item + " " + At(open) + " 3\nwait 1\nshow\n");
 		Assert.Equal(1, Flowers);
 		Assert.Contains("can't afford", Log.ToString());
 	}

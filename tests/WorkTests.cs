@@ -525,6 +525,28 @@ public class WorkTests : GameTest
 	}
 
 	[Fact]
+	public void AShelterBoughtFromTheHubBringsANewQuarkThatEarnsThereAndIsKept()
+	{
+		AtHour(12f);
+		Host.Wait(3f);
+		CompleteQuests();
+		CoreController.Instance().GetStardustItemInfo().AddToUser(100);
+		Host.Run("wait 0.5\nclick tgl_Shelters\n");
+		var at = UIManager.Instance().GetMainHubUiController().gameObject.Search("btn_Item_UpQuarkShelter").transform.position;
+		Host.Run("drag " + (int)at.x + " " + (int)at.y + " " + At(LandUtil.GetGroundPos(new Vector3(8f, 0f, -7f))) + " 3\nwait 1\n");
+		var bought = PocoManager.Instance().GetPocoShrinesWithFunction<PocoShelterShrineFunction>().Single(s => string.IsNullOrEmpty(s.HeroTileUniqueName));
+		var quark = PocoManager.Instance().GetPocoOfType<PocoFermion>().Single(f => f != Quark);
+		Assert.Same(bought, quark.shelter.Shrine);
+		Assert.NotSame(bought, Quark.shelter.Shrine);
+		int stardust = CoreController.Instance().stardustScore;
+		ComeBackAfter(3600);
+		Host.Wait(3f);
+		// Both shelters' quarks earned 60 an hour (the new one's part-earned unit may fall short by a second).
+		Assert.InRange(CoreController.Instance().stardustScore, stardust + 119, stardust + 120);
+		Assert.Equal(bought.Id, ((PocoFermion)PocoManager.Instance().GetPocoById(quark.Id)).shelter.Shrine.Id);
+	}
+
+	[Fact]
 	public void AnUnknownFermionTypeFallsBackToTheFirstDefinitionsIndexButHasNoDefinition()
 	{
 		var defs = Resources.Load<FermionDefinitionData>("Fermions/FermionDefinitionData");

@@ -49,6 +49,15 @@ public class GroundPlaneTouchHandler : MonoBehaviour, IInputHandler
 			AudioManager.Instance().PlayAudioAtLocation(groundPos, seed.seedPlacementAudioId, -1);
 		}
 
+		// A shelter brings a new fermion of its type, made and set beside it as a hero tile's is; the shelter takes it in.
+		ShelterDefinitionData shelter = item as ShelterDefinitionData;
+		if (shelter != null)
+		{
+			FermionData fermData = ScriptableObject.CreateInstance<FermionData>();
+			fermData.fermionDefinitionIndex = CoreController.Instance().coreControllerData.fermionDefinitionData.GetFermionDefinitionIndexFromType(shelter.type);
+			Poco.Factory.CreateFromData(fermData, LandUtil.GetGroundPos(groundPos + Vector3.right * 5f), 0f);
+		}
+
 		if (QuestManager.Instance() != null)
 		{
 			QuestManager.Instance().SomethingHappened(seed != null ? BrasarixEvent.Plant : BrasarixEvent.BuildShrine,

@@ -125,7 +125,8 @@ public class InventoryItemButtonInfo : MonoBehaviour, IBeginDragHandler, IDragHa
 	}
 
 	/// <summary>
-	/// The drop goes to what is under the finger; if nothing took it, the carried item vaporizes.
+	/// The drop goes to what is under the finger; let go over the UI, or where nothing took it,
+	/// the carried item vaporizes.
 	/// </summary>
 	public void OnEndDrag(PointerEventData eventData)
 	{
@@ -134,7 +135,14 @@ public class InventoryItemButtonInfo : MonoBehaviour, IBeginDragHandler, IDragHa
 			return;
 		}
 		dragging = false;
-		UIManager.Instance().ItemStopDrag(eventData.position);
+		if (TouchHandler.Instance().TouchOverUI)
+		{
+			UIManager.Instance().ItemCancelDrag();
+		}
+		else
+		{
+			UIManager.Instance().ItemStopDrag(eventData.position);
+		}
 		if (DragManager.Instance.InDragState)
 		{
 			DragManager.Instance.CancelDrag();

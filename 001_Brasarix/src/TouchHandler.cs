@@ -253,7 +253,7 @@ public class TouchHandler : MonoBehaviour
 		TouchKit.addGestureRecognizer(pinchRecognizer);
 	}
 
-	private bool TouchOverUI
+	public bool TouchOverUI
 	{
 		get
 		{
