@@ -287,7 +287,8 @@ public class TouchTests : GameTest
 		var at = UIManager.Instance().GetMainHubUiController().gameObject.Search("btn_Item_SunFlower").transform.position;
 		string item = (int)at.x + " " + (int)at.y;
 		// Let go over the hub's own panel, it is cancelled: nothing is paid or placed.
-		Host.Run("drag " + item + " " + (int)at.x + " " + ((int)at.y + 300) + " 3\nwait 1\n");
+		var panel = UIManager.Instance().GetMainHubUiController().gameObject.Search("pnl_Items").transform.position;
+		Host.Run("drag " + item + " " + (int)panel.x + " " + (int)panel.y + " 3\nwait 1\n");
 		Assert.Equal(0, Flowers);
 		Assert.Equal(10, Stardust.GetUserAmount());
 		// Open ground to the right of the hub's panel.
