@@ -96,7 +96,7 @@ public class TerrainTests : GameTest
 		Host.Wait(1f);
 		TerrainChunk made = Terrain.InitChunk(2, 1).GetComponent<TerrainChunk>();
 		Assert.Equal((2, 1), (made.xGridPos, made.zGridPos));
-		Assert.All(new[] { new Vector3(500f, 0f, 0f), new Vector3(-500f, 0f, 0f), new Vector3(0f, 0f, 500f), new Vector3(0f, 0f, -500f) }, p => Assert.Null(Terrain.GetChunkAtPosition(p)));
+		Assert.All(new[] { new Vector3(500f, 0f, 0f), new Vector3(-500f, 0f, 0f), new Vector3(0f, 0f, 500f), new Vector3(0f, 0f, -500f), new Vector3(-130f, 0f, 0f), new Vector3(0f, 0f, 130f) }, p => Assert.Null(Terrain.GetChunkAtPosition(p)));
 	}
 
 	[Fact]

@@ -510,7 +510,9 @@ public partial class TerrainManager : MonoBehaviour
 
   public TerrainChunk GetChunkAtPosition(Vector3 pos) {
     Vector3 gPos = WorldToGrid3d(pos);
-    if(gPos.x < 0 || gPos.z < 0 || gPos.x >= terrainChunks.GetLength(0) || gPos.z >= terrainChunks.GetLength(1)) {
+    // The grid place is truncated toward zero, so the low sides are checked on the world position.
+    int halfWorld = WorldSize * ChunkWorldSize / 2;
+    if(pos.x < -halfWorld || pos.z > halfWorld || gPos.x >= terrainChunks.GetLength(0) || gPos.z >= terrainChunks.GetLength(1)) {
         return null;
     }
     GameObject chunkRef = terrainChunks[(int)gPos.x, (int)gPos.z];
