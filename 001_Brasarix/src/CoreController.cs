@@ -299,6 +299,10 @@ public class CoreController : MonoBehaviour
 		if (persistence)
 		{
 			StorageRuntimeManager.Instance().InitFromNorrozo(persistence.Progress.items);
+			if (GetUiManager())
+			{
+				GetUiManager().UpdatePremiumCurrencyDisplay();
+			}
 		}
 		SimulateTimeAway();
 		QueueSaveLevel();
