@@ -185,20 +185,22 @@ public class WorkTests : GameTest
 	}
 
 	[Fact]
-	public void TheTreesLevelCapsTheShrinePadsAPlayerMayDragOut()
+	public void ASunShrineFromTheHubIsPlacedOnEntangledGroundWithinTheTreesCap()
 	{
 		Host.Wait(3f);
-		CoreController.Instance().GetStardustItemInfo().AddToUser(300);
+		var stardust = CoreController.Instance().GetStardustItemInfo();
+		stardust.AddToUser(300);
 		var ui = UIManager.Instance();
 		ui.OpenMainHub();
 		ui.GetMainHubUiController().ShowCategory(ShopCategoryType.WeatherShrines, false);
 		var at = ui.GetMainHubUiController().gameObject.Search("btn_Item_SunShrine").transform.position;
-		string item = (int)at.x + " " + (int)at.y;
-		Host.Run("drag " + item + " 540 700 1\nwait 1\nshow\n");
+		string item = (int)at.x + " " + (int)at.y, drop = " " + At(LandUtil.GetGroundPos(new Vector3(-8f, 0f, -3f))) + " 1\nwait 1\nshow\n";
+		Host.Run("drag " + item + drop);
 		Assert.DoesNotContain("You shall not cast!", Log.ToString());
+		Assert.Single(PocoManager.Instance().GetPocoShrinesWithFunction<PocoWeatherHarvester>());
+		Assert.Equal(150, stardust.GetUserAmount());
 
-		Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/SunShrine"), LandUtil.GetGroundPos(new Vector3(-8f, 0f, -3f)), 0f);
-		Host.Run("drag " + item + " 540 700 1\nwait 1\nshow\n");
+		Host.Run("drag " + item + drop);
 		Assert.Contains("txt_Title_48: You shall not cast!", Log.ToString());
 		Assert.Contains("You need a Level 2 Knowledge Tree to have more than 1 shrine.", Log.ToString());
 	}
@@ -374,7 +376,8 @@ public class WorkTests : GameTest
 		StorageRuntimeManager.Instance().AddItemCount(gem, 2);
 		var core = CoreController.Instance();
 		int stardust = core.stardustScore;
-		fission.GameObject.SendMessage("InventoryObjectDroppedOnYou", new UIManager.InventoryItemOnYou { item = gem });
+		UIManager.Instance().ItemStartDrag(gem);
+		UIManager.Instance().ItemStopDrag(Cam.WorldToScreenPoint(fission.Position));
 		Assert.Equal(1, StorageRuntimeManager.Instance().GetItemCount(gem));
 		Assert.Equal(stardust + 3, core.stardustScore);
 		Assert.Contains(Engine.SceneObjects(), g => g.name == "PFB_LootShooter(Clone)");

@@ -18,7 +18,7 @@ public class WorldTests : GameTest
 		Assert.Contains("TerrainChunk Chunk: (1,1)", log);
 		Assert.Contains("ShrineBehaviour,ShrineLevelUp KnowledgeTree (0.0, ", log);
 		Assert.Contains("ShrineBehaviour MeteorCrater", log);
-		Assert.Contains("FermionBehaviour,FermionAnimEventHandler,DraggableObject Fermion_UP (", log);
+		Assert.Contains("FermionBehaviour,FermionAnimEventHandler,DraggableObject,InventoryItemDropTarget Fermion_UP (", log);
 	}
 
 	[Fact]

@@ -83,12 +83,16 @@ public class GroundPlaneTouchHandler : MonoBehaviour, IInputHandler
 	#region IInputHandler
 
 	/// <summary>
-	/// Open ground is no special drop target: the item's own GroundPlacable decides.
+	/// Entangled open ground is a shrine's special drop location; for other items the item's own
+	/// GroundPlacable decides.
 	/// </summary>
 	public void InventoryObjectDraggingOnYou(UIManager.InventoryItemOnYou item)
 	{
-		DragManager.Instance.ValidSpecialDropLocation = false;
 		DragManager.Instance.OnDrag(item);
+		// Open: the ground is the first thing the drag ray meets.
+		RaycastHit first;
+		bool open = Physics.Raycast(DragManager.Instance.GetDragRay(Camera.main), out first) && first.collider.transform.root == transform;
+		DragManager.Instance.ValidSpecialDropLocation = item.item is ShrineDefinitionData && open && EntanglementField.Instance().IsEntangled(DragManager.Instance.GhostPosition);
 	}
 
 	/// <summary>
