@@ -321,4 +321,43 @@ public class TouchTests : GameTest
 		Assert.DoesNotContain(Engine.SceneObjects(), g => g.name == "TotemMovementVisual(Clone)");
 		Assert.Contains("Placed SunTotem", Log.ToString());
 	}
+
+	[Fact]
+	public void ASludgeBombClearsTheOvergrowthOnlyWhereItsPriceCanBePaid()
+	{
+		// Two pans west and two north bring the overgrowth past the field's edge on screen.
+		Host.Run("wait 3\ntap 900 300\nwait 1\ndrag 100 1000 1000 1000 1\ndrag 100 1000 1000 1000 1\ndrag 540 1800 540 600 1\ndrag 540 1800 540 600 1\nwait 1\n");
+		var bomb = Resources.Load<ItemBaseInfo>("Items/SludgeBomb");
+		var ui = UIManager.Instance();
+		System.Func<Vector3, UnityEngine.UI.Text> carry = at =>
+		{
+			ui.ItemStartDrag(bomb);
+			for (int i = 0; i < 2; i++) { ui.ItemDrag(OnScreen(at)); Host.Step(); }
+			return Object.FindObjectsOfType<UnityEngine.UI.Text>().Single(t => t.name == "txt_CostAmount");
+		};
+		var over = LandUtil.GetGroundPos(new Vector3(-10f, 0f, 70f));
+		Stardust.AddToUser(25);
+		int before = Stardust.GetUserAmount();
+		var cost = carry(over);
+		Assert.Contains("txt_Title: Clear Overgrowth", Run("show\n"));
+		Assert.Equal("25", cost.text);
+		Assert.Equal(Color.white, cost.color);
+		ui.ItemStopDrag(OnScreen(over));
+		Host.Wait(3f);
+		Assert.Equal(before - 25, Stardust.GetUserAmount());
+		Assert.True(EntanglementField.Instance().IsEntangled(over));
+		Assert.DoesNotContain("Clear Overgrowth", Run("show\n"));
+
+		var beyond = LandUtil.GetGroundPos(new Vector3(5f, 0f, 75f));
+		Assert.Equal(Color.red, carry(beyond).color);
+		ui.ItemStopDrag(OnScreen(beyond));
+		Host.Wait(3f);
+		Assert.Equal(before - 25, Stardust.GetUserAmount());
+		Assert.False(EntanglementField.Instance().IsEntangled(beyond));
+		Assert.DoesNotContain("Clear Overgrowth", Run("show\n"));
+
+		Restart();
+		Host.Wait(3f);
+		Assert.True(EntanglementField.Instance().IsEntangled(over));
+	}
 }

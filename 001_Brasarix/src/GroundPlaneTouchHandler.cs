@@ -18,14 +18,15 @@ public class GroundPlaneTouchHandler : MonoBehaviour, IInputHandler
 
 	/// <summary>
 	/// Creates the world object of an item at the ground point of position: the shrine (tree,
-	/// flower, shelter, mill, decoration, totem, bomb) its data names. Unless free (meteor loot),
-	/// the item's cost is paid, and nothing is created when it cannot be. Returns the new object,
-	/// or null.
+	/// flower, shelter, mill, decoration, totem) its data names, or a sludge bomb's cleared circle.
+	/// Unless free (meteor loot), the item's cost is paid, and nothing is created when it cannot be.
+	/// Returns the new object, or null.
 	/// </summary>
 	public static IPoco CreateItemInWorld(ItemBaseInfo item, Vector3 position, bool free)
 	{
 		ShrineData shrineData = GetShrineData(item);
-		if (shrineData == null)
+		SludgeBombDefinitionData bomb = item as SludgeBombDefinitionData;
+		if (shrineData == null && bomb == null)
 		{
 			Debug.LogWarning("CreateItemInWorld: " + item.name + " has nothing to place in the world");
 			return null;
@@ -39,6 +40,17 @@ public class GroundPlaneTouchHandler : MonoBehaviour, IInputHandler
 		}
 
 		Vector3 groundPos = LandUtil.GetGroundPos(position);
+		if (bomb != null)
+		{
+			// A sludge bomb places no shrine: a circle of its radius grows into the entanglement
+			// field there, and the world is saved with it.
+			CurrencyCost.RemoveFromUser(cost);
+			EntanglementField.Instance().AddEntanglementGenerator(new BombGenerator(groundPos, bomb.Radius), bomb.growTime);
+			Debug.Log("Cleared the overgrowth at " + groundPos);
+			CoreController.Instance().QueueSaveLevel();
+			UIManager.Instance().UpdatePremiumCurrencyDisplay();
+			return null;
+		}
 		IPoco poco = Poco.Factory.CreateFromData(shrineData, groundPos, 0f);
 		CurrencyCost.RemoveFromUser(cost);
 		Debug.Log("Placed " + item.name + " at " + groundPos);
@@ -83,16 +95,20 @@ public class GroundPlaneTouchHandler : MonoBehaviour, IInputHandler
 	#region IInputHandler
 
 	/// <summary>
-	/// Entangled open ground is a shrine's special drop location; for other items the item's own
-	/// GroundPlacable decides.
+	/// Entangled open ground is a shrine's special drop location, and the overgrowth, where the
+	/// price for that distance can be paid (shown in its cost menu), a sludge bomb's; for other
+	/// items the item's own GroundPlacable decides.
 	/// </summary>
 	public void InventoryObjectDraggingOnYou(UIManager.InventoryItemOnYou item)
 	{
 		DragManager.Instance.OnDrag(item);
+		Vector3 at = DragManager.Instance.GhostPosition;
+		bool entangled = EntanglementField.Instance().IsEntangled(at);
 		// Open: the ground is the first thing the drag ray meets.
 		RaycastHit first;
 		bool open = Physics.Raycast(DragManager.Instance.GetDragRay(Camera.main), out first) && first.collider.transform.root == transform;
-		DragManager.Instance.ValidSpecialDropLocation = item.item is ShrineDefinitionData && open && EntanglementField.Instance().IsEntangled(DragManager.Instance.GhostPosition);
+		SludgeBombDefinitionData bomb = item.item as SludgeBombDefinitionData;
+		DragManager.Instance.ValidSpecialDropLocation = item.item is ShrineDefinitionData ? open && entangled : bomb != null && !entangled && bomb.UpdateCostIfCanAfford(at);
 	}
 
 	/// <summary>
