@@ -99,7 +99,10 @@ public class QuestTests : GameTest
 		Host.Run("drag " + (int)item.x + " " + (int)item.y + " " + At(tree.GameObject.transform.position + new Vector3(4f, 0f, 0f)) + " 0.3\nwait 1\ntap 540 1600\nwait 1\ndrag 300 1000 300 1500 1\n");
 		var totem = PocoManager.Instance().GetPocoShrineFunction<PocoDataTransmitter>().Shrine;
 		for (int i = 0; i < 5 && !Quests.QuestIsComplete("Quanta"); i++)
-			Host.Run("wait 40\ntap " + At(totem.Position + Vector3.up * 2f) + "\n");
+		{
+			Host.Wait(40f);
+			Host.Run("tap " + At(totem.Position + Vector3.up * 2f) + "\n");
+		}
 		Assert.True(Quests.QuestIsComplete("Quanta"));
 
 		var crater = PocoManager.Instance().GetPocoShrineFunction<CapsuleDispenserFunction>().Shrine;

@@ -22,7 +22,8 @@ public class WeatherTests : GameTest
 		try
 		{
 			Restart();
-			Assert.Contains("Your current weather is sunny and 22°C.", Run("wait 3\n" + TapTree() + "show\n"));
+			Host.Run("wait 3\n");
+			Assert.Contains("Your current weather is sunny and 22°C.", Run(TapTree() + "show\n"));
 			File.WriteAllText(file, "{\"intensityPct\": {\"RAIN\": 60}, \"temperature\": 9}");
 			DayNightController.Instance().SetTimeToDusk();
 			Assert.Contains("PFB_btn_ActiveWeatherType(Clone)/txt_Title: Rainy", Run("wait 0.2\nshow\n"));

@@ -195,7 +195,8 @@ public class WorkTests : GameTest
 		ui.GetMainHubUiController().ShowCategory(ShopCategoryType.WeatherShrines, false);
 		Host.Step();
 		var at = ui.GetMainHubUiController().gameObject.Search("btn_Item_SunShrine").transform.position;
-		string item = (int)at.x + " " + (int)at.y, drop = " " + At(LandUtil.GetGroundPos(new Vector3(-8f, 0f, -3f))) + " 1\nwait 1\nshow\n";
+		// Open entangled ground to the right of the hub's item panel.
+		string item = (int)at.x + " " + (int)at.y, drop = " " + At(LandUtil.GetGroundPos(new Vector3(8f, 0f, -7f))) + " 1\nwait 1\nshow\n";
 		Host.Run("drag " + item + drop);
 		Assert.DoesNotContain("You shall not cast!", Log.ToString());
 		Assert.Single(PocoManager.Instance().GetPocoShrinesWithFunction<PocoWeatherHarvester>());
