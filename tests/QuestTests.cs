@@ -107,7 +107,8 @@ public class QuestTests : GameTest
 
 		var crater = PocoManager.Instance().GetPocoShrineFunction<CapsuleDispenserFunction>().Shrine;
 		Host.Run("pinch 540 960 0.5\ndrag 700 1400 700 300 1\nwait 2\n");
-		Host.Run("tap " + At(crater.Position) + "\nwait 1\nclick btn_PurchaseFree\n");
+		// The crater lies at the top of the view, under the HUD's level bar: its lower right part is tapped.
+		Host.Run("tap " + At(crater.Position + new Vector3(3.5f, 0f, -3.5f)) + "\nwait 1\nclick btn_PurchaseFree\n");
 		Assert.True(Quests.QuestIsComplete("Meteor"));
 	}
 

@@ -46,7 +46,8 @@ public class WeatherTests : GameTest
 	{
 		var weather = WeatherManager.Instance();
 		weather.intensityPct[WeatherManager.Condition.RAIN] = 40f;
-		Assert.DoesNotContain("txt_Title: Sunny", Run("wait 1\n" + TapTree() + "show\n"));
+		Host.Run("wait 3\n");
+		Assert.DoesNotContain("txt_Title: Sunny", Run(TapTree() + "show\n"));
 		Assert.Equal(DayNightController.DayPhase.Day, MusicMix());
 
 		weather.intensityPct[WeatherManager.Condition.SUNNY] = 75f;
