@@ -334,7 +334,7 @@ public class TouchTests : GameTest
 	public void ASludgeBombClearsTheOvergrowthOnlyWhereItsPriceCanBePaid()
 	{
 		// Two pans west and two north bring the overgrowth past the field's edge on screen.
-		Host.Run("wait 3\ntap 900 300\nwait 1\ndrag 100 1000 1000 1000 1\ndrag 100 1000 1000 1000 1\ndrag 540 1800 540 600 1\ndrag 540 1800 540 600 1\nwait 1\n");
+		Host.Run("wait 3\ntap 900 300\nwait 1\ndrag 100 1000 1000 1000 1\ndrag 100 1000 1000 1000 1\ndrag 540 1800 540 600 1\ndrag 540 1800 540 600 1\nwait 3\n");
 		var bomb = Resources.Load<ItemBaseInfo>("Items/SludgeBomb");
 		var ui = UIManager.Instance();
 		System.Func<Vector3, UnityEngine.UI.Text> carry = at =>
