@@ -507,16 +507,24 @@ public class WorkTests : GameTest
 		System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "players.json"),
 			"[{\"userID\": \"other\", \"playername\": \"Ann\", \"loc\": \"Oslo\", \"level\": 3, \"weather\": \"RAIN\", \"gems\": [{\"gem\": \"SUNNY\", \"num\": 30}]}]");
 		Host.Wait(3f);
-		CompleteQuests();
 		var gem = Resources.Load<ItemBaseInfo>("Items/SunGem");
+		var rain = Resources.Load<ItemBaseInfo>("Items/RainGem");
+		// Before the Quanta quest a harvest gives the first-time tree reward instead of the other player's gems.
+		var first = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/PortalTree"), LandUtil.GetGroundPos(new Vector3(8f, 0f, 3f)), 0f);
+		Host.Wait(1f);
+		Run("tap " + At(first.Position + Vector3.up * 2f) + "\nclick PFB_ResizableButtonAnchored(Clone)\n");
+		Assert.Equal(new[] { 3, 3 }, new[] { StorageRuntimeManager.Instance().GetItemCount(gem), StorageRuntimeManager.Instance().GetItemCount(rain) });
+		Assert.True(first.GetFunction<PocoWeatherPortalProperty>().harvested);
+		CompleteQuests();
 		int before = StorageRuntimeManager.Instance().GetItemCount(gem);
-		var tree = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/PortalTree"), LandUtil.GetGroundPos(new Vector3(8f, 0f, 3f)), 0f);
+		var tree = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/PortalTree"), LandUtil.GetGroundPos(new Vector3(8f, 0f, -6f)), 0f);
 		var portal = tree.GetFunction<PocoWeatherPortalProperty>();
 		Host.Wait(1f);
 		Assert.True(portal.readyToHarvest);
 		string tap = "tap " + At(tree.Position + Vector3.up * 2f) + "\nshow\n";
 		Assert.Contains("PFB_ResizableButtonAnchored(Clone)/txt_ButtonText: Harvest", Run(tap + "click PFB_ResizableButtonAnchored(Clone)\n"));
 		Assert.Equal(before + 15, StorageRuntimeManager.Instance().GetItemCount(gem));
+		Assert.Equal(3, StorageRuntimeManager.Instance().GetItemCount(rain));
 		Assert.Equal(15, portal.GetGemTotals()["SUNNY"]);
 		Assert.True(portal.harvested);
 		Assert.Contains("\"treePortalHarvest\"", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "ddna-events.log")));
