@@ -510,14 +510,15 @@ public class WorkTests : GameTest
 		var gem = Resources.Load<ItemBaseInfo>("Items/SunGem");
 		var rain = Resources.Load<ItemBaseInfo>("Items/RainGem");
 		// Before the Quanta quest a harvest gives the first-time tree reward instead of the other player's gems.
-		var first = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/PortalTree"), LandUtil.GetGroundPos(new Vector3(8f, 0f, 3f)), 0f);
+		PocoShrine PlantTree(float z) => (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/PortalTree"), LandUtil.GetGroundPos(new Vector3(8f, 0f, z)), 0f);
+		var first = PlantTree(3f);
 		Host.Wait(1f);
 		Run("tap " + At(first.Position + Vector3.up * 2f) + "\nclick PFB_ResizableButtonAnchored(Clone)\n");
 		Assert.Equal(new[] { 3, 3 }, new[] { StorageRuntimeManager.Instance().GetItemCount(gem), StorageRuntimeManager.Instance().GetItemCount(rain) });
 		Assert.True(first.GetFunction<PocoWeatherPortalProperty>().harvested);
 		CompleteQuests();
 		int before = StorageRuntimeManager.Instance().GetItemCount(gem);
-		var tree = (PocoShrine)Poco.Factory.CreateFromData(Resources.Load<ShrineData>("Shrines/PortalTree"), LandUtil.GetGroundPos(new Vector3(8f, 0f, -6f)), 0f);
+		var tree = PlantTree(-6f);
 		var portal = tree.GetFunction<PocoWeatherPortalProperty>();
 		Host.Wait(1f);
 		Assert.True(portal.readyToHarvest);
