@@ -84,7 +84,9 @@ namespace UnityEngine
 				if (Mathf.Abs(det) < 1e-9f) continue;
 				Vector3 s = origin - a, q = Vector3.Cross(s, e1);
 				float u = Vector3.Dot(s, p) / det, w = Vector3.Dot(dir, q) / det, d = Vector3.Dot(e2, q) / det;
-				if (u < 0f || w < 0f || u + w > 1f || d < 0f || d >= distance) continue;
+				// A small tolerance keeps the mesh closed: a ray through a shared edge or vertex meets a triangle despite rounding.
+				const float edge = 1e-5f;
+				if (u < -edge || w < -edge || u + w > 1f + edge || d < 0f || d >= distance) continue;
 				distance = d; normal = face.normalized;
 			}
 			return !float.IsPositiveInfinity(distance);
