@@ -40,6 +40,12 @@ public class HudTests : GameTest
 		Assert.Contains("PFB_StorageBar(Clone)/PFB_GemStorage(Clone)/glg_Gems/btn_Gem_SunGem/txt_Amount: 0", after);
 		Assert.Contains("PFB_StorageBar(Clone)/ctn_PremiumCurrency/PFB_PremiumCurrency(Clone)/txt_PremiumCurrencyAmount: 0", after);
 		Assert.True(UI.storageBar.GetComponent<Animator>().GetBool("open"));
+		// Asked to stay open during a quick show's hold, the bar stays open.
+		var timer = new GemStorageTimer(UI.storageBar.GetComponent<Animator>());
+		timer.QuickShow();
+		timer.Show(true);
+		Run("wait 0.1\n");
+		Assert.True(UI.storageBar.GetComponent<Animator>().GetBool("open"));
 		Assert.True(UI.pcStoreButton.GetComponent<Button>().interactable);
 
 		Beebons.AddToUser(40);
@@ -93,6 +99,14 @@ public class HudTests : GameTest
 		Assert.Contains("PFB_GenericMessageMenu_SM(Clone)/txt_Body_32: A message.", shown);
 		Assert.Contains("btn_Resizable_76H/txt_ButtonText: Fine", shown);
 		Assert.DoesNotContain("A message.", shown.Substring(shown.LastIndexOf("[ErrorCanvas")));
+		// Its exit button clicks once; a no-button menu's exit runs the caller's action.
+		GenericMenuHandler.ShowOneButtonMenu("Hello", "Again.", "Fine");
+		Run("wait 2\nclick btn_Exit\n");
+		Assert.Single(AudioManager.Instance().GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "ui_click_no");
+		bool exited = false;
+		GenericMenuHandler.ShowNoButtonMenu("Hush", "No buttons.", menu => exited = true);
+		Run("click btn_Exit\n");
+		Assert.True(exited);
 
 		bool retried = false;
 		DialogFactory.ShowRetryFailureDialog(() => retried = true);
@@ -193,6 +207,9 @@ public class HudTests : GameTest
 		UIUtils.ShowInfoMenu("About", "Some words.");
 		var menu = GenericMenuHandler.CreateCenteredMenu("PFB_GenericMessageMenu_SM");
 		UIUtils.AddOpenMenuBool(menu, "QUARK");
+		string heard = "";
+		menu.GetComponent<CallBackBehaviour>().callOnStart = () => heard += "start ";
+		menu.GetComponent<CallBackBehaviour>().callOnUpdate = () => heard += "update ";
 		menu.AddCostPanel("It costs", new List<CurrencyCost> { new CurrencyCost(Stardust, 40) });
 		menu.AddRewardPanel("You get", new List<CurrencyCost> { new CurrencyCost(Beebons, 7) });
 		SystemUIManager.Instance.ShowMenu(menu);
@@ -200,6 +217,8 @@ public class HudTests : GameTest
 		Assert.Contains("gmu_InfoVerticalResizer(Clone)/PFB_txt_32pt(Clone): Some words.", shown);
 		Assert.Contains("PFB_vlg_Cost(Clone)/glg_Cost/PFB_Icon50x50_Text_36pt(Clone)/txt_Amount: 40", shown);
 		Assert.Contains("PFB_vlg_Rewards(Clone)/PFB_txt_48pt(Clone): You get", shown);
+		Host.Step();
+		Assert.StartsWith("start update ", heard);
 
 		QuestManager.Instance().SomethingHappened(BrasarixEvent.TapAnywhere, string.Empty, string.Empty, 1);
 		Assert.Equal("QuarkDrag", QuestManager.Instance().GetTaskForHint().goalEvent);
@@ -340,6 +359,7 @@ public class HudTests : GameTest
 		rich.GetComponent<CostSliderController>().OnPointerUp(null);
 		Assert.Equal(0f, rich.value);
 		rich.value = 1f;
+		rich.GetComponent<CostSliderController>().OnPointerUp(null);
 		rich.GetComponent<CostSliderController>().OnPointerUp(null);
 		Run("wait 0.3\n");
 		Assert.NotEmpty(Object.FindObjectsOfType<StardustIconSlider>());

@@ -113,7 +113,8 @@ public class ServicesTests : GameTest
 
 	const string Mail = "{\"mailCheck1\": {\"heading\": \"Gift\", \"message\": \"Here are {0} {1}\", \"parameters\": {\"rewardName\": \"Beebons:5\", \"engagementID\": \"m1\"}},"
 		+ " \"mailCheck2\": {\"heading\": \"Gift\", \"message\": \"Again\", \"parameters\": {\"rewardName\": \"Beebons:5\", \"engagementID\": \"m1\"}},"
-		+ " \"mailCheck3\": {\"heading\": \"No reward\", \"parameters\": {}}, \"mailCheck4\": {\"message\": \"No heading\"}}";
+		+ " \"mailCheck3\": {\"heading\": \"No reward\", \"parameters\": {}}, \"mailCheck4\": {\"message\": \"No heading\"},"
+		+ " \"mailCheck5\": {\"heading\": \"No parameters\"}}";
 
 	[Fact]
 	public void TheInboxTakesRewardMessagesOnceAndKeepsThemAndTheirSeenStateInTheSave()
@@ -125,7 +126,7 @@ public class ServicesTests : GameTest
 		CoreController.Instance().EventManager.AddListener(listener);
 		var inbox = EngagementManager.Instance;
 		inbox.CheckMail();
-		Assert.Equal(3, changes);
+		Assert.Equal(4, changes);
 		Assert.Equal(new[] { "Gift" }, inbox.GetActiveEngagements().Select(e => e.Heading));
 		Assert.True(inbox.HasUnseen());
 		inbox.SetUnseenToSeen();

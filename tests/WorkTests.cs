@@ -55,6 +55,7 @@ public class WorkTests : GameTest
 		Host.Run("tap " + At(Quark.Position) + "\nshow\nclick PFB_ResizableButtonAnchored(Clone)\nwait 3\nshow\n");
 		Assert.Contains("txt_Title: Up Quark", Log.ToString());
 		Assert.IsType<RESTATSHELTERSTATE>(Quark.CurrentState);
+		Assert.False(Quark.menuShowing);
 	}
 
 	[Fact]
@@ -68,6 +69,7 @@ public class WorkTests : GameTest
 		Host.Run("tap " + At(Quark.FermionBehaviour.transform.position) + "\nshow\nclick PFB_ResizableButtonAnchored(Clone)\nwait 1\n");
 		Assert.Contains("txt_ButtonText: Cancel", Log.ToString());
 		Assert.False(Quark.InDoJobState());
+		Assert.False(Quark.menuShowing);
 	}
 
 	/// <summary>Ends the game and starts it again as if the player had been away that many seconds.</summary>
@@ -106,7 +108,7 @@ public class WorkTests : GameTest
 		Host.Run("wait 0.5\nshow\n");
 		Assert.Equal(3, core.playerLevel);
 		Assert.Equal(20, core.xpScore);
-		Assert.Equal(stardust + 200, core.stardustScore);
+		Assert.Equal(stardust + 100 + 200, core.stardustScore);
 		Assert.Equal(beebons + 10, Resources.Load<ItemBaseInfo>("Items/Beebons").GetUserAmount());
 		Assert.Contains("txt_NewLevelNumber: 3", Log.ToString());
 		Assert.Contains("+ 10 Beebons", Log.ToString());
@@ -142,6 +144,10 @@ public class WorkTests : GameTest
 		Quark.FermionBehaviour.GetComponentInChildren<AnimEventCallback>().NewEvent("inactiveComplete");
 		Assert.Equal("<color=silver>Sleeping</color>", Quark.CurrentState.UIString);
 		Assert.True(Quark.FermionBehaviour.sleepParticle.gameObject.activeSelf);
+		// Back on top after a state over it, it falls asleep again.
+		Quark.PushState(new ProbeState());
+		Quark.PopState();
+		Assert.True(Quark.CurrentState.AnimEventRecieved("inactiveComplete"));
 		AtHour(12f);
 		Host.Step();
 		Assert.IsNotType<ASLEEP>(Quark.CurrentState);

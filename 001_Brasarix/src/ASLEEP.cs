@@ -33,6 +33,7 @@ public class ASLEEP : Fermion.FermionState
             // Restarting the timer here makes the timeout count from the latest fall-asleep
             // trigger.
             animFallbackTimer = 0;
+            inactiveComplete = false;
             state = AnimState.GoingToSleep;
         }
     }

@@ -14,7 +14,7 @@ public class CallBackBehaviour : MonoBehaviour
   public Action callOnDestroy;
 
 
-  void OnStart()
+  void Start()
   {
     if (callOnStart != null)
     {
@@ -22,7 +22,7 @@ public class CallBackBehaviour : MonoBehaviour
     }
   }
 
-  void OnUpdate()
+  void Update()
   {
     if (callOnUpdate != null)
     {

@@ -17,7 +17,7 @@ public class CostSliderController : MonoBehaviour, IPointerDownHandler, IPointer
 
     /// <summary>
     /// Call before the first pointer-up. Affordability is fixed here and not rechecked when the
-    /// slider fills.
+    /// slider fills; a full release spends it, so a later release needs a new Init.
     /// </summary>
     public void Init(RectTransform source, RectTransform target, Image sourceImage, bool canAfford, Action successFn)
     {
@@ -56,6 +56,7 @@ public class CostSliderController : MonoBehaviour, IPointerDownHandler, IPointer
         {
             if (canAfford)
             {
+                canAfford = false;
                 StartCoroutine(PlayStardustAnimSpend());
             }
             else

@@ -33,8 +33,8 @@ public class GemStorageTimer
         // Polls every 0.1 seconds until the animator can take parameters.
         while (!animator.isInitialized)
             yield return new WaitForSeconds(0.1f);
-        // Stays shut while a QuickShow hold is counting down; Update shuts it when the hold ends.
-        animator.SetBool("open", show && t <= 0.0f);
+        // Stays open while a QuickShow hold is counting down; Update shuts it when the hold ends.
+        animator.SetBool("open", show || t > 0.0f);
         yield break;
     }
 

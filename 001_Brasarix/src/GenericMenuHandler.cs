@@ -90,11 +90,6 @@ public class GenericMenuHandler
     {
         GenericMenuHandler menu = new GenericMenuHandler();
 
-        exitButtonFn = delegate(GameObject menuObj)
-        {
-            AudioManager.Instance().Play2DAudioOnSourcePool("UI_CLICK_NO", -1, AudioManager.MixerGroupType.Ui);
-        };
-
         menu.CreateGenericMenu(title, bodyTxt, "", null, exitButtonFn, showBlackBG, allowLocks);
     }
     
@@ -108,9 +103,9 @@ public class GenericMenuHandler
             SystemUIManager.Instance.CloseMenu(menu);
         };
         
-        // The same delegate serves as both button and exit action. On exit, the generic menu has
-        // already called CloseMenu before it runs.
-        ShowOneButtonMenu(title, bodyTxt, oneButtonText, defaultFunction, defaultFunction, showBlackBG);
+        // The delegate serves the button only: on exit, the generic menu itself closes the menu and
+        // plays the click.
+        ShowOneButtonMenu(title, bodyTxt, oneButtonText, defaultFunction, null, showBlackBG);
     }
 
     public static void ShowOneButtonMenu(string title, string bodyTxt, string oneButtonText, Action buttonFn,
@@ -259,6 +254,7 @@ public class GenericMenuHandler
                 }
 
                 SystemUIManager.Instance.CloseMenu(menu);
+                fermion.PocoFermion.menuShowing = false;
             });
         }
         else
@@ -268,6 +264,7 @@ public class GenericMenuHandler
             {
                 fermion.PocoFermion.RecallToShelter();
                 SystemUIManager.Instance.CloseMenu(menu);
+                fermion.PocoFermion.menuShowing = false;
             });
         }
 
@@ -283,7 +280,7 @@ public class GenericMenuHandler
         btnExit.GetComponent<Button>().onClick.AddListener(delegate
         {
             SystemUIManager.Instance.CloseMenu(menu);
-            // Only the exit button clears the creature's menuShowing flag.
+            // Each way of closing clears the creature's menuShowing flag.
             fermion.PocoFermion.menuShowing = false;
         });
 

@@ -111,8 +111,11 @@ public class LevelUpManager
         {
             ShowLevelUpMenu(lev);
             //Give Rewards in next lines
-            int rewardIndex = Mathf.Min(lev, levelsList.Count) - 1;
-            CurrencyCost.AddToUser(CoreController.Instance().xpLevelData.xpLevelList[rewardIndex].playerLevelUpRewards);
+            for (int rewardLevel = initialLevel + 1; rewardLevel <= lev; rewardLevel++)
+            {
+                int rewardIndex = Mathf.Min(rewardLevel, levelsList.Count) - 1;
+                CurrencyCost.AddToUser(CoreController.Instance().xpLevelData.xpLevelList[rewardIndex].playerLevelUpRewards);
+            }
 
             AudioManager.Instance().Play2DAudioOnSourcePool("SHRINE_GEM_COLLECTION", -1, AudioManager.MixerGroupType.Ui);
             if (AnalyticsManager.IsAvailable())

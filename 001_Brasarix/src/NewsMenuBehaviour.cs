@@ -100,16 +100,19 @@ public class NewsMenuBehaviour : MonoBehaviour
         if (showReward)
         {
             // The plural term is tried first; when it is missing, the HUD_ variant is tried
-            // instead.
+            // instead, then the singular term.
             itemLocalizedTerm = rewardCost.item.localizedDisplayName + "s"; // plural some items (e.g. Dark Growth), most items otherwise don't exist in the dictionary with an "s" so will fall back to singular MNU version
             
 			// if we haven't found it, look under the 'HUD_' version (e.g. Dark Growth is defined in HUD_)
             if (!LocalizationManager.TryGetTermTranslation(itemLocalizedTerm, out itemLocalizedName))
             {
                 itemLocalizedTerm = itemLocalizedTerm.Replace("MNU_", "HUD_");
-                // If both lookups fail, itemLocalizedName has no translation and the message is
+                // If all three lookups fail, itemLocalizedName has no translation and the message is
                 // formatted without a real name.
-                LocalizationManager.TryGetTermTranslation(itemLocalizedTerm, out itemLocalizedName);
+                if (!LocalizationManager.TryGetTermTranslation(itemLocalizedTerm, out itemLocalizedName))
+                {
+                    LocalizationManager.TryGetTermTranslation(rewardCost.item.localizedDisplayName, out itemLocalizedName);
+                }
             }
 
             reward = engagement.Message.GetLocalizedString(rewardCost.amount.ToString(), itemLocalizedName);

@@ -29,7 +29,7 @@ namespace Brasarix {
         }
 
         static T GetValue<T>(Dictionary<string, object> dict, string key) where T : class {
-            return dict.ContainsKey(key) ? dict[key] as T : null;
+            return dict != null && dict.ContainsKey(key) ? dict[key] as T : null;
         }
 
         public string Message {
@@ -42,15 +42,14 @@ namespace Brasarix {
 
         public string RewardString {
             get {
-                // Throws if the response has no parameters dictionary, since the lookup then
-                // receives null.
+                // Null when the response has no parameters dictionary.
                 return GetValue<string>(Parameters, rewardName);
             }
         }
 
         public string  Id {
             get {
-                if (Parameters.ContainsKey(id)) {
+                if (Parameters != null && Parameters.ContainsKey(id)) {
                     // The id may arrive as a non-string value, so it is converted rather than
                     // cast.
                     return Parameters[id].ToString();
