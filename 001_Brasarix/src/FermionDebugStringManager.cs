@@ -53,11 +53,11 @@ public class FermionDebugStringManager : MonoBehaviour
         // Example: with a 1000 px high screen, a tap at y 500 gives y 550; a tap at y 800 is
         // clamped to 700.
         float y = fermionScreenPos.y + (Screen.height * percentOfScreenFrmTappedObject_y);
-        if (fermionScreenPos.y > upperHorzLine)
+        if (y > upperHorzLine)
         {
             y = upperHorzLine;
         }
-        else if (fermionScreenPos.y < lowerHorzLine)
+        else if (y < lowerHorzLine)
         {
             y = lowerHorzLine;
         }
@@ -127,7 +127,7 @@ public class FermionDebugStringManager : MonoBehaviour
 
         string[] frmColours = new [] { "white", "cyan", "magenta"};
         // The targets colour cycles through three colours, each held for half a second.
-        string tgtColour = frmColours[((int)Time.time * 2) % frmColours.Length];
+        string tgtColour = frmColours[(int)(Time.time * 2) % frmColours.Length];
 
         str += "affinities:" + fermion.WeatherSkills + "\n";
         if (fermion.isSelected)

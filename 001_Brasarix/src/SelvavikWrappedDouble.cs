@@ -15,7 +15,7 @@ public class SelvavikWrappedDouble
         return value;
     }
 
-    public string ToString()
+    public override string ToString()
     {
         return value.ToString();
     }

@@ -73,6 +73,8 @@ public class TotemProgressMenu : MonoBehaviour
                 return "<b>Moon Totem</b>\n Collecting at 75% efficiency.";
             case WeatherManager.Condition.RAIN:
                 return "<b>Rain Totem</b>\n Collecting at 75% efficiency.";
+            case WeatherManager.Condition.CLOUDY:
+                return "<b>Cloud Totem</b>\n Collecting at 75% efficiency.";
             default:
                 return "<b>Lunar Totem</b>\n Collecting at 75% efficiency.";
         }
