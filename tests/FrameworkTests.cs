@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -94,5 +95,40 @@ public class FrameworkTests : GameTest
 		Assert.True(particles);
 		Host.Wait(3f);
 		Assert.False(particles);
+	}
+
+	[Fact]
+	public void ProceduralTilesAndTrunksAreBuiltOnceAndKeepTheirShape()
+	{
+		var hex = new GameObject("hex").AddComponent<HexTile>();
+		var hexes = new GameObject("hexes").AddComponent<HexTiles>();
+		var tree = new GameObject("tree").AddComponent<Trees>();
+		Host.Step();
+		Mesh hexMesh = hex.GetComponent<MeshFilter>().sharedMesh, hexesMesh = hexes.GetComponent<MeshFilter>().sharedMesh, trunk = tree.GetComponent<MeshFilter>().sharedMesh;
+		Host.Wait(0.1f);
+		Assert.All(new Component[] { hex, hexes, tree }, c => Assert.Single(c.GetComponents<MeshFilter>()));
+		Assert.All(new Component[] { hex, hexes, tree }, c => Assert.Single(c.GetComponents<MeshRenderer>()));
+		Assert.Same(hexMesh, hex.GetComponent<MeshFilter>().sharedMesh);
+		Assert.Same(hexesMesh, hexes.GetComponent<MeshFilter>().sharedMesh);
+		Assert.False(trunk);
+
+		// Each of the three rings of a trunk 3.5 high spans its own third of the height.
+		Mesh mesh = Trees.Trunk(2f, 3.5f, 8, 3, 6f);
+		for (int i = 0; i < mesh.triangles.Length; i += 3)
+		{
+			var ys = mesh.triangles.Skip(i).Take(3).Select(v => mesh.vertices[v].y).ToArray();
+			Assert.InRange(ys.Max() - ys.Min(), 0f, 3.5f / 3f + 0.01f);
+		}
+		Assert.Equal(3.5f, mesh.vertices.Max(v => v.y), 3);
+	}
+
+	[Fact]
+	public void AVectorIsGraphedOneComponentAGraph()
+	{
+		Graphs.GraphGroup group = Graphs.Log("wind", new Vector3(1f, 2f, 3f));
+		Graphs.Log("wind", new Vector3(4f, 5f, 6f));
+		Assert.Equal(new[] { 1f, 4f }, Graphs.GetGraphs()["wind.x"].Data.Select(d => d.value));
+		Assert.Equal(new[] { 3f, 6f }, group.graphs["wind.z"].Data.Select(d => d.value));
+		Assert.Equal(2f, group.graphs["wind.y"].MinY);
 	}
 }

@@ -60,11 +60,12 @@ public class Graphs
 
 	private static void Log(string label, float f, GraphGroup group)
 	{
-		if (!group.graphs.ContainsKey(label))
+		if (!graphs.ContainsKey(label))
 		{
-			group.graphs[label] = new Graph(label);
+			graphs[label] = new Graph(label);
 		}
 		group.graphs[label] = graphs[label];
+		graphs[label].Add(new Datum() {value = f, time = Time.time});
 	}
 
 	public class Datum

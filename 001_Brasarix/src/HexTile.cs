@@ -14,7 +14,12 @@ public class HexTile : MonoBehaviour
 
     void LateUpdate()
     {
-     
+        // The tile is built once, on the first frame, with the mesh filter it adds.
+        if (GetComponent<MeshFilter>())
+        {
+            return;
+        }
+
         // The angle is 30 degrees. r is the circumradius for an apothem of radius: radius 0.5
         // gives r ≈ 0.577 and yr ≈ 0.289, so point_0 = 0.289 + 0.289 = r.
         float angle = (float)(Mathf.PI / 6.0);

@@ -14,7 +14,11 @@ public class HexTiles : MonoBehaviour
 
     void LateUpdate()
     {
-
+        // The tile is built once, on the first frame, with the mesh filter it adds.
+        if (GetComponent<MeshFilter>())
+        {
+            return;
+        }
         gameObject.AddComponent<MeshFilter>();
         gameObject.AddComponent<MeshRenderer>();
 

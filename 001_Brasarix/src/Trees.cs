@@ -18,11 +18,11 @@ public class Trees : MonoBehaviour {
 	
 	// Update is called once per frame
 	 void LateUpdate () {
-	// This runs every frame, so it adds new components each time and rebuilds the mesh each frame,
-	// in edit mode too.
-	gameObject.AddComponent<MeshFilter>();
-	gameObject.AddComponent<MeshRenderer>();
-		
+	// This runs every frame, in edit mode too: the components are added once, and each new trunk
+	// mesh replaces the last one, which is destroyed.
+	if (!GetComponent<MeshFilter>()) gameObject.AddComponent<MeshFilter>();
+	if (!GetComponent<MeshRenderer>()) gameObject.AddComponent<MeshRenderer>();
+	if (GetComponent<MeshFilter>().sharedMesh) DestroyImmediate(GetComponent<MeshFilter>().sharedMesh);
 	GetComponent<MeshFilter>().mesh = Trunk(radius, hight, verticalSegments, horizontalSegments,textureScale);
 	gameObject.GetComponent<Renderer>().material =TreeMat;
    }
@@ -45,6 +45,8 @@ public class Trees : MonoBehaviour {
 		for (var j = 0; j < horizontalSegments; j++) {
 			
 		var angle = 0.0f;
+		bandStart.Clear();
+		bandEnd.Clear();
        
 		// Each ring covers an equal slice of the height. With height 3.5 and 3 rings, ring 1 runs
 		// from about 1.17 to 2.33.
@@ -62,9 +64,8 @@ public class Trees : MonoBehaviour {
             angle -= angleStep;
         }
 		
-		// The band lists keep growing across rings, and each pass replaces meshDraft, so the
-		// returned draft is built from every point added so far.
-		meshDraft = MeshE.BandWrapUvDraft(bandStart,bandEnd,1,height,radius,TextureScale);
+		// Each ring's band is added to the draft, so the trunk is made of all the rings.
+		meshDraft.Add(MeshE.BandWrapUvDraft(bandStart,bandEnd,1,height,radius,TextureScale));
 		}
 		return meshDraft;
 	}
