@@ -368,4 +368,16 @@ public class TouchTests : GameTest
 		Host.Wait(3f);
 		Assert.True(EntanglementField.Instance().IsEntangled(over));
 	}
+
+	[Fact]
+	public void TheTouchAndDragManagersOfAReloadedSceneAreFoundAgain()
+	{
+		Host.Wait(3f);
+		var touch = TouchHandler.Instance();
+		var drag = DragManager.Instance;
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Main");
+		Host.Wait(1f);
+		Assert.True(TouchHandler.Instance() && TouchHandler.Instance() != touch);
+		Assert.True(DragManager.Instance && DragManager.Instance != drag);
+	}
 }

@@ -41,7 +41,7 @@ public class TouchHandler : MonoBehaviour
 	public static TouchHandler Instance()
 	{
 		// Caches the first TouchHandler found in the scene. The result is null if there is none.
-		return TouchHandler.mInstance ?? (TouchHandler.mInstance = UnityEngine.Object.FindObjectOfType<TouchHandler>());
+		return TouchHandler.mInstance ? TouchHandler.mInstance : (TouchHandler.mInstance = UnityEngine.Object.FindObjectOfType<TouchHandler>());
 	}
 
 	private TouchHandler.TouchModes currentMode

@@ -49,8 +49,8 @@ namespace Dragging
 
         public static DragManager Instance
         {
-            // The first access searches the scene once and caches the result for later calls.
-            get { return mInstance ?? (mInstance = FindObjectOfType<DragManager>()); }
+            // The first access searches the scene and caches the result until that manager is destroyed.
+            get { return mInstance ? mInstance : (mInstance = FindObjectOfType<DragManager>()); }
         }
 
         public InventoryItemButtonInfo ActiveInventoryItem { get; private set; }
