@@ -303,6 +303,14 @@ public class ServicesTests : GameTest
 		editor.newMap = true;
 		Host.Step();
 		Assert.Equal(0, editor.Map3d[1, 0, 2]);
+
+		// Seen from below, a click on the bottom of a block in the lowest layer puts the block in its own cell.
+		Host.Run("key 2\ntap " + cell.x + " " + cell.y + "\n");
+		camera.transform.position = new Vector3(0f, -100f, 0f);
+		camera.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
+		cell = camera.GetComponent<Camera>().WorldToScreenPoint(new Vector3(0f, 0.1f, -10f));
+		Host.Run("key 3\ntap " + cell.x + " " + cell.y + "\n");
+		Assert.Equal(3, editor.Map3d[1, 0, 2]);
 	}
 
 	[Fact]

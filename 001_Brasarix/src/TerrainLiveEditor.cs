@@ -304,7 +304,7 @@ public class TerrainLiveEditor : MonoBehaviour
                             y++;
                         }
 
-                        if (direction == collisionDirectionHelper.HitDirection.bottom)
+                        if (direction == collisionDirectionHelper.HitDirection.bottom && y >= 1)
                         {
                             y--;
                         }

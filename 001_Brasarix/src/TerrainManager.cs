@@ -1155,7 +1155,7 @@ public partial class TerrainManager : MonoBehaviour
         int worldZ = orthoIndex + voxelStartZ;
         if(notAllowedInAnyDirtyVoxels) {
           for(int verticalChecker = 0; verticalChecker < tileYHeight; ++verticalChecker) {
-            if(checkVoxels[worldX, 0, worldZ ] > 0) {//first voxel
+            if(checkVoxels[worldX, verticalChecker, worldZ ] > 0) {
               return false;
             }
           }
