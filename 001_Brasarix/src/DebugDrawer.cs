@@ -4,9 +4,9 @@ using Drawing;
 using System.Diagnostics;
 
 /// <summary>
-/// Text requests are collected during the frame and drawn by OnGUIDraw. The lists are cleared only
-/// on Repaint because OnGUI runs several times per frame, and text must survive until it is
-/// painted.
+/// Text requests are collected during the frame and drawn by OnGUIDraw. The lists are cleared on
+/// Repaint because OnGUI runs several times per frame, and text must survive until it is painted
+/// (while the profiler is on nothing is painted, and they are cleared at once).
 /// </summary>
 public class DebugDrawer : MonoBehaviour
 {
@@ -70,6 +70,10 @@ public class DebugDrawer : MonoBehaviour
 	public void OnGUIDraw()
 	{
 		if (Profiler.enabled){
+			// Nothing is drawn while profiling, so the queued text is dropped at once.
+			consoleCount = 0;
+			drawTextInfo.Clear();
+			draw2dTextInfo.Clear();
 			return;
 		}
 

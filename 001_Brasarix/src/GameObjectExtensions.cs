@@ -71,11 +71,11 @@ public static class GameObjectExtensions
 				GameObject.Destroy(component);
 			}
 			
-			// Copies the projector size from the first projector found on the original,
+			// Copies the projector size from the projector in the same place on the original,
 			// orthographic size or field of view depending on its mode.
 			if ((component is Projector))
 			{
-				Projector originalProj = original.GetComponentInChildren<Projector>();
+				Projector originalProj = original.GetComponentsInChildren<Projector>()[Array.IndexOf(instance.GetComponentsInChildren<Projector>(), component)];
 				if (originalProj.orthographic)
 				{
 					(component as Projector).orthographicSize = originalProj.orthographicSize;

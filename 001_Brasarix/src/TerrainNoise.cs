@@ -135,15 +135,14 @@ public class TerrainNoise : MonoBehaviour
 		return result;
 	}
 
-	public int Noise(float x, float y)
+	public float Noise(float x, float y)
 	{
 		if (!enabled)
 		{
 			return 0;
 		}
 
-		// The cast truncates toward zero, so any Pow result below 1 becomes 0.
-		return (int)Mathf.Pow(Mathf.PerlinNoise(x / frequency, y / frequency) * amplitude, exp);
+		return Mathf.Pow(Mathf.PerlinNoise(x / frequency, y / frequency) * amplitude, exp);
 	}
 
 	public double OctavePerlin(float x, float y, float z)

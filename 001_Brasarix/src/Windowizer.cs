@@ -10,6 +10,7 @@ public class Windowizer
 {
 	class WindowInfo
 	{
+		static int lastWindowId;
 		object parent;
 		int windowId;
 		Rect windowRect = new Rect(20, 20, 250, 300);
@@ -274,7 +275,7 @@ public class Windowizer
 					// The child is offset 50,50 from this window so it doesn't sit exactly on top
 					// of it.
 					sweetRect.position += new Vector2(50, 50);
-					newWindow = new WindowInfo(val, field.Name, windowId + 1, sweetRect, draggableWindow);
+					newWindow = new WindowInfo(val, field.Name, ++lastWindowId, sweetRect, draggableWindow);
 				}
 			}
 		}
