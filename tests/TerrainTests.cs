@@ -211,6 +211,8 @@ public class TerrainTests : GameTest
 		Field.RemoveListener(listener);
 		Field.AddEntanglementGenerator(bomb);
 		Assert.Equal(heard, listener.heard.Count);
+		// The circle that shrank away is gone; only the one added again is there.
+		Assert.Single(Field.ToStorageObject().entanglement, c => c.pos.x == 300f);
 	}
 
 	[Fact]

@@ -193,6 +193,9 @@ public class TouchTests : GameTest
 		// A long hold on the ground beside the tree makes the orbit follow the ground.
 		Host.Run("wait 2\nhold " + At(Beside) + " 1\n");
 		Assert.NotNull(god.CameraFollow.GetComponent<TerrainChunk>());
+		// A slight pinch zooms out a little from where the camera is, not from nothing.
+		Host.Run("pinch 540 960 0.98\n");
+		Assert.InRange(god.distance, 30f, 60f);
 	}
 
 	[Fact]

@@ -141,9 +141,11 @@ public class EntanglementField : ITimeSimable
 		}
 
 		// Finished generators are removed only after the loop, so the indices stay valid while it
-		// runs.
+		// runs. A circle that has shrunk away leaves the field too.
 		updatingGenerators.RemoveAll(g => g.IsDone());
+		var shrunk = shrinkingGenerators.Where(g => g.IsDone()).ToList();
 		shrinkingGenerators.RemoveAll(g => g.IsDone());
+		shrunk.ForEach(g => this.RemoveEntanglementGenerator(g));
 
         // noUpdatesinProgress is true only after an Update with no OnChange since the previous
         // Update.

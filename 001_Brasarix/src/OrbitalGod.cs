@@ -151,9 +151,9 @@ public class OrbitalGod : MonoBehaviour
 					float touchDeltaMag = (touchZero.position - touchOne.position).magnitude;
 
 					float deltaMagnitudeDiff = prevTouchDeltaMag - touchDeltaMag;
-					// Pinch sets distance directly from the change in finger spread this frame,
-					// e.g. fingers closing by 3 px give distance 30, before the clamp below.
-					distance = deltaMagnitudeDiff *10;
+					// Pinch moves distance by the change in finger spread this frame, e.g. fingers
+					// closing by 3 px zoom out by 30, kept within distanceMin and distanceMax.
+					distance = Mathf.Clamp (distance + deltaMagnitudeDiff *10, distanceMin, distanceMax);
 				}
 			}
 
@@ -190,8 +190,8 @@ public class OrbitalGod : MonoBehaviour
 			
 			Quaternion rotation = Quaternion.Euler(NewY, NewX, 0);
 			
-			// Scroll and pinch values are clamped here, so distance stays within distanceMin and
-			// distanceMax before it is used.
+			// Scroll values are clamped here, as pinch ones are above, so distance stays within
+			// distanceMin and distanceMax before it is used.
 			distance = Mathf.Clamp (distance - Input.GetAxis ("Mouse ScrollWheel")*10, distanceMin, distanceMax);
 			distanceNew=Mathf.Lerp (distanceNew,distance,Time.deltaTime*Dampening);
 			// The camera sits distanceNew units behind the target along the orbit direction.

@@ -18,8 +18,8 @@ public class PocoDataNodeManager {
     }
     //---------------------------------------------------------------------
     public void UpdateConnectionGraph() {
-        // Every non-source is reset to -1 first; sources keep whatever level they already had, and
-        // they are never marked as visited here.
+        // Every non-source is reset to -1 first; sources are set to level 0, so the search never
+        // reaches them again.
         List<PocoDataNode> srcNodes = new List<PocoDataNode>();
         List<PocoDataNode> nodes = LocationObjectRegistry.Instance().GetAll<PocoDataNode>();
         foreach (PocoDataNode node in nodes) {
@@ -27,6 +27,7 @@ public class PocoDataNodeManager {
               node.treeLevel = PocoDataNode.INVALID_TREE_LEVEL;
               continue;
           }
+          node.treeLevel = PocoDataNode.DATA_SOURCE_TREE_LEVEL;
           srcNodes.Add(node);
         }
         
@@ -47,8 +48,7 @@ public class PocoDataNodeManager {
         foreach (PocoDataNode node in currLevelNodes) {
             foreach (PocoDataNode adjNodes in node.adjacentNodes) {
                 // Only unvisited nodes are taken, so each node gets its smallest hop count and
-                // cycles end. A source reached from another source is still -1 here and gets a
-                // level too.
+                // cycles end.
                 if (adjNodes.treeLevel == PocoDataNode.INVALID_TREE_LEVEL) {
                     adjNodes.treeLevel = newLevelIndex;
                     nextNodeLayer.Add(adjNodes);

@@ -128,21 +128,21 @@ public class PocoShrineFunction : IPocoShrineFunction
 	}
 
 	/// <summary>
-	/// With a mesh node, the upgrade is applied and confirmed at once. Without one, a successful
-	/// level-up is only recorded in OnLevelUpOccurred.
+	/// With a mesh node, a successful upgrade is applied and the outcome confirmed at once. Without
+	/// one, a successful level-up is only recorded in OnLevelUpOccurred.
 	/// </summary>
 	public virtual void OnLevelUp(bool success = true)
 	{
         // This uses Unity's object truthiness, so a destroyed node also counts as absent.
         if (ProceduralMeshNode)
         {
-            if (Shrine.LevelUpProperty != null) // Only actually build new meshes if there is something to build
+            if (success && Shrine.LevelUpProperty != null) // Only actually build new meshes if there is something to build
             {
                 TriggerUpgradeVisuals();
             }
-            // Confirmation runs whether or not visuals were built, and whatever the value of
+            // Confirmation runs whether or not visuals were built, and passes on the value of
             // success.
-            Shrine.ConfirmUpgradeSuccess(true);
+            Shrine.ConfirmUpgradeSuccess(success);
             OnLevelUpOccurred = false;
         }
         else if (success)
