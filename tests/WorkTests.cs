@@ -351,6 +351,10 @@ public class WorkTests : GameTest
 		fx.ChangeQuanta(3);
 		Host.Wait(1f);
 		Assert.Equal(3, fx.Glows.FindAll(g => g.activeSelf).Count);
+		// A shrine model with no renderer has nothing to materialise.
+		fx.Shrine = new GameObject("Model");
+		fx.TriggerMaterialise();
+		Assert.DoesNotContain("NullReferenceException", Run("wait 0.1\n"));
 	}
 
 	/// <summary>The storage giant of the world (its class is internal to the game).</summary>

@@ -356,6 +356,7 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
             trailObjComet.Destination = GetMeteorPos();
             trailObjComet.Owner = this;
             trailObjComet.meteorType = type;
+            savedMeteorType = type;
             // This is set before the comet lands so that further taps or purchases are refused
             // while it is in flight.
             hasMeteorInCrater = true;

@@ -300,7 +300,7 @@ public class DayNightController : MonoBehaviour
         }
         else // before dawn, or past the end of the day
         {
-            timeToNextPhase = dawnTime - currentCycleTime;
+            timeToNextPhase = dawnTime - currentCycleTime % SECONDS_IN_DAY;
             nextDayPhase = "Dawn";
         }
         return nextDayPhase;

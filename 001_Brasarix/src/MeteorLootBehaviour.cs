@@ -19,6 +19,7 @@ public class MeteorLootBehaviour : MonoBehaviour, IInputHandler, IDragInputHandl
     float duration = 2.0f;
     float t = 0;
     bool toggleNight;
+    Material glowMaterial;
 
     /// <summary>
     /// Starting in night mode means the first night frames fade the glow up from black, and the
@@ -37,8 +38,8 @@ public class MeteorLootBehaviour : MonoBehaviour, IInputHandler, IDragInputHandl
 
             Transform child = gameObject.transform.GetChild(0);
             // The glow is set on the first child's renderer. Reading .material gives this renderer
-            // its own material copy.
-            Material material = child.gameObject.GetComponent<Renderer>().material;
+            // its own material copy, destroyed with this object.
+            Material material = glowMaterial = child.gameObject.GetComponent<Renderer>().material;
 
             DayNightController.DayPhase phase = DayNightController.Instance().currentPhase;
                 
@@ -72,6 +73,12 @@ public class MeteorLootBehaviour : MonoBehaviour, IInputHandler, IDragInputHandl
 
         }
 
+    }
+
+    void OnDestroy(){
+        if(glowMaterial){
+            Destroy(glowMaterial);
+        }
     }
 
     public void InitFromPoco(PocoMeteorLoot poco) {

@@ -286,8 +286,8 @@ public class PocoWeatherPortalProperty : PocoShrineFunction
     }
 
     /// <summary>
-    /// The first sync asks for one day of harvest; after that it asks for the time since the last
-    /// harvest.
+    /// Until the first harvest a sync asks for one day of harvest; after that it asks for the time
+    /// since the last harvest.
     /// </summary>
     private void StartRemoteWeatherFetch()
     {
@@ -295,7 +295,7 @@ public class PocoWeatherPortalProperty : PocoShrineFunction
 
         TimeSpan timeSinceHarvest = TimeSpan.FromDays(1d);
 
-        if (timeOfLastSync > 0)
+        if (timeOfLastHarvest > 0)
         {
             timeSinceHarvest = new TimeSpan(CoreController.Instance().GetCurrentDateTime().Ticks-(long)timeOfLastHarvest);
         }

@@ -106,13 +106,18 @@ public class ShrineFX : MonoBehaviour
 
 	void OnDestroy()
     {
-	    // Only the pillar instance is destroyed here; the materialise instance is destroyed when
-	    // its effect ends.
+	    // The pillar instance is destroyed here, and so is the materialise instance if its effect
+	    // has not ended.
 	    if (materialInstance)
 	    {
 	        Destroy(materialInstance);
 	        materialInstance = null;
 	    }      
+	    if (materialiseMaterialInstance)
+	    {
+	        Destroy(materialiseMaterialInstance);
+	        materialiseMaterialInstance = null;
+	    }
 	}
 	
 	// Update is called once per frame
@@ -260,11 +265,10 @@ public class ShrineFX : MonoBehaviour
 
     private void EnableGlows(int toCount)
     {
-        // Glows are lit only when there are more glow objects than the count; otherwise none are
-        // lit.
+        // A count of the glow objects or more lights them all.
         if (Glows.Count <= toCount)
         {
-            return;
+            toCount = Glows.Count;
         }
 
         for (int i = 0; i < toCount; i++)
@@ -320,9 +324,8 @@ public class ShrineFX : MonoBehaviour
             materialiseMaterialInstance.SetFloat("_EffectAmount", 0.0f);
 
             shrineRenderer.material                          = materialiseMaterialInstance;
+            materialiseBusy = true;
         }
-       
-        materialiseBusy = true;
     }
 
     private void UpdateMaterialise()

@@ -34,6 +34,7 @@ public class ShrineLevelUp : MonoBehaviour, IAnimEventHandler
             earthSmoke.Stop();
             earthSmoke.Play();
             earthSmokeFired = true;
+            earthSmokeFallBackTimer = 0.0f;
         }
 
         // The sound is played only while the core controller exists.
