@@ -10,7 +10,7 @@ public class PFXPoolManager : MonoBehaviour {
 	{
 		// The instance is cached after the first search, so only the first call pays for
 		// FindObjectOfType.
-		return mInstance ?? (mInstance = FindObjectOfType<PFXPoolManager> ());
+		return mInstance ? mInstance : (mInstance = FindObjectOfType<PFXPoolManager> ());
 	}
 
 	public void PlayPurpleSmoke(Vector3 pos)

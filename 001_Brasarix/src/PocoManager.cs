@@ -17,7 +17,7 @@ public class PocoManager : MonoBehaviour
     {
         // Finds the scene instance on first use and caches it. If none is found, the search runs
         // again on the next call.
-        return mInstance ?? (mInstance = FindObjectOfType<PocoManager>());
+        return mInstance ? mInstance : (mInstance = FindObjectOfType<PocoManager>());
     }
 
     private readonly List<IPoco> pocos = new List<IPoco>();

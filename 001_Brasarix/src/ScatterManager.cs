@@ -52,8 +52,8 @@ public class ScatterManager : MonoBehaviour
 	public static ScatterManager Instance()
 	{
 		// Caches the first ScatterManager found in the scene; the lookup only runs again while the
-		// cached reference is null.
-		return mInstance ?? (mInstance = FindObjectOfType<ScatterManager>());
+		// cached reference is null or destroyed.
+		return mInstance ? mInstance : (mInstance = FindObjectOfType<ScatterManager>());
 	}
 
 	public ScatterData ScatterDefinitionData { get; set; }

@@ -40,7 +40,7 @@ public class TerrainLiveEditor : MonoBehaviour
 
     public static TerrainLiveEditor Instance()
     {
-        return mInstance ?? (mInstance = FindObjectOfType<TerrainLiveEditor>());
+        return mInstance ? mInstance : (mInstance = FindObjectOfType<TerrainLiveEditor>());
     }
 
     void Start()

@@ -80,7 +80,7 @@ public partial class TerrainManager : MonoBehaviour
   }
 
   public static TerrainManager Instance() {
-      return mInstance ?? ( mInstance = FindObjectOfType<TerrainManager>() );
+      return mInstance ? mInstance : ( mInstance = FindObjectOfType<TerrainManager>() );
   }
 
   void OnDrawGizmos() {

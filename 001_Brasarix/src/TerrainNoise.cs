@@ -177,7 +177,7 @@ public class TerrainNoise : MonoBehaviour
 		return noise.FractalNoise3D(x, y, z, octaves, frequency, amplitude);
 	}
 
-	public int Noise2(float x, float y)
+	public float Noise2(float x, float y)
 	{
 		if (!enabled)
 		{
@@ -195,7 +195,7 @@ public class TerrainNoise : MonoBehaviour
 			amp = maxMag;
 		}
 
-		return (int)Mathf.Pow(Mathf.PerlinNoise(x / frequency, y / frequency) * amp, exp);
+		return Mathf.Pow(Mathf.PerlinNoise(x / frequency, y / frequency) * amp, exp);
 	}
 
 	public float FractalBrownianMotion3D(float x, float y, float z)

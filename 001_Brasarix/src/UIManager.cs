@@ -46,7 +46,7 @@ public class UIManager : MonoBehaviour {
     private GemStorageTimer gemStorageTimer;
 
     public static UIManager Instance() {
-        return mInstance ?? (mInstance = FindObjectOfType<UIManager>());
+        return mInstance ? mInstance : (mInstance = FindObjectOfType<UIManager>());
     }
 
     public class InventoryItemOnYou {
