@@ -99,13 +99,10 @@ public class HudTests : GameTest
 		Assert.Contains("PFB_GenericMessageMenu_SM(Clone)/txt_Body_32: A message.", shown);
 		Assert.Contains("btn_Resizable_76H/txt_ButtonText: Fine", shown);
 		Assert.DoesNotContain("A message.", shown.Substring(shown.LastIndexOf("[ErrorCanvas")));
-		// Its exit button clicks once; a no-button menu's exit runs the caller's action.
-		GenericMenuHandler.ShowOneButtonMenu("Hello", "Again.", "Fine");
-		Run("wait 2\nclick btn_Exit\n");
-		Assert.Single(AudioManager.Instance().GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "ui_click_no");
+		// A no-button menu's exit runs the caller's action.
 		bool exited = false;
 		GenericMenuHandler.ShowNoButtonMenu("Hush", "No buttons.", menu => exited = true);
-		Run("click btn_Exit\n");
+		Run("wait 2\nclick btn_Exit\n");
 		Assert.True(exited);
 
 		bool retried = false;

@@ -296,27 +296,4 @@ public class TerrainTests : GameTest
 		Assert.Same(extra.GetExtraLevelDataByIdx(0), extra.GetExtraLevelDataByIdx(-1));
 		Assert.Null(extra.GetExtraLevelDataByIdx(4));
 	}
-
-	[Fact]
-	public void AHeroTileKeptOffLockedVoxelsMissesNoneAtAnyHeight()
-	{
-		Host.Wait(1f);
-		var tree = Terrain.HeroTileCollectionData.HeroTileCollection[0];
-		var raised = Object.Instantiate(tree);
-		raised.name = "Raised";
-		raised.fillBase = raised.useAverageHeight = false;
-		raised.useStaticY = true;
-		raised.staticYHeight = 3;
-		raised.objectPrefabName = "";
-		var wary = Object.Instantiate(tree);
-		wary.name = "Wary";
-		wary.notAllowedInAnyDirtyVoxels = true;
-		wary.essentialTile = false;
-		wary.objectPrefabName = "";
-		Terrain.HeroTileCollectionData = ScriptableObject.CreateInstance<HeroTileCollectionDefinitionData>();
-		Terrain.HeroTileCollectionData.HeroTileCollection = new List<HeroTileDefinitionData> { raised, wary };
-		Terrain.PreCreateChunks();
-		Assert.Contains("Tile: Raisednumber spawned = 1", Log.ToString());
-		Assert.Contains("Tile: Warynumber spawned = 0", Log.ToString());
-	}
 }

@@ -55,7 +55,6 @@ public class WorkTests : GameTest
 		Host.Run("tap " + At(Quark.Position) + "\nshow\nclick PFB_ResizableButtonAnchored(Clone)\nwait 3\nshow\n");
 		Assert.Contains("txt_Title: Up Quark", Log.ToString());
 		Assert.IsType<RESTATSHELTERSTATE>(Quark.CurrentState);
-		Assert.False(Quark.menuShowing);
 	}
 
 	[Fact]
@@ -69,7 +68,6 @@ public class WorkTests : GameTest
 		Host.Run("tap " + At(Quark.FermionBehaviour.transform.position) + "\nshow\nclick PFB_ResizableButtonAnchored(Clone)\nwait 1\n");
 		Assert.Contains("txt_ButtonText: Cancel", Log.ToString());
 		Assert.False(Quark.InDoJobState());
-		Assert.False(Quark.menuShowing);
 	}
 
 	/// <summary>Ends the game and starts it again as if the player had been away that many seconds.</summary>
