@@ -254,7 +254,6 @@ public class GenericMenuHandler
                 }
 
                 SystemUIManager.Instance.CloseMenu(menu);
-                fermion.PocoFermion.menuShowing = false;
             });
         }
         else
@@ -264,7 +263,6 @@ public class GenericMenuHandler
             {
                 fermion.PocoFermion.RecallToShelter();
                 SystemUIManager.Instance.CloseMenu(menu);
-                fermion.PocoFermion.menuShowing = false;
             });
         }
 
@@ -280,11 +278,11 @@ public class GenericMenuHandler
         btnExit.GetComponent<Button>().onClick.AddListener(delegate
         {
             SystemUIManager.Instance.CloseMenu(menu);
-            // Each way of closing clears the creature's menuShowing flag.
             fermion.PocoFermion.menuShowing = false;
         });
 
-        SystemUIManager.Instance.ShowMenu(menu);
+        // Every way of closing the menu clears the creature's menuShowing flag.
+        SystemUIManager.Instance.ShowMenu(menu, false, true, true, () => fermion.PocoFermion.menuShowing = false);
     }
     
     public void ShowItemDetailedInfoMenu(GameObject parent, InventoryItemButtonInfo InventoryItemInfo)
