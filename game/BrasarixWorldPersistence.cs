@@ -7,7 +7,7 @@ using UnityEngine;
 
 /// <summary>
 /// The world's save, on the Persistence prefab. A save is a list of stash entries, one document per
-/// path: the player's record (CheevoNorrozo), the shrines and the fermions as their storage objects,
+/// path: the player's record (CheevoStorageObject), the shrines and the fermions as their storage objects,
 /// the entanglement field's circles, the player's progress and the user's settings. SaveWorld
 /// writes them all through the world storage (files in the save folder); LoadWorld reads them back,
 /// and a missing or broken save makes a new world.
@@ -23,7 +23,7 @@ public class BrasarixWorldPersistence : MonoBehaviour
 	/// <summary>
 	/// The player's progress that no other record holds (XP, quests, item counts), and when it was saved.
 	/// </summary>
-	public class ProgressNorrozo
+	public class ProgressStorageObject
 	{
 		public long saveSeconds;
 		public int xpScore;
@@ -49,11 +49,11 @@ public class BrasarixWorldPersistence : MonoBehaviour
 	/// The player's record: times played, events, level, the world's seed and noise. A new world has
 	/// a fresh one, with no seed yet.
 	/// </summary>
-	public InternalCheevos CheevoNorrozo { get; private set; }
-	public List<PocoShrine.StorageObject> ShrineNorrozos { get; private set; }
-	public List<PocoFermion.StorageObject> FermionNorrozos { get; private set; }
-	public EntanglementField.StorageObject EntanglementNorrozo { get; private set; }
-	public ProgressNorrozo Progress { get; private set; }
+	public InternalCheevos CheevoStorageObject { get; private set; }
+	public List<PocoShrine.StorageObject> ShrineStorageObjects { get; private set; }
+	public List<PocoFermion.StorageObject> FermionStorageObjects { get; private set; }
+	public EntanglementField.StorageObject EntanglementStorageObject { get; private set; }
+	public ProgressStorageObject Progress { get; private set; }
 	public UserInfoStorageObject UserInfo { get; private set; }
 	public bool WorldWasLoaded { get; private set; }
 
@@ -136,19 +136,19 @@ public class BrasarixWorldPersistence : MonoBehaviour
 			var shrines = JsonMapper.ToObject<PocoManager.PocoShrineStorageListWrapper>(documents[ShrinesPath]).shrineList;
 			var fermions = JsonMapper.ToObject<PocoManager.FermionStorageListWrapper>(documents[FermionsPath]).fermionList;
 			var entanglement = JsonMapper.ToObject<EntanglementField.StorageObject>(documents[EntanglementPath]);
-			var progress = JsonMapper.ToObject<ProgressNorrozo>(documents[ProgressPath]);
+			var progress = JsonMapper.ToObject<ProgressStorageObject>(documents[ProgressPath]);
 			if (cheevos == null || progress == null || entanglement == null)
 			{
 				throw new JsonException("an empty document");
 			}
-			CheevoNorrozo = cheevos;
-			ShrineNorrozos = shrines ?? new List<PocoShrine.StorageObject>();
-			FermionNorrozos = fermions ?? new List<PocoFermion.StorageObject>();
-			EntanglementNorrozo = entanglement;
+			CheevoStorageObject = cheevos;
+			ShrineStorageObjects = shrines ?? new List<PocoShrine.StorageObject>();
+			FermionStorageObjects = fermions ?? new List<PocoFermion.StorageObject>();
+			EntanglementStorageObject = entanglement;
 			Progress = progress;
 			WorldWasLoaded = true;
 			UserInfo = ReadUserInfo(documents);
-			Debug.Log("#save#world loaded: " + ShrineNorrozos.Count + " shrines, " + FermionNorrozos.Count + " fermions");
+			Debug.Log("#save#world loaded: " + ShrineStorageObjects.Count + " shrines, " + FermionStorageObjects.Count + " fermions");
 			return true;
 		}
 		catch (Exception ex)
@@ -182,11 +182,11 @@ public class BrasarixWorldPersistence : MonoBehaviour
 
 	void NewWorld()
 	{
-		CheevoNorrozo = new InternalCheevos();
-		ShrineNorrozos = new List<PocoShrine.StorageObject>();
-		FermionNorrozos = new List<PocoFermion.StorageObject>();
-		EntanglementNorrozo = null;
-		Progress = new ProgressNorrozo();
+		CheevoStorageObject = new InternalCheevos();
+		ShrineStorageObjects = new List<PocoShrine.StorageObject>();
+		FermionStorageObjects = new List<PocoFermion.StorageObject>();
+		EntanglementStorageObject = null;
+		Progress = new ProgressStorageObject();
 		UserInfo = null;
 		WorldWasLoaded = false;
 	}
@@ -198,19 +198,19 @@ public class BrasarixWorldPersistence : MonoBehaviour
 	/// </summary>
 	public void SaveWorld(int playerLevel, int xpScore, long nowSeconds)
 	{
-		if (CheevoNorrozo == null)
+		if (CheevoStorageObject == null)
 		{
 			NewWorld();
 		}
-		CheevoNorrozo.playerLevel = playerLevel;
+		CheevoStorageObject.playerLevel = playerLevel;
 
 		var entries = new List<StashEntry>
 		{
-			new StashEntry { path = CheevosPath, saveData = CheevoNorrozo.ToStorageString() },
+			new StashEntry { path = CheevosPath, saveData = CheevoStorageObject.ToStorageString() },
 			new StashEntry { path = ShrinesPath, saveData = PocoManager.Instance().SerialiseShrinesAsJson() },
 			new StashEntry { path = FermionsPath, saveData = PocoManager.Instance().SerialiseFermionsAsJson() },
 			new StashEntry { path = EntanglementPath, saveData = JsonMapper.ToJson(EntanglementField.Instance().ToStorageObject()) },
-			new StashEntry { path = ProgressPath, saveData = JsonMapper.ToJson(new ProgressNorrozo { saveSeconds = nowSeconds, xpScore = xpScore,
+			new StashEntry { path = ProgressPath, saveData = JsonMapper.ToJson(new ProgressStorageObject { saveSeconds = nowSeconds, xpScore = xpScore,
 				quests = QuestManager.Instance() ? QuestManager.Instance().ToStorageObject() : null, items = StorageRuntimeManager.Instance().ToStorageObject() }) }
 		};
 		if (LocationServicesBehaviour.Instance && AudioManager.Instance() && EngagementManager.Instance)

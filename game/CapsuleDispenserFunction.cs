@@ -50,23 +50,23 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
 
         CoreController.Instance().AddToSimList(this);
     }
-    public CapsuleDispenserFunction( PocoShrine parentShrine, StorageObject norrozo) : base(parentShrine) {
+    public CapsuleDispenserFunction( PocoShrine parentShrine, StorageObject storageObject) : base(parentShrine) {
         // data is stored by asset name, so the CapsuleDispenserFunctionData asset must stay
         // loadable from Resources under that same name.
-        data = Resources.Load<CapsuleDispenserFunctionData>(norrozo.data);
-        lootGenerated = norrozo.hasLootInCrater;
-        hasMeteorInCrater = norrozo.hasMeteorInCrater;
-        availableAds = norrozo.availableAds;
-        adResetTimer = norrozo.adResetTime;
-        savedMeteorType = norrozo.savedMeteorType;
+        data = Resources.Load<CapsuleDispenserFunctionData>(storageObject.data);
+        lootGenerated = storageObject.hasLootInCrater;
+        hasMeteorInCrater = storageObject.hasMeteorInCrater;
+        availableAds = storageObject.availableAds;
+        adResetTimer = storageObject.adResetTime;
+        savedMeteorType = storageObject.savedMeteorType;
         meteorLootList = new List<PocoMeteorLoot>();
-        // The meteor is rebuilt before the loot so that CreateLootFromNorrozo can tell from
+        // The meteor is rebuilt before the loot so that CreateLootFromStorageObject can tell from
         // hasMeteorInCrater whether loot should already be scattered.
         if (hasMeteorInCrater) {
-            CreateMeteorFromNorrozo(norrozo);
+            CreateMeteorFromStorageObject(storageObject);
         }
         if (lootGenerated) {
-            CreateLootFromNorrozo(norrozo);
+            CreateLootFromStorageObject(storageObject);
         }
         CoreController.Instance().AddToSimList(this);
     }
@@ -502,8 +502,8 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
     /// Restored loot keeps the rarities it was saved with. The table is only used for visuals and
     /// comes from savedMeteorType.
     /// </summary>
-    private void CreateLootFromNorrozo(StorageObject norrozo) {
-        for(int i = 0; i < norrozo.lootNorrozoList.Count; ++i) {
+    private void CreateLootFromStorageObject(StorageObject storageObject) {
+        for(int i = 0; i < storageObject.lootNorrozoList.Count; ++i) {
             LootTypeTable tableToUse;
             if(savedMeteorType == MeteorTypes.SUPER) {
                 tableToUse =data.superLootTable;
@@ -514,8 +514,8 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
             else {
                 tableToUse =data.regularLootTable;
             }
-            PocoMeteorLoot meteorLoot = (PocoMeteorLoot) Poco.Factory.CreateFromNorrozo(norrozo.lootNorrozoList[i]);
-            meteorLoot.DecideTypeAndVisualFromNorrozo(tableToUse);
+            PocoMeteorLoot meteorLoot = (PocoMeteorLoot) Poco.Factory.CreateFromStorageObject(storageObject.lootNorrozoList[i]);
+            meteorLoot.DecideTypeAndVisualFromStorageObject(tableToUse);
             meteorLoot.SetResetAction(ResetLoot);
             meteorLoot.ghostOffset = data.ghostOffset;
             
@@ -528,7 +528,7 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
         }
     }
 
-    private void CreateMeteorFromNorrozo(StorageObject norrozo) {
+    private void CreateMeteorFromStorageObject(StorageObject storageObject) {
         Vector3 pos = Position;
         pos.y += data.craterBottomOffset;
         GameObject meteor = UnityEngine.Object.Instantiate( data.breakableMeteor, pos, Quaternion.identity) as GameObject;
@@ -551,7 +551,7 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
     }
 
     public override string ToStorageString() {
-        StorageObject norrozo = new StorageObject {
+        StorageObject storageObject = new StorageObject {
             data = data.name,
             hasLootInCrater = lootGenerated,
             hasMeteorInCrater = hasMeteorInCrater,
@@ -562,12 +562,12 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
         // Loot is written only when lootGenerated is true. If it is false, the loader never reads
         // lootNorrozoList.
         if(lootGenerated) {
-            norrozo.lootNorrozoList = new List<PocoMeteorLoot.StorageObject>();
+            storageObject.lootNorrozoList = new List<PocoMeteorLoot.StorageObject>();
             for(int i = 0; i < meteorLootList.Count; ++i){
-                norrozo.lootNorrozoList.Add(meteorLootList[i].ToStorageObject());
+                storageObject.lootNorrozoList.Add(meteorLootList[i].ToStorageObject());
             }
         }
-        return LitJson.JsonMapper.ToJson( norrozo );
+        return LitJson.JsonMapper.ToJson( storageObject );
     }
     public override void HandleTouchTapOnRoot( GameObject whatWasActuallyTapped = null){
         HandleTouchTap();

@@ -161,7 +161,7 @@ public class CoreController : MonoBehaviour
 
 	void ApplySavedProgress()
 	{
-		InternalCheevos cheevos = persistence.CheevoNorrozo;
+		InternalCheevos cheevos = persistence.CheevoStorageObject;
 		cheevos.timesPlayed++;
 		playerLevel = Mathf.Max(1, cheevos.playerLevel);
 		if (cheevos.eventData != null)
@@ -171,7 +171,7 @@ public class CoreController : MonoBehaviour
 		xpScore = persistence.Progress.xpScore;
 		if (QuestManager.Instance())
 		{
-			QuestManager.Instance().InitFromNorrozo(persistence.Progress.quests);
+			QuestManager.Instance().InitFromStorageObject(persistence.Progress.quests);
 		}
 		if (persistence.Progress.saveSeconds > 0)
 		{
@@ -184,7 +184,7 @@ public class CoreController : MonoBehaviour
 			AudioManager.Instance().sfxVol = userInfo.sfxVol;
 			if (Brasarix.EngagementManager.Instance)
 			{
-				Brasarix.EngagementManager.Instance.FromNorrozo(userInfo.inbox);
+				Brasarix.EngagementManager.Instance.FromStorageObject(userInfo.inbox);
 			}
 		}
 	}
@@ -210,17 +210,17 @@ public class CoreController : MonoBehaviour
 		// The terrain samples its noise at the seed plus the voxel's place, held in a float: a seed
 		// beyond a float's 24 bits loses the place and flattens the world.
 		int seed = newWorldSeed >= 0 ? newWorldSeed : UnityEngine.Random.Range(0, 1 << 20);
-		if (persistence && persistence.CheevoNorrozo.worldSeed >= 0)
+		if (persistence && persistence.CheevoStorageObject.worldSeed >= 0)
 		{
-			seed = persistence.CheevoNorrozo.worldSeed;
+			seed = persistence.CheevoStorageObject.worldSeed;
 		}
 		// The same seed places the hero tiles the same way, so a saved world gets its own terrain back.
 		UnityEngine.Random.InitState(seed);
 		terrain.Init(seed);
 		if (persistence)
 		{
-			persistence.CheevoNorrozo.worldSeed = terrain.Seed;
-			persistence.CheevoNorrozo.useNoiseV1 = terrain.useNoiseV1;
+			persistence.CheevoStorageObject.worldSeed = terrain.Seed;
+			persistence.CheevoStorageObject.useNoiseV1 = terrain.useNoiseV1;
 		}
 	}
 
@@ -239,14 +239,14 @@ public class CoreController : MonoBehaviour
 		TerrainManager terrain = TerrainManager.Instance();
 		if (persistence && persistence.WorldWasLoaded)
 		{
-			EntanglementField.Instance().InitFromNorrozo(persistence.EntanglementNorrozo);
-			foreach (INorrozo shrine in persistence.ShrineNorrozos)
+			EntanglementField.Instance().InitFromStorageObject(persistence.EntanglementStorageObject);
+			foreach (IStorageObject shrine in persistence.ShrineStorageObjects)
 			{
-				Poco.Factory.CreateFromNorrozo(shrine);
+				Poco.Factory.CreateFromStorageObject(shrine);
 			}
-			foreach (INorrozo fermion in persistence.FermionNorrozos)
+			foreach (IStorageObject fermion in persistence.FermionStorageObjects)
 			{
-				Poco.Factory.CreateFromNorrozo(fermion);
+				Poco.Factory.CreateFromStorageObject(fermion);
 			}
 			if (terrain)
 			{
@@ -298,7 +298,7 @@ public class CoreController : MonoBehaviour
 		// The saved items come after InventorySetup's zero template, and the time away adds to them.
 		if (persistence)
 		{
-			StorageRuntimeManager.Instance().InitFromNorrozo(persistence.Progress.items);
+			StorageRuntimeManager.Instance().InitFromStorageObject(persistence.Progress.items);
 			if (GetUiManager())
 			{
 				GetUiManager().UpdatePremiumCurrencyDisplay();

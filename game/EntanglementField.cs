@@ -89,9 +89,9 @@ public class EntanglementField : ITimeSimable
     /// Adds to the generators already present and does not clear them first. Each circle plays the
     /// sound and rebuilds the caches once.
     /// </summary>
-    public void InitFromNorrozo(EntanglementField.StorageObject norrozo)
+    public void InitFromStorageObject(EntanglementField.StorageObject storageObject)
     {
-        foreach (var circle in norrozo.entanglement)
+        foreach (var circle in storageObject.entanglement)
         {
             AddEntanglementGenerator(new SimpleGenerator(circle.pos.ToVector3(), circle.radius));
         }
@@ -99,25 +99,25 @@ public class EntanglementField : ITimeSimable
 
     public EntanglementField.StorageObject ToStorageObject()
     {
-        StorageObject norrozo = new StorageObject();
-        norrozo.entanglement = new List<StorageObject.Circle>();
+        StorageObject storageObject = new StorageObject();
+        storageObject.entanglement = new List<StorageObject.Circle>();
 
         foreach (var generator in generators)
         {
             float radius = generator.Radius;
 
             // A generator that is still growing is saved at its final radius. Restoring gives the
-            // full-size circle with no growth, because InitFromNorrozo passes no grow time.
+            // full-size circle with no growth, because InitFromStorageObject passes no grow time.
             var growingGenerator = generator as GrowingGenerator;
             if(growingGenerator != null)
             {
                 radius = growingGenerator.FinalRadius;
             }
 
-            norrozo.entanglement.Add(new StorageObject.Circle() { pos = new StorageObject.Vector3Fix(generator.Position), radius = radius });
+            storageObject.entanglement.Add(new StorageObject.Circle() { pos = new StorageObject.Vector3Fix(generator.Position), radius = radius });
         }
 
-        return norrozo;
+        return storageObject;
     }
 
     #endregion

@@ -95,7 +95,7 @@ public class EventDatabase : Singleton<EventDatabase> {
 	/// <summary>
 	/// The list is new, but it holds the same EventData objects as the database.
 	/// </summary>
-	public List<EventData> ToNorrozo() {
+	public List<EventData> ToStorageObject() {
 		List<EventData> dat = new List<EventData>();
 		foreach(EventData d in data.Values) {
 			dat.Add(d);

@@ -24,7 +24,7 @@ public class InternalCheevos
 
 	public string ToStorageString ()
 	{
-		eventData = EventDatabase.Instance.ToNorrozo ();
+		eventData = EventDatabase.Instance.ToStorageObject ();
 
 		if (buildNumber.Count == 0) {
 			buildNumber.Add (Application.version);

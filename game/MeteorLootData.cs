@@ -2,7 +2,7 @@ using UnityEngine;
 using LitJson;
 
 public class MeteorLootData : ScriptableObject {
-    public struct StorageObject : INorrozo
+    public struct StorageObject : IStorageObject
     {
         public Rarity meteorRarity;
         public MeteorTypes meteorType;
@@ -15,10 +15,10 @@ public class MeteorLootData : ScriptableObject {
 
     public MeteorLootData() { }
 
-    public MeteorLootData(StorageObject norrozo) {
-        meteorRarity = norrozo.meteorRarity;
-        meteorType = norrozo.meteorType;
-        lootType = norrozo.lootType;
+    public MeteorLootData(StorageObject storageObject) {
+        meteorRarity = storageObject.meteorRarity;
+        meteorType = storageObject.meteorType;
+        lootType = storageObject.lootType;
     }
 
 	public static bool ForceApplicableFlower()
@@ -41,19 +41,19 @@ public class MeteorLootData : ScriptableObject {
 
     public StorageObject ToStorageObject()
     {
-        StorageObject norrozo = new StorageObject {
+        StorageObject storageObject = new StorageObject {
             meteorRarity = meteorRarity,
             meteorType = meteorType,
             lootType = lootType
         };
 
-        return norrozo;
+        return storageObject;
     }
 
     public string ToStorageString()
     {
-        StorageObject norrozo = ToStorageObject();
-        string json = JsonMapper.ToJson(norrozo);
+        StorageObject storageObject = ToStorageObject();
+        string json = JsonMapper.ToJson(storageObject);
         return json;
     }
 }

@@ -34,11 +34,11 @@ public class PocoDecorationShrineFunction : PocoShrineFunction
 	/// <summary>
 	/// Deserialization constructor. This allows for the reconstruction of nodes from json.
 	/// </summary>
-	public PocoDecorationShrineFunction(PocoShrine parentShrine, PocoDecorationShrineFunction.StorageObject norrozo) : base(parentShrine)
+	public PocoDecorationShrineFunction(PocoShrine parentShrine, PocoDecorationShrineFunction.StorageObject storageObject) : base(parentShrine)
 	{
 		// The stored name is used as a Resources path, so the asset must sit directly under a
 		// Resources folder with that name.
-		data = Resources.Load<DecorationShrineFunctionData>(norrozo.data);
+		data = Resources.Load<DecorationShrineFunctionData>(storageObject.data);
 	}
 	
 	/// <summary>
@@ -116,11 +116,11 @@ public class PocoDecorationShrineFunction : PocoShrineFunction
 	{
 		// Only the asset name is written, never the asset reference, so the JSON holds no live
 		// Unity object. Loading needs the same name to resolve through Resources.Load.
-		StorageObject norrozo = new StorageObject
+		StorageObject storageObject = new StorageObject
 		{
 			data = data.name,
 		};
-		return JsonMapper.ToJson(norrozo);
+		return JsonMapper.ToJson(storageObject);
 	}
 
 	/// <summary>

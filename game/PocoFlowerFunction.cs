@@ -18,10 +18,10 @@ public class PocoFlowerFunction : PocoShrineFunction
 		this.data = data;
 	}
 
-	public PocoFlowerFunction(PocoShrine parentShrine, FlowerData data, StorageObject norrozo) : base(parentShrine)
+	public PocoFlowerFunction(PocoShrine parentShrine, FlowerData data, StorageObject storageObject) : base(parentShrine)
 	{
 		this.data = data;
-		harvested = norrozo.harvested;
+		harvested = storageObject.harvested;
 	}
 
 	public WeatherManager.Condition conditionToHarvest
@@ -115,11 +115,11 @@ public class PocoFlowerFunction : PocoShrineFunction
 
 	public override string ToStorageString()
 	{
-		StorageObject norrozo = new StorageObject
+		StorageObject storageObject = new StorageObject
 		{
 			harvested = harvested
 		};
-		return JsonMapper.ToJson(norrozo);
+		return JsonMapper.ToJson(storageObject);
 	}
 
 	public class StorageObject

@@ -41,12 +41,12 @@ public class PocoLevelUpProperty : PocoShrineFunction
 		}
 	}
 
-	public PocoLevelUpProperty(PocoShrine parentShrine, LevelUpData data, StorageObject norrozo) : base(parentShrine)
+	public PocoLevelUpProperty(PocoShrine parentShrine, LevelUpData data, StorageObject storageObject) : base(parentShrine)
 	{
 		this.data = data;
-		Level = norrozo.level;
-		State = norrozo.state;
-		TimeRemaining = norrozo.timeRemaining;
+		Level = storageObject.level;
+		State = storageObject.state;
+		TimeRemaining = storageObject.timeRemaining;
 	}
 
 	public bool IsBusy
@@ -159,13 +159,13 @@ public class PocoLevelUpProperty : PocoShrineFunction
 
 	public override string ToStorageString()
 	{
-		StorageObject norrozo = new StorageObject
+		StorageObject storageObject = new StorageObject
 		{
 			level = Level,
 			state = State,
 			timeRemaining = TimeRemaining
 		};
-		return JsonMapper.ToJson(norrozo);
+		return JsonMapper.ToJson(storageObject);
 	}
 
 	public class StorageObject

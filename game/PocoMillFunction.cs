@@ -18,13 +18,13 @@ public class PocoMillFunction : PocoShrineFunction
 		this.data = data;
 	}
 
-	public PocoMillFunction(PocoShrine parentShrine, MillFunctionData data, StorageObject norrozo) : base(parentShrine)
+	public PocoMillFunction(PocoShrine parentShrine, MillFunctionData data, StorageObject storageObject) : base(parentShrine)
 	{
 		this.data = data;
-		if (norrozo.job != null)
+		if (storageObject.job != null)
 		{
-			currentJob = new PocoPlazaJobInfo(norrozo.job);
-			jobTimeRemaining = norrozo.jobTimeRemaining;
+			currentJob = new PocoPlazaJobInfo(storageObject.job);
+			jobTimeRemaining = storageObject.jobTimeRemaining;
 		}
 	}
 
@@ -119,12 +119,12 @@ public class PocoMillFunction : PocoShrineFunction
 
 	public override string ToStorageString()
 	{
-		StorageObject norrozo = new StorageObject
+		StorageObject storageObject = new StorageObject
 		{
 			job = currentJob != null ? currentJob.ToStorageObject() : null,
 			jobTimeRemaining = jobTimeRemaining
 		};
-		return JsonMapper.ToJson(norrozo);
+		return JsonMapper.ToJson(storageObject);
 	}
 
 	public class StorageObject

@@ -20,26 +20,26 @@ public class PocoPlazaJobInfo {
 	/// The recipe item is looked up by the name saved in ToStorageObject. That name must still
 	/// resolve through StorageRuntimeManager when loading.
 	/// </summary>
-	public PocoPlazaJobInfo(StorageObject norrozo)
+	public PocoPlazaJobInfo(StorageObject storageObject)
 	{
-		stardustReward = norrozo.stardustReward;
-		experienceReward = norrozo.experienceReward;
-		jobTime = norrozo.jobTime;
-		inputRecipe = new CurrencyCost(StorageRuntimeManager.Instance().GetItemBaseInfo(norrozo.inputRecipeObject), norrozo.inputRecipeCount);
+		stardustReward = storageObject.stardustReward;
+		experienceReward = storageObject.experienceReward;
+		jobTime = storageObject.jobTime;
+		inputRecipe = new CurrencyCost(StorageRuntimeManager.Instance().GetItemBaseInfo(storageObject.inputRecipeObject), storageObject.inputRecipeCount);
 	}
 
 	public StorageObject ToStorageObject()
 	{
-		StorageObject norrozo = new StorageObject();
+		StorageObject storageObject = new StorageObject();
 
-		norrozo.stardustReward = stardustReward;
-		norrozo.experienceReward = experienceReward;
+		storageObject.stardustReward = stardustReward;
+		storageObject.experienceReward = experienceReward;
 		// Only the item's name is stored. The item itself is looked up again when the object is
 		// rebuilt.
-		norrozo.inputRecipeObject = inputRecipe.item.name;
-		norrozo.inputRecipeCount = inputRecipe.amount;
-		norrozo.jobTime = jobTime;
+		storageObject.inputRecipeObject = inputRecipe.item.name;
+		storageObject.inputRecipeCount = inputRecipe.amount;
+		storageObject.jobTime = jobTime;
 
-		return norrozo;
+		return storageObject;
 	}
 }

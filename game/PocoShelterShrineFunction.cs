@@ -21,11 +21,11 @@ public class PocoShelterShrineFunction : PocoShrineFunction
 		this.data = data;
 	}
 
-	public PocoShelterShrineFunction(PocoShrine parentShrine, ShelterShrineFunctionData data, StorageObject norrozo) : base(parentShrine)
+	public PocoShelterShrineFunction(PocoShrine parentShrine, ShelterShrineFunctionData data, StorageObject storageObject) : base(parentShrine)
 	{
 		this.data = data;
-		stardustEarned = norrozo.stardustEarned;
-		xpEarned = norrozo.xpEarned;
+		stardustEarned = storageObject.stardustEarned;
+		xpEarned = storageObject.xpEarned;
 	}
 
 	/// <summary>
@@ -162,12 +162,12 @@ public class PocoShelterShrineFunction : PocoShrineFunction
 	/// </summary>
 	public override string ToStorageString()
 	{
-		StorageObject norrozo = new StorageObject
+		StorageObject storageObject = new StorageObject
 		{
 			stardustEarned = stardustEarned,
 			xpEarned = xpEarned
 		};
-		return JsonMapper.ToJson(norrozo);
+		return JsonMapper.ToJson(storageObject);
 	}
 
 	public class StorageObject

@@ -15,7 +15,7 @@ public class PocoShrine : IPoco
 	/// The saved shrine: the ShrineData asset name, the place, and one storage string per function
 	/// in the order of ShrineData.shrineFunctions.
 	/// </summary>
-	public class StorageObject : INorrozo
+	public class StorageObject : IStorageObject
 	{
 		public string id;
 		public string data;
@@ -61,15 +61,15 @@ public class PocoShrine : IPoco
 		InitFunctions(null);
 	}
 
-	public PocoShrine(StorageObject norrozo)
+	public PocoShrine(StorageObject storageObject)
 	{
-		Data = LoadShrineData(norrozo.data);
+		Data = LoadShrineData(storageObject.data);
 		Guid id;
-		Id = Guid.TryParse(norrozo.id, out id) ? id : Guid.NewGuid();
-		Position = new Vector3(norrozo.locationX, norrozo.locationY, norrozo.locationZ);
-		Angle = norrozo.yAngle;
-		HeroTileUniqueName = norrozo.heroTileUniqueName;
-		InitFunctions(norrozo.functions);
+		Id = Guid.TryParse(storageObject.id, out id) ? id : Guid.NewGuid();
+		Position = new Vector3(storageObject.locationX, storageObject.locationY, storageObject.locationZ);
+		Angle = storageObject.yAngle;
+		HeroTileUniqueName = storageObject.heroTileUniqueName;
+		InitFunctions(storageObject.functions);
 	}
 
 	/// <summary>

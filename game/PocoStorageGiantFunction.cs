@@ -11,11 +11,11 @@ internal class PocoStorageGiantFunction : PocoShrineFunction
 		Validate();
 	}
 
-	public PocoStorageGiantFunction(PocoShrine parentShrine, StorageObject norrozo) : base(parentShrine)
+	public PocoStorageGiantFunction(PocoShrine parentShrine, StorageObject storageObject) : base(parentShrine)
 	{
 		// The stored name is a Resources path; restoring needs the asset under that name in a
 		// Resources folder, as saved by ToStorageString.
-		functionData = Resources.Load<StorageGiantFunctionData>(norrozo.data);
+		functionData = Resources.Load<StorageGiantFunctionData>(storageObject.data);
 
 		Validate();
 	}
@@ -45,12 +45,12 @@ internal class PocoStorageGiantFunction : PocoShrineFunction
 	/// </summary>
 	public override string ToStorageString()
 	{
-		StorageObject norrozo;
-		norrozo = new StorageObject()
+		StorageObject storageObject;
+		storageObject = new StorageObject()
 		{
 			data = functionData.name
 		};
-		return JsonMapper.ToJson(norrozo);
+		return JsonMapper.ToJson(storageObject);
 
 	}
 

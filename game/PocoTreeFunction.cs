@@ -16,10 +16,10 @@ public class PocoTreeFunction : PocoShrineFunction
 		percentage = 0f;
 	}
 
-	public PocoTreeFunction(PocoShrine parentShrine, TreeData data, StorageObject norrozo) : base(parentShrine)
+	public PocoTreeFunction(PocoShrine parentShrine, TreeData data, StorageObject storageObject) : base(parentShrine)
 	{
 		this.data = data;
-		percentage = Mathf.Clamp01(norrozo.percentage);
+		percentage = Mathf.Clamp01(storageObject.percentage);
 	}
 
 	/// <summary>
@@ -85,11 +85,11 @@ public class PocoTreeFunction : PocoShrineFunction
 
 	public override string ToStorageString()
 	{
-		StorageObject norrozo = new StorageObject
+		StorageObject storageObject = new StorageObject
 		{
 			percentage = percentage
 		};
-		return JsonMapper.ToJson(norrozo);
+		return JsonMapper.ToJson(storageObject);
 	}
 
 	public class StorageObject

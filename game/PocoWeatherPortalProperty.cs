@@ -71,28 +71,28 @@ public class PocoWeatherPortalProperty : PocoShrineFunction
     /// Restores from the JSON written by ToStorageString; data is looked up by asset name under
     /// Resources.
     /// </summary>
-    public PocoWeatherPortalProperty(PocoShrine parentShrine, StorageObject norrozo) : base (parentShrine)
+    public PocoWeatherPortalProperty(PocoShrine parentShrine, StorageObject storageObject) : base (parentShrine)
     {
-        data = Resources.Load<WeatherPortalPropertyData>(norrozo.data);
+        data = Resources.Load<WeatherPortalPropertyData>(storageObject.data);
         this.parentShrine = parentShrine;
 
-        if (string.IsNullOrEmpty(norrozo.remotePlayerID))
+        if (string.IsNullOrEmpty(storageObject.remotePlayerID))
         {
             remotePlayerIdRequired = true;
         } 
         else
         {
-            remotePlayerID = norrozo.remotePlayerID;
+            remotePlayerID = storageObject.remotePlayerID;
             remotePlayerIdRequired = false;
         }
 
-        timeOfLastSync    = norrozo.timeOfLastSync;
-        timeOfLastHarvest = norrozo.timeOfLastHarvest;
+        timeOfLastSync    = storageObject.timeOfLastSync;
+        timeOfLastHarvest = storageObject.timeOfLastHarvest;
 
         // A random 5 to 30 second delay before the first fetch, instead of fetching at once.
         timeToSync = UnityEngine.Random.Range(5.0f, 30.0f);
 
-        harvestHistory = norrozo.harvestHistoryS;
+        harvestHistory = storageObject.harvestHistoryS;
         if (harvestHistory == null)
         {
             harvestHistory = new DailyHarvest[data.harvestHistoryAmount];
@@ -125,14 +125,14 @@ public class PocoWeatherPortalProperty : PocoShrineFunction
     /// </summary>
     public override string ToStorageString()
     {
-        StorageObject norrozo = new StorageObject();
-        norrozo.data            = data.name;
-        norrozo.remotePlayerID  = remotePlayerID;
-        norrozo.timeOfLastSync  = timeOfLastSync;
-        norrozo.timeOfLastHarvest = timeOfLastHarvest;
-        norrozo.harvestHistoryS = harvestHistory;
+        StorageObject storageObject = new StorageObject();
+        storageObject.data            = data.name;
+        storageObject.remotePlayerID  = remotePlayerID;
+        storageObject.timeOfLastSync  = timeOfLastSync;
+        storageObject.timeOfLastHarvest = timeOfLastHarvest;
+        storageObject.harvestHistoryS = harvestHistory;
 
-        return LitJson.JsonMapper.ToJson(norrozo);
+        return LitJson.JsonMapper.ToJson(storageObject);
     }
 
     public override string GetDebugStatusText()

@@ -49,17 +49,17 @@ public class QuestManager : ScopedSingletonBehaviour<QuestManager>
 	/// Takes up the quests where the save left them; the quests are played in order, so the current
 	/// one follows the completed ones.
 	/// </summary>
-	public void InitFromNorrozo(StorageObject norrozo)
+	public void InitFromStorageObject(StorageObject storageObject)
 	{
-		if (norrozo == null || norrozo.completedQuests == null)
+		if (storageObject == null || storageObject.completedQuests == null)
 		{
 			return;
 		}
 		completedQuests.Clear();
-		completedQuests.AddRange(norrozo.completedQuests);
+		completedQuests.AddRange(storageObject.completedQuests);
 		questIndex = completedQuests.Count;
-		taskIndex = norrozo.taskIndex;
-		taskProgress = norrozo.taskProgress;
+		taskIndex = storageObject.taskIndex;
+		taskProgress = storageObject.taskProgress;
 	}
 
 	public void SomethingHappened(BrasarixEvent evnt, string descriptor, string target, int count)

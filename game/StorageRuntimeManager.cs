@@ -51,7 +51,7 @@ public class StorageRuntimeManager
 	/// <summary>
 	/// Adds the saved counts to those held; an item that is not in the template is loaded from Items/.
 	/// </summary>
-	public void InitFromNorrozo(Dictionary<string, int> saved)
+	public void InitFromStorageObject(Dictionary<string, int> saved)
 	{
 		if (saved == null)
 		{

@@ -109,14 +109,14 @@ public partial class TerrainManager : MonoBehaviour
       useNoiseV1 = true;
     }
     if(CoreController.Instance() && CoreController.Instance().persistence) {
-      if(CoreController.Instance().persistence.CheevoNorrozo != null) {
-        if(CoreController.Instance().persistence.CheevoNorrozo.worldSeed >= 0) {
-          seed = CoreController.Instance().persistence.CheevoNorrozo.worldSeed;
+      if(CoreController.Instance().persistence.CheevoStorageObject != null) {
+        if(CoreController.Instance().persistence.CheevoStorageObject.worldSeed >= 0) {
+          seed = CoreController.Instance().persistence.CheevoStorageObject.worldSeed;
         }
-        useNoiseV1 = CoreController.Instance().persistence.CheevoNorrozo.useNoiseV1;
+        useNoiseV1 = CoreController.Instance().persistence.CheevoStorageObject.useNoiseV1;
       } else {
         if(!BaaSManager.Instance()) {
-          // older stream users might not have noise data settings saved in norrozo.  Force noise v1 in this case
+          // older stream users might not have noise data settings saved in storageObject.  Force noise v1 in this case
           useNoiseV1 = true;
         }
       }
@@ -1331,7 +1331,7 @@ public partial class TerrainManager : MonoBehaviour
         so.locationY = lite.transform.position.y;
         so.locationZ = lite.transform.position.z;
         so.yAngle = lite.transform.eulerAngles.y;
-        poco = Poco.Factory.CreateFromNorrozo(so);
+        poco = Poco.Factory.CreateFromStorageObject(so);
       } else {
         poco = Poco.Factory.CreateFromData(data, lite.transform.position, lite.transform.eulerAngles.y);
       }

@@ -10,7 +10,7 @@ public class UserInfoStorageObject
 	public float musicVol;
 	public float sfxVol;
 
-    public EngagementManager.EngagementManagerNorrozo inbox;
+    public EngagementManager.EngagementManagerStorageObject inbox;
     
     /// <summary>
     /// One decimal place keeps roughly 11 km of precision; 51.5074 is stored as 51.5.

@@ -263,7 +263,7 @@ public class TerrainTests : GameTest
 		Host.Wait(3f);
 		Host.Quit();
 		string progress = Path.Combine(Application.persistentDataPath, "world", "progress.txt");
-		var saved = JsonMapper.ToObject<BrasarixWorldPersistence.ProgressNorrozo>(File.ReadAllText(progress));
+		var saved = JsonMapper.ToObject<BrasarixWorldPersistence.ProgressStorageObject>(File.ReadAllText(progress));
 		saved.saveSeconds -= 600;
 		File.WriteAllText(progress, JsonMapper.ToJson(saved));
 		Restart();

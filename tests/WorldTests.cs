@@ -75,7 +75,7 @@ public class WorldTests : GameTest
 		var record = made.ToStorageObject();
 		Poco.Factory.DestroyPoco(made);
 		Assert.Null(PocoManager.Instance().GetPocoById(made.Id));
-		var back = (PocoShrine)Poco.Factory.CreateFromNorrozo(record);
+		var back = (PocoShrine)Poco.Factory.CreateFromStorageObject(record);
 		Assert.Equal(made.Id, back.Id);
 		Assert.Equal(90f, back.Angle);
 		Assert.Same(data, back.Data);

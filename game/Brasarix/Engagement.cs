@@ -14,7 +14,7 @@ namespace Brasarix {
         /// Serialized to disk inside the user info object, so renaming fields changes the stored
         /// format.
         /// </summary>
-        public struct EngagementNorrozo {
+        public struct EngagementStorageObject {
             public int priority;
             public StateEnum state;
             public string heading;
@@ -24,26 +24,26 @@ namespace Brasarix {
         }
 
         public int Priority {
-            get { return norrozo.priority; }
+            get { return storageObject.priority; }
         }
 
         public string Heading {
-            get { return norrozo.heading; }
+            get { return storageObject.heading; }
         }
 
         public string Message {
-            get { return norrozo.message; }
+            get { return storageObject.message; }
         }
 
         public string Id {
-            get { return norrozo.id; }
+            get { return storageObject.id; }
         }
 
         public bool Collectable {
             get { return State == StateEnum.Unseen || State == StateEnum.Seen; }
         }
 
-        private EngagementNorrozo norrozo;
+        private EngagementStorageObject storageObject;
 
         /// <summary>
         /// State is left at its default, Unseen, and priority at zero for messages built from a
@@ -52,14 +52,14 @@ namespace Brasarix {
         public Engagement(Dictionary<string, object> response) {
             var ew = new EngagementResponseWrapper(response);
 
-            norrozo.heading = ew.Heading;
-            norrozo.message = ew.Message;
-            norrozo.rewardName = ew.RewardString;
-            norrozo.id = ew.Id;
+            storageObject.heading = ew.Heading;
+            storageObject.message = ew.Message;
+            storageObject.rewardName = ew.RewardString;
+            storageObject.id = ew.Id;
         }
 
-        public Engagement(EngagementNorrozo norrozo) {
-            this.norrozo = norrozo;
+        public Engagement(EngagementStorageObject storageObject) {
+            this.storageObject = storageObject;
         }
 
         public  enum StateEnum {
@@ -67,10 +67,10 @@ namespace Brasarix {
         }
         public StateEnum State {
             get {
-                return norrozo.state;
+                return storageObject.state;
             }
             set {
-                norrozo.state = value;
+                storageObject.state = value;
             }
         }
 
@@ -79,7 +79,7 @@ namespace Brasarix {
         /// non-integer amount yields null.
         /// </summary>
         public CurrencyCost GetReward() {
-            var rewardString = norrozo.rewardName;
+            var rewardString = storageObject.rewardName;
             if (rewardString != null) {
                 var components = rewardString.Split(':');
                 int amount;
@@ -96,7 +96,7 @@ namespace Brasarix {
             if (reward != null) {
                 StorageRuntimeManager.Instance().AddItemCount(reward.item, reward.amount);
                 // State only changes when a reward was actually granted.
-                norrozo.state = StateEnum.Collected;
+                storageObject.state = StateEnum.Collected;
             }
         }
 
@@ -104,8 +104,8 @@ namespace Brasarix {
             return "" + State + " - " + Heading;
         }
 
-        public EngagementNorrozo ToNorrozo() {
-            return norrozo;
+        public EngagementStorageObject ToStorageObject() {
+            return storageObject;
         }
     }
 }

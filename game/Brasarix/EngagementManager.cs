@@ -127,24 +127,24 @@ namespace Brasarix {
             SendChangeEvent();
         }
 
-        public class EngagementManagerNorrozo {
-            public List<Engagement.EngagementNorrozo> messages = new List<Engagement.EngagementNorrozo>();
+        public class EngagementManagerStorageObject {
+            public List<Engagement.EngagementStorageObject> messages = new List<Engagement.EngagementStorageObject>();
         }
 
         static void SendChangeEvent() {
             CoreController.Instance().EventManager.LogEvent(BrasarixEvent.EngagementsChanged);
         }
 
-        public EngagementManagerNorrozo ToStorageObject() {
-            var norrozo = new EngagementManagerNorrozo();
+        public EngagementManagerStorageObject ToStorageObject() {
+            var storageObject = new EngagementManagerStorageObject();
             foreach (var engagement in engagements) {
                 // Only messages still collectable or carrying an Id are saved, so collected or
                 // dismissed ones without an Id are dropped on save.
                 if (engagement.Collectable || engagement.Id.HasValue()) {
-                    norrozo.messages.Add(engagement.ToNorrozo());
+                    storageObject.messages.Add(engagement.ToStorageObject());
                 }
             }
-            return norrozo;
+            return storageObject;
         }
 
         IEnumerable<Engagement> engagements {
@@ -156,9 +156,9 @@ namespace Brasarix {
         /// <summary>
         /// Restored messages pass through the same reward and duplicate filter as live ones.
         /// </summary>
-        public void FromNorrozo(EngagementManagerNorrozo norrozo) {
-            if (norrozo != null && norrozo.messages != null) {
-                foreach (var messageData in norrozo.messages) {
+        public void FromStorageObject(EngagementManagerStorageObject storageObject) {
+            if (storageObject != null && storageObject.messages != null) {
+                foreach (var messageData in storageObject.messages) {
                     engagementList.Add(new Engagement(messageData));
                 }
             }

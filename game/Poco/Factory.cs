@@ -20,10 +20,10 @@ namespace Poco
 			return AddToWorld(factory.CreateFromData(data, pos, angle));
 		}
 
-		public static IPoco CreateFromNorrozo(INorrozo norrozo)
+		public static IPoco CreateFromStorageObject(IStorageObject storageObject)
 		{
-			IPocoFactory factory = FactoryFor(norrozo);
-			return AddToWorld(factory.CreateFromNorrozo(norrozo));
+			IPocoFactory factory = FactoryFor(storageObject);
+			return AddToWorld(factory.CreateFromStorageObject(storageObject));
 		}
 
 		/// <summary>
@@ -55,21 +55,21 @@ namespace Poco
 			return poco;
 		}
 
-		static IPocoFactory FactoryFor(object dataOrNorrozo)
+		static IPocoFactory FactoryFor(object dataOrStorageObject)
 		{
-			if (dataOrNorrozo is ShrineData || dataOrNorrozo is PocoShrine.StorageObject)
+			if (dataOrStorageObject is ShrineData || dataOrStorageObject is PocoShrine.StorageObject)
 			{
 				return shrineFactory;
 			}
-			if (dataOrNorrozo is FermionData || dataOrNorrozo is PocoFermion.StorageObject)
+			if (dataOrStorageObject is FermionData || dataOrStorageObject is PocoFermion.StorageObject)
 			{
 				return fermionFactory;
 			}
-			if (dataOrNorrozo is MeteorLootData || dataOrNorrozo is PocoMeteorLoot.StorageObject)
+			if (dataOrStorageObject is MeteorLootData || dataOrStorageObject is PocoMeteorLoot.StorageObject)
 			{
 				return meteorLootFactory;
 			}
-			throw new ArgumentException("Poco.Factory: no poco is made from " + dataOrNorrozo);
+			throw new ArgumentException("Poco.Factory: no poco is made from " + dataOrStorageObject);
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace Poco
 	public interface IPocoFactory
 	{
 		IPoco CreateFromData(ScriptableObject data, Vector3 pos, float angle);
-		IPoco CreateFromNorrozo(INorrozo norrozo);
+		IPoco CreateFromStorageObject(IStorageObject storageObject);
 		GameObject InstantiateFromIPoco(IPoco poco);
 	}
 }

@@ -22,7 +22,7 @@ public class PocoFermion : IPoco
 	/// Save record. states holds the stack from the bottom up, without the base state and the
 	/// passing ones (picked up, teleporting).
 	/// </summary>
-	public class StorageObject : INorrozo
+	public class StorageObject : IStorageObject
 	{
 		public string id;
 		public string fermionType;
@@ -62,20 +62,20 @@ public class PocoFermion : IPoco
 		fsm = new FermionStateMachine(this, new IDLE());
 	}
 
-	public PocoFermion(StorageObject norrozo)
+	public PocoFermion(StorageObject storageObject)
 	{
 		Guid id;
-		Id = Guid.TryParse(norrozo.id, out id) ? id : Guid.NewGuid();
-		FermionDef = DefinitionOf(ParseType(norrozo.fermionType));
-		position = new Vector3(norrozo.locationX, norrozo.locationY, norrozo.locationZ);
-		angle = norrozo.yAngle;
-		shelterId = norrozo.shelterId;
-		HeroTileUniqueName = norrozo.heroTileUniqueName ?? string.Empty;
+		Id = Guid.TryParse(storageObject.id, out id) ? id : Guid.NewGuid();
+		FermionDef = DefinitionOf(ParseType(storageObject.fermionType));
+		position = new Vector3(storageObject.locationX, storageObject.locationY, storageObject.locationZ);
+		angle = storageObject.yAngle;
+		shelterId = storageObject.shelterId;
+		HeroTileUniqueName = storageObject.heroTileUniqueName ?? string.Empty;
 
 		var skills = new List<WeatherManager.Condition>();
-		if (norrozo.weatherSkills != null)
+		if (storageObject.weatherSkills != null)
 		{
-			foreach (var skill in norrozo.weatherSkills)
+			foreach (var skill in storageObject.weatherSkills)
 			{
 				skills.Add((WeatherManager.Condition)Enum.Parse(typeof(WeatherManager.Condition), skill));
 			}
@@ -88,9 +88,9 @@ public class PocoFermion : IPoco
 		WeatherSkills = new WeatherSkillList(skills, Math.Max(1, skills.Count));
 
 		fsm = new FermionStateMachine(this, new IDLE());
-		if (norrozo.states != null)
+		if (storageObject.states != null)
 		{
-			foreach (var stateObject in norrozo.states)
+			foreach (var stateObject in storageObject.states)
 			{
 				FermionState state = FermionStateMachine.CreateState(stateObject);
 				if (state == null)
@@ -782,9 +782,9 @@ namespace Poco
 			return new PocoFermion((FermionData)data, pos, angle);
 		}
 
-		public IPoco CreateFromNorrozo(INorrozo norrozo)
+		public IPoco CreateFromStorageObject(IStorageObject storageObject)
 		{
-			return new PocoFermion((PocoFermion.StorageObject)norrozo);
+			return new PocoFermion((PocoFermion.StorageObject)storageObject);
 		}
 
 		public GameObject InstantiateFromIPoco(IPoco poco)

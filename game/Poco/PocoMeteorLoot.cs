@@ -5,7 +5,7 @@ using LitJson;
 public class PocoMeteorLoot : IPoco, IPositionable, IPocoStorable, ITimeSimable {
 
 	private string lootSubType;
-    public struct StorageObject : INorrozo {
+    public struct StorageObject : IStorageObject {
         public MeteorLootData.StorageObject lootData;
         public float locationX;
         public float locationY;
@@ -53,11 +53,11 @@ public class PocoMeteorLoot : IPoco, IPositionable, IPocoStorable, ITimeSimable 
         Id = Guid.NewGuid();
     }
 
-	public PocoMeteorLoot( StorageObject norrozo) {
-        Data = new MeteorLootData(norrozo.lootData);
-        Position = new Vector3(norrozo.locationX, norrozo.locationY, norrozo.locationZ);
-        Id = new Guid(norrozo.id);
-		lootSubType = norrozo.lootSubType;
+	public PocoMeteorLoot( StorageObject storageObject) {
+        Data = new MeteorLootData(storageObject.lootData);
+        Position = new Vector3(storageObject.locationX, storageObject.locationY, storageObject.locationZ);
+        Id = new Guid(storageObject.id);
+		lootSubType = storageObject.lootSubType;
 		HeroTileUniqueName = string.Empty;
     }
 
@@ -74,7 +74,7 @@ public class PocoMeteorLoot : IPoco, IPositionable, IPocoStorable, ITimeSimable 
         }
     }
 
-	public void DecideTypeAndVisualFromNorrozo(LootTypeTable lootTypeTable) {
+	public void DecideTypeAndVisualFromStorageObject(LootTypeTable lootTypeTable) {
 		LootTypes meteorLootType = Data.lootType;
 		if (meteorLootType == LootTypes.TREE) {
 			ItemInfoAndVisual = lootTypeTable.treeTypeList.GetInfoAndVisual (lootSubType);
@@ -184,7 +184,7 @@ public class PocoMeteorLoot : IPoco, IPositionable, IPocoStorable, ITimeSimable 
     #region IPocoStorable methods
 
     public StorageObject ToStorageObject() {
-        StorageObject norrozo = new StorageObject {
+        StorageObject storageObject = new StorageObject {
             lootData = Data.ToStorageObject(),
             locationX = Position.x,
             locationY = Position.y,
@@ -193,12 +193,12 @@ public class PocoMeteorLoot : IPoco, IPositionable, IPocoStorable, ITimeSimable 
 			lootSubType = this.ItemInfoAndVisual.type
         };
 
-        return norrozo;
+        return storageObject;
     }
 
     public string ToStorageString() {
-        StorageObject norrozo = ToStorageObject();
-        string json = JsonMapper.ToJson( norrozo );
+        StorageObject storageObject = ToStorageObject();
+        string json = JsonMapper.ToJson( storageObject );
         return json;
     }
     #endregion
@@ -230,8 +230,8 @@ namespace Poco {
             return poco;
         }
 
-        public IPoco CreateFromNorrozo( INorrozo norrozo ) {
-            PocoMeteorLoot.StorageObject drop = (PocoMeteorLoot.StorageObject)norrozo;
+        public IPoco CreateFromStorageObject( IStorageObject storageObject ) {
+            PocoMeteorLoot.StorageObject drop = (PocoMeteorLoot.StorageObject)storageObject;
 			return new PocoMeteorLoot (drop);
         }
         

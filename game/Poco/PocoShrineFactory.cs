@@ -21,12 +21,12 @@ namespace Poco
 			return new PocoShrine((ShrineData)data, pos, angle);
 		}
 		
-		public IPoco CreateFromNorrozo(INorrozo norrozo)
+		public IPoco CreateFromStorageObject(IStorageObject storageObject)
 		{
 
 			// The "as" cast passes null to the constructor when the stored object is not a
 			// PocoShrine.StorageObject.
-			return new PocoShrine(norrozo as PocoShrine.StorageObject); 
+			return new PocoShrine(storageObject as PocoShrine.StorageObject); 
 		}
 
 		public GameObject InstantiateFromIPoco(IPoco ipoco)

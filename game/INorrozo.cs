@@ -1,6 +1,0 @@
-/// <summary>
-/// Marker of a save record: the storage object a poco is rebuilt from (Poco.Factory.CreateFromNorrozo).
-/// </summary>
-public interface INorrozo
-{
-}
