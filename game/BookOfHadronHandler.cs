@@ -41,7 +41,7 @@ public class BookOfHadronHandler : MonoBehaviour
         for (int i = 0; i < l_DefinitionData.fermionDefinitionList.Count; i++)
         {
             FermionDefinition l_Def = l_DefinitionData.fermionDefinitionList[i];
-            Image l_Image = GetImageFromFermionId(((FermionType)l_Def.type).ToString());
+            Image l_Image = GetImageFromFermionId(l_Def.type.ToString());
             if (l_Image)
             {
                 // Example: i = 3 gives mask 8, so a pulseMask of 8 pulses only the fourth
@@ -51,7 +51,7 @@ public class BookOfHadronHandler : MonoBehaviour
                 {
                     l_Image.gameObject.AddComponent<PulseMe>();
                 }
-                int l_Count = EventDatabase.Instance.Count(((FermionType)l_Def.type).ToString());
+                int l_Count = EventDatabase.Instance.Count(l_Def.type.ToString());
                 // A count of zero or less draws the image at unearnedAlpha out of 255; any earned
                 // count draws it opaque.
                 l_Image.color = new Color(1.0f, 1.0f, 1.0f, ((l_Count <= 0) ? unearnedAlpha / 255.0f : 1.0f));

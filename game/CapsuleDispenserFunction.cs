@@ -347,10 +347,10 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
             QuestManager.Instance().SomethingHappened(BrasarixEvent.BuyCapsule, string.Empty, string.Empty, 1);
             GameObject trailObj;
             if(type == MeteorTypes.SUPER) {
-                trailObj = UnityEngine.Object.Instantiate( data.superCometTrail, new Vector3(0, 0, 0), Quaternion.identity ) as GameObject;
+                trailObj = UnityEngine.Object.Instantiate( data.superCometTrail, new Vector3(0, 0, 0), Quaternion.identity );
             }
             else {
-                trailObj = UnityEngine.Object.Instantiate( data.cometTrail, new Vector3(0, 0, 0), Quaternion.identity ) as GameObject;
+                trailObj = UnityEngine.Object.Instantiate( data.cometTrail, new Vector3(0, 0, 0), Quaternion.identity );
             }
             CapsuleComet trailObjComet = trailObj.GetComponent<CapsuleComet>();
             trailObjComet.Destination = GetMeteorPos();
@@ -399,7 +399,7 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
     }
 
     private void CreateBreakableMeteor(Vector3 pos, MeteorTypes type) {
-        GameObject meteor = UnityEngine.Object.Instantiate( data.breakableMeteor, pos, Quaternion.identity) as GameObject;
+        GameObject meteor = UnityEngine.Object.Instantiate( data.breakableMeteor, pos, Quaternion.identity);
         BreakableMeteor meteorObject = meteor.GetComponent<BreakableMeteor>();
         // The type is recorded here so that a save made after landing can rebuild a meteor of the
         // right type.
@@ -531,7 +531,7 @@ public class CapsuleDispenserFunction : PocoShrineFunction, ICapsuleLandingListe
     private void CreateMeteorFromStorageObject(StorageObject storageObject) {
         Vector3 pos = Position;
         pos.y += data.craterBottomOffset;
-        GameObject meteor = UnityEngine.Object.Instantiate( data.breakableMeteor, pos, Quaternion.identity) as GameObject;
+        GameObject meteor = UnityEngine.Object.Instantiate( data.breakableMeteor, pos, Quaternion.identity);
         BreakableMeteor meteorObject = meteor.GetComponent<BreakableMeteor>();
         meteor.transform.Rotate(UnityEngine.Random.Range(0f, 90f), UnityEngine.Random.Range(0f, 90f), UnityEngine.Random.Range(0f, 90f));
         meteorObject.meteorType = savedMeteorType;

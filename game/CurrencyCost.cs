@@ -91,11 +91,11 @@ public class CurrencyCost
         // Use a linear calculation up until RUSH_TIME_SWITCH minutes, thereafter the price rises more slowly.
         if (totalMinsToRush >= RUSH_TIME_SWITCH)
         {
-            return Mathf.CeilToInt(((float)totalMinsToRush) / 16f) + rushBaseCost;
+            return Mathf.CeilToInt(totalMinsToRush / 16f) + rushBaseCost;
         }
         else
         {
-            return Mathf.CeilToInt(((float)totalMinsToRush) / 3f);
+            return Mathf.CeilToInt(totalMinsToRush / 3f);
         }
     }
 }

@@ -42,8 +42,8 @@ public class DayNightController : MonoBehaviour
     }
     public enum MainPhase
     {
-        Night = (int)DayPhase.Night,
-        Day = (int)DayPhase.Day,
+        Night = DayPhase.Night,
+        Day = DayPhase.Day,
     }
 
     public const float SECONDS_IN_DAY = 86400f;

@@ -170,7 +170,7 @@ public class EntanglementShrineInfoMenu : MonoBehaviour, IWeatherUpdateListener 
 			GameObject txtGO = intensityGameObject.transform.Find("txt_IntensityPercentage").gameObject;
 
 			// Example: 40 percent intensity fills 0.4 of the radial.
-			float fillAmount = (float)intensity / 100f;
+			float fillAmount = intensity / 100f;
 			filGO.GetComponent<Image>().fillAmount = fillAmount;
 			txtGO.GetComponent<Text>().text = intensity + "%";
 		}

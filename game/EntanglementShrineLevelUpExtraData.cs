@@ -10,10 +10,10 @@ public class EntanglementShrineLevelUpExtraData : ExtraLevelUpData {
 	/// </summary>
 	public override ExtraLevelUpDatum GetExtraLevelDataByIdx(int levelIdx) {
 		if (levelIdx < 0) {
-			return (levels[0] as ExtraLevelUpDatum);
+			return levels[0];
 		}
 		if (levelIdx < levels.Count) {
-			return (levels[levelIdx] as ExtraLevelUpDatum);
+			return levels[levelIdx];
 		}
 		return null;
 	}

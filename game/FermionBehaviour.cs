@@ -89,7 +89,7 @@ public class FermionBehaviour : MonoBehaviour, IInputHandler, IDragInputHandler,
   void SetupParticles() {
     // The particle is parented first and then given the prefab's world position as a local offset,
     // so it follows the fermion at that offset.
-    GameObject particleObject = (GameObject)Instantiate(zedParticle, zedParticle.transform.position, Quaternion.Euler(0, 0, 0));
+    GameObject particleObject = Instantiate(zedParticle, zedParticle.transform.position, Quaternion.Euler(0, 0, 0));
 
     particleObject.transform.parent = transform;
     particleObject.transform.localPosition = zedParticle.transform.position;
@@ -104,7 +104,7 @@ public class FermionBehaviour : MonoBehaviour, IInputHandler, IDragInputHandler,
   public void BecomeParticle() {
     Vector3 particleOffset = new Vector3(0, 0.7f, 0.2f);
 
-    GameObject materializeObject = (GameObject)Instantiate(materializeParticlePrefab, particleOffset, Quaternion.Euler(0, 0, 0));
+    GameObject materializeObject = Instantiate(materializeParticlePrefab, particleOffset, Quaternion.Euler(0, 0, 0));
     // Spawned unparented at the fermion's world position plus the offset, so the effect stays put
     // if the fermion moves.
     materializeObject.transform.localPosition = transform.position + particleOffset;
@@ -119,7 +119,7 @@ public class FermionBehaviour : MonoBehaviour, IInputHandler, IDragInputHandler,
     // Only one particle body exists at a time; calling this twice keeps the first one.
     if (fermionAsParticle == null) {
       particleOffset = new Vector3(0, 0.7f, 0);
-      fermionAsParticle = (GameObject)Instantiate(fermionDefinitions.fermionParticlePrefab, particleOffset, Quaternion.Euler(0, 0, 0));
+      fermionAsParticle = Instantiate(fermionDefinitions.fermionParticlePrefab, particleOffset, Quaternion.Euler(0, 0, 0));
       fermionAsParticle.transform.parent = transform;
       fermionAsParticle.transform.localPosition = particleOffset;
       fermionAsParticle.SetActive(true);
@@ -129,7 +129,7 @@ public class FermionBehaviour : MonoBehaviour, IInputHandler, IDragInputHandler,
   public void BecomeFermion() {
     Vector3 particleOffset = new Vector3(0, 0.7f, 0.2f);
 
-    GameObject materializeObject = (GameObject)Instantiate(materializeParticlePrefab, particleOffset, Quaternion.Euler(0, 0, 0));
+    GameObject materializeObject = Instantiate(materializeParticlePrefab, particleOffset, Quaternion.Euler(0, 0, 0));
     materializeObject.transform.localPosition = transform.position + particleOffset;
     ParticleSystem genie = materializeObject.GetComponent<ParticleSystem>();
     genie.Play();
@@ -171,7 +171,7 @@ public class FermionBehaviour : MonoBehaviour, IInputHandler, IDragInputHandler,
   }
 
   public GameObject CreateClueObject(Vector3 worldPos) {
-    clueObject = (GameObject)Instantiate(clueObjectPrefab, worldPos, Quaternion.Euler(0, 0, 0));
+    clueObject = Instantiate(clueObjectPrefab, worldPos, Quaternion.Euler(0, 0, 0));
     if (clueObject) {
       TreasureHuntClue newClue = clueObject.GetComponent<TreasureHuntClue>();
       newClue.myFermion = PocoFermion;
@@ -313,7 +313,7 @@ public class FermionBehaviour : MonoBehaviour, IInputHandler, IDragInputHandler,
       Destroy(fermionPrefab);
     }
 
-    fermionPrefab = Instantiate(prefabToUse, transform.position, transform.rotation) as GameObject;
+    fermionPrefab = Instantiate(prefabToUse, transform.position, transform.rotation);
     if (fermionPrefab == null) {
       throw new System.Exception();
     }
@@ -496,7 +496,7 @@ public class FermionBehaviour : MonoBehaviour, IInputHandler, IDragInputHandler,
 
   public void HandlePanRecognizedGameObj(Vector2 touchLocation) {
     if (CanBeDragged) {
-      DragManager.Instance.OnDrag((IPoco)PocoFermion, touchLocation);
+      DragManager.Instance.OnDrag(PocoFermion, touchLocation);
       // Engagement is checked after OnDrag because OnDrag may change it.
       if (DragManager.Instance.DragEnagaged) {
         UpdateFromTouch(touchLocation);

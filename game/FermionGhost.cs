@@ -59,7 +59,7 @@ public class FermionGhost : MonoBehaviour {
 
   void CreateParticle() {
     Vector3 particleOffset = new Vector3(0, 1.5f, 0.2f);
-    ghost = (FermionGhostRepresentation)Instantiate(ghostPrefab, particleOffset, Quaternion.Euler(0, 0, 0));
+    ghost = Instantiate(ghostPrefab, particleOffset, Quaternion.Euler(0, 0, 0));
     ghost.transform.parent = this.transform;
     // The constructor position is world space; reassigning after parenting places it at the offset
     // relative to this object.

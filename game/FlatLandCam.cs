@@ -685,7 +685,7 @@ public class FlatLandCam : MonoBehaviour {
 		{
 			if (currRayHitSomething)
 			{
-				Vector3 currCamPos = (Vector3)(currRayHitPos - prevRayHitPos);
+				Vector3 currCamPos = currRayHitPos - prevRayHitPos;
 			    
                 // Negated so the ground follows the finger instead of the camera.
                 touchVelocity = new Vector3(-currCamPos.x, 0, -currCamPos.z);

@@ -62,7 +62,7 @@ public static class GameObjectExtensions
 	/// </summary>
 	public static GameObject InstantiateWithRenderableComponents(this GameObject original)
 	{
-		GameObject instance = GameObject.Instantiate(original) as GameObject;
+		GameObject instance = GameObject.Instantiate(original);
 		instance.ForEachComponent<Component>((component) =>
 		{
 			// Transform is kept because destroying it would fail.

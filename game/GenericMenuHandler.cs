@@ -118,7 +118,7 @@ public class GenericMenuHandler
     {
         // Adapts a parameterless action to the menu-taking signature. null stays null, so the
         // button is still hidden and the exit callback is still skipped.
-        return action != null ? menu => action() : (Action<GameObject>) null;
+        return action != null ? menu => action() : null;
     }
 
     // -----TWO BUTTON MENU------

@@ -12,7 +12,7 @@ public class LevelUpData : ScriptableObject {
     public ExtraLevelUpData GetExtraData()
     {
         // The field already has this type, so the cast never changes the result.
-        return (extraLevelUpDatum as ExtraLevelUpData);
+        return extraLevelUpDatum;
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ public class PFXPool : MonoBehaviour {
 		// Every instance is made up front and stopped, so Play never has to instantiate.
 		pfxList = new List<ParticleSystem> ();
 		for (int i = 0; i < poolLimit; i ++) {
-			ParticleSystem item = (ParticleSystem)Instantiate(pfx);
+			ParticleSystem item = Instantiate(pfx);
 			item.transform.parent = transform;
 			item.Stop();
 			pfxList.Add(item);

@@ -106,7 +106,7 @@ public class PocoDataNodeVisualWrapper
 	{
 		GameObject prefab = Resources.Load<GameObject>(prefabName);
 		Vector3 position = node.IdealPacketPosition();
-		GameObject go = prefab ? (GameObject)Object.Instantiate(prefab, position, Quaternion.identity) : new GameObject(fallbackName);
+		GameObject go = prefab ? Object.Instantiate(prefab, position, Quaternion.identity) : new GameObject(fallbackName);
 		go.transform.position = position;
 		return go;
 	}

@@ -306,7 +306,7 @@ public class PocoDataTransmitter : PocoDataNode
 		GameObject prefab = Resources.Load<GameObject>(PROGRESS_MENU_PREFAB);
 		if (prefab)
 		{
-			GameObject menu = (GameObject)Object.Instantiate(prefab);
+			GameObject menu = Object.Instantiate(prefab);
 			TotemProgressMenu progressMenu = menu.GetComponent<TotemProgressMenu>();
 			if (progressMenu)
 			{

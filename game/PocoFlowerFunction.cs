@@ -84,7 +84,7 @@ public class PocoFlowerFunction : PocoShrineFunction
 		bool show = harvested >= 1f && data.gemToShow && GameObject;
 		if (show && !readyGem)
 		{
-			readyGem = (GameObject)Object.Instantiate(data.gemToShow, Position, Quaternion.identity);
+			readyGem = Object.Instantiate(data.gemToShow, Position, Quaternion.identity);
 			global::ShrineBehaviour.AttachEffectToGameObject(readyGem, GameObject, Vector3.up);
 		}
 		else if (!show && readyGem)

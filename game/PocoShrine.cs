@@ -149,7 +149,7 @@ public class PocoShrine : IPoco
 		if (functionData is WeatherTotemData)
 		{
 			var d = (WeatherTotemData)functionData;
-			return d.dataSource ? (IPocoShrineFunction)new PocoDataSource(this, d) : new PocoDataTransmitter(this, d);
+			return d.dataSource ? new PocoDataSource(this, d) : new PocoDataTransmitter(this, d);
 		}
 		if (functionData is WeatherPortalPropertyData)
 		{

@@ -272,7 +272,7 @@ public class PocoWeatherPortalProperty : PocoShrineFunction
     {
         if (parentShrine.ShrineBehaviour)
         {
-            harvestReadyEffect = (GameObject)GameObject.Instantiate(data.harvestReadyIndicator, this.ShrineBehaviour.transform.position, Quaternion.Euler(0,UnityEngine.Random.value*360.0f,0));
+            harvestReadyEffect = GameObject.Instantiate(data.harvestReadyIndicator, this.ShrineBehaviour.transform.position, Quaternion.Euler(0,UnityEngine.Random.value*360.0f,0));
             global::ShrineBehaviour.AttachEffectToGameObject(harvestReadyEffect, this.ShrineBehaviour.gameObject, Vector3.zero);
         }
     }

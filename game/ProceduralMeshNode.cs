@@ -65,7 +65,7 @@ public class ProceduralMeshNode : MonoBehaviour
 		FactoryStageDefinition definition = FindStage(stage);
 		if (definition != null && definition.stagePrefab)
 		{
-			stageObject = (GameObject)Instantiate(definition.stagePrefab, transform);
+			stageObject = Instantiate(definition.stagePrefab, transform);
 		}
 		else
 		{

@@ -38,7 +38,7 @@ public class ProceduralMeshNodeTester : MonoBehaviour
 
     private void Go()
     {
-       testProceduralMeshNode = (ProceduralMeshNode)ProceduralMeshNodeTree.GetComponentInChildren<ProceduralMeshNode>();
+       testProceduralMeshNode = ProceduralMeshNodeTree.GetComponentInChildren<ProceduralMeshNode>();
 
         if(testProceduralMeshNode)
         {

@@ -207,7 +207,7 @@ public class ScatterManager : MonoBehaviour
 
 					div.chunk.objectPrefabIndex = objectIndex;
 					GameObject objectPrefab = div.list.objectScatterPrefabRefs[objectIndex];
-					GameObject scatterObject = Instantiate(objectPrefab) as GameObject;
+					GameObject scatterObject = Instantiate(objectPrefab);
 					div.chunk.scatterPrefabRefs.Add(objectPrefab);
 					scatterObject.transform.parent = div.go.transform;
 
@@ -258,7 +258,7 @@ public class ScatterManager : MonoBehaviour
 
 					div.chunk.scatterPrefabIndex = index;
 					GameObject scatterPrefab = div.list.scatterPrefabRefs[index];
-					GameObject scatter = Instantiate(scatterPrefab) as GameObject;
+					GameObject scatter = Instantiate(scatterPrefab);
 					div.chunk.scatterPrefabRefs.Add(scatterPrefab);
 					scatter.transform.parent = div.go.transform;
 
@@ -310,7 +310,7 @@ public class ScatterManager : MonoBehaviour
 
 					div.chunk.sludgePrefabIndex = sludgeIndex;
 					GameObject sludgePrefab = div.list.sludgeScatterPrefabRefs[sludgeIndex];
-					GameObject sludge = Instantiate(sludgePrefab) as GameObject;
+					GameObject sludge = Instantiate(sludgePrefab);
 					div.chunk.scatterPrefabRefs.Add(sludgePrefab);
 					sludge.transform.parent = div.go.transform;
 

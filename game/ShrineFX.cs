@@ -89,7 +89,7 @@ public class ShrineFX : MonoBehaviour
         oldCount = visualCount = currentCount;
 
         // TotalQuanta must not be zero, or the normalised value comes out as infinity or NaN.
-        float normalised = (float)visualCount / (float)TotalQuanta;
+        float normalised = visualCount / (float)TotalQuanta;
         SetMaterialFloat("_PillarValue", normalised);
 
         SetMaterialFloat("_MasterFade", 1.0f);
@@ -178,8 +178,8 @@ public class ShrineFX : MonoBehaviour
             if (!quantaLostBusy)
             {
                 //oldCount <- reaching -> visualCount
-                float from = (float)oldCount / (float)TotalQuanta;
-                float to = (float)visualCount / (float)TotalQuanta;
+                float from = oldCount / (float)TotalQuanta;
+                float to = visualCount / (float)TotalQuanta;
 
                 quantaElapsedTime += Time.deltaTime;
                 quantaT = (quantaElapsedTime / QuantaStepTime);

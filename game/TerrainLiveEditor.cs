@@ -135,7 +135,7 @@ public class TerrainLiveEditor : MonoBehaviour
                             
                             );
 
-                        var blockTest = (GameObject)Instantiate(baseTile, tempPos, Quaternion.identity);
+                        var blockTest = Instantiate(baseTile, tempPos, Quaternion.identity);
                         blockTest.transform.parent = helperRoot.transform;
                         TilePlacementHelper placementHelper = blockTest.GetComponent<TilePlacementHelper>();
                         // The click handler reads this back to know which map cell was hit.
@@ -157,7 +157,7 @@ public class TerrainLiveEditor : MonoBehaviour
                             );
 
 
-                        var blockTest = (GameObject)Instantiate(mainTile, tempPos, Quaternion.identity);
+                        var blockTest = Instantiate(mainTile, tempPos, Quaternion.identity);
                         blockTest.transform.parent = helperRoot.transform;
 
                         TilePlacementHelper placementHelper = blockTest.GetComponent<TilePlacementHelper>();

@@ -188,7 +188,7 @@ public partial class TerrainManager : MonoBehaviour
 
     worldPos += worldOffset;
     
-    return new Vector2((float)(int)(worldPos.x / ChunkWorldSize), (float)(int)(worldPos.y / ChunkWorldSize));
+    return new Vector2((int)(worldPos.x / ChunkWorldSize), (int)(worldPos.y / ChunkWorldSize));
   }
 
   public List<GameObject> GetTerrainChunks(Rect rect) {
@@ -768,8 +768,8 @@ public partial class TerrainManager : MonoBehaviour
           continue;
         }
         TerrainChunk nChunk = neighborGOs[i].GetComponent<TerrainChunk>();
-        var neighborEdges = ((Component)nChunk).GetComponentInChildren<TerrainEdgeVerts>(true);
-        var edges = ((Component)thisChunkComp).GetComponentInChildren<TerrainEdgeVerts>();
+        var neighborEdges = nChunk.GetComponentInChildren<TerrainEdgeVerts>(true);
+        var edges = thisChunkComp.GetComponentInChildren<TerrainEdgeVerts>();
         List<TerrainEdgeVerts.VertData> nChunkVerts = null;
         List<TerrainEdgeVerts.VertData> verts = null;
 
@@ -812,10 +812,10 @@ public partial class TerrainManager : MonoBehaviour
           continue;
         }
 
-        var mesh = ((Component)thisChunkComp).GetComponentInChildren<MeshFilter>().mesh;
+        var mesh = thisChunkComp.GetComponentInChildren<MeshFilter>().mesh;
         var normals = mesh.normals;
 
-        var nMesh = ((Component)nChunk).GetComponentInChildren<MeshFilter>(true).mesh;
+        var nMesh = nChunk.GetComponentInChildren<MeshFilter>(true).mesh;
         var nNormals = nMesh.normals;
 
         for(int vertIdx = 0; vertIdx < verts.Count; ++vertIdx) {
@@ -1175,7 +1175,7 @@ public partial class TerrainManager : MonoBehaviour
       heroTileStuff = new GameObject();
       for(int heroIndex = 0; heroIndex < heroObjectPlacmentList.Count; heroIndex++ ) {
         HeroObjectPlacementData heroTile = heroObjectPlacmentList[heroIndex];
-        GameObject tempCreation = Instantiate(heroTile.heroPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject tempCreation = Instantiate(heroTile.heroPrefab, Vector3.zero, Quaternion.identity);
         tempCreation.transform.Rotate(new Vector3(0,heroTile.rotationAngle,0));
         List<Transform> tempList = new List<Transform>();
         foreach(Transform child in tempCreation.transform) {
@@ -1183,7 +1183,7 @@ public partial class TerrainManager : MonoBehaviour
         }
         int childCount = 0;
         foreach(Transform child in tempList) {
-          Vector3 offset = new Vector3((float)heroTile.x, heroTile.y, (float)heroTile.z);
+          Vector3 offset = new Vector3(heroTile.x, heroTile.y, heroTile.z);
           child.position += offset;
           child.parent = heroTileStuff.transform;
           child.gameObject.name = string.Format(heroTile.heroPrefab.ToString()+child.name +
@@ -1205,7 +1205,7 @@ public partial class TerrainManager : MonoBehaviour
     heroTileStuff.name = "HeroTileStuffRePopulate";
     for(int heroIndex = 0; heroIndex < heroObjectPlacmentList.Count; heroIndex++ ) {
       HeroObjectPlacementData heroTile = heroObjectPlacmentList[heroIndex];
-      GameObject tempCreation = Instantiate(heroTile.heroPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+      GameObject tempCreation = Instantiate(heroTile.heroPrefab, Vector3.zero, Quaternion.identity);
       tempCreation.transform.Rotate(new Vector3(0,heroTile.rotationAngle,0));
       List<Transform> tempList = new List<Transform>();
       int childCount = 0;
@@ -1217,7 +1217,7 @@ public partial class TerrainManager : MonoBehaviour
         childCount++;
       }
       foreach(Transform child in tempList) {
-        Vector3 offset = new Vector3((float)heroTile.x, heroTile.y, (float)heroTile.z);
+        Vector3 offset = new Vector3(heroTile.x, heroTile.y, heroTile.z);
         child.position += offset;
         child.parent = heroTileStuff.transform;
 

@@ -23,8 +23,8 @@ public class ThingTest : MonoBehaviour {
 
     void Start ()
     {
-        branch = (GameObject)Instantiate(branchPrefab, Vector3.zero, Quaternion.identity);
-        trunk = (GameObject)Instantiate(trunkPrefab, Vector3.zero, Quaternion.identity);
+        branch = Instantiate(branchPrefab, Vector3.zero, Quaternion.identity);
+        trunk = Instantiate(trunkPrefab, Vector3.zero, Quaternion.identity);
     }
 	
 	void Update ()

@@ -115,7 +115,7 @@ public class UIManager : MonoBehaviour {
         storageBar = Instantiate(storagePrefab);
         SingletonBehaviour<SystemUIManager>.Instance.ParentToCanvas(storageBar);
 
-        GameObject gemStorageGO = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("PFB_GemStorage")) as GameObject;
+        GameObject gemStorageGO = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("PFB_GemStorage"));
         gemStorageGO.transform.SetParent(storageBar.transform, false);
         gemStorageGO.transform.SetSiblingIndex(1);
 
@@ -172,7 +172,7 @@ public class UIManager : MonoBehaviour {
 
     private void SetupPCDisplay(){
         if(pcPanel == null) {
-            pcPanel = Instantiate(Resources.Load<GameObject>("PFB_PremiumCurrency")) as GameObject;
+            pcPanel = Instantiate(Resources.Load<GameObject>("PFB_PremiumCurrency"));
             pcPanel.transform.SetParent(Instance().storageBar.transform.Search("ctn_PremiumCurrency"), false);
 
             pcStoreButton = pcPanel.transform.Search("btn_Add").gameObject;

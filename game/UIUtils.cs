@@ -102,9 +102,9 @@ public static class UIUtils
 	{
 		// screenMatSize and yOffset are fractions of the screen height, xOffset is a fraction of the screen width
 
-		float screenMatSizePixel = (float)Screen.height * screenMatSize;
-		float horizontalPadding = (float)Screen.width * xOffset;
-		float verticalOffset = (float) Screen.height * yOffset;
+		float screenMatSizePixel = Screen.height * screenMatSize;
+		float horizontalPadding = Screen.width * xOffset;
+		float verticalOffset = Screen.height * yOffset;
 
 		float xPos = totemScreenPos.x;
 		float yPos = totemScreenPos.y + verticalOffset;

@@ -23,8 +23,8 @@ public class UserInfoStorageObject
 		longitude = LocationServicesBehaviour.Instance.Longitude;
 
         //rounding avoids some weird numbers that cause exponents i.e. 3.235352345E-05 that break storage
-        latitude = (float)Math.Round((double)latitude, DECIMAL_POINTS_FOR_LAT_LONG);
-        longitude = (float)Math.Round((double)longitude, DECIMAL_POINTS_FOR_LAT_LONG);
+        latitude = (float)Math.Round(latitude, DECIMAL_POINTS_FOR_LAT_LONG);
+        longitude = (float)Math.Round(longitude, DECIMAL_POINTS_FOR_LAT_LONG);
 
 		musicVol = AudioManager.Instance().musicVol;
 		sfxVol = AudioManager.Instance().sfxVol;

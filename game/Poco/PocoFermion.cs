@@ -223,7 +223,7 @@ public class PocoFermion : IPoco
 			return;
 		}
 
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, Quaternion.Euler(0, angle, 0));
+		GameObject go = UnityEngine.Object.Instantiate(prefab, position, Quaternion.Euler(0, angle, 0));
 		go.name = "Fermion_" + FermionDef.type;
 		FermionBehaviour behaviour = go.GetComponent<FermionBehaviour>();
 		behaviour.fermionDefinitionIndex = fermionDefinitions.GetFermionDefinitionIndexFromType(FermionDef.type);

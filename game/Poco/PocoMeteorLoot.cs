@@ -90,7 +90,7 @@ public class PocoMeteorLoot : IPoco, IPositionable, IPocoStorable, ITimeSimable 
     public void CreateMeteorBehavior() {
         //try to instantiate the most proper object
         if(ItemInfoAndVisual.visualObject != null && meteorLootBehaviour == null) {
-            GameObject meteorGameObj = (GameObject)MonoBehaviour.Instantiate(ItemInfoAndVisual.visualObject, Position, Quaternion.Euler(0,UnityEngine.Random.value * 360,0));
+            GameObject meteorGameObj = MonoBehaviour.Instantiate(ItemInfoAndVisual.visualObject, Position, Quaternion.Euler(0,UnityEngine.Random.value * 360,0));
             meteorLootBehaviour = meteorGameObj.GetComponentInChildren<MeteorLootBehaviour>();
             meteorLootBehaviour.InitFromPoco(this);
 			this.isStillInsideMeteor = false;
@@ -115,7 +115,7 @@ public class PocoMeteorLoot : IPoco, IPositionable, IPocoStorable, ITimeSimable 
 
 	public void Show(){
 		if (!isStillInsideMeteor && meteorLootBehaviour == null) {
-			GameObject meteorGameObj = (GameObject)MonoBehaviour.Instantiate (ItemInfoAndVisual.visualObject, Position, Quaternion.Euler (0, UnityEngine.Random.value * 360, 0));
+			GameObject meteorGameObj = MonoBehaviour.Instantiate (ItemInfoAndVisual.visualObject, Position, Quaternion.Euler (0, UnityEngine.Random.value * 360, 0));
 			meteorLootBehaviour = meteorGameObj.GetComponentInChildren<MeteorLootBehaviour> ();
 			meteorLootBehaviour.InitFromPoco (this);
 		}
