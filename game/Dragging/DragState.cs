@@ -266,7 +266,7 @@ namespace Dragging
             {
                 /* CUSTOM EXCEPTION SO YOU CAN FEED FERMIONS */
                 FermionBehaviour fermionBehaviour = draggedObject.GameObject.GetComponent<FermionBehaviour>();
-                MeteorLootBehaviour meteorBehaviorBehaviour = draggedObject.GameObject.GetComponent<MeteorLootBehaviour>();
+                MeteorLootBehaviour meteorLootBehaviour = draggedObject.GameObject.GetComponent<MeteorLootBehaviour>();
                 if (success)
                 {
                     // A fermion that is asleep with no interaction goes through the ordinary move
@@ -275,7 +275,7 @@ namespace Dragging
                     {
                         draggedObject.OnComplete(success, GhostPosition);
                         SwitchToState(new IdleState());
-                    }else if (meteorBehaviorBehaviour)
+                    }else if (meteorLootBehaviour)
                     {
                         draggedObject.OnComplete(success, GhostPosition);
                         SwitchToState(new IdleState());
@@ -499,16 +499,16 @@ namespace Dragging
 
         private void AddToOldCollidedGameObjects(GameObject go)
         {
-            bool sliceAlreadyInOldSlices = false;
+            bool alreadyInOldList = false;
             for (int i = 0; i < oldCollidedGameObjects.Count; i++)
             {
                 if (oldCollidedGameObjects[i] == go)
                 {
-                    sliceAlreadyInOldSlices = true;
+                    alreadyInOldList = true;
                 }
             }
             // Duplicates are skipped. Highlights are cleared only when a new object joins the set.
-            if (!sliceAlreadyInOldSlices)
+            if (!alreadyInOldList)
             {
                 oldCollidedGameObjects.Add(go);
                 ClearCollidedGameObjects(false);
@@ -528,17 +528,17 @@ namespace Dragging
 
             for (int i = 0; i < oldCollidedGameObjects.Count; i++)
             {
-                bool removeSliceFromList = false;
+                bool stillCollided = false;
                 for (int j = 0; j < CollidedGameObjects.Count; j++)
                 {
                     if (oldCollidedGameObjects[i] == CollidedGameObjects[j])
                     {
-                        removeSliceFromList = true;
+                        stillCollided = true;
                         break;
                     }
                 }
 
-                if (!removeSliceFromList)
+                if (!stillCollided)
                 {
                     UnitHighlight.RemoveFromObject(oldCollidedGameObjects[i]);
                 }
