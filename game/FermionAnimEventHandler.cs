@@ -6,10 +6,10 @@ public class FermionAnimEventHandler : BaseAnimEventHandler
     {
         // Only the FermionBehaviour on this same object is used; without one it falls back to the
         // base result of true.
-        var state = transform.GetComponent<FermionBehaviour>();
-        if (state != null)
+        var fermionBehaviour = transform.GetComponent<FermionBehaviour>();
+        if (fermionBehaviour != null)
         {
-            return state.CurrentState.AnimEventRecieved(eventString);
+            return fermionBehaviour.CurrentState.AnimEventRecieved(eventString);
         }
         else
         {
