@@ -7,11 +7,8 @@ namespace Brasarix {
     public class IosNotificationsWrapper : IDDNANotificationWrapper {
         DeltaDNA.IosNotifications iosNotifications;
 
-        /// <summary>
-        /// The parameter holds the iOS notifications object despite its name.
-        /// </summary>
-        public IosNotificationsWrapper(DeltaDNA.IosNotifications androidNotifications) {
-            this.iosNotifications = androidNotifications;
+        public IosNotificationsWrapper(DeltaDNA.IosNotifications iosNotifications) {
+            this.iosNotifications = iosNotifications;
         }
 
         /// <summary>
