@@ -166,7 +166,7 @@ public class FermionBehaviour : MonoBehaviour, IInputHandler, IDragInputHandler,
 
     if (anim != null) {
       int walkType = (int) PocoFermion.walkType;
-      anim.SetInteger("WalkType", walkType);
+      anim.SetInteger(Constants.ANIMPARAM_WALK_TYPE, walkType);
     }
   }
 

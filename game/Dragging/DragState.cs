@@ -357,7 +357,7 @@ namespace Dragging
         }
         private void SetShaderColour(Color color)
         {
-            material.SetColor("_GhostColour", color);
+            material.SetColor(DragManager.SHADER_COLOR, color);
         }
 
         private void SetDragPos(Vector2 touchPos)
