@@ -458,8 +458,7 @@ public class FermionBehaviour : MonoBehaviour, IInputHandler, IDragInputHandler,
   }
 
   private static Ray GetDragRay(Camera c) {
-    Ray ray = new Ray(c.transform.position, (DragManager.Instance.GhostPosition - c.transform.position));
-    return ray;
+    return new Ray(c.transform.position, (DragManager.Instance.GhostPosition - c.transform.position));
   }
 
   /// <summary>

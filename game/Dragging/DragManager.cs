@@ -115,8 +115,7 @@ namespace Dragging
         public Ray GetDragRay(Camera c)
         {
             // Casts from the camera through the ghost's position, not through the touch point.
-            Ray r = new Ray(c.transform.position,GhostPosition - c.transform.position);
-            return r;
+            return new Ray(c.transform.position,GhostPosition - c.transform.position);
         }
 
         void OnDrawGizmos ()

@@ -143,8 +143,7 @@ namespace Dragging
         {
             PocoShrine poco = draggedObject.Poco as PocoShrine;
             if (poco != null) {
-                PocoTreeFunction pocoTreeFunction = poco.GetFunction<PocoTreeFunction>();
-                return pocoTreeFunction != null;
+                return poco.GetFunction<PocoTreeFunction>() != null;
             }
 
             return false;
@@ -352,8 +351,7 @@ namespace Dragging
         ////// visual effect
         private void SetShaderColour()
         {
-            Color color = GetStateColor();
-            SetShaderColour(color);
+            SetShaderColour(GetStateColor());
         }
         private void SetShaderColour(Color color)
         {
@@ -549,8 +547,7 @@ namespace Dragging
 
         public bool IsValidPos()
         {
-            DragCollisionState dragCollision = DragManager.DragCollisionState;
-            return dragCollision != DragCollisionState.Bad;
+            return DragManager.DragCollisionState != DragCollisionState.Bad;
         }
 
         private bool IsColliderCollision(RaycastHit[] hits)
@@ -594,8 +591,7 @@ namespace Dragging
             // An unparented collider uses itself as the root, so its "siblings" are its own
             // children.
             var parentObject = thisCollider.gameObject.transform.parent ?? thisCollider.gameObject.transform;
-            Collider[] siblings = parentObject.GetComponentsInChildren<Collider>();
-            return siblings;
+            return parentObject.GetComponentsInChildren<Collider>();
         }
 
         // return object that touches the specified position
@@ -607,9 +603,7 @@ namespace Dragging
 
             // With distance 0 the cast reports only what the capsule already overlaps where it
             // stands.
-            RaycastHit[] hits = Physics.CapsuleCastAll(min, max, radius, Vector3.up, 0f, CollisionLayer);
-
-            return hits;
+            return Physics.CapsuleCastAll(min, max, radius, Vector3.up, 0f, CollisionLayer);
         }
 
         public float GetCollisionCapsule(out Vector3 capMin, out Vector3 capMax)
@@ -654,8 +648,7 @@ namespace Dragging
         // object bounds centred on the ghost position
         public Bounds GetCollisionBounds()
         {
-            var bounds = GetCollisionBounds(draggedObject.GameObject, GhostPosition);
-            return bounds;
+            return GetCollisionBounds(draggedObject.GameObject, GhostPosition);
         }
 
         // object bounds centred on the given position
