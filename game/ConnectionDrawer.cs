@@ -26,8 +26,7 @@ internal class ConnectionDrawer
 
     public void DrawMovementConnections(Vector3 position, float radius)
     {
-        LocationObjectRegistry r = LocationObjectRegistry.Instance();
-        List<PocoDataNode> allPotentialParentsOrChildren = r.GetAtPosition<PocoDataNode>(position, radius);
+        List<PocoDataNode> allPotentialParentsOrChildren = LocationObjectRegistry.Instance().GetAtPosition<PocoDataNode>(position, radius);
         // get rid of the node being dragged, since it obviously can't be its own parent/child
         allPotentialParentsOrChildren.Remove(draggedNode);
         // get rid of tree level -1 nodes, since those are dummy tree roots

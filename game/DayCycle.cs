@@ -167,9 +167,7 @@ public class DayNightController : MonoBehaviour
 
         TimeSpan timeToday = new System.TimeSpan(hour, minutes, seconds);
 
-        float cycleTime = (float)timeToday.TotalSeconds;
-
-        return cycleTime;
+        return (float)timeToday.TotalSeconds;
     }
 
     public void Awake()

@@ -50,7 +50,7 @@ public class FileGameWorldStorage : IGameWorldStorage {
 
     public IPromise<double> FetchServerUtcMilliseconds()
     {
-        var promise = new Promise<double>((resolve, reject) =>
+        return new Promise<double>((resolve, reject) =>
             {
 
                 // The time comes from the local clock, not from a server.
@@ -59,8 +59,6 @@ public class FileGameWorldStorage : IGameWorldStorage {
                 resolve(serverTime);
             }
         );
-
-        return promise;
     }
 
     void SaveGenericDataInner(string dataPath, string jsonData)
@@ -92,31 +90,23 @@ public class FileGameWorldStorage : IGameWorldStorage {
     public IPromise<string> FetchDocumentAtPath(string dataPath)
     {
         // A missing file makes ReadAllText throw inside the resolver, and the promise is rejected.
-        var promise = new Promise<string>((resolve, reject) => 
+        return new Promise<string>((resolve, reject) => 
         {
-            var loadData = LoadData(dataPath);
-
-            resolve(loadData);
+            resolve(LoadData(dataPath));
         });
-
-        return promise;
-
     }
 
     string LoadData(string dataPath)
     {
         dataPath = GetFileName(dataPath);
-        string loadData = File.ReadAllText(dataPath);
-
-        return loadData;
+        return File.ReadAllText(dataPath);
     }
 
     public IPromise<AccountDetails> FetchAccountDetails()
     {
-        var promise = new Promise<AccountDetails>((resolve, reject) =>
+        return new Promise<AccountDetails>((resolve, reject) =>
             {
             resolve(AccountDetails.FakeCharlottetown);
             });
-        return promise;
     }
 }

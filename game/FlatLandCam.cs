@@ -535,16 +535,14 @@ public class FlatLandCam : MonoBehaviour {
 
         if (Vector3.Magnitude(touchMoveWorldPoint) < godModeCameraBoundaryRadius)
         {
-            Vector3 newVec = touchMoveWorldPoint;
-            godModeCamLookAtPoint.transform.localPosition = (worldCentreLocation + newVec);
+            godModeCamLookAtPoint.transform.localPosition = (worldCentreLocation + touchMoveWorldPoint);
         }
         else
         {
             Vector3 tNor = Vector3.Normalize(touchMoveWorldPoint);
             Vector3 oneBound = tNor * godModeCameraBoundaryRadius;
 
-            Vector3 newVec = oneBound;
-            godModeCamLookAtPoint.transform.localPosition = worldCentreLocation + newVec;
+            godModeCamLookAtPoint.transform.localPosition = worldCentreLocation + oneBound;
         }
 
         ClampToEntanglement();
