@@ -56,8 +56,7 @@ public static class BatteryLife
       totalDiff += diff;
     }
 
-    float average = totalDiff / (MAX_READINGS - numReadings);
-    return average;
+    return totalDiff / (MAX_READINGS - numReadings);
   }
 
   public static float GetPredictedBatteryLife()
