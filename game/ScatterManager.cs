@@ -348,9 +348,9 @@ public class ScatterManager : MonoBehaviour
 		{
 			if (s)
 			{
-				MeshCollider collToAddH = go.GetComponentInChildren<MeshCollider>();
+				MeshCollider chunkCollider = go.GetComponentInChildren<MeshCollider>();
 				MegaScatterCollisionObj sco = new MegaScatterCollisionObj();
-				sco.collider = collToAddH;
+				sco.collider = chunkCollider;
 				s.surfaces.Add(sco);
 
 				TerrainChunk t = go.GetComponent<TerrainChunk>();

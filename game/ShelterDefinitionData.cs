@@ -11,9 +11,9 @@ public class ShelterDefinitionData : ItemBaseInfo {
 	/// </summary>
 	public override bool MaxReached() {
 		int pLevel = CoreController.Instance().playerLevel;
-		int numHouses = CoreController.Instance().xpLevelData.xpLevelList.Count;
+		int levelCount = CoreController.Instance().xpLevelData.xpLevelList.Count;
 
-		if(pLevel >= numHouses) return true;
+		if(pLevel >= levelCount) return true;
 		
 		return false;
 	}

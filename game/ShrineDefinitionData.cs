@@ -31,8 +31,8 @@ public class ShrineDefinitionData : ItemBaseInfo {
                 if (shrines.Count >= currData.maxShrinePads)
                 {
                     title = "You shall not cast!";
-                    string message2 = currData.maxShrinePads == 1 ? "shrine." : "shrines.";
-                    message = "You need a Level " + (pLevelUpProperty.Level + 1) + " Knowledge Tree to have more than " + shrines.Count + " " + message2;
+                    string shrineWord = currData.maxShrinePads == 1 ? "shrine." : "shrines.";
+                    message = "You need a Level " + (pLevelUpProperty.Level + 1) + " Knowledge Tree to have more than " + shrines.Count + " " + shrineWord;
                     return false;
                 }
             }

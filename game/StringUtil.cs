@@ -46,11 +46,11 @@ internal static class StringUtil
         StringBuilder stringBuilder = new StringBuilder();
 
         JsonReader reader = new JsonReader( jsonData );
-        JsonData jsonData2 = LitJson.JsonMapper.ToObject( reader );
+        JsonData parsedJson = LitJson.JsonMapper.ToObject( reader );
 
         JsonWriter jsonWriter = new JsonWriter( stringBuilder );
         jsonWriter.PrettyPrint = true;
-        LitJson.JsonMapper.ToJson( jsonData2, jsonWriter );
+        LitJson.JsonMapper.ToJson( parsedJson, jsonWriter );
 
         jsonData = stringBuilder.ToString();
         return jsonData;

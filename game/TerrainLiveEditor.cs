@@ -271,7 +271,7 @@ public class TerrainLiveEditor : MonoBehaviour
                         }
 
                         //position of the clicked block
-                        var temp = placeHelpParent.tilePostion;
+                        var clickedTile = placeHelpParent.tilePostion;
 
                         //check if we should place a block at an offset based on the side we hit
 
@@ -280,9 +280,9 @@ public class TerrainLiveEditor : MonoBehaviour
 
                         Debug.Log("Direction" + direction);
 
-                        int x = temp[0];
-                        int y = temp[1];
-                        int z = temp[2];
+                        int x = clickedTile[0];
+                        int y = clickedTile[1];
+                        int z = clickedTile[2];
 
                         //depending on the direction, choose the position to place the new block
 
@@ -332,7 +332,7 @@ public class TerrainLiveEditor : MonoBehaviour
                         {
                             // Removal clears the clicked cell itself, never the neighbour the hit
                             // side would point to.
-                            Map3d[temp[0], temp[1], temp[2]] = 0;
+                            Map3d[clickedTile[0], clickedTile[1], clickedTile[2]] = 0;
                         }
 
                         //update map with new changes
@@ -344,9 +344,9 @@ public class TerrainLiveEditor : MonoBehaviour
                       
 
                         Debug.Log("Clicked object is at: "
-                           + temp[0]
-                           + "," + temp[1]
-                           + "," + temp[2]
+                           + clickedTile[0]
+                           + "," + clickedTile[1]
+                           + "," + clickedTile[2]
                                     );
 
                     }

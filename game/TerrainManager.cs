@@ -1298,7 +1298,7 @@ public partial class TerrainManager : MonoBehaviour
   private void AddHeroObjectToChunk(GameObject obj, TerrainChunk chunk) {
     
     HeroObjectLite lite = obj.GetComponent<HeroObjectLite>();
-    GenericObjectLite glite = obj.GetComponent<GenericObjectLite>();
+    GenericObjectLite genericObjectLite = obj.GetComponent<GenericObjectLite>();
     if(lite) {
       Debug.Log("Add hero tile lite:" + lite.name);
       ScriptableObject data = lite.data;
@@ -1310,18 +1310,18 @@ public partial class TerrainManager : MonoBehaviour
         data = fermData;
       }
       if(data is RandomFactoryDefinitionData) {
-        RandomFactoryDefinitionData rfddTemp = (RandomFactoryDefinitionData)data;
+        RandomFactoryDefinitionData randomFactoryData = (RandomFactoryDefinitionData)data;
         int index;
-        if(rfddTemp.RandomExhaustive) {
-          index = rfddTemp.currentIndex;
-          rfddTemp.currentIndex++;
-          if(rfddTemp.currentIndex >= rfddTemp.randomList.Count) {
-            rfddTemp.currentIndex = 0;
+        if(randomFactoryData.RandomExhaustive) {
+          index = randomFactoryData.currentIndex;
+          randomFactoryData.currentIndex++;
+          if(randomFactoryData.currentIndex >= randomFactoryData.randomList.Count) {
+            randomFactoryData.currentIndex = 0;
           }
         } else {
-          index = UnityEngine.Random.Range(0,rfddTemp.randomList.Count);
+          index = UnityEngine.Random.Range(0,randomFactoryData.randomList.Count);
         }
-        data = rfddTemp.randomList[index];
+        data = randomFactoryData.randomList[index];
       }
       IPoco poco;
       if(lite.norrozo.HasValue() && data is ShrineData) {
@@ -1340,11 +1340,11 @@ public partial class TerrainManager : MonoBehaviour
       DestroyImmediate(obj.gameObject);
       return;
     }
-    if(glite) {
-      GameObject go = (GameObject) GameObject.Instantiate( glite.model );
-      go.transform.position = glite.transform.position;
-      go.transform.rotation = glite.transform.rotation;
-      go.transform.localScale = glite.transform.localScale;
+    if(genericObjectLite) {
+      GameObject go = (GameObject) GameObject.Instantiate( genericObjectLite.model );
+      go.transform.position = genericObjectLite.transform.position;
+      go.transform.rotation = genericObjectLite.transform.rotation;
+      go.transform.localScale = genericObjectLite.transform.localScale;
       MeshRenderer renderer = go.GetComponentInSelfOrChildren<MeshRenderer>();
       if(renderer) {
         renderer.shadowCastingMode = ShadowCastingMode.Off;

@@ -29,13 +29,13 @@ public class ThingTest : MonoBehaviour {
 	
 	void Update ()
     {
-        AvIt();
+        PlaceTrunkAndBranch();
     }
 
     /// <summary>
     /// Runs every frame, so moving node0 or node1 moves the trunk and branch with them.
     /// </summary>
-    private void AvIt()
+    private void PlaceTrunkAndBranch()
     {
 
         float length = Vector3.Distance(node1.transform.position, node0.transform.position);

@@ -64,8 +64,8 @@ public class TotemProgressMenu : MonoBehaviour
 
     private string GetDemoTotemString()
     {
-        var tOcon = GetTotemWeatherCondition();
-        switch (tOcon)
+        var totemCondition = GetTotemWeatherCondition();
+        switch (totemCondition)
         {
             case WeatherManager.Condition.SUNNY:
                 return "<b>Sun Totem</b>\n Collecting at 75% efficiency.";

@@ -60,16 +60,16 @@ public class TreePlayerManager : ScopedSingleton<TreePlayerManager> , IScopedSin
     {
         if(activePlayerIDs.Count > 0)
         {
-            PlayerIDandLoc playerIDandArguments = activePlayerIDs[0];
+            PlayerIDandLoc playerInfo = activePlayerIDs[0];
             activePlayerIDs.RemoveAt(0);
 
-            if (BaaSManager.Instance().UserId == playerIDandArguments.userID)
+            if (BaaSManager.Instance().UserId == playerInfo.userID)
             {
                 //recursive if player finds them self should get the following user
                 return GetPlayerInfo();
             }
 
-            return playerIDandArguments;
+            return playerInfo;
         }
 
         return null;

@@ -24,20 +24,20 @@ internal static class VertexColourUtil
         var colors = mesh.colors32;
         
 		// Distances are in mesh local space, so object scale changes how far the brush reaches.
-		var valuePosition = gameObjectToColour.transform.InverseTransformPoint(worldPosToColour);
+		var localPosToColour = gameObjectToColour.transform.InverseTransformPoint(worldPosToColour);
 
 		for (int i = 0; i < verts.Length; i++)
 		{
-			Color oldColor;
-			float magnituded = (verts[i]-valuePosition).magnitude;
+			Color targetColor;
+			float distance = (verts[i]-localPosToColour).magnitude;
 
-			if(magnituded <= brushRadius)
+			if(distance <= brushRadius)
 			{
 				// alphaValue should be 0 to 255; the byte cast keeps only its low 8 bits.
-				oldColor = new Color32( colors[i].r, colors[i].g, colors[i].b, (byte)alphaValue);
+				targetColor = new Color32( colors[i].r, colors[i].g, colors[i].b, (byte)alphaValue);
 				// Only alpha changes: with brushAlpha 0.5, alpha 255 toward a target of 0 becomes
 				// about 128.
-				colors[i] = Color.Lerp (colors[i], oldColor, brushAlpha);
+				colors[i] = Color.Lerp (colors[i], targetColor, brushAlpha);
 			}
 		}
 

@@ -5,7 +5,7 @@ public class WaypointPath : MonoBehaviour
 {
 	public List<Waypoint> path;
 
-	private Vector3 pathFinder;
+	private Vector3 searchPosition;
 
 	private void Start()
 	{
@@ -23,7 +23,7 @@ public class WaypointPath : MonoBehaviour
 	{
 		// The cost function reads this field, so it must be set before each search. Two
 		// overlapping searches would share it.
-		pathFinder = t;
+		searchPosition = t;
 
 		Waypoint w = ArrayUtil.FindLowestCost(path, PathWaypointCost);
 		return w;
@@ -33,12 +33,12 @@ public class WaypointPath : MonoBehaviour
 	// Find the nearest node from source and follow its links to the end of the path
 	public List<Vector3> FindBestEntangledPath(Vector3 t)
 	{
-		pathFinder = t;
+		searchPosition = t;
 
 		// The search runs over a copy, so the shared path list is handed out only as the copy.
-		List<Waypoint> path2 = new List<Waypoint>(path);
+		List<Waypoint> pathCopy = new List<Waypoint>(path);
 
-		Waypoint w = ArrayUtil.FindLowestCost(path2, PathWaypointCost);
+		Waypoint w = ArrayUtil.FindLowestCost(pathCopy, PathWaypointCost);
 
 		List<Vector3> visitedWaypoints = new List<Vector3>();
 		// The result starts at the nearest waypoint and follows next links until one has none.
@@ -64,6 +64,6 @@ public class WaypointPath : MonoBehaviour
 	{
 		// x^2 + y^2 for a point in orthographic space
 		// or in this case, x^2 + z^2 for a height map in 3d space
-		return MathUtil.DistanceSquaredXZ(dn.transform.position, pathFinder);
+		return MathUtil.DistanceSquaredXZ(dn.transform.position, searchPosition);
 	}
 }

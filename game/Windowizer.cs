@@ -100,9 +100,9 @@ public class Windowizer
 		}
 		void AddAllPropertyInfo(List<IFieldInfo> allFields)
 		{
-			var fieldInfos = parent.GetType().GetProperties();
+			var propertyInfos = parent.GetType().GetProperties();
 
-			foreach (var info in fieldInfos)
+			foreach (var info in propertyInfos)
 			{
 				allFields.Add(new PropertyInfoAdapter(info));
 			}
@@ -271,11 +271,11 @@ public class Windowizer
 			{
 				if (GUILayout.Button("View"))
 				{
-					var sweetRect = windowRect;
+					var childRect = windowRect;
 					// The child is offset 50,50 from this window so it doesn't sit exactly on top
 					// of it.
-					sweetRect.position += new Vector2(50, 50);
-					newWindow = new WindowInfo(val, field.Name, ++lastWindowId, sweetRect, draggableWindow);
+					childRect.position += new Vector2(50, 50);
+					newWindow = new WindowInfo(val, field.Name, ++lastWindowId, childRect, draggableWindow);
 				}
 			}
 		}

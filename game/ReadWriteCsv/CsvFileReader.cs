@@ -30,7 +30,7 @@ namespace ReadWriteCsv
 				return false;
 			}
 			int pos = 0;
-			int rows = 0;
+			int columns = 0;
 
 			while (pos < row.LineText.Length)
 			{
@@ -78,17 +78,17 @@ namespace ReadWriteCsv
 				}
 
 				// Add field to list
-				if (rows < row.Count)
+				if (columns < row.Count)
 				{
 					// The row object is reused: earlier cells are overwritten here and any left
 					// over are trimmed below.
-					row[rows] = value;
+					row[columns] = value;
 				}
 				else
 				{
 					row.Add(value);
 				}
-				rows++;
+				columns++;
 
 				// Eat up to and including next comma
 				while (pos < row.LineText.Length && row.LineText[pos] != ',')
@@ -101,9 +101,9 @@ namespace ReadWriteCsv
 				}
 			}
 			// Delete any unused items
-			while (row.Count > rows)
+			while (row.Count > columns)
 			{
-				row.RemoveAt(rows);
+				row.RemoveAt(columns);
 			}
 			// Return true if any columns read
 			row.rowNumber = ++rowCount;
