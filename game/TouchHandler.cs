@@ -107,7 +107,7 @@ public class TouchHandler : MonoBehaviour
 		// Counts fingers still down, rebuilt every frame. Ended and cancelled touches are
 		// excluded.
 		this.fingersOnScreen = 0;
-		int num = 0;
+		int touchesBegan = 0;
 		Touch[] touches = Input.touches;
 		for (int i = 0; i < touches.Length; i++)
 		{
@@ -118,12 +118,12 @@ public class TouchHandler : MonoBehaviour
 			}
 			if (touch.phase == TouchPhase.Began)
 			{
-				num++;
+				touchesBegan++;
 			}
 		}
 		// Any new touch or mouse press resets the mode, so the next pan starts with the camera's
 		// idle handler again.
-		if (num > 0 || Input.GetMouseButtonDown(0))
+		if (touchesBegan > 0 || Input.GetMouseButtonDown(0))
 		{
 			this.currentMode = TouchHandler.TouchModes.IDLE;
 		}
@@ -314,26 +314,24 @@ public class TouchHandler : MonoBehaviour
 			TouchHandler.RaycastHitAsClass bestRaycastHit = TouchHandler.GetBestRaycastHit(2147483647);
 			if (bestRaycastHit != null)
 			{
-				GameObject gameObject = null;
+				GameObject hitObject = null;
 				RaycastHit raycastHit = bestRaycastHit.RaycastHit;
 				if (raycastHit.collider != null)
 				{
-					RaycastHit raycastHit2 = bestRaycastHit.RaycastHit;
-					gameObject = raycastHit2.transform.gameObject;
+					hitObject = raycastHit.transform.gameObject;
 				}
-				RaycastHit raycastHit3 = bestRaycastHit.RaycastHit;
 				// The root receives the hit child. That child is null when the hit had no
 				// collider.
-				GameObject gameObject2 = (!(raycastHit3.transform != null)) ? null : raycastHit3.transform.root.gameObject;
-				if (gameObject != null)
+				GameObject rootObject = (!(raycastHit.transform != null)) ? null : raycastHit.transform.root.gameObject;
+				if (hitObject != null)
 				{
-					gameObject.SendMessage("HandleTouchTap", SendMessageOptions.DontRequireReceiver);
+					hitObject.SendMessage("HandleTouchTap", SendMessageOptions.DontRequireReceiver);
 				}
-				if (gameObject2 != null)
+				if (rootObject != null)
 				{
 					// Both the hit object and its root are told about the tap; they may be the
 					// same object.
-					gameObject2.SendMessage("HandleTouchTapOnRoot", gameObject, SendMessageOptions.DontRequireReceiver);
+					rootObject.SendMessage("HandleTouchTapOnRoot", hitObject, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		};
@@ -347,32 +345,27 @@ public class TouchHandler : MonoBehaviour
 		// the ground still wins. Meteor loot or breakable meteors get -10 each. The ignore-raycast
 		// layer gets float.MaxValue, so it wins only if nothing else was hit. Example: ground at 5
 		// costs 7, a building at 6 costs 6, and a meteor at 12 costs 2, so the meteor is chosen.
-		TouchHandler.RaycastHitAsClass raycastHitAsClass = ArrayUtil.LowestCost(ArrayUtil.ToArray(ArrayUtil.Select(hits, (RaycastHit h) => new TouchHandler.RaycastHitAsClass(h))), delegate(TouchHandler.RaycastHitAsClass h)
+		return ArrayUtil.LowestCost(ArrayUtil.ToArray(ArrayUtil.Select(hits, (RaycastHit h) => new TouchHandler.RaycastHitAsClass(h))), delegate(TouchHandler.RaycastHitAsClass h)
 		{
-			float num = h.RaycastHit.distance;
-			RaycastHit raycastHit = h.RaycastHit;
-			if (raycastHit.transform.gameObject.GetComponent<GroundPlaneTouchHandler>() != null)
+			float cost = h.RaycastHit.distance;
+			if (h.RaycastHit.transform.gameObject.GetComponent<GroundPlaneTouchHandler>() != null)
 			{
-				num += 2f;
+				cost += 2f;
 			}
-			RaycastHit raycastHit2 = h.RaycastHit;
-			if (raycastHit2.transform.gameObject.GetComponentInSelfOrChildren<MeteorLootBehaviour>(false) != null)
+			if (h.RaycastHit.transform.gameObject.GetComponentInSelfOrChildren<MeteorLootBehaviour>(false) != null)
 			{
-				num += -10f;
+				cost += -10f;
 			}
-			RaycastHit raycastHit3 = h.RaycastHit;
-			if (raycastHit3.transform.gameObject.GetComponentInSelfOrChildren<BreakableMeteor>(false) != null)
+			if (h.RaycastHit.transform.gameObject.GetComponentInSelfOrChildren<BreakableMeteor>(false) != null)
 			{
-				num += -10f;
+				cost += -10f;
 			}
-			RaycastHit raycastHit4 = h.RaycastHit;
-			if (raycastHit4.transform.gameObject.layer == Constants.LAYERID_IGNORERAYCAST)
+			if (h.RaycastHit.transform.gameObject.layer == Constants.LAYERID_IGNORERAYCAST)
 			{
-				num += 3.40282347E+38f;
+				cost += 3.40282347E+38f;
 			}
-			return num;
+			return cost;
 		});
-		return raycastHitAsClass;
 	}
 
 	public static Ray MousePosToRay()
