@@ -311,7 +311,7 @@ public class TouchHandler : MonoBehaviour
 			}
 			QuestManager.Instance().SomethingHappened(BrasarixEvent.TapAnywhere, string.Empty, string.Empty, 1);
 			UIManager.Instance().HandleTouchTap();
-			TouchHandler.RaycastHitAsClass bestRaycastHit = TouchHandler.GetBestRaycastHit(2147483647);
+			TouchHandler.RaycastHitAsClass bestRaycastHit = TouchHandler.GetBestRaycastHit(int.MaxValue);
 			if (bestRaycastHit != null)
 			{
 				GameObject hitObject = null;
@@ -338,7 +338,7 @@ public class TouchHandler : MonoBehaviour
 		TouchKit.addGestureRecognizer(tapRecognizer);
 	}
 
-	private static TouchHandler.RaycastHitAsClass GetBestRaycastHit(int layerMask = 2147483647)
+	private static TouchHandler.RaycastHitAsClass GetBestRaycastHit(int layerMask = int.MaxValue)
 	{
 		RaycastHit[] hits = Physics.SphereCastAll(TouchHandler.MousePosToRay(), 0.3f, float.PositiveInfinity, layerMask);
 		// Cost is the hit distance, adjusted. Ground gets +2, so an object up to 2 units behind
@@ -362,7 +362,7 @@ public class TouchHandler : MonoBehaviour
 			}
 			if (h.RaycastHit.transform.gameObject.layer == Constants.LAYERID_IGNORERAYCAST)
 			{
-				cost += 3.40282347E+38f;
+				cost += float.MaxValue;
 			}
 			return cost;
 		});
@@ -400,7 +400,7 @@ public class TouchHandler : MonoBehaviour
 			{
 				return;
 			}
-			TouchHandler.RaycastHitAsClass bestRaycastHit = TouchHandler.GetBestRaycastHit(2147483647);
+			TouchHandler.RaycastHitAsClass bestRaycastHit = TouchHandler.GetBestRaycastHit(int.MaxValue);
 			if (bestRaycastHit != null)
 			{
 				RaycastHit raycastHit = bestRaycastHit.RaycastHit;
@@ -465,7 +465,7 @@ public class TouchHandler : MonoBehaviour
 			{
 				return;
 			}
-			TouchHandler.RaycastHitAsClass bestRaycastHit = TouchHandler.GetBestRaycastHit(2147483647);
+			TouchHandler.RaycastHitAsClass bestRaycastHit = TouchHandler.GetBestRaycastHit(int.MaxValue);
 			if (bestRaycastHit != null)
 			{
 				RaycastHit raycastHit = bestRaycastHit.RaycastHit;
@@ -517,7 +517,7 @@ public class TouchHandler : MonoBehaviour
 		{
 			// Enabling is deferred by 0.2 s. Disabling is immediate and cancels any pending
 			// enable.
-			this.touchEnableTimer = 0.2f;
+			this.touchEnableTimer = touchEnableDelay;
 		}
 		else
 		{
