@@ -43,9 +43,7 @@ public class ShrinkingGenerator : System.Object, ICircle, IEntanglementGenerator
     }
 
 	private float Ratio() {
-        float timeLeft = TimeLeft();
-
-        return Ratio(entanglementData, timeLeft);
+        return Ratio(entanglementData, TimeLeft());
 	}
 
     public static float Ratio(EntanglementData entanglementData, float timeLeft) {

@@ -164,8 +164,7 @@ public partial class TerrainManager : MonoBehaviour
 
   private Vector3 ConvertCamPos()
 	{
-		Vector3 pos = cam.transform.position;
-    return ConvertCamPos(pos);
+    return ConvertCamPos(cam.transform.position);
 	}
 
   private Vector3 ConvertCamPos(Vector3 worldPos) {
@@ -198,14 +197,12 @@ public partial class TerrainManager : MonoBehaviour
     MathUtil.Order(ref gridMin.x, ref gridMax.x);
     MathUtil.Order(ref gridMin.y, ref gridMax.y);
 
-    var list = GetChunksInBounds(gridMin, gridMax);
-    return list;
+    return GetChunksInBounds(gridMin, gridMax);
   }
 
   private List<GameObject> GetChunksInBounds(Vector2 gridMin, Vector2 gridMax) {
     ClipChunkBounds(ref gridMin, ref gridMax);
-    var list = GetChunksInBoundsUnchecked(gridMin, gridMax);    
-    return list;
+    return GetChunksInBoundsUnchecked(gridMin, gridMax);
   }
 
   private List<GameObject> GetChunksInBoundsUnchecked(Vector2 gridMin, Vector2 gridMax) {
@@ -740,10 +737,9 @@ public partial class TerrainManager : MonoBehaviour
     public bool forceScatterIndexSize;
 
     void CreateChunk(ChunkPlaceholder placeholder) {
-      GameObject newChunk;
       TerrainChunk chunk;
 
-      GameObject go = terrainChunks[placeholder.x, placeholder.y] = newChunk = CreateNewChunk(placeholder.x, placeholder.y, placeholder.index, true);
+      GameObject go = terrainChunks[placeholder.x, placeholder.y] = CreateNewChunk(placeholder.x, placeholder.y, placeholder.index, true);
 
       if(go != null) {
         go.layer = Constants.LAYERID_TERRAIN;

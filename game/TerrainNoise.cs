@@ -153,8 +153,7 @@ public class TerrainNoise : MonoBehaviour
 		}
 
 		Perlin perlin = new Perlin(-1);
-		var result = perlin.OctavePerlin(x, y, z, octaves, persistance);
-		return (double)result;
+		return perlin.OctavePerlin(x, y, z, octaves, persistance);
 	}
 
 	public float FractalNoise2D(float x, float z, PerlinNoise noise)
@@ -188,8 +187,7 @@ public class TerrainNoise : MonoBehaviour
 		// The amplitude grows with distance from the origin. For x=300, y=400 and distance=100,
 		// dist is 5 and amp is 0.01*5/2 = 0.025. It is capped at maxMag.
 		var dist = Vector3.Distance(new Vector3(x, 0, y), Vector3.zero) / distance;
-		var dist2 = dist;
-		amp = amp * dist2 / 2;
+		amp = amp * dist / 2;
 		if (amp >= maxMag)
 		{
 			amp = maxMag;
