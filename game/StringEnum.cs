@@ -17,15 +17,13 @@ public class StringEnum
     {
         object[] args = null;
         // The static GetValues must return a string array, or this cast throws.
-        string[] returnVal = (string[])type.GetMethod( "GetValues" ).Invoke( null, args );
-        return returnVal;
+        return (string[])type.GetMethod( "GetValues" ).Invoke( null, args );
     }
 
     public static StringEnum FromString(Type type, string s)
     {
         object[] args = { s };
-        object returnVal = type.GetMethod( "FromString" ).Invoke( null, args );
-        return (StringEnum)returnVal;
+        return (StringEnum)type.GetMethod( "FromString" ).Invoke( null, args );
     }
 
     #endregion

@@ -24,8 +24,7 @@ internal static class StringUtil
 	[PureAttribute]
 	public static string StripColorTags(string s) {
 		const string expr = "<color.*?>(.*?)</color>";
-		s = Regex.Replace(s, expr, "$1");
-		return s;
+		return Regex.Replace(s, expr, "$1");
 	}
 
     /// <summary>
@@ -36,8 +35,7 @@ internal static class StringUtil
     public static string[] SplitCamelCase(string s)
     {
         s = Regex.Replace(s, @"([a-z](?=[A-Z])|[A-Z](?=[A-Z][a-z]))", "$1 ");
-        string[] a = s.Split(" ".ToCharArray());
-        return a;
+        return s.Split(" ".ToCharArray());
     }
 
     [PureAttribute]
@@ -52,8 +50,7 @@ internal static class StringUtil
         jsonWriter.PrettyPrint = true;
         LitJson.JsonMapper.ToJson( parsedJson, jsonWriter );
 
-        jsonData = stringBuilder.ToString();
-        return jsonData;
+        return stringBuilder.ToString();
     }
 
     [PureAttribute]

@@ -56,8 +56,7 @@ public class TotemProgressMenu : MonoBehaviour
         // Reapplies the shared mode so a new menu opens in whatever mode was last picked.
         SetMode(_mode);
 
-        String summaryStr = GetDemoTotemString();
-        summaryText.text = summaryStr;
+        summaryText.text = GetDemoTotemString();
 
         SystemUIManager.Instance.ShowMenu(gameObject);
     }
@@ -153,8 +152,7 @@ public class TotemProgressMenu : MonoBehaviour
 
     private WeatherManager.Condition GetTotemWeatherCondition()
     {
-        var destTower = dataTransmitter;
-        return destTower.data.condition;
+        return dataTransmitter.data.condition;
     }
 
     private void SetTime(float secondsLeft, float totalTime)

@@ -183,8 +183,7 @@ public static class UIUtils
                 yMax = screenCoord.y;
             corners[i] = screenCoord;
         }
-        Rect result = new Rect(xMin, yMin, xMax - xMin, yMax - yMin);
-        return result;
+        return new Rect(xMin, yMin, xMax - xMin, yMax - yMin);
     }
 
     public static void SetMenuPosCenterScreen(GameObject menu)
@@ -192,8 +191,7 @@ public static class UIUtils
         float horizontal = Screen.width * 0.5f;
         float vertical = Screen.height * 0.5f;
 
-        Vector3 v3 = new Vector3(horizontal, vertical, 1);
-        menu.transform.position = v3;
+        menu.transform.position = new Vector3(horizontal, vertical, 1);
     }
 
     #region header icons

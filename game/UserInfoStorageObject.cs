@@ -35,8 +35,6 @@ public class UserInfoStorageObject
 
     public string ToStorageString()
     {
-		var converted = LitJson.JsonMapper.ToJson(this);
-
-		return converted;
+		return LitJson.JsonMapper.ToJson(this);
     }
 }

@@ -114,8 +114,7 @@ internal static class VertexColourUtil
         {
             meshCaches[mesh] = new MeshCache { vertices=mesh.vertices, colors=mesh.colors32 };
         }
-        var cache = meshCaches[mesh];
-        return cache;
+        return meshCaches[mesh];
     }
 
     class MeshCache

@@ -25,8 +25,7 @@ public class WaypointPath : MonoBehaviour
 		// overlapping searches would share it.
 		searchPosition = t;
 
-		Waypoint w = ArrayUtil.FindLowestCost(path, PathWaypointCost);
-		return w;
+		return ArrayUtil.FindLowestCost(path, PathWaypointCost);
 	}
 
 	// ---------------------------------------------------------

@@ -45,9 +45,7 @@ public class WeatherSkillList
     public override string ToString()
     {
         // Comma-joined names, e.g. two skills give "A,B"; an empty list gives an empty string.
-        var str = string.Join(",",
+        return string.Join(",",
                 ArrayUtil.ToArray(ArrayUtil.Select(skills, a=>a.ToString())));
-
-        return str;
     }
 }
