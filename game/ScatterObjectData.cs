@@ -5,7 +5,7 @@ public class ScatterObjectData
 {
     public GameObject scatterMeshObj;
     public List<Vector3> objectPositions = new List<Vector3>();
-    public float totalEffectTime = (float)4.00;
+    public float totalEffectTime = 4.00f;
     public float effectT;
     public float elapsedEffectTime;
     public bool effectActive = false;

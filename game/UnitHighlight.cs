@@ -131,7 +131,7 @@ public class UnitHighlight : ObjectHighlight {
 	
 	void Pulse()
 	{
-		float pulse = (float)System.Math.Sin((double)(Time.time*pulseFrequency))*pulseAmp;
+		float pulse = (float)System.Math.Sin(Time.time*pulseFrequency)*pulseAmp;
 		Projector proj = GetComponent<Projector> ();
 		if(proj)
 		{
