@@ -111,10 +111,10 @@ public class GenericMenuHandler
     public static void ShowOneButtonMenu(string title, string bodyTxt, string oneButtonText, Action buttonFn,
         Action exitButtonFn = null, bool showBlackBG = false)
     {
-        ShowOneButtonMenu(title, bodyTxt, oneButtonText, IgroreMenuParam(buttonFn), IgroreMenuParam(exitButtonFn), showBlackBG);
+        ShowOneButtonMenu(title, bodyTxt, oneButtonText, IgnoreMenuParam(buttonFn), IgnoreMenuParam(exitButtonFn), showBlackBG);
     }
 
-    private static Action<GameObject> IgroreMenuParam(Action action)
+    private static Action<GameObject> IgnoreMenuParam(Action action)
     {
         // Adapts a parameterless action to the menu-taking signature. null stays null, so the
         // button is still hidden and the exit callback is still skipped.
