@@ -46,12 +46,12 @@ public class LevelUpManager
 
     public int GetCurrLevelMaxXP()
     {
-        int pl = CoreController.Instance().playerLevel;
-        int ul = CoreController.Instance().xpLevelData.xpLevelList.Count;
-        int maxXp = CoreController.Instance().xpLevelData.xpLevelList[ul - 1].xpTillNextLevel;
+        int playerLevel = CoreController.Instance().playerLevel;
+        int levelCount = CoreController.Instance().xpLevelData.xpLevelList.Count;
+        int maxXp = CoreController.Instance().xpLevelData.xpLevelList[levelCount - 1].xpTillNextLevel;
 
-        if (pl < ul)
-            maxXp = CoreController.Instance().xpLevelData.xpLevelList[pl - 1].xpTillNextLevel;
+        if (playerLevel < levelCount)
+            maxXp = CoreController.Instance().xpLevelData.xpLevelList[playerLevel - 1].xpTillNextLevel;
         return maxXp;
     }
 
@@ -150,8 +150,8 @@ public class LevelUpManager
             newReward.transform.SetParent(hlgRewards.transform, false);
 
             int amt = data.playerLevelUpRewards[i].amount;
-            string rew = data.playerLevelUpRewards[i].item.displayName;
-            string rewardMsg = "+ " + amt + " " + rew;
+            string rewardName = data.playerLevelUpRewards[i].item.displayName;
+            string rewardMsg = "+ " + amt + " " + rewardName;
 
             var itemIconImg = newReward.Search<Image>("ico_RewardType");
             itemIconImg.sprite = data.playerLevelUpRewards[i].item.normalIcon;

@@ -365,17 +365,17 @@ public class PocoWeatherPortalProperty : PocoShrineFunction
         if (harvestFromServer != null)
         {
             //shuffle!
-            int iterator = 0;
+            int startOffset = 0;
             // With a gem cap the read starts at a random offset and wraps. For example, with 5
             // entries, a cap of 3 and offset 4, it reads 4, 0 and 1.
             if (data.maxGemTypes > 0)
             {
-                iterator = UnityEngine.Random.Range(0, harvestFromServer.Length);
+                startOffset = UnityEngine.Random.Range(0, harvestFromServer.Length);
             }
 
             for (int i=0;i<pendingHarvestList.Length;i++)
             {
-                int readIndex = (i+iterator) % harvestFromServer.Length;
+                int readIndex = (i+startOffset) % harvestFromServer.Length;
 
                 HarvestEntry entry = harvestFromServer[readIndex];
 
@@ -418,14 +418,14 @@ public class PocoWeatherPortalProperty : PocoShrineFunction
                     WeatherGemDefinitionData gemData = (item as WeatherGemDefinitionData);
                     string weatherCondition = gemData.weatherCondition.ToString();
                     
-                    Dictionary <string, int> dicky = harvest.harvestData;
+                    Dictionary <string, int> harvestData = harvest.harvestData;
 
-                    if (!dicky.ContainsKey(weatherCondition))
+                    if (!harvestData.ContainsKey(weatherCondition))
                     {
-                        dicky.Add(weatherCondition, 0);
+                        harvestData.Add(weatherCondition, 0);
                     }
 
-                    dicky[weatherCondition] += incomingHarvest[i].amount;
+                    harvestData[weatherCondition] += incomingHarvest[i].amount;
                 }
             }
         }
