@@ -32,9 +32,9 @@ public class HexTiles : MonoBehaviour
         
     }
 
-    public static Mesh Hex(float radius, float heignt, float bevel)
+    public static Mesh Hex(float radius, float height, float bevel)
     {
-        return HexDraft(radius, heignt, bevel).ToMesh();
+        return HexDraft(radius, height, bevel).ToMesh();
     }
 
     /// <summary>

@@ -22,8 +22,8 @@ public class PocoDataPacketFlow
         sourceNode = source;
         destNode = dest;
 
-        PocoDataSource t = sourceNode as PocoDataSource;
-        if (t != null)
+        PocoDataSource dataSource = sourceNode as PocoDataSource;
+        if (dataSource != null)
         {
             destNode.totalDataTransferTime = CoreController.Instance().GetSourceToTotemDataFlowTime();
         }

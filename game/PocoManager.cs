@@ -194,10 +194,10 @@ public class PocoManager : MonoBehaviour
         // when no shrine has a T function.
         foreach (var shrine in GetPocoShrinesWithFunction<T>())
         {
-            var foundPocoEntanglementShrineFunc = shrine.GetFunction<T>();
-            if (foundPocoEntanglementShrineFunc != null)
+            var foundFunction = shrine.GetFunction<T>();
+            if (foundFunction != null)
             {
-                return foundPocoEntanglementShrineFunc;
+                return foundFunction;
             }
         }
 

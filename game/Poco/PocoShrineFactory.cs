@@ -31,24 +31,24 @@ namespace Poco
 
 		public GameObject InstantiateFromIPoco(IPoco ipoco)
 		{
-			var cistern = (PocoShrine)ipoco;
+			var shrine = (PocoShrine)ipoco;
 			
 			string prefab = ""; 
 			// BasePrefab takes priority over MainPrefab whenever it is non-empty, so a record with
 			// both set spawns the base.
-			if(cistern.Data.BasePrefab.Length != 0)
+			if(shrine.Data.BasePrefab.Length != 0)
 			{
-				prefab = cistern.Data.BasePrefab;
+				prefab = shrine.Data.BasePrefab;
 			}else{
-				prefab = cistern.Data.MainPrefab;
+				prefab = shrine.Data.MainPrefab;
 			}
 			
 			// An empty path means there is nothing to load, so null is returned and no object is
 			// spawned or registered.
 			if (prefab.Length > 0)
 			{
-				UnityEngine.Object PlayerPrefab = Resources.Load(prefab);
-				var newGameObject = GameObject.Instantiate(PlayerPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+				UnityEngine.Object loadedPrefab = Resources.Load(prefab);
+				var newGameObject = GameObject.Instantiate(loadedPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 
 			// End Cistern instantiate, it's been established that this is a poco from data. Here then
 			var shrineBehavior = newGameObject.GetComponent<ShrineBehaviour>();
@@ -56,7 +56,7 @@ namespace Poco
 			{
 				// The behaviour is initialised from the record before it joins the sim list, so
 				// simulation never sees an uninitialised shrine.
-				shrineBehavior.InitFromPoco(cistern);
+				shrineBehavior.InitFromPoco(shrine);
 				var core = CoreController.Instance();
 				core.AddToSimList(shrineBehavior);
 				
