@@ -41,19 +41,16 @@ public class MeteorLootData : ScriptableObject {
 
     public StorageObject ToStorageObject()
     {
-        StorageObject storageObject = new StorageObject {
+        return new StorageObject {
             meteorRarity = meteorRarity,
             meteorType = meteorType,
             lootType = lootType
         };
-
-        return storageObject;
     }
 
     public string ToStorageString()
     {
         StorageObject storageObject = ToStorageObject();
-        string json = JsonMapper.ToJson(storageObject);
-        return json;
+        return JsonMapper.ToJson(storageObject);
     }
 }

@@ -57,8 +57,7 @@ public abstract class PocoDataNode : PocoShrineFunction, ILocatable, ILocatableL
     }
     //---------------------------------------------------------------------
     public override string ToStorageString(){
-        StorageObject so = new StorageObject();
-        return JsonMapper.ToJson(so);
+        return JsonMapper.ToJson(new StorageObject());
     }
     public class StorageObject{
         public StorageObject(){

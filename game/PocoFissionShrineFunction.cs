@@ -84,8 +84,7 @@ public class PocoFissionShrineFunction : PocoShrineFunction
 	public override string ToStorageString()
 	{
 		// The saved state is an empty record, so nothing is restored on load.
-		StorageObject s = new StorageObject();
-		return LitJson.JsonMapper.ToJson(s);
+		return LitJson.JsonMapper.ToJson(new StorageObject());
 	}
 	
 	public class StorageObject

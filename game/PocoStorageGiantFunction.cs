@@ -45,8 +45,7 @@ internal class PocoStorageGiantFunction : PocoShrineFunction
 	/// </summary>
 	public override string ToStorageString()
 	{
-		StorageObject storageObject;
-		storageObject = new StorageObject()
+		StorageObject storageObject = new StorageObject()
 		{
 			data = functionData.name
 		};

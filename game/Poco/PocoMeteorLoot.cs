@@ -184,7 +184,7 @@ public class PocoMeteorLoot : IPoco, IPositionable, IPocoStorable, ITimeSimable 
     #region IPocoStorable methods
 
     public StorageObject ToStorageObject() {
-        StorageObject storageObject = new StorageObject {
+        return new StorageObject {
             lootData = Data.ToStorageObject(),
             locationX = Position.x,
             locationY = Position.y,
@@ -192,14 +192,11 @@ public class PocoMeteorLoot : IPoco, IPositionable, IPocoStorable, ITimeSimable 
             id = Id.ToString(),
 			lootSubType = this.ItemInfoAndVisual.type
         };
-
-        return storageObject;
     }
 
     public string ToStorageString() {
         StorageObject storageObject = ToStorageObject();
-        string json = JsonMapper.ToJson( storageObject );
-        return json;
+        return JsonMapper.ToJson( storageObject );
     }
     #endregion
 
@@ -226,8 +223,7 @@ namespace Poco {
         public IPoco CreateFromData( ScriptableObject data, Vector3 pos, float angle ) {
             MeteorLootData dropData = (MeteorLootData)data;
 
-            PocoMeteorLoot poco = new PocoMeteorLoot( dropData, pos );
-            return poco;
+            return new PocoMeteorLoot( dropData, pos );
         }
 
         public IPoco CreateFromStorageObject( IStorageObject storageObject ) {
