@@ -63,11 +63,9 @@ public class HaikuManager : MonoBehaviour
 		GenerateHaiku();
 
 		// Assumes every poem has at least three lines.
-		string nextHaiku = StringUtil.GetLocalizedString (haikus.haikus[currentHaiku].line[0]) + "\n" +
+		return StringUtil.GetLocalizedString (haikus.haikus[currentHaiku].line[0]) + "\n" +
 							StringUtil.GetLocalizedString (haikus.haikus[currentHaiku].line[1]) + "\n" +
 							StringUtil.GetLocalizedString (haikus.haikus[currentHaiku].line[2]);
-		
-		return nextHaiku;
 	}
 	
 	void Update () 

@@ -13,7 +13,6 @@ public class InventorySetup : MonoBehaviour {
 	
 	private void SetupInventoryTemplateWithZeroCount() 
 	{
-		var srm = StorageRuntimeManager.Instance();
-        srm.SetupInventoryTemplateWithZeroCount();
+		StorageRuntimeManager.Instance().SetupInventoryTemplateWithZeroCount();
 	}
 }

@@ -32,8 +32,7 @@ public class LootTypeTable: ScriptableObject {
 	}
 
 	public LootTypeData ForceFlowerLootType() {
-		LootTypes forceLoot = LootTypes.FLOWER;
-		return GetLootOfType(forceLoot);
+		return GetLootOfType(LootTypes.FLOWER);
 	}
 
 	private LootTypeData GetLootOfType(LootTypes type) {

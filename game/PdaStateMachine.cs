@@ -107,8 +107,7 @@ public class PdaStateMachine
         {
             if (stateStack.Count > 0)
             {
-                IPdaState state = stateStack.Peek();
-                return state;
+                return stateStack.Peek();
             }
             else
             {

@@ -118,8 +118,7 @@ public class PocoConnectionEdgeVisualWrapper {
         visualGO.transform.localScale = new Vector3(edgeLength,0.5f,0.5f);
         
         // Rotate visual to face parent node
-        Quaternion q = Quaternion.LookRotation(parentPos - childPos,Vector3.up);
-        visualGO.transform.rotation = q;
+        visualGO.transform.rotation = Quaternion.LookRotation(parentPos - childPos,Vector3.up);
        
         // Default visuals point down, fix
         visualGO.transform.Rotate(Vector3.down,90);

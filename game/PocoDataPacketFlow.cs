@@ -148,8 +148,7 @@ public class PocoDataPacketFlow
     {
         // For T=4 and harvestTimer=1 this gives 0.5. It reaches 2, QUANTA_FULL_SIZE, exactly at
         // arrival.
-        var transitTime = destNode.harvestTimer / destNode.totalDataTransferTime * 2;
-        return transitTime;
+        return destNode.harvestTimer / destNode.totalDataTransferTime * 2;
     }
 
     public bool IsConnectedAndTransmitting()
@@ -170,9 +169,7 @@ public class PocoDataPacketFlow
             checkTransmitterProperly = sourceNode.IsLosingDataPacket;
         }
 
-        var flow = bothConnected && checkTransmitterProperly && !completed;
-
-        return flow;
+        return bothConnected && checkTransmitterProperly && !completed;
     }
 
 

@@ -57,11 +57,9 @@ namespace Poco
 				// The behaviour is initialised from the record before it joins the sim list, so
 				// simulation never sees an uninitialised shrine.
 				shrineBehavior.InitFromPoco(shrine);
-				var core = CoreController.Instance();
-				core.AddToSimList(shrineBehavior);
+				CoreController.Instance().AddToSimList(shrineBehavior);
 				
-				var audioman = AudioManager.Instance();
-				audioman.CreateAudioSourceOnObject(newGameObject);
+				AudioManager.Instance().CreateAudioSourceOnObject(newGameObject);
 
 				return newGameObject;
 			}
