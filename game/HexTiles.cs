@@ -44,7 +44,7 @@ public class HexTiles : MonoBehaviour
     /// </summary>
     public static MeshDraft HexDraft(float radius, float height, float bevel)
     {
-        float angle = (float)(Mathf.PI / 3.0f);
+        float angle = Mathf.PI / 3.0f;
 
 	    float lAngle = 0.0f;
 		List<Vector3> lVerticesBot = new List<Vector3>(6);
