@@ -129,7 +129,7 @@ public class PocoDataPacketFlow
 
         // Source packets at treeLevel 0 skip this; their glow is destroyed in
         // SpecialTransitionForSourcePacket instead.
-        if (sourceNode.treeLevel != 0)
+        if (sourceNode.treeLevel != PocoDataNode.DATA_SOURCE_TREE_LEVEL)
         {
             sourceNode.GetNodeVisuals().CompleteQuantaTransfer(destNode);
         }
@@ -154,7 +154,7 @@ public class PocoDataPacketFlow
     public bool IsConnectedAndTransmitting()
     {
         //If nodes aren't connected, can t be transmitting
-        if (sourceNode.treeLevel == -1 || destNode.treeLevel == -1)
+        if (sourceNode.treeLevel == PocoDataNode.INVALID_TREE_LEVEL || destNode.treeLevel == PocoDataNode.INVALID_TREE_LEVEL)
         {
             return false;
         }

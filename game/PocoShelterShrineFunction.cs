@@ -96,8 +96,8 @@ public class PocoShelterShrineFunction : PocoShrineFunction
 		{
 			return;
 		}
-		stardustEarned += data.awakeStardustPerHour * seconds / 3600f;
-		xpEarned += data.awakeXpPerHour * seconds / 3600f;
+		stardustEarned += data.awakeStardustPerHour * seconds / DayNightController.SECONDS_PER_HOUR;
+		xpEarned += data.awakeXpPerHour * seconds / DayNightController.SECONDS_PER_HOUR;
 
 		int stardust = Mathf.FloorToInt(stardustEarned);
 		if (stardust > 0)
