@@ -11,7 +11,6 @@ public class LevelUpData : ScriptableObject {
 
     public ExtraLevelUpData GetExtraData()
     {
-        // The field already has this type, so the cast never changes the result.
         return extraLevelUpDatum;
     }
 
