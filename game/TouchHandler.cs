@@ -407,25 +407,25 @@ public class TouchHandler : MonoBehaviour
 				Collider collider = raycastHit.collider;
 				if (collider != null)
 				{
-					GameObject gameObject = raycastHit.transform.root.gameObject;
-					gameObject.SendMessage("HandleTapnHoldDrag", new TouchOnObject(raycastHit, base.gameObject, r.touchLocation()), SendMessageOptions.DontRequireReceiver);
+					GameObject hitRoot = raycastHit.transform.root.gameObject;
+					hitRoot.SendMessage("HandleTapnHoldDrag", new TouchOnObject(raycastHit, base.gameObject, r.touchLocation()), SendMessageOptions.DontRequireReceiver);
 					UIManager.Instance().HandleTapnHoldDrag();
-					lastTapNHoldTarget = gameObject;
+					lastTapNHoldTarget = hitRoot;
 				}
 			}
-			TouchHandler.RaycastHitAsClass bestRaycastHit2 = TouchHandler.GetBestRaycastHit(Constants.LAYERMASK_DRAGGABLEOBJECT);
-			if (bestRaycastHit2 != null)
+			TouchHandler.RaycastHitAsClass bestDraggableHit = TouchHandler.GetBestRaycastHit(Constants.LAYERMASK_DRAGGABLEOBJECT);
+			if (bestDraggableHit != null)
 			{
-				RaycastHit raycastHit2 = bestRaycastHit2.RaycastHit;
-				Collider collider2 = raycastHit2.collider;
-				if (collider2 != null)
+				RaycastHit draggableHit = bestDraggableHit.RaycastHit;
+				Collider draggableCollider = draggableHit.collider;
+				if (draggableCollider != null)
 				{
-					GameObject gameObject2 = raycastHit2.transform.root.gameObject;
+					GameObject draggableRoot = draggableHit.transform.root.gameObject;
 					// The picked-up object then receives pan positions from the pan recognizer
 					// until the pan completes.
-					this.gameObjectPickedUp = gameObject2;
-					gameObject2.SendMessage("HandleTapnHoldDragPlaceOnScreen", longPressRecognizer.touchLocation(), SendMessageOptions.DontRequireReceiver);
-					lastTapNHoldDragTarget = gameObject2;
+					this.gameObjectPickedUp = draggableRoot;
+					draggableRoot.SendMessage("HandleTapnHoldDragPlaceOnScreen", longPressRecognizer.touchLocation(), SendMessageOptions.DontRequireReceiver);
+					lastTapNHoldDragTarget = draggableRoot;
 				}
 			}
 			this.prevTouchLocation = longPressRecognizer.touchLocation();
@@ -472,23 +472,23 @@ public class TouchHandler : MonoBehaviour
 				Collider collider = raycastHit.collider;
 				if (collider != null)
 				{
-					GameObject gameObject = raycastHit.transform.root.gameObject;
-					gameObject.SendMessage("HandleTapnHold", new TouchOnObject(raycastHit, base.gameObject, r.touchLocation()), SendMessageOptions.DontRequireReceiver);
+					GameObject hitRoot = raycastHit.transform.root.gameObject;
+					hitRoot.SendMessage("HandleTapnHold", new TouchOnObject(raycastHit, base.gameObject, r.touchLocation()), SendMessageOptions.DontRequireReceiver);
 					UIManager.Instance().HandleTapnHold();
-					lastTapNHoldTarget = gameObject;
+					lastTapNHoldTarget = hitRoot;
 				}
 			}
-			TouchHandler.RaycastHitAsClass bestRaycastHit2 = TouchHandler.GetBestRaycastHit(Constants.LAYERMASK_DRAGGABLEOBJECT);
-			if (bestRaycastHit2 != null)
+			TouchHandler.RaycastHitAsClass bestDraggableHit = TouchHandler.GetBestRaycastHit(Constants.LAYERMASK_DRAGGABLEOBJECT);
+			if (bestDraggableHit != null)
 			{
-				RaycastHit raycastHit2 = bestRaycastHit2.RaycastHit;
-				Collider collider2 = raycastHit2.collider;
-				if (collider2 != null)
+				RaycastHit draggableHit = bestDraggableHit.RaycastHit;
+				Collider draggableCollider = draggableHit.collider;
+				if (draggableCollider != null)
 				{
-					GameObject gameObject2 = raycastHit2.transform.root.gameObject;
-					this.gameObjectPickedUp = gameObject2;
-					gameObject2.SendMessage("HandleTapnHoldPlaceOnScreen", longPressRecognizer.touchLocation(), SendMessageOptions.DontRequireReceiver);
-					lastTapNHoldDragTarget = gameObject2;
+					GameObject draggableRoot = draggableHit.transform.root.gameObject;
+					this.gameObjectPickedUp = draggableRoot;
+					draggableRoot.SendMessage("HandleTapnHoldPlaceOnScreen", longPressRecognizer.touchLocation(), SendMessageOptions.DontRequireReceiver);
+					lastTapNHoldDragTarget = draggableRoot;
 				}
 			}
 			this.prevTouchLocation = longPressRecognizer.touchLocation();
