@@ -12,7 +12,7 @@ using UnityEngine.Rendering;
 public partial class TerrainManager : MonoBehaviour
 {
   //private member variables
-  private const int TERRAIN_SCALE = 10;
+  private const int PLACEMENT_ATTEMPTS = 10;
 
   private static TerrainManager mInstance = null;
   private GameObject[,]       terrainChunks;
@@ -894,7 +894,7 @@ public partial class TerrainManager : MonoBehaviour
           int testWorldXLocation = 0;
           int testWorldZLocation = 0;
           bool successFullCast = false;
-          int attemptsLeft = tileData.essentialTile ? 1000 : TERRAIN_SCALE;
+          int attemptsLeft = tileData.essentialTile ? 1000 : PLACEMENT_ATTEMPTS;
           do {
             successFullCast = CalculateGridFromRadius(gridToRadius, out gridResult);
             testWorldXLocation = (int)gridResult.x-((int)tileData.dataDimensions.x/2);
