@@ -90,7 +90,7 @@ public class ScatterManager : MonoBehaviour
 		 * OBJECTS
 		 */
 
-		int objectIndex = p_objectIndex <= -1 ? objectIndex = Random.Range(0, ScatterDefinitionData.scatterList.Count) : p_objectIndex;
+		int objectIndex = p_objectIndex <= -1 ? Random.Range(0, ScatterDefinitionData.scatterList.Count) : p_objectIndex;
 		// The chosen list indices are stored on the chunk so the same scatter can be reproduced by
 		// passing them back in.
 		chunk.objectListIndex = objectIndex;
@@ -129,7 +129,7 @@ public class ScatterManager : MonoBehaviour
 		 * SCATTER
 		 */
 
-		int index = p_scatterIndex <= -1 ? index = Random.Range(0, ScatterDefinitionData.scatterList.Count) : p_scatterIndex;
+		int index = p_scatterIndex <= -1 ? Random.Range(0, ScatterDefinitionData.scatterList.Count) : p_scatterIndex;
 		chunk.scatterListIndex = index;
 		ScatterList scatterList = ScatterDefinitionData.scatterList[index];
 
@@ -162,7 +162,7 @@ public class ScatterManager : MonoBehaviour
 		 * SLUDGE
 		 */
 
-		int sludgeIndex = p_sludgeIndex <= -1 ? sludgeIndex = Random.Range(0, ScatterDefinitionData.scatterList.Count) : p_sludgeIndex;
+		int sludgeIndex = p_sludgeIndex <= -1 ? Random.Range(0, ScatterDefinitionData.scatterList.Count) : p_sludgeIndex;
 		chunk.sludgeListIndex = sludgeIndex;
 		ScatterList sludgeList = ScatterDefinitionData.scatterList[sludgeIndex];
 
