@@ -350,21 +350,21 @@ public class FlatLandCam : MonoBehaviour {
 
 
 
-		Vector3 br2 = pos;
-		success = success && LandUtil.GetGroundPos(new Vector3(tl.x, 0, br.z), ref br2);
+		Vector3 bl2 = pos;
+		success = success && LandUtil.GetGroundPos(new Vector3(tl.x, 0, br.z), ref bl2);
 
 		Vector3 tr1 = pos;
 		success = success && LandUtil.GetGroundPos(new Vector3(br.x, 0, tl.z), ref tr1);
 
-		Vector3 bl1 = pos;
-		success = success && LandUtil.GetGroundPos(new Vector3(br.x, 0, br.z), ref bl1);
+		Vector3 br1 = pos;
+		success = success && LandUtil.GetGroundPos(new Vector3(br.x, 0, br.z), ref br1);
 
 		Vector3 lerps = pos - tl;
 
 		// l1 and l2 blend along z at the two x edges. finalLerp then blends them along x. lerps.y
 		// is never read.
-		float l1 = Mathf.Lerp(tl2.y, br2.y, lerps.z);
-		float l2 = Mathf.Lerp(tr1.y, bl1.y, lerps.z);
+		float l1 = Mathf.Lerp(tl2.y, bl2.y, lerps.z);
+		float l2 = Mathf.Lerp(tr1.y, br1.y, lerps.z);
 
 		float finalLerp = Mathf.Lerp(l1, l2, lerps.x);
 
