@@ -26,9 +26,9 @@ public class MillDefinitionData : ItemBaseInfo {
 				// unlimited placement.
 				if (shrines.Count >= currData.maxMills) {
                     title = "You shall not cast!";
-					string message2 = currData.maxMills == 1 ? "mill." : "mills.";
+					string millWord = currData.maxMills == 1 ? "mill." : "mills.";
 					// The message asks for one level above the current one.
-					message = "You need a Level " + (pLevelUpProperty.Level + 1) + " Knowledge Tree to have more than " + shrines.Count + " " + message2;
+					message = "You need a Level " + (pLevelUpProperty.Level + 1) + " Knowledge Tree to have more than " + shrines.Count + " " + millWord;
 					return false;
 				}
 			}
